@@ -1,0 +1,32 @@
+/// <summary>
+/// Holds the logger's settings as plain get and set pairs, which Logger.LoadSettings fills from the
+/// INI file and Logger.Log reads on every call. The encryption flag is stored inverted behind the
+/// Unencrypted accessors, and the enabled flag has only an internal setter.
+/// </summary>
+internal sealed class LogOptions {
+    /// <summary>
+    /// Defaults are an INFO minimum and one file of 5 MB. The filters and key path start null,
+    /// which the category checks treat as no restriction.
+    /// </summary>
+    private bool isPlainText, consoleOutput, includeThreadInfo; private string includeFilter, excludeFilter, keyFilePath; private bool isEnabled; private LogLevel minimumLevel = LogLevel.INFO; private int maxFileCount = 0x1, maxFileSizeMb = 0x5;
+    /// <summary>
+    /// Lines are encrypted until SetUnencrypted(true) clears this.
+    /// </summary>
+    private bool encrypted = true;
+    private string logDirectory = string.Empty, logFileName = string.Empty;
+    public LogOptions() { }
+    public bool GetIncludeThreadInfo() { return includeThreadInfo; } public void SetIncludeThreadInfo(bool b) { includeThreadInfo = b; } public string GetExcludeFilter() { return excludeFilter; } public void SetExcludeFilter(string b) { excludeFilter = b; }
+    public string GetIncludeFilter() { return includeFilter; } public void SetIncludeFilter(string b) { includeFilter = b; } public string GetLogFileName() { return logFileName; } public void SetLogFileName(string b) { logFileName = b; }
+    public string GetLogDirectory() { return logDirectory; } public void SetLogDirectory(string b) { logDirectory = b; } public bool GetConsoleOutput() { return consoleOutput; } public void SetConsoleOutput(bool b) { consoleOutput = b; }
+    /// <summary>
+    /// IsPlainText and Unencrypted both skip encryption, but only Unencrypted also switches Log to
+    /// the other file extension; Logger sets IsPlainText from its key check.
+    /// </summary>
+    public bool GetIsPlainText() { return isPlainText; } public void SetIsPlainText(bool b) { isPlainText = b; } public bool GetUnencrypted() { return !encrypted; } public void SetUnencrypted(bool b) { encrypted = !b; }
+    public int GetMaxFileCount() { return maxFileCount; } public void SetMaxFileCount(int b) { maxFileCount = b; } public int GetMaxFileSizeMb() { return maxFileSizeMb; } public void SetMaxFileSizeMb(int b) { maxFileSizeMb = b; }
+    public LogLevel GetMinimumLevel() { return minimumLevel; } public void SetMinimumLevel(LogLevel b) { minimumLevel = b; } public string GetKeyFilePath() { return keyFilePath; } public void SetKeyFilePath(string b) { keyFilePath = b; }
+    /// <summary>
+    /// Internal setter, called by LoadSettings with the value read from the INI file.
+    /// </summary>
+    public bool GetIsEnabled() { return isEnabled; } internal void SetIsEnabled(bool b) { isEnabled = b; }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using PdfEdit.Drawing;
+using PdfEdit.Pdf;
+using PdfEdit.Pdf.Advanced;
+
+internal sealed class PageImportContext
+{
+    // 内部私有变量
+    private readonly PdfFormXObject[] formXObjects;
+    private readonly PdfDocument targetDocument;
+    private readonly PdfDocument.xg sourceDocumentHandle;
+    private readonly Dictionary<string, PdfReference> references = new Dictionary<string, PdfReference>();
+
+    // 构造函数
+    public PageImportContext(PdfDocument targetDocument, PdfDocument sourceDocument)
+    {
+        if (targetDocument == null)
+        {
+            throw new ArgumentNullException(ResourceStrings.dqn(-1508990780));
+        }
+
+        if (sourceDocument == null)
+        {
+            throw new ArgumentNullException(ResourceStrings.dqn(-1508990769));
+        }
+
+        this.targetDocument = targetDocument;
+        this.sourceDocumentHandle = sourceDocument.iap();
+        this.formXObjects = new PdfFormXObject[sourceDocument.PageCount];
+    }
+
+    // 方法
+    public PdfDocument GetTargetDocument()
+    {
+        return this.targetDocument;
+    }
+
+    public PdfDocument GetSourceDocument()
+    {
+        var alive = this.sourceDocumentHandle.ibb();
+        PdfDocument result;
+        if (!alive)
+        {
+            result = null;
+        }
+        else
+        {
+            result = this.sourceDocumentHandle.ibc();
+        }
+
+        return result;
+    }
+
+    public PdfFormXObject GetFormXObject(int pageNumber)
+    {
+        return this.formXObjects[pageNumber - 1];
+    }
+
+    public void SetFormXObject(int pageNumber, PdfFormXObject formXObject)
+    {
+        this.formXObjects[pageNumber - 1] = formXObject;
+    }
+
+    public bool ContainsReference(PdfObjectID objectId)
+    {
+        return this.references.ContainsKey(objectId.ToString());
+    }
+
+    public void AddReference(PdfObjectID objectId, PdfReference reference)
+    {
+        this.references[objectId.ToString()] = reference;
+    }
+
+    // 索引器
+    [IndexerName("Reference")]
+    public PdfReference this[PdfObjectID objectId] => this.references[objectId.ToString()];
+}

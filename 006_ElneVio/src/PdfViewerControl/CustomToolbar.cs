@@ -1,0 +1,2561 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using PdfViewerNet;
+using ElneVio;
+using System.Threading;
+
+namespace PdfViewerControl
+{
+    internal partial class CustomToolbar : UserControl
+    {
+        #region Fields
+
+        private EventHandler<PdfPrint.DocumentPrintBeginEventArgs> documentPrintBeginHandler;
+        private EventHandler<PdfPrint.DocumentPrintEndEventArgs> documentPrintEndHandler;
+        private EventHandler<PdfPrint.DocumentPrintPageEventArgs> documentPrintPageBeginHandler;
+        private EventHandler<PdfPrint.DocumentPrintPageEventArgs> documentPrintPageEndHandler;
+        private EventHandler<DocumentSavedEventArgs> documentSavedHandler;
+        private EventHandler<FoundTextEventArgs> foundTextHandler;
+        private EventHandler<NotFoundTextEventArgs> notFoundTextHandler;
+        private Color toolbarColor;
+        private bool showToolTips;
+        private PdfPrint pdfPrint;
+        private bool showBookmarks;
+        private bool extraFlag;
+        private bool disablePrinting;
+        private int hostLeft;
+        private int hostTop;
+        private int hostWidth;
+        private int hostHeight;
+        private static CustomMessageBox messageBox;
+        private static CustomProgress progressDialog;
+        private Class0.Enum0 licenseStatus;
+        private static PdfPrint.Status printStatus;
+        private System.Windows.Forms.Timer printTimer;
+        private PrinterSettings printerSettings;
+        private Image propertiesImage;
+        private Color selectColor;
+        private TWPDFViewer view;
+        private SplitContainer contentContainer;
+        private TreeView bookmarkView;
+        private PdfViewer parentControl;
+        private string initialOpenDirectory;
+        private string initialOpenFileName;
+        private string licenseName = "";
+        private string licenseKey = "";
+        private bool flagOption = true;
+        private List<Control> hiddenControls = new List<Control>();
+        private List<Control> excludedControls = new List<Control>();
+        private PageViewType pageViewType = PageViewType.Continuous;
+        private bool showZoom = true;
+        private bool showEmail = true;
+        private bool showSave = true;
+        private bool showPrint = true;
+        private bool showOpen = true;
+        private bool showPageNavigation = true;
+        private bool showRotate = true;
+        private bool showPageViewType = true;
+        private bool showVisitedPages = true;
+        private bool showSearch = true;
+        private bool showBookmarkButton = true;
+        private bool showDocumentInfo = true;
+        private int printCurrentPage = 1;
+        private int printTotalPages = 1;
+
+        #endregion
+
+        public CustomToolbar()
+        {
+            InitializeComponent();
+        }
+
+        #region Public events
+        #region Event_0
+
+        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> Event_0
+        {
+            add
+            {
+                EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventHandler = this.documentPrintBeginHandler;
+                EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintBeginEventArgs>>(ref this.documentPrintBeginHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventHandler = this.documentPrintBeginHandler;
+                EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintBeginEventArgs>>(ref this.documentPrintBeginHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_1
+
+        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> Event_1
+        {
+            add
+            {
+                EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventHandler = this.documentPrintEndHandler;
+                EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintEndEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintEndEventArgs>>(ref this.documentPrintEndHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventHandler = this.documentPrintEndHandler;
+                EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintEndEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintEndEventArgs>>(ref this.documentPrintEndHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_2
+
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_2
+        {
+            add
+            {
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageBeginHandler;
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintPageEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintPageEventArgs>>(ref this.documentPrintPageBeginHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageBeginHandler;
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintPageEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintPageEventArgs>>(ref this.documentPrintPageBeginHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_3
+
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_3
+        {
+            add
+            {
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageEndHandler;
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintPageEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintPageEventArgs>>(ref this.documentPrintPageEndHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageEndHandler;
+                EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<PdfPrint.DocumentPrintPageEventArgs> value2 = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PdfPrint.DocumentPrintPageEventArgs>>(ref this.documentPrintPageEndHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_4
+
+        /// <summary>
+        /// Event raised when document has been successfully saved
+        /// </summary>
+        public event EventHandler<DocumentSavedEventArgs> Event_4
+        {
+            add
+            {
+                EventHandler<DocumentSavedEventArgs> eventHandler = this.documentSavedHandler;
+                EventHandler<DocumentSavedEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<DocumentSavedEventArgs> value2 = (EventHandler<DocumentSavedEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<DocumentSavedEventArgs>>(ref this.documentSavedHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<DocumentSavedEventArgs> eventHandler = this.documentSavedHandler;
+                EventHandler<DocumentSavedEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<DocumentSavedEventArgs> value2 = (EventHandler<DocumentSavedEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<DocumentSavedEventArgs>>(ref this.documentSavedHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_5
+
+        /// <summary>
+        /// Event raised when matched text has been found
+        /// </summary>
+        public event EventHandler<FoundTextEventArgs> Event_5
+        {
+            add
+            {
+                EventHandler<FoundTextEventArgs> eventHandler = this.foundTextHandler;
+                EventHandler<FoundTextEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<FoundTextEventArgs> value2 = (EventHandler<FoundTextEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<FoundTextEventArgs>>(ref this.foundTextHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<FoundTextEventArgs> eventHandler = this.foundTextHandler;
+                EventHandler<FoundTextEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<FoundTextEventArgs> value2 = (EventHandler<FoundTextEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<FoundTextEventArgs>>(ref this.foundTextHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #region Event_6
+
+        /// <summary>
+        /// Event raised when match text has not been found
+        /// </summary>
+        public event EventHandler<NotFoundTextEventArgs> Event_6
+        {
+            add
+            {
+                EventHandler<NotFoundTextEventArgs> eventHandler = this.notFoundTextHandler;
+                EventHandler<NotFoundTextEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<NotFoundTextEventArgs> value2 = (EventHandler<NotFoundTextEventArgs>)Delegate.Combine(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<NotFoundTextEventArgs>>(ref this.notFoundTextHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<NotFoundTextEventArgs> eventHandler = this.notFoundTextHandler;
+                EventHandler<NotFoundTextEventArgs> eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler<NotFoundTextEventArgs> value2 = (EventHandler<NotFoundTextEventArgs>)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<NotFoundTextEventArgs>>(ref this.notFoundTextHandler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+
+        #endregion
+        #endregion
+
+        #region Public properties
+        #region Color_0
+
+        [Category("Appearance")]
+        public Color Color_0
+        {
+            get
+            {
+                return this.toolbarColor;
+            }
+            set
+            {
+                this.toolbarColor = value;
+            }
+        }
+
+        #endregion
+        #region Properties
+
+        [Browsable(false)]
+        public Image Properties
+        {
+            get
+            {
+                return this.propertiesImage;
+            }
+            private set
+            {
+                this.propertiesImage = value;
+            }
+        }
+
+        #endregion
+        #region SelectColor
+
+        [Category("Appearance")]
+        public Color SelectColor
+        {
+            get
+            {
+                return this.selectColor;
+            }
+            set
+            {
+                this.selectColor = value;
+            }
+        }
+
+        #endregion
+        #region Boolean_0
+
+        [Browsable(false)]
+        public bool Boolean_0
+        {
+            get { return this.cddZoom.Value.Equals(this.cddZoom.FitToPage); }
+        }
+
+        #endregion
+        #region String_0
+
+        [Browsable(false)]
+        public String String_0
+        {
+            get { return this.cddZoom.FitToPage; }
+            set { this.cddZoom.FitToPage = value; }
+        }
+
+        #endregion
+        #region Boolean_1
+
+        [Browsable(false)]
+        public bool Boolean_1
+        {
+            get
+            {
+                return this.showToolTips;
+            }
+            set
+            {
+                if (this.showToolTips == value)
+                {
+                    return;
+                }
+                this.showToolTips = value;
+                UpdateToolTips();
+            }
+        }
+
+        private void UpdateToolTips()
+        {
+            if (this.showToolTips)
+            {
+                toolTip.SetToolTip(this.btnBookmark, Class279.Dictionary_2["SHOW_BOOKMARK"]);
+                toolTip.SetToolTip(this.btnDocumentInfo, Class279.Dictionary_2["DOCUMENT_INFORMATION"]);
+                toolTip.SetToolTip(this.btnCounterClockwise, Class279.Dictionary_2["ROTATE_COUNTER_CLOCKWISE"]);
+                toolTip.SetToolTip(this.btnClockwise, Class279.Dictionary_2["ROTATE_CLOCKWISE"]);
+                toolTip.SetToolTip(this.btnNextView, Class279.Dictionary_2["NEXT_VISITED_PAGE"]);
+                toolTip.SetToolTip(this.btnPreviousView, Class279.Dictionary_2["PREVIOUS_VISITED_PAGE"]);
+                toolTip.SetToolTip(this.btnPreviousPage, Class279.Dictionary_2["PREVIOUS_PAGE"]);
+                toolTip.SetToolTip(this.btnNextPage, Class279.Dictionary_2["NEXT_PAGE"]);
+                toolTip.SetToolTip(this.btnMultiPage, Class279.Dictionary_2["MULTI_PAGE_VIEW"]);
+                toolTip.SetToolTip(this.btnSinglePage, Class279.Dictionary_2["SINGLE_PAGE_VIEW"]);
+                toolTip.SetToolTip(this.btnZoomOut, Class279.Dictionary_2["ZOOM_OUT"]);
+                toolTip.SetToolTip(this.btnZoomIn, Class279.Dictionary_2["ZOOM_IN"]);
+                toolTip.SetToolTip(this.btnPrint, Class279.Dictionary_2["PRINT_PDF_DOCUMENT"]);
+                toolTip.SetToolTip(this.btnOpen, Class279.Dictionary_2["OPEN_PDF_DOCUMENT"]);                
+                toolTip.SetToolTip(this.btnSave, Class279.Dictionary_2["SAVE_PDF_DOCUMENT"]);
+                toolTip.SetToolTip(this.btnEmail, Class279.Dictionary_2["EMAIL_PDF_DOCUMENT"]);
+            }
+            else { toolTip.RemoveAll(); }
+        }
+
+        #endregion
+        #region Single_0
+
+        [Browsable(false)]
+        public float Single_0
+        {
+            get
+            {
+                try
+                {
+                    return float.Parse(this.cddZoom.Value.Replace("%", ""));
+                }
+                catch
+                {
+                    return 0;
+                }
+            }
+            set
+            {
+                if (value == 0)
+                {
+                    return;
+                }
+                this.cddZoom.Value = value.ToString() + "%";
+            }
+        }
+
+        #endregion
+
+        public void method_1()
+        {
+            this.customSearchField1.method_1();
+        }
+
+        public void method_2()
+        {
+            this.cddZoom.Focus();
+        }
+
+        public void method_3()
+        {
+            this.ctbPageNumber.Focus();
+        }
+
+        public void method_4()
+        {
+            this.customSearchField1.method_0();
+        }
+
+        #region PdfPrint_0
+
+        /// <summary>
+        /// Gets or sets PdfPrint object used for printing PDF documents
+        /// </summary>
+        [Browsable(false)]
+        public PdfPrint PdfPrint_0
+        {
+            get
+            {
+                if (this.pdfPrint == null)
+                {
+                    this.pdfPrint = new PdfPrint(licenseName, licenseKey);
+                    this.pdfPrint.DocumentPrintBegin += new EventHandler<PdfPrint.DocumentPrintBeginEventArgs>(pdfPrint_DocumentPrintBegin);
+                    this.pdfPrint.DocumentPrintEnd += new EventHandler<PdfPrint.DocumentPrintEndEventArgs>(pdfPrint_DocumentPrintEnd);
+                    this.pdfPrint.DocumentPrintPageBegin += new EventHandler<PdfPrint.DocumentPrintPageEventArgs>(pdfPrint_DocumentPrintPageBegin);
+                    this.pdfPrint.DocumentPrintPageEnd += new EventHandler<PdfPrint.DocumentPrintPageEventArgs>(pdfPrint_DocumentPrintPageEnd);
+                }
+                return this.pdfPrint;
+            }
+            set
+            {
+                this.pdfPrint = value;
+            }
+        }
+
+        #endregion
+        #region View
+
+        /// <summary>
+        /// Gets or sets the view object (used in CustomToolbar control for viewing PDF docuemnts)
+        /// </summary>
+        [Browsable(false)]
+        public TWPDFViewer View
+        {
+            get
+            {
+                return this.view;
+            }
+            set
+            {
+                this.view = value;
+            }
+        }
+
+        #endregion
+        #region ContentContainer
+
+        /// <summary>
+        /// Gets or sets the SplitContainer that holds BookmarkView and View classed
+        /// </summary>
+        [Browsable(false)]
+        public SplitContainer ContentContainer
+        {
+            get
+            {
+                return this.contentContainer;
+            }
+            set
+            {
+                this.contentContainer = value;
+            }
+        }
+
+        #endregion
+        #region BookmarkView
+
+        /// <summary>
+        /// Gets or sets the tree view object that contains documents bookmarks
+        /// </summary>
+        [Browsable(false)]
+        public TreeView BookmarkView
+        {
+            get
+            {
+                return this.bookmarkView;
+            }
+            set
+            {
+                this.bookmarkView = value;
+            }
+        }
+
+        #endregion
+        #region ParentControl
+
+        /// <summary>
+        /// Get or sets the parent object i.e. PdfViewer
+        /// </summary>
+        [Browsable(false)]
+        public PdfViewer ParentControl
+        {
+            get
+            {
+                return this.parentControl;
+            }
+            set
+            {
+                this.parentControl = value;
+            }
+        }
+
+        #endregion
+        #region Boolean_2
+
+        [Browsable(false)]
+        public bool Boolean_2
+        {
+            get
+            {
+                return this.showBookmarks;
+            }
+            set
+            {
+                if (this.showBookmarks == value)
+                {
+                    return;
+                }
+                bool flag = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
+                bool flag2 = !(value && flag);
+                bool flag3 = flag2 != this.ContentContainer.Panel1Collapsed;
+                if (flag)
+                {
+                    if(value && this.BookmarkView.Nodes.Count == 0)
+                    {
+                        foreach (PdfBookmark pdfBookmark in this.View.PdfBookmarkCollection_0)
+                        {
+                            this.AddBookmark(pdfBookmark);
+                        }
+                    }
+                }
+                if (flag3)
+                {
+                    this.ContentContainer.Panel1Collapsed = flag2;
+                    this.ParentControl.method_18();
+                }
+                this.showBookmarks = (value && flag && btnBookmark.Enabled);
+                if (this.showBookmarks)
+                {
+                    BackgroundImageChange(this.btnBookmark, "focus");
+                    if (this.ContentContainer.Panel1Collapsed == this.showBookmarks)
+                    {
+                        this.ContentContainer.Panel1Collapsed = !this.showBookmarks;
+                    }
+                    return;
+                }
+                else
+                {
+                    BackgroundImageChange(this.btnBookmark, btnBookmark.Enabled ? "default" : "disabled");
+                }
+                
+            }
+        }
+
+        #endregion
+        #region Boolean_3
+
+        public bool Boolean_3
+        {
+            get { return this.flagOption; }
+            set { this.flagOption = value; }
+        }
+        #endregion
+        #region Boolean_4
+
+        public bool Boolean_4
+        {
+            get
+            {
+                return this.extraFlag;
+            }
+            set
+            {
+                this.extraFlag = value;
+            }
+        }
+
+        #endregion
+        #region DisableDocumentPrinting
+
+        public bool Boolean_5
+        {
+            get
+            {
+                return this.disablePrinting;
+            }
+            set
+            {
+                this.disablePrinting = value;
+
+                this.btnPrint.Enabled = !value && this.View != null && this.View.Boolean_6;
+            }
+        }
+
+        #endregion
+        #endregion
+
+        #region Event raesing methods
+
+        /// <summary>
+        /// Raises the Event_4 event
+        /// </summary>
+        /// <param name="e">A PdfViewerNet.DocumentSavedEventArgs that contains the event data</param>
+        protected virtual void OnDocumentSaved(DocumentSavedEventArgs e)
+        {
+            EventHandler<DocumentSavedEventArgs> eventHandler = this.documentSavedHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+        #endregion
+
+        #region Private methods
+
+        private void View_CurrentPageChanged(object sender, CurrentPageEventArgs e)
+        {
+            if (e.CurrentPage > 0 && e.CurrentPage <= this.View.Int32_1)
+            {
+                this.ctbPageNumber.Value = e.CurrentPage.ToString();
+
+                btnPreviousPage.Enabled = e.CurrentPage > 1 ? true : false;
+                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1 ? true : false;
+
+                btnPreviousView.Enabled = !View.method_50();
+                btnNextView.Enabled = !View.method_51();
+            }
+        }
+
+        private void CustomToolbar_Paint(object sender, PaintEventArgs e)
+        {
+
+        }
+
+        public void method_6()
+        {            
+            this.method_20();
+            this.UpdateToolTips();
+            if (this.View != null)
+            {
+                this.View.method_1();
+            }
+        }
+
+        List<Control> GetFittingControls(int minimumStage)
+        {
+            List<Control> list = new List<Control>();
+            foreach (Control control in this.Controls)
+            {
+                if (this.excludedControls.Contains(control) || (!control.Visible && !this.hiddenControls.Contains(control)))
+                {
+                    continue;
+                }
+
+                string tagValue = control.Tag != null ? control.Tag.ToString() : "";
+                int stagePosition = 9;
+                if (!string.IsNullOrEmpty(tagValue))
+                {
+                    try
+                    {
+                        var arr = tagValue.Split('|');
+                        string stage = arr[1];
+                        stagePosition = int.Parse(stage);
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                if (stagePosition >= minimumStage)
+                {
+                    list.Add(control);
+                    this.hiddenControls.Remove(control);
+                    control.Visible = true;
+                    continue;
+                }
+
+                if (!this.hiddenControls.Contains(control))
+                {
+                    this.hiddenControls.Add(control);
+                    control.Visible = false;
+                    continue;
+                }
+            }
+            if (this.MeasureControlsWidth(list) > base.Width)
+            {
+                list = this.GetFittingControls(minimumStage + 1);
+            }
+            return list;
+        }
+
+        private int MeasureControlsWidth(List<Control> controls)
+        {
+            if (controls.Count == 0)
+            {
+                return 0;
+            }
+            controls.Sort((Control control1, Control control2) => (control1.Tag == null ? "" : control1.Tag.ToString()).CompareTo(control2.Tag == null ? "" : control2.Tag.ToString()));
+
+            int num = 12 + controls[0].Width;
+            for (int i = 1; i < controls.Count; i++)
+            {
+                int num2 = (controls[i] is Label) ? 2 : 12;
+                num += num2;
+
+                if (controls[i] is Label)
+                {
+                    num += (int)(controls[i].CreateGraphics().MeasureString(controls[i].Text, controls[i].Font).Width);
+                }
+                else
+                {
+                    num += controls[i].Width;
+                }
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// Method that positions all controls within parent controls
+        /// </summary>
+        public void method_9()
+        {
+            if (base.Parent == null)
+            {
+                return;
+            }
+            if (base.Parent.Width < base.Width)
+            {
+                base.Width = base.Parent.Width;
+            }
+            if (this.Controls.Count == 0)
+            {
+                return;
+            }
+            List<Control> controls = this.GetFittingControls(1);
+            if (controls.Count == 0)
+            {
+                base.Refresh();
+                return;
+            }
+            List<Control> list = new List<Control>();
+            foreach (Control control in controls)
+            {
+                if (control.Visible && (control.Anchor & AnchorStyles.Right) != AnchorStyles.Right)
+                {
+                    list.Add(control);
+                }
+            }
+            if (list.Count == 0)
+            {
+                base.Refresh();
+                return;
+            }
+            list.Sort((Control control1, Control control2) => (control1.Tag == null ? "" : control1.Tag.ToString()).CompareTo(control2.Tag == null ? "" : control2.Tag.ToString()));
+
+            list[0].Location = new Point(12, list[0].Location.Y);
+            for (int i = 1; i < list.Count; i++)
+            {
+                int num = (list[i] is Label) ? 2 : 12;
+
+                int num2 = list[i - 1].Right;
+
+                if (list[i - 1] is Label)
+                {
+                    num2 = list[i - 1].Left + (int)(list[i - 1].CreateGraphics().MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
+                }
+                list[i].Location = new Point(num2 + num, list[i].Location.Y);                
+            }
+            list = new List<Control>();
+            foreach (Control control2 in controls)
+            {
+                if (control2.Visible && (control2.Anchor & AnchorStyles.Right) == AnchorStyles.Right)
+                {
+                    list.Add(control2);
+                }
+            }
+            if (list.Count == 0)
+            {
+                base.Refresh();
+                return;
+            }
+            list.Sort((Control control1, Control control2) => (control2.Tag == null ? "" : control2.Tag.ToString()).CompareTo(control1.Tag == null ? "" : control1.Tag.ToString()));
+
+            int num3 = base.Width - 12 - list[0].Width;
+            list[0].Location = new Point(num3, list[0].Location.Y);
+            for (int j = 1; j < list.Count; j++)
+            {
+                int num4 = list[j - 1].Left;
+                num3 = num4 - 12 - list[j].Width;
+                
+                list[j].Location = new Point(num3, list[j].Location.Y);
+            }
+
+            base.Refresh();
+        }
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Initializes control; Must be called prior opening any PDF docuemnt or once when using the form that holds PdfViewer control
+        /// </summary>
+        public void method_10()
+        {
+            if (this.View != null)
+            {
+                this.View.Toolbar = this;
+                this.UpdateButtonStates();
+
+                this.View.Event_3 += View_CurrentPageChanged;
+
+                cddZoom.method_8(this.View.method_4());
+
+                this.BookmarkView.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(BookmarkView_NodeMouseDoubleClick);
+
+                if (this.ParentForm == null)
+                {
+                    cddZoom.Height = cddZoom.Height - 2;
+                    ctbPageNumber.Height = ctbPageNumber.Height - 2;
+                    customSearchField1.Height = customSearchField1.Height - 2;
+                }
+            }
+
+            cddZoom.OriginalHeight = cddZoom.Height;
+            ctbPageNumber.OriginalHeight = ctbPageNumber.Height;
+
+            customSearchField1.Int32_0 = customSearchField1.Height;
+
+            if (Class279.smethod_3(this) != 96) //if DPI is not 96, adjust pages label
+            {
+                int minSize = (int)(16.0f * (Class279.smethod_3(this) / 96.0f));
+                lPages.Location = new Point(lPages.Location.X, (this.Height - minSize) / 2);
+            }
+            method_9();
+        }
+
+        private void CustomToolbar_Load(object sender, EventArgs e)
+        {
+            method_10();
+        }
+
+        /// <summary>
+        /// Gets or sets the initial directory of the open file dialog
+        /// </summary>
+        public String InitialOpenDirectory
+        {
+            get { return this.initialOpenDirectory; }
+            set { initialOpenDirectory = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the initial file name of the open file dialog
+        /// </summary> 
+        public string InitialOpenFileName
+        {
+            get { return this.initialOpenFileName; }
+            set { initialOpenFileName = value; }
+        }
+
+        private void BookmarkView_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            PdfBookmark bookmark = e.Node.Tag as PdfBookmark;
+            if (bookmark == null)
+            {
+                return;
+            }
+            this.method_18(bookmark.Destination.PageNumber);
+        }
+
+        public void method_12()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            if (this.View.method_32())
+            {
+                this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
+            }
+        }
+
+        [Browsable(false)]
+        public PageViewType PageViewType_0
+        {
+            get
+            {
+                return this.pageViewType;
+            }
+            set
+            {
+                if (this.pageViewType == value)
+                {
+                    return;
+                }
+                this.pageViewType = value;
+                BackgroundImageChange(btnSinglePage, !btnSinglePage.Enabled ? "disabled" : (this.pageViewType == PageViewType.Single ? "focus" : "default"));
+                BackgroundImageChange(btnMultiPage, !btnMultiPage.Enabled ? "disabled" : (this.pageViewType == PageViewType.Continuous ? "focus" : "default"));
+                if (this.View == null)
+                {
+                    return;
+                }
+                this.View.method_42(value);
+            }
+        }
+
+        private void btnSinglePage_Click(object sender, EventArgs e)
+        {
+            this.PageViewType_0 = PageViewType.Single;
+        }
+
+        private void btnMultiPage_Click(object sender, EventArgs e)
+        {
+            this.PageViewType_0 = PageViewType.Continuous;
+        }
+
+        private PdfSaveFileStatus ShowSaveDialog()
+        {
+            SaveFileDialog saveFileDialog = new SaveFileDialog();
+            saveFileDialog.Filter = "PDF documents (*.pdf)|*.pdf";
+            if (!string.IsNullOrEmpty(this.View.String_0))
+            {
+                saveFileDialog.FileName = Path.GetFileName(this.View.String_0);
+            }
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
+            {
+                return this.method_27(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
+            }
+            return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, Class279.Dictionary_2["SAVE_WAS_CANCELLED"]);
+        }
+
+        private PdfOpenFileStatus ShowOpenDialog()
+        {
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.InitialDirectory = this.InitialOpenDirectory;
+            openFileDialog.FileName = this.InitialOpenFileName;
+            openFileDialog.Filter = "PDF documents (*.pdf)|*.pdf";
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            {
+                return this.method_26(openFileDialog.FileName, null, "", true, true);
+            }
+            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, Class279.Dictionary_2["LOAD_WAS_CANCELLED"]);
+        }
+
+        private void btnOpen_Click(object sender, EventArgs e)
+        {
+            this.ShowOpenDialog();
+        }
+
+        private void cddZoom_ValueChanged(object sender, EventArgs e)
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            float zoom = this.Single_0 / 100f;
+            if (this.View.Single_0 != zoom)
+            {
+                this.View.method_34(zoom);
+            }
+            btnZoomOut.Enabled = !this.View.Boolean_5;
+            btnZoomIn.Enabled = !this.View.Boolean_4;
+        }
+
+        public void method_16()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            if (this.View.method_33())
+            {
+                this.cddZoom.Value = (float)Math.Round(this.View.Single_0 * 100f, 2) + "%";
+            }
+        }
+
+        private void btnZoomOut_Click(object sender, EventArgs e)
+        {
+            method_16();
+        }
+
+        private void ctbPageNumber_ValueChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                int pageNumber = int.Parse(this.ctbPageNumber.Value);
+                if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
+                {
+                    this.method_18(pageNumber);
+                    Graphics graphics = this.CreateGraphics();
+                    SizeF size = graphics.MeasureString(this.ctbPageNumber.Value, this.ctbPageNumber.Font, 200);
+                    graphics.Dispose();
+                    int width = (int)size.Width;
+                    if (width > this.ctbPageNumber.Width)
+                    {
+                        this.ctbPageNumber.Width = (int)size.Width;
+                        this.method_9();
+                    }
+                }
+                else
+                {
+                    throw new ArgumentOutOfRangeException();
+                }
+            }
+            catch (Exception)
+            {
+                MessageBox.Show(Class279.Dictionary_2["INVALID_PAGE_NUMBER"], Class279.Dictionary_2["ERROR"], MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                this.ctbPageNumber.Value = this.View.Int32_0.ToString();
+            }
+        }
+
+        public void method_18(int pageNumber)
+        {
+            if (this.View != null)
+            {
+                if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
+                {
+                    this.View.method_52(pageNumber, true);
+                    this.ctbPageNumber.Value = pageNumber.ToString();
+                    btnPreviousPage.Enabled = pageNumber > 1;
+                    btnNextPage.Enabled = pageNumber < this.View.Int32_1;
+                    btnPreviousView.Enabled = !this.View.method_50();
+                    btnNextView.Enabled = !this.View.method_51();
+                }
+            }
+        }
+
+        private void btnPreviousPage_Click(object sender, EventArgs e)
+        {
+            this.method_18(this.View.Int32_0 - 1);
+        }
+
+        private void btnNextPage_Click(object sender, EventArgs e)
+        {
+            this.method_18(this.View.Int32_0 + 1);
+        }
+
+        public void method_19()
+        {
+            this.View.List_0.Clear();
+            this.View.List_0.Add(10f);
+            this.View.List_0.Add(25f);
+            this.View.List_0.Add(50f);
+            this.View.List_0.Add(75f);
+            this.View.List_0.Add(100f);
+            this.View.List_0.Add(125f);
+            this.View.List_0.Add(150f);
+            this.View.List_0.Add(175f);
+            this.View.List_0.Add(200f);
+            this.View.List_0.Add(400f);
+            this.View.List_0.Add(800f);
+            this.View.List_0.Add(1200f);
+            this.View.List_0.Add(2400f);
+            this.View.List_0.Add(3200f);
+            this.View.List_0.Add(6400f);
+        }
+
+        public void method_20()
+        {
+            this.method_19();
+            cddZoom.method_8(this.View.method_4());
+        }
+
+        public float method_21()
+        {
+            return this.View.method_3();
+        }
+
+        public float method_22()
+        {
+            return this.View.method_2();
+        }
+
+        public List<float> method_23()
+        {
+            return this.View.method_4();
+        }
+
+        public PdfOpenFileStatus method_24()
+        {
+            return this.ShowOpenDialog();
+        }
+
+        private PdfOpenFileStatus ValidateDocument(string fileName, byte[] data, string password = "")
+        {
+            if (string.IsNullOrEmpty(fileName) && data == null)
+            {
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["DOCUMENT_NOT_SET"]);
+            }
+            if (this.View == null)
+            {
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["VIEW_NOT_LOADED"]);
+            }
+            if (!string.IsNullOrEmpty(fileName))
+            {
+                if (!File.Exists(fileName))
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["FILE_DOESNT_EXIST"]);
+                }
+                if (!this.PdfPrint_0.IsSupportedFile(fileName))
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, Class279.Dictionary_2["INVALID_PDF_DOCUMENT"]);
+                }
+                if (!string.IsNullOrEmpty(password))
+                {
+                    if (!this.PdfPrint_0.IsValidPassword(fileName, password))
+                    {
+                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, Class279.Dictionary_2["INVALID_DOCUMENT_PASSWORD"]);
+                    }
+                }
+                else if (this.PdfPrint_0.IsPasswordProtected(fileName))
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, Class279.Dictionary_2["PASSWORD_REQUIRED"]);
+                }
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.SUCCESS, "");
+            }
+            if (data != null)
+            {
+                if (!this.PdfPrint_0.IsSupportedFile(data))
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, Class279.Dictionary_2["INVALID_PDF_DOCUMENT"]);
+                }
+                if (!string.IsNullOrEmpty(password))
+                {
+                    if (!this.PdfPrint_0.IsValidPassword(data, password))
+                    {
+                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, Class279.Dictionary_2["INVALID_DOCUMENT_PASSWORD"]);
+                    }
+                }
+                else if (this.PdfPrint_0.IsPasswordProtected(data))
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, Class279.Dictionary_2["PASSWORD_REQUIRED"]);
+                }
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.SUCCESS, "");
+            }
+            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["DOCUMENT_NOT_SET"]);
+        }
+
+        public PdfOpenFileStatus method_26(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
+        {
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument start " + fileName, Enum2.Debug);
+            PdfOpenFileStatus status = this.ValidateDocument(fileName, data, password);
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 1 ", Enum2.Debug);
+            if (status.Result != PdfOpenFileStatus.PdfOpenFileResult.SUCCESS && status.Result != PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired)
+            {
+                if (showErrors)
+                {
+                    MessageBox.Show(status.Status, Class279.Dictionary_2["OPEN_DOCUMENT_ERROR"]);
+                }
+                return status;
+            }
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 2 ", Enum2.Debug);
+            if (status.Result == PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired)
+            {
+                if (!askForPassword)
+                {
+                    return status;
+                }
+                PDFPasswordForm passwordForm = new PDFPasswordForm();
+                if (passwordForm.ShowDialog() == DialogResult.OK)
+                {
+                    password = passwordForm.String_0;
+                    bool validPassword = string.IsNullOrEmpty(fileName)
+                        ? this.PdfPrint_0.IsValidPassword(data, password)
+                        : this.PdfPrint_0.IsValidPassword(fileName, password);
+                    if (!validPassword)
+                    {
+                        status.Result = PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword;
+                        status.Status = Class279.Dictionary_2["INVALID_PASSWORD"];
+                        if (showErrors)
+                        {
+                            MessageBox.Show(status.Status, Class279.Dictionary_2["OPEN_DOCUMENT_ERROR"]);
+                        }
+                        return status;
+                    }
+                }
+                else
+                {
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, Class279.Dictionary_2["PASSWORD_NOT_ENTERED"]);
+                }
+            }
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 3 ", Enum2.Debug);
+            this.method_29();
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 4 ", Enum2.Debug);
+            string errorMessage = "";
+            Cursor previousCursor = this.Cursor;
+            this.Cursor = Cursors.WaitCursor;
+            this.View.Cursor = Cursors.WaitCursor;
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 5 ", Enum2.Debug);
+            bool opened = this.View.method_43(fileName, data, password, this.PageViewType_0, ref errorMessage, -1f);
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 6 ", Enum2.Debug);
+            this.Cursor = previousCursor;
+            this.View.Cursor = previousCursor;
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 7 ", Enum2.Debug);
+            if (!opened)
+            {
+                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8a ", Enum2.Debug);
+                status.Status = errorMessage;
+                status.Result = PdfOpenFileStatus.PdfOpenFileResult.Error;
+                if (showErrors)
+                {
+                    MessageBox.Show(status.Status, "Open Document Error");
+                }
+                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8b ", Enum2.Debug);
+                this.UpdateButtonStates();
+                lPages.Text = "/0";
+                this.ctbPageNumber.Value = "";
+                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8c ", Enum2.Debug);
+                this.method_9();
+                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8d ", Enum2.Debug);
+                return status;
+            }
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 9 ", Enum2.Debug);
+            this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
+            this.cddZoom.FitToPage = this.Single_0 + "%";
+            lPages.Text = "/" + this.View.Int32_1;
+            this.ctbPageNumber.Value = this.View.Int32_0.ToString();
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 10 ", Enum2.Debug);
+            this.UpdateButtonStates();
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 11 ", Enum2.Debug);
+            this.method_20();
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 12 ", Enum2.Debug);
+            if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
+            {
+                this.Boolean_2 = false;
+            }
+            if (this.Boolean_2 && this.ContentContainer.Panel1Collapsed)
+            {
+                this.Boolean_2 = false;
+                this.Boolean_2 = true;
+            }
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 13 ", Enum2.Debug);
+            this.method_9();
+            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 14 ", Enum2.Debug);
+            return status;
+        }
+
+        public PdfSaveFileStatus method_27(string sourceFileName, byte[] data, string targetFileName)
+        {
+            try
+            {
+                if (string.IsNullOrEmpty(targetFileName))
+                {
+                    return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Error, Class279.Dictionary_2["OUTPUT_FILE_NAME_NOT_SET"]);
+                }
+                if (!string.IsNullOrEmpty(sourceFileName))
+                {
+                    if (!targetFileName.Trim().ToUpper().Equals(sourceFileName.Trim().ToUpper()))
+                    {
+                        if (File.Exists(targetFileName))
+                        {
+                            File.Delete(targetFileName);
+                        }
+                        File.Copy(sourceFileName, targetFileName);
+                    }
+                }
+                else if (File.Exists(targetFileName))
+                {
+                    File.Delete(targetFileName);
+                }
+                if (data != null)
+                {
+                    File.WriteAllBytes(targetFileName, data);
+                }
+                this.OnDocumentSaved(new DocumentSavedEventArgs(sourceFileName, targetFileName));
+                this.View.String_0 = targetFileName;
+                return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.SUCCESS, Class279.Dictionary_2["FILE_IS_SAVED"]);
+            }
+            catch (Exception ex)
+            {
+                return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Error, ex.Message);
+            }
+        }
+
+        public PdfSaveFileStatus method_28()
+        {
+            return this.ShowSaveDialog();
+        }
+
+        public void method_29()
+        {
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument start ", Enum2.Debug);
+            if (this.View == null)
+            {
+                return;
+            }
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 1 ", Enum2.Debug);
+            this.View.method_41();
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 2 ", Enum2.Debug);
+            this.BookmarkView.Nodes.Clear();
+            lPages.Text = "/0";
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 3 ", Enum2.Debug);
+            this.cddZoom.method_7();
+            this.ctbPageNumber.Value = "";
+            this.customSearchField1.method_1();
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 4 ", Enum2.Debug);
+            this.UpdateButtonStates();
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 5 ", Enum2.Debug);
+            this.method_20();
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 6 ", Enum2.Debug);
+            this.ContentContainer.Panel1Collapsed = true;
+            this.method_9();
+            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 7 ", Enum2.Debug);
+        }
+
+        private void UpdateButtonStates()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.Boolean_5;
+            btnClockwise.Enabled = this.View.Boolean_6;
+            btnCounterClockwise.Enabled = this.View.Boolean_6;
+            btnBookmark.Enabled = this.View.Boolean_6 && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
+            btnDocumentInfo.Enabled = this.View.Boolean_6;
+            btnSinglePage.Enabled = this.View.Boolean_6;
+            btnMultiPage.Enabled = this.View.Boolean_6;
+            btnNextPage.Enabled = this.View.Boolean_6 && this.View.Int32_0 < this.View.Int32_1;
+            btnPreviousPage.Enabled = this.View.Boolean_6 && this.View.Int32_0 > 1;
+            btnNextView.Enabled = this.View.Boolean_6 && !this.View.method_51();
+            btnPreviousView.Enabled = this.View.Boolean_6 && !this.View.method_50();
+            btnZoomIn.Enabled = this.View.Boolean_6;
+            btnZoomOut.Enabled = this.View.Boolean_6;
+            cddZoom.Enabled = this.View.Boolean_6;
+            ctbPageNumber.Enabled = this.View.Boolean_6;
+            customSearchField1.Enabled = this.View.Boolean_6;
+            btnSave.Enabled = this.View.Boolean_6;
+            btnEmail.Enabled = this.View.Boolean_6;
+            if (this.View.Boolean_6)
+            {
+                lPages.ForeColor = Color.Black;
+                return;
+            }
+            lPages.ForeColor = Color.FromArgb(255, 158, 158, 158);
+        }
+
+        private void btnClockwise_Click(object sender, EventArgs e)
+        {
+            this.View.method_35(true);
+        }
+
+        private void btnCounterClockwise_Click(object sender, EventArgs e)
+        {
+            this.View.method_35(false);
+        }
+
+        private void btnPreviousView_Click(object sender, EventArgs e)
+        {
+            this.method_32();
+        }
+
+        private void btnNextView_Click(object sender, EventArgs e)
+        {
+            this.method_31();
+        }
+
+        public void method_31()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            this.View.method_49();
+            btnPreviousView.Enabled = !this.View.method_50();
+            btnNextView.Enabled = !this.View.method_51();
+            this.Refresh();
+        }
+
+        public void method_32()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            this.View.method_48();
+            btnPreviousView.Enabled = !this.View.method_50();
+            btnNextView.Enabled = !this.View.method_51();
+            this.Refresh();
+        }
+
+        private void AddBookmarkNode(PdfBookmark bookmark, TreeNode parentNode)
+        {
+            TreeNode node = new TreeNode(bookmark.Title);
+            node.Tag = bookmark;
+            parentNode.Nodes.Add(node);
+            if (bookmark.Children != null && bookmark.Children.Count > 0)
+            {
+                foreach (PdfBookmark child in bookmark.Children)
+                {
+                    this.AddBookmarkNode(child, node);
+                }
+            }
+        }
+
+        private void AddBookmark(PdfBookmark bookmark)
+        {
+            TreeNode node = new TreeNode(bookmark.Title);
+            node.Tag = bookmark;
+            if (bookmark.Children != null && bookmark.Children.Count > 0)
+            {
+                foreach (PdfBookmark child in bookmark.Children)
+                {
+                    this.AddBookmarkNode(child, node);
+                }
+            }
+            this.BookmarkView.Nodes.Add(node);
+        }
+
+        private void btnBookmark_Click(object sender, EventArgs e)
+        {
+            this.Boolean_2 = !this.Boolean_2;
+        }
+
+        public void method_35()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            separatorOpenPrint.Focus();
+            btnDocumentInfo.BackgroundImage = Class315.documentinfo_hover;
+            DocumentInfoForm documentInfoForm = new DocumentInfoForm(this.View);
+            documentInfoForm.ShowDialog();
+            btnDocumentInfo.BackgroundImage = Class315.documentinfo_default;
+            btnDocumentInfo.Focus();
+        }
+
+        private void btnDocumentInfo_Click(object sender, EventArgs e)
+        {
+            this.method_35();
+        }
+
+        private void SetControlAllowed(Control control, bool allowed)
+        {
+            if (allowed && this.excludedControls.Contains(control))
+            {
+                this.excludedControls.Remove(control);
+            }
+            if (!allowed && !this.excludedControls.Contains(control))
+            {
+                this.excludedControls.Add(control);
+            }
+        }
+
+        private void CustomToolbar_MouseClick(object sender, MouseEventArgs e)
+        {
+            separatorOpenPrint.Focus();
+        }
+
+        public bool Boolean_6
+        {
+            get { return this.showZoom; }
+            set
+            {
+                if (this.showZoom == value)
+                {
+                    return;
+                }
+                this.showZoom = value;
+                btnZoomIn.Visible = value;
+                btnZoomOut.Visible = value;
+                cddZoom.Visible = value;
+                separatorZoom.Visible = value;
+                SetControlAllowed(btnZoomIn, value);
+                SetControlAllowed(btnZoomOut, value);
+                SetControlAllowed(cddZoom, value);
+                SetControlAllowed(separatorZoom, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_7
+        {
+            get { return this.showEmail; }
+            set
+            {
+                if (this.showEmail == value)
+                {
+                    return;
+                }
+                this.showEmail = value;
+                btnEmail.Visible = value;
+                SetControlAllowed(btnEmail, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_8
+        {
+            get { return this.showSave; }
+            set
+            {
+                if (this.showSave == value)
+                {
+                    return;
+                }
+                this.showSave = value;
+                btnSave.Visible = value;
+                SetControlAllowed(btnSave, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_9
+        {
+            get { return this.showPrint; }
+            set
+            {
+                if (this.showPrint == value)
+                {
+                    return;
+                }
+                this.showPrint = value;
+                btnPrint.Visible = value;
+                separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
+                SetControlAllowed(btnPrint, value);
+                SetControlAllowed(separatorOpenPrint, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_10
+        {
+            get { return this.showOpen; }
+            set
+            {
+                if (this.showOpen == value)
+                {
+                    return;
+                }
+                this.showOpen = value;
+                btnOpen.Visible = value;
+                separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
+                SetControlAllowed(btnOpen, value);
+                SetControlAllowed(separatorOpenPrint, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_11
+        {
+            get { return this.showPageNavigation; }
+            set
+            {
+                if (this.showPageNavigation == value)
+                {
+                    return;
+                }
+                this.showPageNavigation = value;
+                ctbPageNumber.Visible = value;
+                lPages.Visible = value;
+                btnPreviousPage.Visible = value;
+                btnNextPage.Visible = value;
+                separatorPages.Visible = value;
+                SetControlAllowed(ctbPageNumber, value);
+                SetControlAllowed(lPages, value);
+                SetControlAllowed(btnPreviousPage, value);
+                SetControlAllowed(btnNextPage, value);
+                SetControlAllowed(separatorPages, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_12
+        {
+            get { return this.showRotate; }
+            set
+            {
+                if (this.showRotate == value)
+                {
+                    return;
+                }
+                this.showRotate = value;
+                btnClockwise.Visible = value;
+                btnCounterClockwise.Visible = value;
+                separatorRotate.Visible = value;
+                SetControlAllowed(btnClockwise, value);
+                SetControlAllowed(btnCounterClockwise, value);
+                SetControlAllowed(separatorRotate, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_13
+        {
+            get { return this.showPageViewType; }
+            set
+            {
+                if (this.showPageViewType == value)
+                {
+                    return;
+                }
+                this.showPageViewType = value;
+                btnMultiPage.Visible = value;
+                btnSinglePage.Visible = value;
+                separatorPageViewType.Visible = value;
+                SetControlAllowed(btnMultiPage, value);
+                SetControlAllowed(btnSinglePage, value);
+                SetControlAllowed(separatorPageViewType, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_14
+        {
+            get { return this.showVisitedPages; }
+            set
+            {
+                if (this.showVisitedPages == value)
+                {
+                    return;
+                }
+                this.showVisitedPages = value;
+                btnPreviousView.Visible = value;
+                btnNextView.Visible = value;
+                separatorVisited.Visible = value;
+                SetControlAllowed(btnPreviousView, value);
+                SetControlAllowed(btnNextView, value);
+                SetControlAllowed(separatorVisited, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_15
+        {
+            get { return this.showSearch; }
+            set
+            {
+                if (this.showSearch == value)
+                {
+                    return;
+                }
+                this.showSearch = value;
+                customSearchField1.Visible = value;
+                separatorSearch.Visible = value;
+                SetControlAllowed(customSearchField1, value);
+                SetControlAllowed(separatorSearch, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_16
+        {
+            get { return this.showBookmarkButton; }
+            set
+            {
+                if (this.showBookmarkButton == value)
+                {
+                    return;
+                }
+                this.showBookmarkButton = value;
+                btnBookmark.Visible = value;
+                SetControlAllowed(btnBookmark, value);
+                method_9();
+            }
+        }
+
+        public bool Boolean_17
+        {
+            get { return this.showDocumentInfo; }
+            set
+            {
+                if (this.showDocumentInfo == value)
+                {
+                    return;
+                }
+                this.showDocumentInfo = value;
+                btnDocumentInfo.Visible = value;
+                SetControlAllowed(btnDocumentInfo, value);
+                method_9();
+            }
+        }
+
+        public void method_37()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            if (this.ParentControl.Visible)
+            {
+                Thread thread = new Thread(new ThreadStart(this.ShowSelectAllProgress));
+                thread.Start();
+                SetCursor(Cursors.WaitCursor);
+                while (progressDialog == null || !progressDialog.Visible)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            this.method_38();
+            for (int page = 1; page <= this.View.Int32_1; page++)
+            {
+                if (this.ParentControl.Visible)
+                {
+                    if (!progressDialog.Visible)
+                    {
+                        this.method_38();
+                        SetCursor(Cursors.Arrow);
+                        return;
+                    }
+                    progressDialog.Int32_0 = page;
+                }
+                this.View.method_6(page);
+            }
+            if (this.ParentControl.Visible)
+            {
+                if (progressDialog.Visible)
+                {
+                    progressDialog.method_1();
+                }
+                SetCursor(Cursors.Arrow);
+            }
+        }
+
+        public void method_38()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            this.View.method_8();
+        }
+
+        public void method_39()
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            this.View.method_11();
+        }
+
+        public void method_40(bool clockwise)
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            this.View.method_35(clockwise);
+        }
+
+        public void method_41(int left, int top)
+        {
+            this.hostLeft = left;
+            this.hostTop = top;
+        }
+
+        public void method_42(int width, int height)
+        {
+            this.hostWidth = width;
+            this.hostHeight = height;
+        }
+
+        private void PrepareProgress()
+        {
+            if (progressDialog == null)
+            {
+                progressDialog = new CustomProgress();
+            }
+            if (this.ParentForm != null)
+            {
+                progressDialog.Location = new Point(this.ParentForm.Width - progressDialog.Width - 40 + this.ParentForm.Location.X, this.ParentForm.Height - progressDialog.Height - 30 + this.ParentForm.Location.Y);
+            }
+            else if (this.hostWidth != 0 && this.hostHeight != 0)
+            {
+                progressDialog.Location = new Point(this.hostWidth - progressDialog.Width - 40 + this.hostLeft, this.hostHeight - progressDialog.Height - 30 + this.hostTop);
+            }
+            progressDialog.Color_0 = this.Color_0;
+        }
+
+        private void ShowSearchNextProgress()
+        {
+            PrepareProgress();
+            progressDialog.String_0 = Class279.Dictionary_2["SEARCH_PROGRESS"];
+            progressDialog.Int32_0 = this.View.Int32_3;
+            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.ShowDialog();
+        }
+
+        private void ShowSearchPreviousProgress()
+        {
+            PrepareProgress();
+            progressDialog.String_0 = Class279.Dictionary_2["SEARCH_PROGRESS"];
+            progressDialog.Int32_0 = 1;
+            progressDialog.Int32_1 = this.View.Int32_3;
+            progressDialog.ShowDialog();
+        }
+
+        private void ShowSelectAllProgress()
+        {
+            PrepareProgress();
+            progressDialog.String_0 = Class279.Dictionary_2["SELECT_ALL_TEXT_PROGRESS"];
+            progressDialog.Int32_0 = 1;
+            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.ShowDialog();
+        }
+
+        private void ShowPrintingProgress()
+        {
+            PrepareProgress();
+            progressDialog.String_0 = Class279.Dictionary_2["PRINTING_PROGRESS"];
+            progressDialog.Int32_0 = this.printCurrentPage;
+            progressDialog.Int32_1 = this.printTotalPages;
+            progressDialog.ShowDialog();
+        }
+
+        private void SetCursor(Cursor cursor)
+        {
+            this.Cursor = cursor;
+            this.View.Cursor = cursor;
+            this.ParentControl.Cursor = cursor;
+        }
+
+        public void method_49(string text, bool matchCase, bool wholeWord)
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            int currentPage = 0;
+            if (!int.TryParse(this.ctbPageNumber.Value, out currentPage))
+            {
+                return;
+            }
+            this.View.Int32_3 = currentPage;
+            if (this.ParentControl.Visible)
+            {
+                SetCursor(Cursors.WaitCursor);
+                Thread thread = new Thread(new ThreadStart(this.ShowSearchNextProgress));
+                thread.Start();
+                while (progressDialog == null || !progressDialog.Visible)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            if (this.View.Int32_2 == int.MaxValue)
+            {
+                this.View.Int32_2 = -1;
+            }
+            do
+            {
+                if (this.ParentControl.Visible && !progressDialog.Visible)
+                {
+                    SetCursor(Cursors.Arrow);
+                    return;
+                }
+                this.View.Int32_2 = this.View.method_27(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                if (this.View.Int32_2 == -1)
+                {
+                    this.View.Int32_3 += 1;
+                    if (this.ParentControl.Visible)
+                    {
+                        if (!progressDialog.Visible)
+                        {
+                            SetCursor(Cursors.Arrow);
+                            return;
+                        }
+                        progressDialog.Int32_0 = this.View.Int32_3;
+                    }
+                }
+                else
+                {
+                    if (this.View.Int32_3 != currentPage)
+                    {
+                        int position = this.View.Int32_2;
+                        this.ctbPageNumber.Value = this.View.Int32_3.ToString();
+                        currentPage = this.View.Int32_3;
+                        this.method_18(this.View.Int32_3);
+                        this.View.Int32_3 = this.View.Int32_0;
+                        this.View.Int32_2 = position;
+                    }
+                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, true, this.View.Int32_3, false);
+                    OnFoundText(foundArgs);
+                    if (!foundArgs.AvoidHighlight)
+                    {
+                        this.View.method_29(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                    }
+                    else
+                    {
+                        this.View.method_30();
+                    }
+                    if (this.ParentControl.Visible)
+                    {
+                        if (!progressDialog.Visible)
+                        {
+                            SetCursor(Cursors.Arrow);
+                            return;
+                        }
+                        progressDialog.method_1();
+                    }
+                }
+            }
+            while (this.View.Int32_2 == -1 && this.View.Int32_3 <= this.View.Int32_1);
+
+            if (this.ParentControl.Visible)
+            {
+                SetCursor(Cursors.Arrow);
+                if (progressDialog.Visible)
+                {
+                    progressDialog.method_1();
+                }
+            }
+            if (this.View.Int32_2 == -1)
+            {
+                this.View.method_31();
+                this.View.method_46();
+                NotFoundTextEventArgs notFoundArgs = new NotFoundTextEventArgs(text, matchCase, wholeWord, true, false);
+                OnNotFoundText(notFoundArgs);
+                if (notFoundArgs.AvoidDisplayingDialog)
+                {
+                    this.View.method_30();
+                    return;
+                }
+                if (this.ParentForm != null)
+                {
+                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+                    return;
+                }
+                if (messageBox == null)
+                {
+                    messageBox = new CustomMessageBox();
+                }
+                if (this.hostWidth != 0 && this.hostHeight != 0)
+                {
+                    messageBox.Location = new Point((this.hostWidth - messageBox.Width) / 2 + this.hostLeft, (this.hostHeight - messageBox.Height) / 2 + this.hostTop);
+                }
+                messageBox.String_0 = Class279.Dictionary_2["TEXT_NOT_FOUND"];
+                messageBox.BringToFront();
+                messageBox.ShowDialog();
+            }
+        }
+
+        public void method_50(string text, bool matchCase, bool wholeWord)
+        {
+            if (this.View == null)
+            {
+                return;
+            }
+            int currentPage = 0;
+            if (!int.TryParse(this.ctbPageNumber.Value, out currentPage))
+            {
+                return;
+            }
+            this.View.Int32_3 = currentPage;
+            if (this.ParentControl.Visible)
+            {
+                SetCursor(Cursors.WaitCursor);
+                Thread thread = new Thread(new ThreadStart(this.ShowSearchPreviousProgress));
+                thread.Start();
+                while (progressDialog == null || !progressDialog.Visible)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            do
+            {
+                if (this.ParentControl.Visible && !progressDialog.Visible)
+                {
+                    SetCursor(Cursors.Arrow);
+                    return;
+                }
+                this.View.Int32_2 = this.View.method_28(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                if (this.View.Int32_2 == -1)
+                {
+                    this.View.Int32_3 -= 1;
+                    this.View.Int32_2 = int.MaxValue;
+                    if (this.ParentControl.Visible)
+                    {
+                        if (!progressDialog.Visible)
+                        {
+                            SetCursor(Cursors.Arrow);
+                            return;
+                        }
+                        progressDialog.Int32_0 = progressDialog.Int32_1 - this.View.Int32_3;
+                    }
+                }
+                else
+                {
+                    if (this.View.Int32_3 != currentPage)
+                    {
+                        this.ctbPageNumber.Value = this.View.Int32_3.ToString();
+                        currentPage = this.View.Int32_3;
+                        this.method_18(this.View.Int32_3);
+                    }
+                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, false, this.View.Int32_3, false);
+                    OnFoundText(foundArgs);
+                    if (!foundArgs.AvoidHighlight)
+                    {
+                        this.View.method_29(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                    }
+                    else
+                    {
+                        this.View.method_30();
+                    }
+                    if (this.ParentControl.Visible)
+                    {
+                        if (!progressDialog.Visible)
+                        {
+                            SetCursor(Cursors.Arrow);
+                            return;
+                        }
+                        progressDialog.method_1();
+                    }
+                }
+            }
+            while ((this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue) && this.View.Int32_3 > 0);
+
+            if (this.ParentControl.Visible)
+            {
+                SetCursor(Cursors.Arrow);
+                if (progressDialog.Visible)
+                {
+                    progressDialog.method_1();
+                }
+            }
+            if (this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue)
+            {
+                this.View.method_31();
+                this.View.method_46();
+                NotFoundTextEventArgs notFoundArgs = new NotFoundTextEventArgs(text, matchCase, wholeWord, false, false);
+                OnNotFoundText(notFoundArgs);
+                if (notFoundArgs.AvoidDisplayingDialog)
+                {
+                    this.View.method_30();
+                    return;
+                }
+                if (this.ParentForm != null)
+                {
+                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+                    return;
+                }
+                MessageBox.Show(Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+            }
+        }
+        #endregion
+
+        public Class0.Enum0 method_51(string name, string key)
+        {
+            if (name.Equals(licenseName) && key.Equals(licenseKey))
+            {
+                return licenseStatus;
+            }
+                licenseName = name;
+                licenseKey = key;
+            
+            licenseStatus = Class0.smethod_14(licenseName, licenseKey, true, Class295.smethod_1(), Class0.Enum0.Error);
+            if (licenseStatus == Class0.Enum0.Connected || licenseStatus == Class0.Enum0.Error)
+            {
+              pdfPrint = new PdfPrint("Example Licensee Ltd.", "LICENSE-KEY-PLACEHOLDER");
+            }
+            else if (licenseStatus == Class0.Enum0.Ended)
+            {
+                PdfPrint_0 = new PdfPrint("Example Licensee Ltd.", "LICENSE-KEY-PLACEHOLDER");
+
+            }
+            else
+                PdfPrint_0 = new PdfPrint("Example Licensee Ltd.", "not valid");
+            
+                pdfPrint.DocumentPrintBegin += new EventHandler<PdfPrint.DocumentPrintBeginEventArgs>(pdfPrint_DocumentPrintBegin);
+                pdfPrint.DocumentPrintEnd += new EventHandler<PdfPrint.DocumentPrintEndEventArgs>(pdfPrint_DocumentPrintEnd);
+                pdfPrint.DocumentPrintPageBegin += new EventHandler<PdfPrint.DocumentPrintPageEventArgs>(pdfPrint_DocumentPrintPageBegin);
+                pdfPrint.DocumentPrintPageEnd += new EventHandler<PdfPrint.DocumentPrintPageEventArgs>(pdfPrint_DocumentPrintPageEnd);
+            return licenseStatus;           
+        }
+
+        #region Printing
+
+        void StartPrinting()
+        {
+            if (this.printTimer == null)
+            {
+                this.printTimer = new System.Windows.Forms.Timer();
+                this.printTimer.Interval = 500;
+                this.printTimer.Tick += new EventHandler(this.printTimer_Tick);
+            }
+            PrinterSettings settings = new PrinterSettings();
+            printStatus = PdfPrint.Status.STARTED;
+            if (this.View != null && this.View.DocumentPermissions_0 != null && this.View.DocumentPermissions_0.Print)
+            {
+                PrintDialog printDialog = new PrintDialog();
+                printDialog.PrinterSettings.FromPage = 1;
+                printDialog.PrinterSettings.ToPage = this.View.Int32_1;
+                printDialog.AllowSomePages = true;
+                printDialog.AllowPrintToFile = true;
+                printDialog.AllowCurrentPage = true;
+                printDialog.UseEXDialog = true;
+                if (printDialog.ShowDialog() == DialogResult.OK)
+                {
+                    if (printDialog.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.CurrentPage)
+                    {
+                        printDialog.PrinterSettings.FromPage = this.View.Int32_0;
+                        printDialog.PrinterSettings.ToPage = this.View.Int32_0;
+                    }
+                    settings = printDialog.PrinterSettings;
+                }
+                else
+                {
+                    printStatus = PdfPrint.Status.PRINTING_CANCELLED;
+                }
+            }
+            else
+            {
+                printStatus = PdfPrint.Status.UNKNOWN_ERROR;
+            }
+
+            if (printStatus == PdfPrint.Status.PRINTING_CANCELLED || printStatus == PdfPrint.Status.UNKNOWN_ERROR)
+            {
+                return;
+            }
+            this.printerSettings = settings;
+            this.PdfPrint_0.PageAutoSize = this.ParentControl.AutoPageSize;
+            this.PdfPrint_0.IsAutoRotate = this.ParentControl.IsPrintAutoRotate;
+            this.PdfPrint_0.IsContentCentered = this.ParentControl.IsPrintContentCentered;
+            this.PdfPrint_0.Scale = this.ParentControl.PrintScale;
+            printTimer.Start();
+        }
+
+        private void printTimer_Tick(object sender, EventArgs e)
+        {
+            if (this.ParentControl.Visible == false) return;
+            this.printTimer.Stop();
+            if (this.View.Byte_0 != null)
+            {
+                printStatus = PdfPrint_0.Print(this.View.Byte_0, printerSettings, View.String_1, this.ParentControl.Watermark);
+            }
+            else
+            {
+                printStatus = PdfPrint_0.Print(this.View.String_0, printerSettings, View.String_1, this.ParentControl.Watermark);
+            }
+        }
+        #region method_53
+        public PdfPrint.Status method_53()
+        {
+            StartPrinting();
+            return printStatus;
+        }
+        #endregion
+        #region btnPrint_Click
+        private void btnPrint_Click(object sender, EventArgs e)
+        {
+            this.method_53();
+        }
+        #endregion
+        #region btnZoomIn_Click
+        private void btnZoomIn_Click(object sender, EventArgs e)
+        {
+            method_12();
+        }
+        #endregion
+        #endregion
+
+        #region Event raesing methods
+        #region OnDocumentPrintPageBegin
+
+        protected virtual void OnDocumentPrintPageBegin(PdfPrint.DocumentPrintPageEventArgs e)
+        {
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageBeginHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+
+        #endregion
+        #region OnDocumentPrintPageEnd
+
+        protected virtual void OnDocumentPrintPageEnd(PdfPrint.DocumentPrintPageEventArgs e)
+        {
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventHandler = this.documentPrintPageEndHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+
+        #endregion
+        #region OnDocumentPrintBegin
+
+        protected virtual void OnDocumentPrintBegin(PdfPrint.DocumentPrintBeginEventArgs e)
+        {
+            EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventHandler = this.documentPrintBeginHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+
+        #endregion
+        #region OnFoundText
+
+        protected virtual void OnFoundText(FoundTextEventArgs e)
+        {
+            EventHandler<FoundTextEventArgs> eventHandler = this.foundTextHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+
+        #endregion
+        #region OnNotFoundText
+
+        protected virtual void OnNotFoundText(NotFoundTextEventArgs e)
+        {
+            EventHandler<NotFoundTextEventArgs> eventHandler = this.notFoundTextHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+        #endregion
+        #region OnDocumentPrintEnd
+
+        protected virtual void OnDocumentPrintEnd(PdfPrint.DocumentPrintEndEventArgs e)
+        {
+            EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventHandler = this.documentPrintEndHandler;
+            if (eventHandler != null)
+            {
+                eventHandler(this, e);
+            }
+        }
+        #endregion
+        #endregion
+
+        #region methods associated with printing
+
+        #region pdfPrint_DocumentPrintPageEnd
+
+        private void pdfPrint_DocumentPrintPageEnd(object sender, PdfPrint.DocumentPrintPageEventArgs e)
+        {
+            OnDocumentPrintPageEnd(e);
+            if (this.ParentControl.Visible == false) return;
+            if (!progressDialog.Visible)
+            {
+                this.pdfPrint.CancelCurrentPrinting();
+                SetCursor(Cursors.Arrow);                
+            }
+        }
+        #endregion
+        #region pdfPrint_DocumentPrintPageBegin
+
+        private void pdfPrint_DocumentPrintPageBegin(object sender, PdfPrint.DocumentPrintPageEventArgs e)
+        {
+            OnDocumentPrintPageBegin(e);
+            if (this.ParentControl.Visible == false) return;
+            if (!progressDialog.Visible)
+            {
+                this.pdfPrint.CancelCurrentPrinting();
+                SetCursor(Cursors.Arrow);
+                return;
+            }
+            progressDialog.Int32_0 = e.CurrentPageIndex + 1;
+            progressDialog.Int32_1 = e.TotalNumberOfPagesToPrint;
+        }
+        #endregion
+        #region pdfPrint_DocumentPrintEnd
+
+        private void pdfPrint_DocumentPrintEnd(object sender, PdfPrint.DocumentPrintEndEventArgs e)
+        {
+            OnDocumentPrintEnd(e);
+            if (this.ParentControl.Visible == false) return;
+            if (progressDialog.Visible)
+            {
+                progressDialog.method_1();
+            }
+            SetCursor(Cursors.Arrow);
+        }
+        #endregion
+        #region pdfPrint_DocumentPrintBegin
+
+        private void pdfPrint_DocumentPrintBegin(object sender, PdfPrint.DocumentPrintBeginEventArgs e)
+        {
+            OnDocumentPrintBegin(e);
+            if (this.ParentControl.Visible == false) return;
+                SetCursor(Cursors.WaitCursor);
+                printCurrentPage = 1;
+                printTotalPages = e.NumberOfPagesToPrint;
+                if (this.ParentControl.Visible)
+                {
+                    Thread thread = new Thread(new ThreadStart(this.ShowPrintingProgress));
+                    thread.Start();
+
+                    while (progressDialog == null)
+                    {
+                        Thread.Sleep(10);
+                    }
+                    while (!progressDialog.Visible)
+                    {
+                        Thread.Sleep(10);
+                    }
+                }
+        }
+        #endregion
+
+        #endregion
+
+        #region events
+
+        #region lPages_SizeChanged
+
+        private void lPages_SizeChanged(object sender, EventArgs e)
+        {
+            lPages.AutoSize = false;
+            Class279.smethod_2(lPages, (int)(16 * Class279.smethod_3(this) / 96.0f));
+            lPages.AutoSize = true;
+        }
+        #endregion
+
+        #endregion
+        #region BackgroundImageChange
+        private void BackgroundImageChange(object button, string state)
+        {
+            Control control = button as Control;
+            control.BackgroundImage = null;
+            control.BackgroundImage = ModifyResourceImage(button, state);
+            control.Refresh();
+        }
+        #endregion
+
+        #region ModifyResourceImage
+        private Image ModifyResourceImage(object button, string state)
+        {
+            var key = ((Control)button).Name.ToLower().Replace("btn", "") + "_" + state;
+
+            object image = Class315.ResourceManager.GetObject(key);
+            if (image != null)
+            {
+                return (System.Drawing.Image)image;
+            }
+            else
+            {
+                return null;
+            }
+        }
+        #endregion
+        #region btnOpen_MouseEnter
+        private void btnOpen_MouseEnter(object sender, EventArgs e)
+        {
+            BackgroundImageChange(sender, "hover");
+        }
+        #endregion
+        #region btnOpen_MouseLeave
+        private void btnOpen_MouseLeave(object sender, EventArgs e)
+        {
+            var btn = sender as Control;
+            string state = btn.Enabled ? "default" : "disabled";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnOpen_EnabledChanged
+        private void btnOpen_EnabledChanged(object sender, EventArgs e)
+        {
+            var btn = sender as Control;
+            string state = btn.Enabled ? "default" : "disabled";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnBookmark_MouseLeave
+        private void btnBookmark_MouseLeave(object sender, EventArgs e)
+        {
+            string state = btnBookmark.Focused || Boolean_2 ? "focus" : "default";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnMultiPage_MouseLeave
+        private void btnMultiPage_MouseLeave(object sender, EventArgs e)
+        {            
+            string state = this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnSinglePage_MouseLeave
+        private void btnSinglePage_MouseLeave(object sender, EventArgs e)
+        {
+            string state = this.PageViewType_0 == PageViewType.Single ? "focus" : "default";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region AnchorTop_MouseLeave
+        private void AnchorTop_MouseLeave(object sender, EventArgs e)
+        {
+            string state = Boolean_2 ? "focus" : "default";
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnMultiPage_EnabledChanged
+        private void btnMultiPage_EnabledChanged(object sender, EventArgs e)
+        {
+            string state = !btnMultiPage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default");
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnSinglePage_EnabledChanged
+        private void btnSinglePage_EnabledChanged(object sender, EventArgs e)
+        {
+            string state = !btnSinglePage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Single ? "focus" : "default");
+            BackgroundImageChange(sender, state);
+        }
+        #endregion
+        #region btnSave_Click
+        private void btnSave_Click(object sender, EventArgs e)
+        {
+            PdfSaveFileStatus pdfSaveFileStatus = this.ShowSaveDialog();
+            if (pdfSaveFileStatus.Result == PdfSaveFileStatus.PdfSaveFileResult.SUCCESS)
+            {
+                MessageBox.Show(Class279.Dictionary_2["PDF_SAVE_SUCCESS"]);
+            }
+            else if (pdfSaveFileStatus.Result == PdfSaveFileStatus.PdfSaveFileResult.Error)
+            {
+                MessageBox.Show(Class279.Dictionary_2["PDF_SAVE_ERROR"] + " " + pdfSaveFileStatus.Status);
+            }
+        }
+        #endregion
+        #region method_61
+        public void method_61()
+        {
+            if (this.View == null)
+                return;
+            if (this.View.Byte_0 != null)
+            {
+                method_62(this.View.Byte_0, this.View.String_0);
+                return;
+            }
+            else 
+            {
+                method_63(this.View.String_0);
+            }            
+        }
+        #endregion
+        #region method_62
+        public void method_62(byte[] data, string fileName = "")
+        {
+            if (string.IsNullOrEmpty(fileName))
+                fileName = Path.GetTempFileName() + ".pdf";
+            else
+                fileName = Path.GetTempPath() + fileName;
+
+            File.WriteAllBytes(fileName, data);
+            method_63(fileName);
+            File.Delete(fileName);
+        }
+        #endregion
+        #region method_63
+        public void method_63(String fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+            {
+                fileName = Path.GetTempFileName() + ".pdf";
+                File.WriteAllBytes(fileName, this.View.Byte_0);
+
+            }
+            var topMost = false;
+            if (this.ParentForm != null)
+            {
+                if (this.ParentForm.TopMost)
+                {
+                    topMost = true;
+                    this.ParentForm.TopMost = false;
+                }
+            }
+
+                Class280 email = new Class280();
+                email.method_3(fileName);
+                email.method_4("", "");
+
+                if (topMost)
+                {
+                    this.ParentForm.TopMost = true;
+                }
+            
+        }
+        #endregion
+        #region btnEmail_Click
+        private void btnEmail_Click(object sender, EventArgs e)
+        {
+            method_61();
+        }
+        #endregion
+
+        private class WindowWrapper : IWin32Window
+        {
+            private IntPtr handle;
+
+            public WindowWrapper(IntPtr handle)
+            {
+                this.handle = handle;
+            }
+
+            public IntPtr Handle
+            {
+                get { return this.handle; }
+            }
+        }
+    }
+}
