@@ -48,8 +48,11 @@ namespace Weltador.Fnd.Mail
          if( ContainsUnicodeCharacter(pathName) )
          {
             StringBuilder shortPath = new StringBuilder(255);
-            // A zero return signals failure, so the else branch keeps the path as given.
-            if( GetShortPathName(pathName, shortPath, shortPath.Capacity) != 0 )
+            // A zero return signals failure (or no kernel32), so the else branch keeps the path as given.
+            uint length;
+            try { length = GetShortPathName(pathName, shortPath, shortPath.Capacity); }
+            catch( System.EntryPointNotFoundException ) { length = 0; } // no kernel32 (Mono)
+            if( length != 0 )
             {
                PathName = shortPath.ToString();
             }

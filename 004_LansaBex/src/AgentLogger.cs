@@ -36,7 +36,9 @@ namespace LansaBex
             Directory.CreateDirectory(logPath);
 
             // Add user identity to filename for traceability
-            string userIdentity = WindowsIdentity.GetCurrent().User.Value;
+            string userIdentity;
+            try { userIdentity = WindowsIdentity.GetCurrent().User.Value; }
+            catch (NotImplementedException) { userIdentity = "uid-" + WindowsIdentity.GetCurrent().Token; } // Mono
             logFile = Path.Combine(logPath, Environment.UserName + "_" + userIdentity + ".log");
         }
 

@@ -13,6 +13,9 @@ namespace LansaBex
 {
     internal static class AgentUtils
     {
+        // An absolute local path: a drive letter on Windows, a leading '/' where that is the separator
+        internal static readonly string AbsolutePathPattern = Path.DirectorySeparatorChar == '/' ? "^/" : @"^[A-Za-z]:[\\\/]";
+
         internal static void ValidateDownloadPath(string path)
         {
             // Reject UNC paths for security
@@ -22,7 +25,7 @@ namespace LansaBex
             }
             
             // Require absolute path (drive letter)
-            if (!Regex.IsMatch(path, @"^[A-Za-z]:[\\\/]"))
+            if (!Regex.IsMatch(path, AbsolutePathPattern))
             {
                 throw new Exception("The path must be an absolute path.");
             }
@@ -48,7 +51,8 @@ namespace LansaBex
             // Sanitize the filename to remove invalid chars
             filename = sanitizeFilename(filename);
 
-            if (filename.IndexOf(':') < 0 && !filename.StartsWith("\\\\") && !filename.StartsWith("//"))
+            if (filename.IndexOf(':') < 0 && !filename.StartsWith("\\\\") && !filename.StartsWith("//")
+                && !(Path.DirectorySeparatorChar == '/' && filename.StartsWith("/")))
             {
                 string downloads = KnownFolders.GetPath(KnownFolder.Downloads);
                 string combined = downloads + ("\\/".Contains(filename[0].ToString()) ? filename : Path.DirectorySeparatorChar + filename);
@@ -69,7 +73,7 @@ namespace LansaBex
         private static string sanitizeFilename(string filename)
         {
             // preserve the file:// in URLs ... also preserver UNC shortcuts
-            if (!filename.ToLower().StartsWith("file://"))
+            if (!filename.ToLower().StartsWith("file://") && Path.DirectorySeparatorChar == '\\')
             {
                 filename = filename.Replace('/', '\\');
                 if (filename.StartsWith("\\\\")) filename = "\\\\" + filename;

@@ -293,7 +293,7 @@ namespace LansaBex
 
         public bool CheckUpload(string filename)
         {
-            if (!System.Text.RegularExpressions.Regex.IsMatch(filename, @"^[A-Za-z]:[\\\/].*"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(filename, AgentUtils.AbsolutePathPattern))
             {
                 throw new Exception("Can not open file. Illegal path.");
             }
@@ -322,7 +322,7 @@ namespace LansaBex
         {
             AgentUtils.ValidateMandatoryParameter(nameof(filename), filename);
             filename = AgentUtils.DefaultToDownloadFolder(filename);
-            if (!System.Text.RegularExpressions.Regex.IsMatch(filename, @"^[A-Za-z]:[\\\/].*") || FileExists(filename) == "FALSE")
+            if (!System.Text.RegularExpressions.Regex.IsMatch(filename, AgentUtils.AbsolutePathPattern) || FileExists(filename) == "FALSE")
             {
                 throw new Exception("Can not open file. Illegal path.");
             }
@@ -330,6 +330,12 @@ namespace LansaBex
             Process proc = new Process();
             proc.StartInfo.FileName = filename;
             proc.StartInfo.UseShellExecute = true;
+            if (Path.DirectorySeparatorChar == '/') // Mono cannot shell-execute a document: the desktop's opener
+            {
+                proc.StartInfo.FileName = "xdg-open";
+                proc.StartInfo.Arguments = "\"" + filename + "\"";
+                proc.StartInfo.UseShellExecute = false;
+            }
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             proc.Start();
