@@ -525,6 +525,10 @@ internal static partial class LicenseManager
             SetRawLicense(rawLicense);
         }
 
+        public DateTime GetCreationDate() { return StartDate(); }
+
+        public DateTime GetUpgradeValidDate() { return ValidUntil(); }
+
         public bool IsValid()
         {
             return this.valid;

@@ -28,5 +28,5 @@ internal sealed class LogOptions {
     /// <summary>
     /// Internal setter, called by LoadSettings with the value read from the INI file.
     /// </summary>
-    public bool GetIsEnabled() { return isEnabled; } internal void SetIsEnabled(bool b) { isEnabled = b; }
+    public bool GetIsEnabled() { return isEnabled; } public bool fzd() { return GetIsEnabled(); } internal void SetIsEnabled(bool b) { isEnabled = b; }
 }

@@ -6,5 +6,5 @@ using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential)] internal sealed class NativeWriter {
     private int version = 1;
-    [MarshalAs(UnmanagedType.FunctionPtr)] public WriteCallback Callback;
+    [MarshalAs(UnmanagedType.FunctionPtr)] public WriteCallback WriteBlock;
 }

@@ -15,6 +15,21 @@ internal sealed class ProductInfo
         return value > 0 && value <= maximum;
     }
 
+    internal static bool IsPageNumberInRange(int value, int maximum)
+    {
+        return IsPositiveAndNotAbove(value, maximum);
+    }
+
+    internal static bool IsRestricted()
+    {
+        return !IsRegistered();
+    }
+
+    internal static string GetProductName()
+    {
+        return GetProductFolderName();
+    }
+
     internal static DateTime GetExpirationDate()
     {
         return new DateTime(2024, 10, 10, 23, 59, 59);

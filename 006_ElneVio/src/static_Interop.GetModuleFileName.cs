@@ -1,4 +1,5 @@
 using System;
+using ElneVio;
 
 internal sealed class PageRenderer
 {

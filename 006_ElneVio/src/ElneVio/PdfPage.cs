@@ -409,7 +409,7 @@ namespace ElneVio
 			float[] charAngles;
 			byte[] fontFile;
 
-			NativeMethods.GetTextObjectChars(textPtr, out fontFile, out charCodes, out charAngles);
+			NativeMethods.GetTextObjectChars(textPtr, GetTextPageHandle(), out fontFile, out charCodes, out charAngles);
 
 			result.SetText(new string(charCodes));
 			result.SetHandle(textPtr);

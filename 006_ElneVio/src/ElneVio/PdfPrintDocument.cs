@@ -324,6 +324,7 @@ namespace ElneVio
 			PdfAction pdfAction = NativeMethods.FPDFAction_GetActionInfo(GetDocumentHandle(), action);
 
 			PdfBookmark newBookmark = new PdfBookmark(destination, pdfAction);
+			newBookmark.Handle = bookmark;
 			newBookmark.SetTitle(GetTitle(bookmark));
 
 			IntPtr firstChild = NativeMethods.FPDFBookmark_GetFirstChild(GetDocumentHandle(), bookmark);
@@ -362,7 +363,7 @@ namespace ElneVio
 			byte[] buffer = new byte[length];
 			NativeMethods.FPDFBookmark_GetTitle(bookmark, buffer, length);
 			string s =  System.Text.Encoding.Unicode.GetString(buffer);
-			return s.Substring(0, s.Length - 1);
+			return s.Length == 0 ? s : s.Substring(0, s.Length - 1);
 		}
 
 
@@ -463,6 +464,9 @@ namespace ElneVio
 			if (myDisposedFlag == true)
 				throw new ObjectDisposedException(ResourceStrings.GetString(-1509023107));
 
+			// No device contexts under Mono: render through a bitmap and draw it
+			if (Environment.OSVersion.Platform == PlatformID.Unix) { DrawPageViaBitmap(pageNumber, graphics, dpiX, dpiY, bounds, flags, rotation); return; }
+
 			// Get the resolution setting of the graphics surface 
 			float originalHDpi = graphics.DpiX;
 			float originalVDpi = graphics.DpiY;
@@ -502,6 +506,29 @@ namespace ElneVio
 			finally
 			{
 				graphics.ReleaseHdc(pdc);
+			}
+		}
+
+		/// <summary>
+		/// Render a PDF page into a bitmap of the bounds (device pixels at dpiX/dpiY) and draw it
+		/// at the bounds, in inches, on the graphics.
+		/// </summary>
+		private void DrawPageViaBitmap(int pageNumber, Graphics graphics, float dpiX, float dpiY, Rectangle bounds, RenderFlags flags, PdfRotation rotation)
+		{
+			using (Bitmap bitmap = new Bitmap(Math.Max(bounds.Width, 1), Math.Max(bounds.Height, 1), PixelFormat.Format32bppArgb))
+			{
+				bitmap.SetResolution(dpiX, dpiY);
+				RenderIntoBitmap(pageNumber, bitmap, flags, (int)rotation);
+				System.Drawing.Drawing2D.GraphicsState state = graphics.Save();
+				try
+				{
+					graphics.PageUnit = GraphicsUnit.Inch;
+					graphics.DrawImage(bitmap, new RectangleF(bounds.X / dpiX, bounds.Y / dpiY, bounds.Width / dpiX, bounds.Height / dpiY));
+				}
+				finally
+				{
+					graphics.Restore(state);
+				}
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace ElneVio
     /// "Annotations, Grayscale".
     /// </summary>
     [Flags]
-    public enum PdfRenderFlags
+    public enum RenderFlags
     {
         /// <summary>
         /// None has no bits, so HasFlag(None) is true for every value; test it with equality.
@@ -57,5 +57,20 @@ namespace ElneVio
         /// Set if render for transparent background
         /// </summary>
         Transparent = 0x1000,
+
+        /// <summary>
+        /// Annotations, as the print path names them.
+        /// </summary>
+        RenderAnnotations = Annotations,
+
+        /// <summary>
+        /// Annotations, as the viewer names them; forms are drawn whenever the document has a form.
+        /// </summary>
+        FormsNotHidden = Annotations,
+
+        /// <summary>
+        /// Transparent, as the renderer names it.
+        /// </summary>
+        RenderPDFPageTransparent = Transparent,
     }
 }
