@@ -51,6 +51,13 @@ class NWFEditItem : NWFViewItem
 			
             showingVerticalScrollbar = false;
             containerControl = new ContainerControl();
+            control.Dock = DockStyle.Fill;
+            containerControl.Controls.Add(control);
+            control.PreviewKeyDown += handlePreviewKeyDown;
+            control.KeyDown += handleKeyDown;
+            control.KeyPress += handleKeyPress;
+            control.TextChanged += handleTextChanged;
+            control.Enter += handleEnter;
 			
             success = true;
         }
@@ -64,8 +71,9 @@ class NWFEditItem : NWFViewItem
     unsafe void doRelease()
     {
         // Called only from Dispose(true); it frees with the same size passed to Module1.@new,
-        // after which spellingChecker no longer points to live memory.
+        // and clears spellingChecker so a second release frees nothing.
         Module1.delete(spellingChecker, 8u);
+        spellingChecker = null;
         GC.KeepAlive(this);
     }
 
@@ -209,9 +217,11 @@ class NWFEditItem : NWFViewItem
 
         if (!string.IsNullOrEmpty(sline))// it is if the line is empty
         {
-            // Selects the first occurrence of the line's text anywhere in the box under
-            // current-culture comparison; if it is not found, nothing is selected.
-            int sp = control.Text.IndexOf(sline, StringComparison.CurrentCulture);
+            // Selects the line's text from the start of line whichLine on.
+            int sp = 0;
+            for (int i = 0; i < whichLine; i++)
+                sp = control.Text.IndexOf('\n', sp) + 1;
+            sp = control.Text.IndexOf(sline, sp, StringComparison.CurrentCulture);
             if (-1 != sp)
             {
                 control.SelectionStart = sp;
@@ -290,9 +300,9 @@ class NWFEditItem : NWFViewItem
             // ends.
             int eSelStart = control.SelectionStart; int currentLineStart, currentLineEnd;
             int eSelEnd = eSelStart + control.SelectionLength;
-            int lineOfEselStart = control.GetLineFromCharIndex(eSelStart);
+            int lineOfEselStart = lineFromCharIndex(eSelStart);
             currentLineStart = control.GetFirstCharIndexFromLine(lineOfEselStart);
-            int lineOfEselEnd = control.GetLineFromCharIndex(eSelEnd);
+            int lineOfEselEnd = lineFromCharIndex(eSelEnd);
             int eSelEndLineStart = control.GetFirstCharIndexFromLine(lineOfEselEnd);
 
             // An empty box has no Lines entry to index, so its line end is taken as 0.
@@ -378,6 +388,12 @@ class NWFEditItem : NWFViewItem
                 }
             }
         }
+    }
+
+    // The line of Lines that holds a char index (Mono's GetLineFromCharIndex counts from 1).
+    int lineFromCharIndex(int index)
+    {
+        return control.Text.Substring(0, index).Split('\n').Length - 1;
     }
 
     public void handleEnter(object sender, EventArgs e)

@@ -46,6 +46,13 @@ class NWFEditWithSpellcheckItem : NWFViewItem
             spellingChecker = checker;
 
             containerControl = new ContainerControl();
+            control.Dock = DockStyle.Fill;
+            containerControl.Controls.Add(control);
+            control.PreviewKeyDown += previewKeyDown;
+            control.KeyDown += keyDown;
+            control.TextChanged += textChanged;
+            control.MouseUp += mouseUp;
+            control.Enter += enter;
             success = true;
         }
         finally
@@ -57,8 +64,10 @@ class NWFEditWithSpellcheckItem : NWFViewItem
 
     unsafe void doRelease()
     {
-        // Frees with the same size that the constructor passed to Module1.@new.
+        // Frees with the same size that the constructor passed to Module1.@new, and clears
+        // spellingChecker so a second release frees nothing.
         Module1.delete(spellingChecker, 8u);
+        spellingChecker = null;
         GC.KeepAlive(this);
     }
 
