@@ -1,8 +1,8 @@
 # Sourced by run-tests.sh and start-agent.sh: starts, in the work folder $W, what the program needs
 # around it here: Xvfb (DISPLAY), a private CUPS with the cups-pdf queue "PDF" (CUPS_SERVER, output
 # in $W/pdf), the OData stand-in over HTTPS with a self-signed localhost certificate trusted for
-# Mono (ODATA_URL, ODATA_THUMBPRINT, ODATA_ROOT), and the xdg-open stand-in first on PATH
-# (XDG_OPEN_LOG). Every background PID goes into PIDS; the caller kills them on exit.
+# Mono (ODATA_URL, ODATA_THUMBPRINT, ODATA_ROOT), and the xdg-open and xdg-email stand-ins first on
+# PATH (XDG_OPEN_LOG, XDG_EMAIL_LOG, XDG_EMAIL_OUTBOX). Every background PID goes into PIDS; the caller kills them on exit.
 HERE=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 PIDS=()
 
@@ -44,6 +44,6 @@ python3 "$HERE/stubs/ODataServer/odata_server.py" "$W/cert.pem" "$W/key.pem" "$O
 for i in $(seq 100); do [ -s "$W/port" ] && break; sleep 0.1; done
 export ODATA_URL="https://localhost:$(head -1 "$W/port")"
 
-mkdir -p "$W/bin" && cp "$HERE/stubs/xdg-open" "$W/bin/"
-export PATH="$W/bin:$PATH" XDG_OPEN_LOG="$W/xdg-open.log"
+mkdir -p "$W/bin" && cp "$HERE/stubs/xdg-open" "$HERE/stubs/xdg-email" "$W/bin/"
+export PATH="$W/bin:$PATH" XDG_OPEN_LOG="$W/xdg-open.log" XDG_EMAIL_LOG="$W/xdg-email.log" XDG_EMAIL_OUTBOX="$W/outbox-email"
 export OUTLOOK_STANDIN_OUTBOX="$W/outbox"

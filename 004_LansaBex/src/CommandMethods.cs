@@ -404,10 +404,17 @@ namespace LansaBex
         {
             filename = AgentUtils.DefaultToDownloadFolder(filename);
             FileInfo fi = new FileInfo(filename);
-            if (fi.Extension.ToLower().Equals(".pdf") && (printpdfusingwindowsdefault=="False" || printpdfusingwindowsdefault == null))
+            // an absent argument arrives as "" (and JSON false as "False"): both mean PrintHandler
+            if (fi.Extension.ToLower().Equals(".pdf") && (IsNullOrEmpty(printpdfusingwindowsdefault) || printpdfusingwindowsdefault.Equals("False", StringComparison.OrdinalIgnoreCase)))
             {
                 PrintHandler ph = new PrintHandler();
                 ph.print(filename, null, 1, null, logger);
+            }
+            else if (Path.DirectorySeparatorChar == '/')
+            {
+                // Mono cannot run the shell's Print verb: the file goes to the default CUPS queue (-s: lp's
+                // request id would land in the agent's answer stream)
+                Process.Start(new ProcessStartInfo("lp", "-s \"" + filename + "\"") { UseShellExecute = false }).WaitForExit();
             }
             else
             {
@@ -465,6 +472,14 @@ namespace LansaBex
                     {
                         PrintHandler ph = new PrintHandler();
                         ph.print(filename, printer, copies, null, logger);
+                    }
+                    else if (Path.DirectorySeparatorChar == '/')
+                    {
+                        // Mono cannot run the shell's PrintTo verb: lp to the queue, once per copy
+                        for (int i = 0; i < copies; i++)
+                        {
+                            Process.Start(new ProcessStartInfo("lp", "-s -d \"" + printer + "\" \"" + filename + "\"") { UseShellExecute = false }).WaitForExit();
+                        }
                     }
                     else
                     {

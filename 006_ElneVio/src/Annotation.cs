@@ -113,6 +113,16 @@ internal sealed class PageCharacter
         Page = page;
     }
 
+    /// <summary>
+    /// The character that stands for "none" (no page).
+    /// </summary>
+    public static readonly PageCharacter Empty = new PageCharacter(null);
+
+    public bool IsEmpty()
+    {
+        return Page == null;
+    }
+
     public RectangleF Rectangle { get; set; }
 
     public PdfPage Page { get; set; }

@@ -15,6 +15,57 @@ using System.Drawing;
 internal sealed class LayoutHelper
 {
     /// <summary>
+    /// The viewer's UI texts (buttons, menus, messages, progress captions) by plain key.
+    /// </summary>
+    public static readonly Dictionary<string, string> UiTexts = new Dictionary<string, string>
+    {
+        { "ACTUAL_SIZE", "Actual size" },
+        { "CASE_SENSITIVE", "Case sensitive" },
+        { "COPY_CONTEXT_MENU", "Copy" },
+        { "DOCUMENT_INFORMATION", "Document information" },
+        { "DOCUMENT_NOT_SET", "Document not set" },
+        { "EMAIL_PDF_DOCUMENT", "E-mail PDF document" },
+        { "ERROR", "Error" },
+        { "FILE_DOESNT_EXIST", "File doesn't exist" },
+        { "FILE_IS_SAVED", "File is saved" },
+        { "INVALID_DOCUMENT_PASSWORD", "Invalid document password" },
+        { "INVALID_PAGE_NUMBER", "Invalid page number" },
+        { "INVALID_PASSWORD", "Invalid password" },
+        { "INVALID_PDF_DOCUMENT", "Invalid PDF document" },
+        { "LOAD_WAS_CANCELLED", "Load was cancelled" },
+        { "MULTI_PAGE_VIEW", "Multi-page view" },
+        { "NEXT_PAGE", "Next page" },
+        { "NEXT_VISITED_PAGE", "Next visited page" },
+        { "OPEN_DOCUMENT_ERROR", "Open document error" },
+        { "OPEN_PDF_DOCUMENT", "Open PDF document" },
+        { "OUTPUT_FILE_NAME_NOT_SET", "Output file name not set" },
+        { "PASSWORD_NOT_ENTERED", "Password not entered" },
+        { "PASSWORD_REQUIRED", "Password required" },
+        { "PDF_SAVE_ERROR", "PDF save error" },
+        { "PDF_SAVE_SUCCESS", "PDF document saved" },
+        { "PREVIOUS_PAGE", "Previous page" },
+        { "PREVIOUS_VISITED_PAGE", "Previous visited page" },
+        { "PRINTING_PROGRESS", "Printing…" },
+        { "PRINT_PDF_DOCUMENT", "Print PDF document" },
+        { "PROPERTIES", "Properties" },
+        { "ROTATE_CLOCKWISE", "Rotate clockwise" },
+        { "ROTATE_COUNTER_CLOCKWISE", "Rotate counter-clockwise" },
+        { "SAVE_PDF_DOCUMENT", "Save PDF document" },
+        { "SAVE_WAS_CANCELLED", "Save was cancelled" },
+        { "SEARCH_PROGRESS", "Searching…" },
+        { "SELECT_ALL_TEXT", "Select all text" },
+        { "SELECT_ALL_TEXT_PROGRESS", "Selecting all text…" },
+        { "SHOW_BOOKMARK", "Show bookmarks" },
+        { "SINGLE_PAGE_VIEW", "Single page view" },
+        { "TEXT_NOT_FOUND", "Text not found" },
+        { "VIEW_NOT_LOADED", "View not loaded" },
+        { "WHOLE_WORDS_ONLY", "Whole words only" },
+        { "ZOOM_IN", "Zoom in" },
+        { "ZOOM_OUT", "Zoom out" },
+        { "ZOOM_TO_PAGE_LEVEL", "Zoom to page level" },
+    };
+
+    /// <summary>
     /// Each cache stays null until its getter first runs; after that every caller receives the same
     /// Dictionary instance, so a change made by one caller is seen by all.
     /// </summary>
@@ -209,7 +260,7 @@ internal sealed class LayoutHelper
         // The toolbar may be the direct parent or the grandparent, as when the control sits inside
         // an intermediate container; a toolbar nested any deeper is not found, and the method
         // returns.
-        PdfViewerToolbar tupParent = (control.Parent is PdfViewerToolbar ? control.Parent : control.Parent.Parent) as PdfViewerToolbar;
+        PdfViewerControl.CustomToolbar tupParent = (control.Parent is PdfViewerControl.CustomToolbar ? control.Parent : control.Parent.Parent) as PdfViewerControl.CustomToolbar;
         if (tupParent == null) return;
         PdfViewerNet.PdfViewer viewerParent = tupParent.Parent as PdfViewerNet.PdfViewer;
         if (viewerParent == null) return;

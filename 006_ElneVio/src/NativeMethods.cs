@@ -197,6 +197,7 @@ internal static class NativeMethods
     /// </summary>
     internal static int TryLoadDocument(byte[] content, string password)
     {
+        NativeInitializer.EnsureInitialized();
         lock (Sync)
         {
             IntPtr buffer = IntPtr.Zero;

@@ -29,6 +29,12 @@ internal sealed class NotFoundDialog : Form
         this.lblPageLabel.Text = text;
     }
 
+    public string String_0
+    {
+        get { return GetMessage(); }
+        set { SetMessage(value); }
+    }
+
     protected override void Dispose(bool disposing)
     {
         if (disposing && components != null)

@@ -140,7 +140,7 @@ class PageViewer
     }
     public void EnableThumbnailMode(bool value)
     {
-        thumbnailMode = true;
+        thumbnailMode = value;
     }
     public float GetDpiScale()
     {
@@ -171,12 +171,12 @@ class PageViewer
             {
                 var value = properties[key];
                 var displayName = key;
-                if (LayoutHelper.bvo().ContainsKey(key))
+                if (LayoutHelper.GetLongCodeMap().ContainsKey(key))
                 {
-                    resourceKey = LayoutHelper.bvo()[key];
-                    if (LayoutHelper.bvp().ContainsKey(resourceKey))
+                    resourceKey = LayoutHelper.GetLongCodeMap()[key];
+                    if (LayoutHelper.GetReverseCodeMap().ContainsKey(resourceKey))
                     {
-                        var localized = LayoutHelper.bvp()[resourceKey] == null ? string.Empty : LayoutHelper.bvp()[resourceKey].Trim();
+                        var localized = LayoutHelper.GetReverseCodeMap()[resourceKey] == null ? string.Empty : LayoutHelper.GetReverseCodeMap()[resourceKey].Trim();
                         if (!string.IsNullOrEmpty(localized))
                         {
                             displayName = localized;
@@ -201,12 +201,12 @@ class PageViewer
             {
                 value = permissions[key];
                 var displayName = key;
-                if (LayoutHelper.bvn().ContainsKey(key))
+                if (LayoutHelper.GetShortCodeMap().ContainsKey(key))
                 {
-                    keyResource = LayoutHelper.bvn()[key];
-                    if (LayoutHelper.bvp().ContainsKey(keyResource))
+                    keyResource = LayoutHelper.GetShortCodeMap()[key];
+                    if (LayoutHelper.GetReverseCodeMap().ContainsKey(keyResource))
                     {
-                        var localizedKey = LayoutHelper.bvp()[keyResource] == null ? string.Empty : LayoutHelper.bvp()[keyResource].Trim();
+                        var localizedKey = LayoutHelper.GetReverseCodeMap()[keyResource] == null ? string.Empty : LayoutHelper.GetReverseCodeMap()[keyResource].Trim();
                         if (!string.IsNullOrEmpty(localizedKey))
                         {
                             displayName = localizedKey;
@@ -214,12 +214,12 @@ class PageViewer
                     }
                 }
 
-                if (LayoutHelper.bvn().ContainsKey(value))
+                if (LayoutHelper.GetShortCodeMap().ContainsKey(value))
                 {
-                    var valueResource = LayoutHelper.bvn()[value];
-                    if (LayoutHelper.bvp().ContainsKey(valueResource))
+                    var valueResource = LayoutHelper.GetShortCodeMap()[value];
+                    if (LayoutHelper.GetReverseCodeMap().ContainsKey(valueResource))
                     {
-                        var localizedValue = LayoutHelper.bvp()[valueResource] == null ? string.Empty : LayoutHelper.bvp()[valueResource].Trim();
+                        var localizedValue = LayoutHelper.GetReverseCodeMap()[valueResource] == null ? string.Empty : LayoutHelper.GetReverseCodeMap()[valueResource].Trim();
                         if (!string.IsNullOrEmpty(localizedValue))
                         {
                             value = localizedValue;
@@ -271,6 +271,7 @@ class PageViewer
         target.restricted = restricted;
         target.displayMode = displayMode;
         target.thumbnailMode = thumbnailMode;
+        target.watermark = watermark;
         target.SetCopyBlocked(IsCopyBlocked());
         target.SetPrintBlocked(IsPrintBlocked());
     }
@@ -543,7 +544,7 @@ class PageViewer
 
                             Rectangle bounds = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
                             step = 20;
-                            PageRenderer.bbf(graphics, watermark, GetZoom(), pdfRotation, bounds);
+                            PageRenderer.DrawWatermark(graphics, watermark, GetZoom(), pdfRotation, bounds);
                             step = 21;
                         }
 
@@ -845,13 +846,13 @@ class PageViewer
         {
             if (pageNumber == -1)
             {
-                pageNumber = selectedChars[index].gqr.PageNumber;
+                pageNumber = selectedChars[index].Page.PageNumber;
             }
 
-            isBreak = selectedChars[index].gqq.Width == 0 && selectedChars[index].gqq.Height == 0;
+            isBreak = selectedChars[index].Rectangle.Width == 0 && selectedChars[index].Rectangle.Height == 0;
             if (!isBreak)
             {
-                var character = selectedChars[index].gqp;
+                var character = selectedChars[index].Text;
                 isBreak = character == 10 || character == 13;
             }
 
@@ -859,24 +860,24 @@ class PageViewer
             {
                 if (!isBreak)
                 {
-                    text = selectedChars[index].gqp.ToString();
-                    bounds = selectedChars[index].gqq;
+                    text = selectedChars[index].Text.ToString();
+                    bounds = selectedChars[index].Rectangle;
                 }
             }
             else
             {
-                bool sameLine = selectedChars[index].gqq.Top <= bounds.Bottom && selectedChars[index].gqq.Bottom >= bounds.Top;
-                bool isNear = selectedChars[index].gqq.X - (bounds.X + bounds.Width) < selectedChars[index].gqq.Width * 2;
-                var extendRun = !isBreak && sameLine && isNear && selectedChars[index].gqr.PageNumber == pageNumber;
-                pageNumber = selectedChars[index].gqr.PageNumber;
+                bool sameLine = selectedChars[index].Rectangle.Top <= bounds.Bottom && selectedChars[index].Rectangle.Bottom >= bounds.Top;
+                bool isNear = selectedChars[index].Rectangle.X - (bounds.X + bounds.Width) < selectedChars[index].Rectangle.Width * 2;
+                var extendRun = !isBreak && sameLine && isNear && selectedChars[index].Page.PageNumber == pageNumber;
+                pageNumber = selectedChars[index].Page.PageNumber;
                 if (extendRun)
                 {
-                    bounds = UnionRects(bounds, selectedChars[index].gqq, selectedChars[index].gqp);
-                    text += selectedChars[index].gqp.ToString();
+                    bounds = UnionRects(bounds, selectedChars[index].Rectangle, selectedChars[index].Text);
+                    text += selectedChars[index].Text.ToString();
                 }
                 else
                 {
-                    runs.Add(new TextRun(selectedChars[index - 1].gqr, bounds, text));
+                    runs.Add(new TextRun(selectedChars[index - 1].Page, bounds, text));
                     text = string.Empty;
                     if (isBreak)
                     {
@@ -884,8 +885,8 @@ class PageViewer
                     }
                     else
                     {
-                        bounds = selectedChars[index].gqq;
-                        text = selectedChars[index].gqp.ToString();
+                        bounds = selectedChars[index].Rectangle;
+                        text = selectedChars[index].Text.ToString();
                     }
                 }
             }
@@ -893,14 +894,14 @@ class PageViewer
 
         if (!bounds.IsEmpty)
         {
-            runs.Add(new TextRun(selectedChars[selectedChars.Count - 1].gqr, bounds, text));
+            runs.Add(new TextRun(selectedChars[selectedChars.Count - 1].Page, bounds, text));
         }
 
         return runs;
     }
     public virtual PageCharacter GetCharAtPoint(Point point)
     {
-        return PageCharacter.gqs();
+        return PageCharacter.Empty;
     }
     public List<PageCharacter> FindText(int pageNumber, string text, bool matchCase, bool wholeWord)
     {
@@ -920,7 +921,7 @@ class PageViewer
             skipped = 0;
             for (offset = 0; offset < text.Length; offset++)
             {
-                var character = chars[start + offset + skipped].gqp;
+                var character = chars[start + offset + skipped].Text;
                 var code = (int)character;
                 if (code == 10 || code == 13)
                 {
@@ -966,8 +967,8 @@ class PageViewer
                 else
                 {
                     bool atStart = start == 0;
-                    var next = chars.Count < start + text.Length ? ' ' : chars[start + text.Length].gqp;
-                    var previous = atStart ? ' ' : chars[start - 1].gqp;
+                    var next = chars.Count < start + text.Length ? ' ' : chars[start + text.Length].Text;
+                    var previous = atStart ? ' ' : chars[start - 1].Text;
                     endsWord = next.Equals('.') || next.Equals('?') || next.Equals('!') || next.Equals(',') || next.Equals(' ');
                     if ((previous.Equals('.') || previous.Equals('?') || previous.Equals(',') || previous.Equals(' ')) && endsWord)
                     {
@@ -979,13 +980,13 @@ class PageViewer
 
         matches.Sort(delegate (PageCharacter first, PageCharacter second)
         {
-            int result = first.gqq.Y.CompareTo(second.gqq.Y);
+            int result = first.Rectangle.Y.CompareTo(second.Rectangle.Y);
             if (result != 0)
             {
                 return result;
             }
 
-            return first.gqq.X.CompareTo(second.gqq.X);
+            return first.Rectangle.X.CompareTo(second.Rectangle.X);
         });
         return matches;
     }
@@ -1002,7 +1003,7 @@ class PageViewer
             return;
         }
 
-        if (startChar.gqr == null || endChar.gqr == null)
+        if (startChar.Page == null || endChar.Page == null)
         {
             return;
         }
@@ -1010,15 +1011,15 @@ class PageViewer
         PageCharacter first = startChar;
         List<PageCharacter> range;
         PageCharacter last = endChar;
-        if (startChar.gqr.PageNumber > endChar.gqr.PageNumber)
+        if (startChar.Page.PageNumber > endChar.Page.PageNumber)
         {
             first = endChar;
             last = startChar;
         }
 
-        if (startChar.gqr.PageNumber == endChar.gqr.PageNumber)
+        if (startChar.Page.PageNumber == endChar.Page.PageNumber)
         {
-            List<PageCharacter> pageChars = Document.Pages[first.gqr.PageNumber - 1].GetCharacterObjects();
+            List<PageCharacter> pageChars = Document.Pages[first.Page.PageNumber - 1].GetCharacterObjects();
             int firstIndex = pageChars.IndexOf(first);
             int lastIndex = pageChars.IndexOf(last);
             if (firstIndex > lastIndex)
@@ -1029,9 +1030,9 @@ class PageViewer
         }
 
         range = new List<PageCharacter>();
-        if (first.gqr.PageNumber == last.gqr.PageNumber)
+        if (first.Page.PageNumber == last.Page.PageNumber)
         {
-            List<PageCharacter> pageChars = Document.Pages[first.gqr.PageNumber - 1].GetCharacterObjects();
+            List<PageCharacter> pageChars = Document.Pages[first.Page.PageNumber - 1].GetCharacterObjects();
             int firstIndex = pageChars.IndexOf(first);
             int lastIndex = pageChars.IndexOf(last);
             if (lastIndex < firstIndex)
@@ -1046,12 +1047,12 @@ class PageViewer
         }
         else
         {
-            List<PageCharacter> firstPageChars = Document.Pages[first.gqr.PageNumber - 1].GetCharacterObjects();
+            List<PageCharacter> firstPageChars = Document.Pages[first.Page.PageNumber - 1].GetCharacterObjects();
             int firstIndex = firstPageChars.IndexOf(first);
             range.AddRange(firstPageChars.GetRange(firstIndex, firstPageChars.Count - firstIndex));
             int pageNumber;
             List<PageCharacter> pageChars;
-            for (pageNumber = first.gqr.PageNumber + 1; pageNumber <= last.gqr.PageNumber; pageNumber++)
+            for (pageNumber = first.Page.PageNumber + 1; pageNumber <= last.Page.PageNumber; pageNumber++)
             {
                 pageChars = Document.Pages[pageNumber - 1].GetCharacterObjects();
                 int lastIndex = pageChars.IndexOf(last);
@@ -1151,21 +1152,21 @@ class PageViewer
         {
             if (current == null)
             {
-                current = new TextRun(run.grk(), run.gri(), run.grm());
+                current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
             }
             else
             {
                 bool overlaps;
-                if (run.grk().PageNumber == current.grk().PageNumber)
+                if (run.GetPage().PageNumber == current.GetPage().PageNumber)
                 {
-                    bounds = run.gri();
+                    bounds = run.GetRectangle();
                     int runBottom = (int)bounds.Bottom;
-                    bounds = current.gri();
+                    bounds = current.GetRectangle();
                     if (runBottom > (int)bounds.Top)
                     {
-                        bounds = run.gri();
+                        bounds = run.GetRectangle();
                         int runTop = (int)bounds.Top;
-                        bounds = current.gri();
+                        bounds = current.GetRectangle();
                         overlaps = runTop < (int)bounds.Bottom;
                     }
                     else
@@ -1180,13 +1181,13 @@ class PageViewer
 
                 if (overlaps)
                 {
-                    current.grj(UnionRects(current.gri(), run.gri(), '\0'));
-                    current.grn(current.grm() + run.grm());
+                    current.SetRectangle(UnionRects(current.GetRectangle(), run.GetRectangle(), '\0'));
+                    current.SetText(current.GetText() + run.GetText());
                 }
                 else
                 {
                     merged.Add(current);
-                    current = new TextRun(run.grk(), run.gri(), run.grm());
+                    current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
                 }
             }
         }
@@ -1208,9 +1209,9 @@ class PageViewer
         List<TextRun> runs = BuildTextRuns();
         foreach (var run in MergeRuns(runs))
         {
-            run.grj(InflateRect(run.gri(), 1, 1));
-            RectangleF screenRect = ToScreenRect(run.gri(), run.grk(), GetZoom(), rotation);
-            if (!(this is ScrollableView) || GetCurrentPage() == run.grk().PageNumber)
+            run.SetRectangle(InflateRect(run.GetRectangle(), 1, 1));
+            RectangleF screenRect = ToScreenRect(run.GetRectangle(), run.GetPage(), GetZoom(), rotation);
+            if (!(this is ScrollableView) || GetCurrentPage() == run.GetPage().PageNumber)
             {
                 graphics.FillRectangle(highlightBrush, screenRect);
             }
@@ -1224,12 +1225,12 @@ class PageViewer
         }
 
         ImageAnnotation image = (ImageAnnotation)activeAnnotation;
-        if (image == null || image.epk() == null)
+        if (image == null || image.GetImage() == null)
         {
             return;
         }
 
-        RectangleF screenRect = ToScreenRect(activeAnnotation.esc(), Document.Pages[activeAnnotation.esa() - 1], GetZoom(), rotation);
+        RectangleF screenRect = ToScreenRect(activeAnnotation.GetRectangle(), Document.Pages[activeAnnotation.GetPageNumber() - 1], GetZoom(), rotation);
         graphics.FillRectangle(highlightBrush, screenRect);
     }
     public PageCharacter FindNearestChar(Point point, PdfPage page, float maxDistance)
@@ -1244,9 +1245,9 @@ class PageViewer
         foreach (var character in chars)
         {
             index++;
-            if (!character.gqq.IsEmpty)
+            if (!character.Rectangle.IsEmpty)
             {
-                RectangleF screenRect = ToScreenRect(character.gqq, page, GetZoom(), rotation);
+                RectangleF screenRect = ToScreenRect(character.Rectangle, page, GetZoom(), rotation);
                 if (!inside || screenRect.Contains(point))
                 {
                     float dx = point.X - screenRect.X - screenRect.Width / 2, dy = point.Y - screenRect.Y - screenRect.Height / 2;
@@ -1297,8 +1298,8 @@ class PageViewer
     protected bool IsOverLinkAt(Point point, PdfPage page)
     {
         PageCharacter character = FindNearestChar(point, page, 200f);
-        character.gqt();
-        return !character.gqq.IsEmpty;
+        character.IsEmpty();
+        return !character.Rectangle.IsEmpty;
     }
     public virtual Annotation GetMarkupAt(Point point)
     {
@@ -1316,7 +1317,7 @@ class PageViewer
     {
         foreach (var markup in page.GetLinkObjects())
         {
-            RectangleF screenRect = ToScreenRect(markup.esc(), page, Zoom, rotation);
+            RectangleF screenRect = ToScreenRect(markup.GetRectangle(), page, Zoom, rotation);
             if (screenRect.Contains(point))
             {
                 return markup;
@@ -1329,7 +1330,7 @@ class PageViewer
     {
         foreach (Annotation field in page.GetFormObjects())
         {
-            foreach (RectangleF area in ((FormField)field).eql())
+            foreach (RectangleF area in ((FormField)field).GetAreas())
             {
                 var screenRect = ToScreenRect(area, page, Zoom, rotation);
                 if (screenRect.Contains(point))
@@ -1346,7 +1347,7 @@ class PageViewer
         for (int index = page.GetImageObjects().Count - 1; index >= 0; index--)
         {
             ImageAnnotation image = page.GetImageObjects()[index];
-            RectangleF screenRect = ToScreenRect(image.esc(), page, Zoom, rotation);
+            RectangleF screenRect = ToScreenRect(image.GetRectangle(), page, Zoom, rotation);
             if (screenRect.Contains(point))
             {
                 return image;
@@ -1400,7 +1401,7 @@ class PageViewer
     }
     public PageCharacter SelectWordsFrom(PageCharacter start, int count)
     {
-        List<PageCharacter> pageChars = Document.Pages[start.gqr.PageNumber - 1].GetCharacterObjects();
+        List<PageCharacter> pageChars = Document.Pages[start.Page.PageNumber - 1].GetCharacterObjects();
         selectedChars.Clear();
         if (start != null)
         {
@@ -1412,11 +1413,11 @@ class PageViewer
                 {
                     PageCharacter character = pageChars[index];
                     selectedChars.Add(character);
-                    if (character.gqp == '\n' || character.gqp == '\r')
+                    if (character.Text == '\n' || character.Text == '\r')
                     {
                         if (pageChars.Count > index + 1)
                         {
-                            if (pageChars[index + 1].gqp == '\n' || pageChars[index + 1].gqp == '\r')
+                            if (pageChars[index + 1].Text == '\n' || pageChars[index + 1].Text == '\r')
                             {
                                 extra++;
                             }
@@ -1468,7 +1469,7 @@ class PageViewer
         PageCharacter hit = null;
         foreach (var character in pageChars)
         {
-            if (ToScreenRect(character.gqq, page, GetZoom(), rotation).Contains(point))
+            if (ToScreenRect(character.Rectangle, page, GetZoom(), rotation).Contains(point))
             {
                 hit = character;
                 break;
@@ -1487,7 +1488,7 @@ class PageViewer
             int hitIndex = index;
             if (index != 0 && index != -1)
             {
-                for (; index > -1 && (index < pageChars.Count && (pageChars[index].gqp != ' ' && pageChars[index].gqp != Environment.NewLine[0])); index--)
+                for (; index > -1 && (index < pageChars.Count && (pageChars[index].Text != ' ' && pageChars[index].Text != Environment.NewLine[0])); index--)
                 {
                     if (!word.Contains(pageChars[index]))
                     {
@@ -1496,7 +1497,7 @@ class PageViewer
                 }
 
                 index = hitIndex;
-                for (; index > -1 && (index < pageChars.Count && (pageChars[index].gqp != ' ' && pageChars[index].gqp != Environment.NewLine[0])); index++)
+                for (; index > -1 && (index < pageChars.Count && (pageChars[index].Text != ' ' && pageChars[index].Text != Environment.NewLine[0])); index++)
                 {
                     if (!word.Contains(pageChars[index]))
                     {
@@ -1509,17 +1510,17 @@ class PageViewer
             RectangleF bounds = Rectangle.Empty;
             word.Sort(delegate (PageCharacter first, PageCharacter second)
             {
-                return Math.Sign(first.gqq.X.CompareTo(second.gqq.X));
+                return Math.Sign(first.Rectangle.X.CompareTo(second.Rectangle.X));
             });
             foreach (var character in word)
             {
                 if (bounds.IsEmpty)
                 {
-                    bounds = character.gqq;
+                    bounds = character.Rectangle;
                 }
                 else
                 {
-                    bounds = UnionRects(bounds, character.gqq, '\0');
+                    bounds = UnionRects(bounds, character.Rectangle, '\0');
                 }
             }
 
@@ -1590,7 +1591,7 @@ class PageViewer
             StringBuilder builder = new StringBuilder();
             foreach (var character in selectedChars)
             {
-                builder.Append(character.gqp);
+                builder.Append(character.Text);
             }
 
             return builder.ToString();
@@ -1605,7 +1606,7 @@ class PageViewer
             ImageAnnotation image = (ImageAnnotation)activeAnnotation;
             if (image != null)
             {
-                return image.epk();
+                return image.GetImage();
             }
         }
 
@@ -1622,7 +1623,7 @@ class PageViewer
             }
             catch (ExternalException ex)
             {
-                Logger.gay().gbo(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
+                Logger.Instance().Log(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
             }
         }
 

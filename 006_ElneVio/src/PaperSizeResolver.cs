@@ -406,6 +406,16 @@ internal sealed class PaperSizeResolver : PrintDocument
         {
             e.Cancel = true;
         }
+        // Mono keeps the job's orientation for every page (a page query's change is not honoured):
+        // the job takes the orientation the first page asks for.
+        else if (Environment.OSVersion.Platform == PlatformID.Unix)
+        {
+            SizeF firstPage = document.Pages[pageList[0] - 1].OriginalSizeFor72DPI;
+            PaperSize paper = DefaultPageSettings.PaperSize;
+            DefaultPageSettings.Landscape = orientation == PageRenderer.OrientationMode.Auto
+                ? (paper.Width > paper.Height) != (firstPage.Width > firstPage.Height)
+                : orientation == PageRenderer.OrientationMode.Landscape;
+        }
         Logger.Instance().Log(string.Concat(new object[]
         {
             ResourceStrings.Lookup(-1509008786),
@@ -570,7 +580,8 @@ internal sealed class PaperSizeResolver : PrintDocument
         // selected pages it is true after indexes 0 and 1 and false after 2.
         e.HasMorePages = (pageIndex < pageList.Count);
         Logger.Instance().Log(ResourceStrings.Lookup(-1509008470) + document.FileName + ResourceStrings.Lookup(-1509009176) + pageIndex, LogLevel.MEDIUM);
-        if (!e.HasMorePages)
+        // Disposing the printer's Graphics kills Mono's CUPS printing (cairo_show_page): Windows only.
+        if (!e.HasMorePages && Environment.OSVersion.Platform != PlatformID.Unix)
         {
             e.Graphics.Dispose();
         }

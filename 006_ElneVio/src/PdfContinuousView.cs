@@ -19,6 +19,11 @@ internal sealed class PdfContinuousView : PageViewer
 		OnPageDisplayed(null);
 	}
 
+	public PdfContinuousView(string filePath, byte[] data, string password, Control host, ref float zoom, bool thumbnailMode)
+		: this(filePath, data, password, host, ref zoom, thumbnailMode, false, false)
+	{
+	}
+
 	public PdfContinuousView(PageViewer source)
 	{
 		source.CopyStateTo(this);
@@ -152,6 +157,8 @@ internal sealed class PdfContinuousView : PageViewer
 				visiblePages.Add(page);
 		}
 
+		if (visiblePages.Count == 0)
+			return GetCurrentPage();
 		if (viewport.Contains(visiblePages[0].Rectangle))
 			return visiblePages[0].PageNumber;
 
@@ -211,7 +218,7 @@ internal sealed class PdfContinuousView : PageViewer
 			if (page.Rectangle.IntersectsWith(GetViewportBounds()) && p.Y < page.Rectangle.Bottom - GetScrollY())
 			{
 				PageCharacter found = FindNearestChar(p, page, float.MaxValue);
-				if (!found.Bounds.IsEmpty)
+				if (!found.Rectangle.IsEmpty)
 					return found;
 			}
 		}

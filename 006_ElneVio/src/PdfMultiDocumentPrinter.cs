@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 
 using ElneVio;
-using ElneVio.PdfPrint;
+using static ElneVio.PdfPrint;
 
 
 /// <summary>
@@ -45,7 +45,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 
 	private int currentDocumentPageCount; //pages of current document
 
-	private bool cancelledByUser;
+	internal bool cancelledByUser;
 
 	private int copyIndex;
 
@@ -80,10 +80,10 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		//loop through each object to calculate the printing range
 		foreach (SinglePdfDocumentPrintSettings printDocumentAndPrinterSettings in multiDocumentPrintSettings.DocumentList)
 		{
-            List<int> lstPages = printDocumentAndPrinterSettings.GetPages();
-            PageRangeCalculator.CalculatePrintRange(ref lstPages, printDocumentAndPrinterSettings.Pages, 
+            List<int> lstPages = printDocumentAndPrinterSettings.GetSelectedPages();
+            PageRangeCalculator.Calculate(ref lstPages, printDocumentAndPrinterSettings.Pages, 
                                                  printDocumentAndPrinterSettings.RangeType, 
-                                                 printDocumentAndPrinterSettings.GetPdfPrintDocument().Pages.Count, 
+                                                 printDocumentAndPrinterSettings.GetPrintDocument().Pages.Count, 
                                                  printDocumentAndPrinterSettings.PrinterSettings);
 
 			int copies = printDocumentAndPrinterSettings.PrinterSettings == null ? 1 : printDocumentAndPrinterSettings.PrinterSettings.Copies;
@@ -324,7 +324,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		this.PrinterSettings = documents[currentDocumentIndex].PrinterSettings;
 
 		//copy the page settings.
-		this.defaultPageSettings = PageSettingsUtil.Convert(this.PrinterSettings.DefaultPageSettings);
+		this.defaultPageSettings = PageSettingsUtil.ConvertFromStandardPageSettings(this.PrinterSettings.DefaultPageSettings);
 
 		EventHandler<SingleDocumentPrintBeginEventArgs> handler = this.singleDocumentPrintBegin;
 		if (handler != null)
@@ -367,7 +367,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 
 		foreach (SinglePdfDocumentPrintSettings pdfPrintDocumentAndPrintSettings in this.documents)
 		{
-			totalCount += pdfPrintDocumentAndPrintSettings.GetPdfPrintDocument().Pages.Count;
+			totalCount += pdfPrintDocumentAndPrintSettings.GetPrintDocument().Pages.Count;
 		}
 
 		return totalCount;
@@ -383,7 +383,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 
 		foreach (SinglePdfDocumentPrintSettings pdfPrintDocumentAndPrintSettings in this.documents)
 		{
-            totalCount += pdfPrintDocumentAndPrintSettings.GetPages().Count;
+            totalCount += pdfPrintDocumentAndPrintSettings.GetSelectedPages().Count;
 		}
 
 		return totalCount;
@@ -394,12 +394,12 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		MultiDocPrintEventInfo multiDocPrintEventInfo = new MultiDocPrintEventInfo();
 		multiDocPrintEventInfo.CurrentDocumentCurrentPrintPageIndex = this.currentPageIndex;
 		multiDocPrintEventInfo.CurrentDocumentIndex = this.currentDocumentIndex;
-		multiDocPrintEventInfo.CurrentDocument = this.documents[this.currentDocumentIndex].GetPdfPrintDocument();
-		multiDocPrintEventInfo.CurrentDocumentNumberOfPages = this.documents[this.currentDocumentIndex].GetPdfPrintDocument().Pages.Count;
-		multiDocPrintEventInfo.CurrentDocumentNumberOfPagesForPrint = this.documents[this.currentDocumentIndex].GetPages().Count;
+		multiDocPrintEventInfo.CurrentDocument = this.documents[this.currentDocumentIndex].GetPrintDocument();
+		multiDocPrintEventInfo.CurrentDocumentNumberOfPages = this.documents[this.currentDocumentIndex].GetPrintDocument().Pages.Count;
+		multiDocPrintEventInfo.CurrentDocumentNumberOfPagesForPrint = this.documents[this.currentDocumentIndex].GetSelectedPages().Count;
 		if (multiDocPrintEventInfo.CurrentDocumentNumberOfPagesForPrint > 0)
 		{
-            multiDocPrintEventInfo.CurrentDocumentOriginalPageNumber = this.documents[this.currentDocumentIndex].GetPdfPrintDocument().Pages[currentPageIndex].PageNumber;  
+            multiDocPrintEventInfo.CurrentDocumentOriginalPageNumber = this.documents[this.currentDocumentIndex].GetSelectedPages()[currentPageIndex];  
 		}
 		else
 		{
@@ -451,7 +451,9 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		if (canBegingPrint)
 		{
 			//update printer settings when begin printing
-			this.PrinterSettings = SetPrinterSettings(this.documents[this.copyIndex].PrinterSettings, this.documents[this.copyIndex].GetPrinterSettings().Copies);
+			// Each document is already repeated once per copy in the list: the job itself prints one
+			// copy, on a copy of the settings (Mono hands the job to CUPS after OnEndPrint's reset).
+			this.PrinterSettings = SetPrinterSettings((PrinterSettings)this.documents[this.copyIndex].PrinterSettings.Clone(), 1);
 
 			//Create arguments
 			MultiDocPrintEventInfo multiDocumentPrintEventInfo = this.GetMultiDocPrintEventInfo();
@@ -463,7 +465,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 			if (!e.Cancel & canBegingPrint)
 			{
 				//no need to check the arguments, since we checked documents > 0
-				PdfPrintDocument doc = this.documents[currentDocumentIndex].GetPdfPrintDocument();
+				PdfPrintDocument doc = this.documents[currentDocumentIndex].GetPrintDocument();
 				this.RaiseSingleDocumentPrintBegin(new SingleDocumentPrintBeginEventArgs(doc, doc.FileName, doc.FileContent, multiDocumentPrintEventInfo));
 			}
 
@@ -493,11 +495,11 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		if (settings.PageAutoSize)
 		{
 			//Get document page size, and update paper size.
-			PdfPage pdfPage = this.documents[this.currentDocumentIndex].GetPdfPrintDocument().Pages[this.documents[this.currentDocumentIndex].GetPages()[this.currentPageIndex] - 1];
+			PdfPage pdfPage = this.documents[this.currentDocumentIndex].GetPrintDocument().Pages[this.documents[this.currentDocumentIndex].GetSelectedPages()[this.currentPageIndex] - 1];
 
-			PaperSize pageSize = PaperSizeResolver.GetPaperSize(this.PrinterSettings, pdfPage.OriginalSizeFor72DPI, ref paperSizeCache, settings.AllowCustomSize);
+			PaperSize pageSize = PaperSizeResolver.FindPaperSize(this.PrinterSettings, pdfPage.OriginalSizeFor72DPI, ref paperSizeCache, settings.AllowCustomSize);
 		
-			if (PaperSizeComparer.NE(pageSize, this.currentPageSettings.PaperSize))
+			if (PaperSizeComparer.AreDifferent(pageSize, this.currentPageSettings.PaperSize))
 			{
 				e.PageSettings.PaperSize = pageSize;
 				this.currentPageSettings.PaperSize = pageSize;
@@ -506,9 +508,9 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 
 		e.PageSettings.Landscape = this.currentPageSettings.Landscape;
       
-		if (settings.GetOrientation() == PageRenderer.OrientationMode.AutoRotate)
+		if (settings.GetPageOrientation() == PageRenderer.OrientationMode.Auto)
 		{
-			PdfPage pdfPage = this.documents[currentDocumentIndex].GetPdfPrintDocument().Pages[this.documents[currentDocumentIndex].GetPages()[this.currentPageIndex] - 1];
+			PdfPage pdfPage = this.documents[currentDocumentIndex].GetPrintDocument().Pages[this.documents[currentDocumentIndex].GetSelectedPages()[this.currentPageIndex] - 1];
             bool printerIsLandscape = this.currentPageSettings.PaperSize.Width > this.currentPageSettings.PaperSize.Height;
             bool pageIsLandscape = pdfPage.OriginalSizeFor72DPI.Width > pdfPage.OriginalSizeFor72DPI.Height;
             bool pageLandscape = printerIsLandscape != pageIsLandscape;
@@ -520,7 +522,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		}
 		else
 		{
-			bool landScape = settings.GetOrientation() == PageRenderer.OrientationMode.Landscape;
+			bool landScape = settings.GetPageOrientation() == PageRenderer.OrientationMode.Landscape;
 			if (this.currentPageSettings.Landscape != landScape)
 			{
 				e.PageSettings.Landscape = landScape;
@@ -533,7 +535,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		this.currentPageSettings.Margins = settings.Margins;
 
 		MultiDocPrintEventInfo multiDocPrintEventInfo = this.GetMultiDocPrintEventInfo();
-		DocumentPageQuerySettingsEventArgs documentPageQuerySettingsEventArgs = new DocumentPageQuerySettingsEventArgs(this.documents[this.currentDocumentIndex].GetPdfPrintDocument(), this.documents[this.currentDocumentIndex].GetPdfPrintDocument().FileName, this.documents[this.currentDocumentIndex].GetPdfPrintDocument().FileContent, this.currentPageIndex, this.documents[this.currentDocumentIndex].GetPages()[this.currentPageIndex], this.documents[this.currentDocumentIndex].GetPages().Count, new ElneVio.PdfPrint.QueryPageSettingsEventArgs(this.currentPageSettings, this.documents[this.currentDocumentIndex].GetPdfPrintDocument()), this.PrinterSettings.PrinterName, 0);
+		DocumentPageQuerySettingsEventArgs documentPageQuerySettingsEventArgs = new DocumentPageQuerySettingsEventArgs(this.documents[this.currentDocumentIndex].GetPrintDocument(), this.documents[this.currentDocumentIndex].GetPrintDocument().FileName, this.documents[this.currentDocumentIndex].GetPrintDocument().FileContent, this.currentPageIndex, this.documents[this.currentDocumentIndex].GetSelectedPages()[this.currentPageIndex], this.documents[this.currentDocumentIndex].GetSelectedPages().Count, new ElneVio.PdfPrint.QueryPageSettingsEventArgs(this.currentPageSettings, this.documents[this.currentDocumentIndex].GetPrintDocument()), this.PrinterSettings.PrinterName, 0);
 
 		PdfPrintPageSettings originalSettings = this.currentPageSettings.Copy();
 		MultiDocumentPageQuerySettingsEventArgs multiDocumentPageQuerySettingsEventArgs = new MultiDocumentPageQuerySettingsEventArgs(documentPageQuerySettingsEventArgs, multiDocPrintEventInfo);
@@ -546,7 +548,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		}
 
 		//if they have been changed, update the the needed print page settings values.
-		if (PageSettingsUtil.NE(originalSettings, this.currentPageSettings))
+		if (PageSettingsUtil.ArePageSettingsDifferent(originalSettings, this.currentPageSettings))
 		{
 			if (originalSettings.Landscape != this.currentPageSettings.Landscape)
 			{
@@ -601,7 +603,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		int totalPages = 0;
 		foreach (SinglePdfDocumentPrintSettings pdfPrintDocumentAndPrintSettings in this.documents)
 		{
-			totalPages += pdfPrintDocumentAndPrintSettings.GetPages().Count;
+			totalPages += pdfPrintDocumentAndPrintSettings.GetSelectedPages().Count;
 		}
 
 		if ((this.cancelledByUser) || (this.printedPageCount < totalPages))
@@ -625,7 +627,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 			return false;
 		}
 
-		if (currentPageIndex < this.documents[currentDocumentIndex].GetPages().Count - 1)
+		if (currentPageIndex < this.documents[currentDocumentIndex].GetSelectedPages().Count - 1)
 		{
 			this.currentPageIndex++;
 			this.multiDocumentPageIndex++;
@@ -646,7 +648,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 			return false;
 		}
 
-		if (this.documents[this.currentDocumentIndex].GetPages().Count > this.currentPageIndex)
+		if (this.documents[this.currentDocumentIndex].GetSelectedPages().Count > this.currentPageIndex)
 		{
 			return true;
 		}
@@ -671,6 +673,13 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 			return;
 		}
 
+		// After CancelCurrentPrinting, ends the job without drawing (Mono ignores e.Cancel of the page query).
+		if (this.cancelledByUser)
+		{
+			e.HasMorePages = false;
+			return;
+		}
+
 		//Create arguments
 		MultiDocPrintEventInfo multiDocPrintEventInfo = this.GetMultiDocPrintEventInfo();
 
@@ -680,28 +689,30 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		//print it.
         SinglePdfDocumentPrintSettings settings = this.documents[this.currentDocumentIndex];
 
-        PageRenderer.PrintPage(e, this.UseWatermark, settings.Watermark, settings.GetPdfPrintDocument(), settings.GetPages(), this.currentPageIndex, 
+        PageRenderer.PrintPage(e, this.UseWatermark, settings.Watermark, settings.GetPrintDocument(), settings.GetSelectedPages(), this.currentPageIndex, 
                              this.currentPageSettings.Scale, (float)this.currentPageSettings.CustomScale, settings.IsContentCentered, 
                              this.currentPageSettings.Margins, settings.Rotation, e.PageSettings.Bounds);
+		this.currentDocumentPageCount++;
 
 		//Set HasMorePages. The IncrementPrintIndex will move to the next document when we finished printing all the pages of the current one.
 		bool incrementPrintIndex = this.IncrementPrintIndex();
 		e.HasMorePages = incrementPrintIndex;
-		if (e.HasMorePages == false)
+		// Disposing the printer's Graphics kills Mono's CUPS printing (cairo_show_page): Windows only.
+		if (e.HasMorePages == false && Environment.OSVersion.Platform != PlatformID.Unix)
 		{
 			e.Graphics.Dispose();
 		}
 
 		if (this.currentDocumentIndex != multiDocPrintEventInfo.CurrentDocumentIndex)
 		{
-			PdfPrintDocument doc = this.documents[multiDocPrintEventInfo.CurrentDocumentIndex].GetPdfPrintDocument();
+			PdfPrintDocument doc = this.documents[multiDocPrintEventInfo.CurrentDocumentIndex].GetPrintDocument();
 			this.RaiseSingleDocumentPrintEnd(new SingleDocumentPrintEndEventArgs(doc, doc.FileName, doc.FileContent, multiDocPrintEventInfo, this.currentDocumentPageCount, Status.OK));
 			this.currentDocumentPageCount = 0;
 
 			if (e.HasMorePages == true)
 			{
 				//Redo the event next time, for the next document.
-				PdfPrintDocument nextDoc = this.documents[this.currentDocumentIndex].GetPdfPrintDocument();
+				PdfPrintDocument nextDoc = this.documents[this.currentDocumentIndex].GetPrintDocument();
 				this.RaiseSingleDocumentPrintBegin(new SingleDocumentPrintBeginEventArgs(nextDoc, nextDoc.FileName, nextDoc.FileContent, this.GetMultiDocPrintEventInfo()));
 			}
 		}

@@ -3,6 +3,13 @@ using ElneVio;
 
 internal sealed class PageRenderer
 {
+    public enum OrientationMode
+    {
+        Auto,
+        Portrait,
+        Landscape,
+    }
+
     public PageRenderer()
     {
     }
@@ -10,8 +17,10 @@ internal sealed class PageRenderer
     public static void PrintPage(System.Drawing.Printing.PrintPageEventArgs e, bool drawOverlay, ElneVio.PdfWatermark watermark, ElneVio.PdfPrintDocument document, System.Collections.Generic.List<int> pages, int pageIndex, ElneVio.PdfPrint.ScaleTypes scaleType, float scale, bool center, System.Drawing.Printing.Margins margins, ElneVio.PdfRotation rotation, System.Drawing.Rectangle bounds)
     {
         Logger.Instance().Log(ResourceStrings.Lookup(-1509010406) + center + ResourceStrings.Lookup(-1509009176) + pageIndex + ResourceStrings.Lookup(-1509010392) + scaleType, LogLevel.MEDIUM);
-        DrawPage(e.Graphics, document, pages, pageIndex, scaleType, scale, center, e.Graphics.DpiX, e.Graphics.DpiY, e.PageSettings.PrintableArea.Width, e.PageSettings.PrintableArea.Height, e.PageSettings.Landscape, rotation, e.PageSettings.HardMarginX, e.PageSettings.HardMarginY, margins, bounds);
-        System.Drawing.RectangleF area = MakeRectangleF(e.PageSettings.HardMarginX, e.PageSettings.HardMarginY, e.PageSettings.PrintableArea.Width, e.PageSettings.PrintableArea.Height, e.PageSettings.Landscape);
+        // Mono gives an empty PrintableArea: the whole (portrait) paper stands in for it.
+        System.Drawing.RectangleF printable = e.PageSettings.PrintableArea.IsEmpty ? new System.Drawing.RectangleF(0, 0, e.PageSettings.PaperSize.Width, e.PageSettings.PaperSize.Height) : e.PageSettings.PrintableArea;
+        DrawPage(e.Graphics, document, pages, pageIndex, scaleType, scale, center, e.Graphics.DpiX, e.Graphics.DpiY, printable.Width, printable.Height, e.PageSettings.Landscape, rotation, e.PageSettings.HardMarginX, e.PageSettings.HardMarginY, margins, bounds);
+        System.Drawing.RectangleF area = MakeRectangleF(e.PageSettings.HardMarginX, e.PageSettings.HardMarginY, printable.Width, printable.Height, e.PageSettings.Landscape);
 
         if (watermark != null && watermark.IsSet && watermark.PrintWatermark)
         {
@@ -138,7 +147,7 @@ internal sealed class PageRenderer
         else
         {
             double marginX = ToPixels(dpiX, margins.Left - margins.Right);
-            double marginY = ToPixels(dpiX, margins.Top - margins.Bottom);
+            double marginY = ToPixels(dpiY, margins.Top - margins.Bottom);
             left += marginX;
             top += marginY;
         }
@@ -199,7 +208,7 @@ internal sealed class PageRenderer
 
             if (watermark.Opacity < 100)
             {
-                System.Drawing.Image transparent = ImageHelper.ags(watermark.Image, watermark.Opacity);
+                System.Drawing.Image transparent = ImageHelper.ags(scaled, watermark.Opacity);
                 graphics.DrawImageUnscaled(transparent, origin);
                 transparent.Dispose();
             }

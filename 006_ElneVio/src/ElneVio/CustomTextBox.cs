@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ElneVio
+namespace PdfViewerControl
 {
 	internal class CustomTextBox : UserControl, INotifyPropertyChanged
 	{
@@ -14,7 +14,7 @@ namespace ElneVio
 			tbValue.LostFocus += new EventHandler(tbValue_LostFocus);
 			tbValue.PreviewKeyDown += new PreviewKeyDownEventHandler(tbValue_PreviewKeyDown);
 			tbValue.BackColor = BackColor;
-			tbValue.Location = new System.Drawing.Point(tbValue.Location.X, TextBoxLayout.GetCenteredTop(tbValue, base.Height));
+			tbValue.Location = new System.Drawing.Point(tbValue.Location.X, LayoutHelper.GetTopOffset(tbValue, base.Height));
 		}
 
 		[Category("Appearance")]
@@ -111,7 +111,7 @@ namespace ElneVio
 		}
 		void CustomTextBox_SizeChanged(object sender, EventArgs e)
 		{
-			TextBoxLayout.RestoreHeight(this, originalHeight);
+			LayoutHelper.SyncHeight(this, originalHeight);
 		}
 		protected override void Dispose(Boolean disposing)
 		{

@@ -360,9 +360,10 @@ namespace ElneVio
 		/// </summary>
 		private PrinterSettings iUpdateOldPrinterSettings()
 		{
-			// Writes straight into the DefaultPageSettings of the object the parent returns;
+			// Writes into the DefaultPageSettings of a copy of the parent's settings;
 			// scale, custom scale and margins are not applied on this path.
-			PrinterSettings pss = GetMultiSettings().PrinterSettings;
+			// A copy per document, so its orientation, paper and colour stay its own.
+			PrinterSettings pss = (PrinterSettings)GetMultiSettings().PrinterSettings.Clone();
 
 			if (mIsLandscapeAssigned)
 			{

@@ -28,8 +28,8 @@ namespace PdfViewerControl
             this.lPages = new System.Windows.Forms.Label();
             this.serialPort = new System.IO.Ports.SerialPort(this.components);
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.btnEmail = new PdfViewerControl.Class278();
-            this.btnSave = new PdfViewerControl.Class278();
+            this.btnEmail = new PdfViewerControl.FlatButton();
+            this.btnSave = new PdfViewerControl.FlatButton();
             this.customSearchField1 = new PdfViewerControl.CustomSearchField();
             this.separatorSearch = new PdfViewerControl.CustomSeparator();
             this.separatorRotate = new PdfViewerControl.CustomSeparator();
@@ -38,22 +38,22 @@ namespace PdfViewerControl
             this.separatorPageViewType = new PdfViewerControl.CustomSeparator();
             this.separatorZoom = new PdfViewerControl.CustomSeparator();
             this.separatorOpenPrint = new PdfViewerControl.CustomSeparator();
-            this.btnBookmark = new PdfViewerControl.Class278();
-            this.btnDocumentInfo = new PdfViewerControl.Class278();
+            this.btnBookmark = new PdfViewerControl.FlatButton();
+            this.btnDocumentInfo = new PdfViewerControl.FlatButton();
             this.cddZoom = new PdfViewerControl.CustomDropDown();
             this.ctbPageNumber = new PdfViewerControl.CustomTextBox();
-            this.btnCounterClockwise = new PdfViewerControl.Class278();
-            this.btnClockwise = new PdfViewerControl.Class278();
-            this.btnNextView = new PdfViewerControl.Class278();
-            this.btnPreviousView = new PdfViewerControl.Class278();
-            this.btnPreviousPage = new PdfViewerControl.Class278();
-            this.btnNextPage = new PdfViewerControl.Class278();
-            this.btnMultiPage = new PdfViewerControl.Class278();
-            this.btnSinglePage = new PdfViewerControl.Class278();
-            this.btnZoomOut = new PdfViewerControl.Class278();
-            this.btnZoomIn = new PdfViewerControl.Class278();
-            this.btnPrint = new PdfViewerControl.Class278();
-            this.btnOpen = new PdfViewerControl.Class278();
+            this.btnCounterClockwise = new PdfViewerControl.FlatButton();
+            this.btnClockwise = new PdfViewerControl.FlatButton();
+            this.btnNextView = new PdfViewerControl.FlatButton();
+            this.btnPreviousView = new PdfViewerControl.FlatButton();
+            this.btnPreviousPage = new PdfViewerControl.FlatButton();
+            this.btnNextPage = new PdfViewerControl.FlatButton();
+            this.btnMultiPage = new PdfViewerControl.FlatButton();
+            this.btnSinglePage = new PdfViewerControl.FlatButton();
+            this.btnZoomOut = new PdfViewerControl.FlatButton();
+            this.btnZoomIn = new PdfViewerControl.FlatButton();
+            this.btnPrint = new PdfViewerControl.FlatButton();
+            this.btnOpen = new PdfViewerControl.FlatButton();
             this.SuspendLayout();
             // 
             // lPages
@@ -70,7 +70,7 @@ namespace PdfViewerControl
             // 
             // btnEmail
             // 
-            this.btnEmail.BackgroundImage = Class315.email_default;
+            this.btnEmail.BackgroundImage = ButtonImages.email_default;
             this.btnEmail.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnEmail.FlatAppearance.BorderSize = 0;
             this.btnEmail.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
@@ -92,7 +92,7 @@ namespace PdfViewerControl
             // 
             // btnSave
             // 
-            this.btnSave.BackgroundImage = Class315.save_default;
+            this.btnSave.BackgroundImage = ButtonImages.save_default;
             this.btnSave.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnSave.FlatAppearance.BorderSize = 0;
             this.btnSave.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
@@ -206,7 +206,7 @@ namespace PdfViewerControl
             // btnBookmark
             // 
             this.btnBookmark.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnBookmark.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnBookmark.BackgroundImage")));
+            this.btnBookmark.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("bookmark_default")));
             this.btnBookmark.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnBookmark.FlatAppearance.BorderSize = 0;
             this.btnBookmark.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -229,7 +229,7 @@ namespace PdfViewerControl
             // btnDocumentInfo
             // 
             this.btnDocumentInfo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDocumentInfo.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnDocumentInfo.BackgroundImage")));
+            this.btnDocumentInfo.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("documentinfo_default")));
             this.btnDocumentInfo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnDocumentInfo.FlatAppearance.BorderSize = 0;
             this.btnDocumentInfo.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -262,7 +262,7 @@ namespace PdfViewerControl
             this.cddZoom.TabIndex = 5;
             this.cddZoom.Tag = "B3|5";
             this.cddZoom.Value = "100%";
-            this.cddZoom.Event_0 += new System.EventHandler(this.cddZoom_ValueChanged);
+            this.cddZoom.ValueChanged += new System.EventHandler(this.cddZoom_ValueChanged);
             // 
             // ctbPageNumber
             // 
@@ -275,11 +275,11 @@ namespace PdfViewerControl
             this.ctbPageNumber.TabIndex = 10;
             this.ctbPageNumber.Tag = "C3|7";
             this.ctbPageNumber.Value = "";
-            this.ctbPageNumber.Event_0 += new System.EventHandler(this.ctbPageNumber_ValueChanged);
+            this.ctbPageNumber.ValueChanged += new System.EventHandler(this.ctbPageNumber_ValueChanged);
             // 
             // btnCounterClockwise
             // 
-            this.btnCounterClockwise.BackgroundImage = Class315.counterclockwise_default;
+            this.btnCounterClockwise.BackgroundImage = ButtonImages.counterclockwise_default;
             this.btnCounterClockwise.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnCounterClockwise.FlatAppearance.BorderSize = 0;
             this.btnCounterClockwise.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -301,7 +301,7 @@ namespace PdfViewerControl
             // 
             // btnClockwise
             // 
-            this.btnClockwise.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnClockwise.BackgroundImage")));
+            this.btnClockwise.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("clockwise_default")));
             this.btnClockwise.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnClockwise.FlatAppearance.BorderSize = 0;
             this.btnClockwise.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -323,7 +323,7 @@ namespace PdfViewerControl
             // 
             // btnNextView
             // 
-            this.btnNextView.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnNextView.BackgroundImage")));
+            this.btnNextView.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("nextview_default")));
             this.btnNextView.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnNextView.FlatAppearance.BorderSize = 0;
             this.btnNextView.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -345,7 +345,7 @@ namespace PdfViewerControl
             // 
             // btnPreviousView
             // 
-            this.btnPreviousView.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnPreviousView.BackgroundImage")));
+            this.btnPreviousView.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("previousview_default")));
             this.btnPreviousView.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnPreviousView.FlatAppearance.BorderSize = 0;
             this.btnPreviousView.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -367,7 +367,7 @@ namespace PdfViewerControl
             // 
             // btnPreviousPage
             // 
-            this.btnPreviousPage.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnPreviousPage.BackgroundImage")));
+            this.btnPreviousPage.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("previouspage_default")));
             this.btnPreviousPage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnPreviousPage.FlatAppearance.BorderSize = 0;
             this.btnPreviousPage.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -391,7 +391,7 @@ namespace PdfViewerControl
             // 
             // btnNextPage
             // 
-            this.btnNextPage.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnNextPage.BackgroundImage")));
+            this.btnNextPage.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("nextpage_default")));
             this.btnNextPage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnNextPage.FlatAppearance.BorderSize = 0;
             this.btnNextPage.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -415,7 +415,7 @@ namespace PdfViewerControl
             // 
             // btnMultiPage
             // 
-            this.btnMultiPage.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnMultiPage.BackgroundImage")));
+            this.btnMultiPage.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("multipage_default")));
             this.btnMultiPage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnMultiPage.FlatAppearance.BorderSize = 0;
             this.btnMultiPage.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -439,7 +439,7 @@ namespace PdfViewerControl
             // 
             // btnSinglePage
             // 
-            this.btnSinglePage.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnSinglePage.BackgroundImage")));
+            this.btnSinglePage.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("singlepage_default")));
             this.btnSinglePage.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnSinglePage.FlatAppearance.BorderSize = 0;
             this.btnSinglePage.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -463,7 +463,7 @@ namespace PdfViewerControl
             // 
             // btnZoomOut
             // 
-            this.btnZoomOut.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnZoomOut.BackgroundImage")));
+            this.btnZoomOut.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("zoomout_default")));
             this.btnZoomOut.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnZoomOut.FlatAppearance.BorderSize = 0;
             this.btnZoomOut.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -487,7 +487,7 @@ namespace PdfViewerControl
             // 
             // btnZoomIn
             // 
-            this.btnZoomIn.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnZoomIn.BackgroundImage")));
+            this.btnZoomIn.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("zoomin_default")));
             this.btnZoomIn.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnZoomIn.FlatAppearance.BorderSize = 0;
             this.btnZoomIn.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -511,7 +511,7 @@ namespace PdfViewerControl
             // 
             // btnPrint
             // 
-            this.btnPrint.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnPrint.BackgroundImage")));
+            this.btnPrint.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("print_default")));
             this.btnPrint.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnPrint.FlatAppearance.BorderSize = 0;
             this.btnPrint.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -536,7 +536,7 @@ namespace PdfViewerControl
             // btnOpen
             // 
             this.btnOpen.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.btnOpen.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("btnOpen.BackgroundImage")));
+            this.btnOpen.BackgroundImage = ((System.Drawing.Image)(ButtonImages.ResourceManager.GetObject("open_default")));
             this.btnOpen.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.btnOpen.FlatAppearance.BorderSize = 0;
             this.btnOpen.FlatAppearance.MouseDownBackColor = System.Drawing.Color.Transparent;
@@ -601,33 +601,33 @@ namespace PdfViewerControl
 
         }
 
-        private Class278 btnCounterClockwise;
+        private FlatButton btnCounterClockwise;
 
-        private Class278 btnClockwise;
+        private FlatButton btnClockwise;
 
-        private Class278 btnNextView;
+        private FlatButton btnNextView;
 
-        private Class278 btnPreviousView;
+        private FlatButton btnPreviousView;
 
         private Label lPages;
 
-        private Class278 btnPreviousPage;
+        private FlatButton btnPreviousPage;
 
-        private Class278 btnNextPage;
+        private FlatButton btnNextPage;
 
         private System.IO.Ports.SerialPort serialPort;
 
-        private Class278 btnMultiPage;
+        private FlatButton btnMultiPage;
 
-        private Class278 btnSinglePage;
+        private FlatButton btnSinglePage;
 
-        private Class278 btnZoomOut;
+        private FlatButton btnZoomOut;
 
-        private Class278 btnZoomIn;
+        private FlatButton btnZoomIn;
 
-        private Class278 btnPrint;
+        private FlatButton btnPrint;
 
-        private Class278 btnOpen;
+        private FlatButton btnOpen;
 
         private CustomTextBox ctbPageNumber;
 
@@ -649,15 +649,15 @@ namespace PdfViewerControl
 
         private CustomSearchField customSearchField1;
 
-        private Class278 btnDocumentInfo;
+        private FlatButton btnDocumentInfo;
 
-        private Class278 btnBookmark;
+        private FlatButton btnBookmark;
 
         private ToolTip toolTip;
 
-        private Class278 btnSave;
+        private FlatButton btnSave;
 
-        private Class278 btnEmail;
+        private FlatButton btnEmail;
 
 	}
 

@@ -8,6 +8,7 @@ using System.IO;
 using PdfViewerNet;
 using ElneVio;
 using System.Threading;
+using ns0;
 
 namespace PdfViewerControl
 {
@@ -32,9 +33,9 @@ namespace PdfViewerControl
         private int hostTop;
         private int hostWidth;
         private int hostHeight;
-        private static CustomMessageBox messageBox;
+        private static NotFoundDialog messageBox;
         private static CustomProgress progressDialog;
-        private Class0.Enum0 licenseStatus;
+        private LicenseManager.DisplayMode licenseStatus;
         private static PdfPrint.Status printStatus;
         private System.Windows.Forms.Timer printTimer;
         private PrinterSettings printerSettings;
@@ -395,22 +396,22 @@ namespace PdfViewerControl
         {
             if (this.showToolTips)
             {
-                toolTip.SetToolTip(this.btnBookmark, Class279.Dictionary_2["SHOW_BOOKMARK"]);
-                toolTip.SetToolTip(this.btnDocumentInfo, Class279.Dictionary_2["DOCUMENT_INFORMATION"]);
-                toolTip.SetToolTip(this.btnCounterClockwise, Class279.Dictionary_2["ROTATE_COUNTER_CLOCKWISE"]);
-                toolTip.SetToolTip(this.btnClockwise, Class279.Dictionary_2["ROTATE_CLOCKWISE"]);
-                toolTip.SetToolTip(this.btnNextView, Class279.Dictionary_2["NEXT_VISITED_PAGE"]);
-                toolTip.SetToolTip(this.btnPreviousView, Class279.Dictionary_2["PREVIOUS_VISITED_PAGE"]);
-                toolTip.SetToolTip(this.btnPreviousPage, Class279.Dictionary_2["PREVIOUS_PAGE"]);
-                toolTip.SetToolTip(this.btnNextPage, Class279.Dictionary_2["NEXT_PAGE"]);
-                toolTip.SetToolTip(this.btnMultiPage, Class279.Dictionary_2["MULTI_PAGE_VIEW"]);
-                toolTip.SetToolTip(this.btnSinglePage, Class279.Dictionary_2["SINGLE_PAGE_VIEW"]);
-                toolTip.SetToolTip(this.btnZoomOut, Class279.Dictionary_2["ZOOM_OUT"]);
-                toolTip.SetToolTip(this.btnZoomIn, Class279.Dictionary_2["ZOOM_IN"]);
-                toolTip.SetToolTip(this.btnPrint, Class279.Dictionary_2["PRINT_PDF_DOCUMENT"]);
-                toolTip.SetToolTip(this.btnOpen, Class279.Dictionary_2["OPEN_PDF_DOCUMENT"]);                
-                toolTip.SetToolTip(this.btnSave, Class279.Dictionary_2["SAVE_PDF_DOCUMENT"]);
-                toolTip.SetToolTip(this.btnEmail, Class279.Dictionary_2["EMAIL_PDF_DOCUMENT"]);
+                toolTip.SetToolTip(this.btnBookmark, LayoutHelper.UiTexts["SHOW_BOOKMARK"]);
+                toolTip.SetToolTip(this.btnDocumentInfo, LayoutHelper.UiTexts["DOCUMENT_INFORMATION"]);
+                toolTip.SetToolTip(this.btnCounterClockwise, LayoutHelper.UiTexts["ROTATE_COUNTER_CLOCKWISE"]);
+                toolTip.SetToolTip(this.btnClockwise, LayoutHelper.UiTexts["ROTATE_CLOCKWISE"]);
+                toolTip.SetToolTip(this.btnNextView, LayoutHelper.UiTexts["NEXT_VISITED_PAGE"]);
+                toolTip.SetToolTip(this.btnPreviousView, LayoutHelper.UiTexts["PREVIOUS_VISITED_PAGE"]);
+                toolTip.SetToolTip(this.btnPreviousPage, LayoutHelper.UiTexts["PREVIOUS_PAGE"]);
+                toolTip.SetToolTip(this.btnNextPage, LayoutHelper.UiTexts["NEXT_PAGE"]);
+                toolTip.SetToolTip(this.btnMultiPage, LayoutHelper.UiTexts["MULTI_PAGE_VIEW"]);
+                toolTip.SetToolTip(this.btnSinglePage, LayoutHelper.UiTexts["SINGLE_PAGE_VIEW"]);
+                toolTip.SetToolTip(this.btnZoomOut, LayoutHelper.UiTexts["ZOOM_OUT"]);
+                toolTip.SetToolTip(this.btnZoomIn, LayoutHelper.UiTexts["ZOOM_IN"]);
+                toolTip.SetToolTip(this.btnPrint, LayoutHelper.UiTexts["PRINT_PDF_DOCUMENT"]);
+                toolTip.SetToolTip(this.btnOpen, LayoutHelper.UiTexts["OPEN_PDF_DOCUMENT"]);                
+                toolTip.SetToolTip(this.btnSave, LayoutHelper.UiTexts["SAVE_PDF_DOCUMENT"]);
+                toolTip.SetToolTip(this.btnEmail, LayoutHelper.UiTexts["EMAIL_PDF_DOCUMENT"]);
             }
             else { toolTip.RemoveAll(); }
         }
@@ -875,7 +876,7 @@ namespace PdfViewerControl
 
                 this.View.Event_3 += View_CurrentPageChanged;
 
-                cddZoom.method_8(this.View.method_4());
+                cddZoom.SetZoomLevels(this.View.method_4());
 
                 this.BookmarkView.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(BookmarkView_NodeMouseDoubleClick);
 
@@ -892,9 +893,9 @@ namespace PdfViewerControl
 
             customSearchField1.Int32_0 = customSearchField1.Height;
 
-            if (Class279.smethod_3(this) != 96) //if DPI is not 96, adjust pages label
+            if (LayoutHelper.GetDpi(this) != 96) //if DPI is not 96, adjust pages label
             {
-                int minSize = (int)(16.0f * (Class279.smethod_3(this) / 96.0f));
+                int minSize = (int)(16.0f * (LayoutHelper.GetDpi(this) / 96.0f));
                 lPages.Location = new Point(lPages.Location.X, (this.Height - minSize) / 2);
             }
             method_9();
@@ -991,7 +992,7 @@ namespace PdfViewerControl
             {
                 return this.method_27(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
             }
-            return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, Class279.Dictionary_2["SAVE_WAS_CANCELLED"]);
+            return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, LayoutHelper.UiTexts["SAVE_WAS_CANCELLED"]);
         }
 
         private PdfOpenFileStatus ShowOpenDialog()
@@ -1004,7 +1005,7 @@ namespace PdfViewerControl
             {
                 return this.method_26(openFileDialog.FileName, null, "", true, true);
             }
-            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, Class279.Dictionary_2["LOAD_WAS_CANCELLED"]);
+            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, LayoutHelper.UiTexts["LOAD_WAS_CANCELLED"]);
         }
 
         private void btnOpen_Click(object sender, EventArgs e)
@@ -1069,7 +1070,7 @@ namespace PdfViewerControl
             }
             catch (Exception)
             {
-                MessageBox.Show(Class279.Dictionary_2["INVALID_PAGE_NUMBER"], Class279.Dictionary_2["ERROR"], MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(LayoutHelper.UiTexts["INVALID_PAGE_NUMBER"], LayoutHelper.UiTexts["ERROR"], MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 this.ctbPageNumber.Value = this.View.Int32_0.ToString();
             }
         }
@@ -1123,7 +1124,7 @@ namespace PdfViewerControl
         public void method_20()
         {
             this.method_19();
-            cddZoom.method_8(this.View.method_4());
+            cddZoom.SetZoomLevels(this.View.method_4());
         }
 
         public float method_21()
@@ -1150,71 +1151,71 @@ namespace PdfViewerControl
         {
             if (string.IsNullOrEmpty(fileName) && data == null)
             {
-                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["DOCUMENT_NOT_SET"]);
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["DOCUMENT_NOT_SET"]);
             }
             if (this.View == null)
             {
-                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["VIEW_NOT_LOADED"]);
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["VIEW_NOT_LOADED"]);
             }
             if (!string.IsNullOrEmpty(fileName))
             {
                 if (!File.Exists(fileName))
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["FILE_DOESNT_EXIST"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["FILE_DOESNT_EXIST"]);
                 }
                 if (!this.PdfPrint_0.IsSupportedFile(fileName))
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, Class279.Dictionary_2["INVALID_PDF_DOCUMENT"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, LayoutHelper.UiTexts["INVALID_PDF_DOCUMENT"]);
                 }
                 if (!string.IsNullOrEmpty(password))
                 {
                     if (!this.PdfPrint_0.IsValidPassword(fileName, password))
                     {
-                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, Class279.Dictionary_2["INVALID_DOCUMENT_PASSWORD"]);
+                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, LayoutHelper.UiTexts["INVALID_DOCUMENT_PASSWORD"]);
                     }
                 }
                 else if (this.PdfPrint_0.IsPasswordProtected(fileName))
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, Class279.Dictionary_2["PASSWORD_REQUIRED"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, LayoutHelper.UiTexts["PASSWORD_REQUIRED"]);
                 }
-                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.SUCCESS, "");
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.OK, "");
             }
             if (data != null)
             {
                 if (!this.PdfPrint_0.IsSupportedFile(data))
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, Class279.Dictionary_2["INVALID_PDF_DOCUMENT"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPDFFile, LayoutHelper.UiTexts["INVALID_PDF_DOCUMENT"]);
                 }
                 if (!string.IsNullOrEmpty(password))
                 {
                     if (!this.PdfPrint_0.IsValidPassword(data, password))
                     {
-                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, Class279.Dictionary_2["INVALID_DOCUMENT_PASSWORD"]);
+                        return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword, LayoutHelper.UiTexts["INVALID_DOCUMENT_PASSWORD"]);
                     }
                 }
                 else if (this.PdfPrint_0.IsPasswordProtected(data))
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, Class279.Dictionary_2["PASSWORD_REQUIRED"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired, LayoutHelper.UiTexts["PASSWORD_REQUIRED"]);
                 }
-                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.SUCCESS, "");
+                return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.OK, "");
             }
-            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, Class279.Dictionary_2["DOCUMENT_NOT_SET"]);
+            return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["DOCUMENT_NOT_SET"]);
         }
 
         public PdfOpenFileStatus method_26(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
         {
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument start " + fileName, Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument start " + fileName, LogLevel.INFO);
             PdfOpenFileStatus status = this.ValidateDocument(fileName, data, password);
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 1 ", Enum2.Debug);
-            if (status.Result != PdfOpenFileStatus.PdfOpenFileResult.SUCCESS && status.Result != PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired)
+            Logger.Instance().Log("CustomToolbar.OpenDocument 1 ", LogLevel.INFO);
+            if (status.Result != PdfOpenFileStatus.PdfOpenFileResult.OK && status.Result != PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired)
             {
                 if (showErrors)
                 {
-                    MessageBox.Show(status.Status, Class279.Dictionary_2["OPEN_DOCUMENT_ERROR"]);
+                    MessageBox.Show(status.Status, LayoutHelper.UiTexts["OPEN_DOCUMENT_ERROR"]);
                 }
                 return status;
             }
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 2 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 2 ", LogLevel.INFO);
             if (status.Result == PdfOpenFileStatus.PdfOpenFileResult.PasswordRequired)
             {
                 if (!askForPassword)
@@ -1231,60 +1232,61 @@ namespace PdfViewerControl
                     if (!validPassword)
                     {
                         status.Result = PdfOpenFileStatus.PdfOpenFileResult.InvalidPassword;
-                        status.Status = Class279.Dictionary_2["INVALID_PASSWORD"];
+                        status.Status = LayoutHelper.UiTexts["INVALID_PASSWORD"];
                         if (showErrors)
                         {
-                            MessageBox.Show(status.Status, Class279.Dictionary_2["OPEN_DOCUMENT_ERROR"]);
+                            MessageBox.Show(status.Status, LayoutHelper.UiTexts["OPEN_DOCUMENT_ERROR"]);
                         }
                         return status;
                     }
+                    status = new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.OK, "");
                 }
                 else
                 {
-                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, Class279.Dictionary_2["PASSWORD_NOT_ENTERED"]);
+                    return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, LayoutHelper.UiTexts["PASSWORD_NOT_ENTERED"]);
                 }
             }
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 3 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 3 ", LogLevel.INFO);
             this.method_29();
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 4 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 4 ", LogLevel.INFO);
             string errorMessage = "";
             Cursor previousCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
             this.View.Cursor = Cursors.WaitCursor;
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 5 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 5 ", LogLevel.INFO);
             bool opened = this.View.method_43(fileName, data, password, this.PageViewType_0, ref errorMessage, -1f);
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 6 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 6 ", LogLevel.INFO);
             this.Cursor = previousCursor;
             this.View.Cursor = previousCursor;
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 7 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 7 ", LogLevel.INFO);
             if (!opened)
             {
-                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8a ", Enum2.Debug);
+                Logger.Instance().Log("CustomToolbar.OpenDocument 8a ", LogLevel.INFO);
                 status.Status = errorMessage;
                 status.Result = PdfOpenFileStatus.PdfOpenFileResult.Error;
                 if (showErrors)
                 {
                     MessageBox.Show(status.Status, "Open Document Error");
                 }
-                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8b ", Enum2.Debug);
+                Logger.Instance().Log("CustomToolbar.OpenDocument 8b ", LogLevel.INFO);
                 this.UpdateButtonStates();
                 lPages.Text = "/0";
                 this.ctbPageNumber.Value = "";
-                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8c ", Enum2.Debug);
+                Logger.Instance().Log("CustomToolbar.OpenDocument 8c ", LogLevel.INFO);
                 this.method_9();
-                Class6.Class6_0.method_10("CustomToolbar.OpenDocument 8d ", Enum2.Debug);
+                Logger.Instance().Log("CustomToolbar.OpenDocument 8d ", LogLevel.INFO);
                 return status;
             }
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 9 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 9 ", LogLevel.INFO);
             this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
             this.cddZoom.FitToPage = this.Single_0 + "%";
             lPages.Text = "/" + this.View.Int32_1;
             this.ctbPageNumber.Value = this.View.Int32_0.ToString();
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 10 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 10 ", LogLevel.INFO);
             this.UpdateButtonStates();
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 11 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 11 ", LogLevel.INFO);
             this.method_20();
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 12 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 12 ", LogLevel.INFO);
             if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
             {
                 this.Boolean_2 = false;
@@ -1294,9 +1296,9 @@ namespace PdfViewerControl
                 this.Boolean_2 = false;
                 this.Boolean_2 = true;
             }
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 13 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 13 ", LogLevel.INFO);
             this.method_9();
-            Class6.Class6_0.method_10("CustomToolbar.OpenDocument 14 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.OpenDocument 14 ", LogLevel.INFO);
             return status;
         }
 
@@ -1306,7 +1308,7 @@ namespace PdfViewerControl
             {
                 if (string.IsNullOrEmpty(targetFileName))
                 {
-                    return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Error, Class279.Dictionary_2["OUTPUT_FILE_NAME_NOT_SET"]);
+                    return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Error, LayoutHelper.UiTexts["OUTPUT_FILE_NAME_NOT_SET"]);
                 }
                 if (!string.IsNullOrEmpty(sourceFileName))
                 {
@@ -1329,7 +1331,7 @@ namespace PdfViewerControl
                 }
                 this.OnDocumentSaved(new DocumentSavedEventArgs(sourceFileName, targetFileName));
                 this.View.String_0 = targetFileName;
-                return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.SUCCESS, Class279.Dictionary_2["FILE_IS_SAVED"]);
+                return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.OK, LayoutHelper.UiTexts["FILE_IS_SAVED"]);
             }
             catch (Exception ex)
             {
@@ -1344,28 +1346,28 @@ namespace PdfViewerControl
 
         public void method_29()
         {
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument start ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument start ", LogLevel.INFO);
             if (this.View == null)
             {
                 return;
             }
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 1 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 1 ", LogLevel.INFO);
             this.View.method_41();
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 2 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 2 ", LogLevel.INFO);
             this.BookmarkView.Nodes.Clear();
             lPages.Text = "/0";
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 3 ", Enum2.Debug);
-            this.cddZoom.method_7();
+            Logger.Instance().Log("CustomToolbar.CloseDocument 3 ", LogLevel.INFO);
+            this.cddZoom.ClearValue();
             this.ctbPageNumber.Value = "";
             this.customSearchField1.method_1();
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 4 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 4 ", LogLevel.INFO);
             this.UpdateButtonStates();
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 5 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 5 ", LogLevel.INFO);
             this.method_20();
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 6 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 6 ", LogLevel.INFO);
             this.ContentContainer.Panel1Collapsed = true;
             this.method_9();
-            Class6.Class6_0.method_10("CustomToolbar.CloseDocument 7 ", Enum2.Debug);
+            Logger.Instance().Log("CustomToolbar.CloseDocument 7 ", LogLevel.INFO);
         }
 
         private void UpdateButtonStates()
@@ -1484,10 +1486,10 @@ namespace PdfViewerControl
                 return;
             }
             separatorOpenPrint.Focus();
-            btnDocumentInfo.BackgroundImage = Class315.documentinfo_hover;
+            btnDocumentInfo.BackgroundImage = ButtonImages.documentinfo_hover;
             DocumentInfoForm documentInfoForm = new DocumentInfoForm(this.View);
             documentInfoForm.ShowDialog();
-            btnDocumentInfo.BackgroundImage = Class315.documentinfo_default;
+            btnDocumentInfo.BackgroundImage = ButtonImages.documentinfo_default;
             btnDocumentInfo.Focus();
         }
 
@@ -1837,7 +1839,7 @@ namespace PdfViewerControl
         private void ShowSearchNextProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = Class279.Dictionary_2["SEARCH_PROGRESS"];
+            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
             progressDialog.Int32_0 = this.View.Int32_3;
             progressDialog.Int32_1 = this.View.Int32_1;
             progressDialog.ShowDialog();
@@ -1846,7 +1848,7 @@ namespace PdfViewerControl
         private void ShowSearchPreviousProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = Class279.Dictionary_2["SEARCH_PROGRESS"];
+            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
             progressDialog.Int32_0 = 1;
             progressDialog.Int32_1 = this.View.Int32_3;
             progressDialog.ShowDialog();
@@ -1855,7 +1857,7 @@ namespace PdfViewerControl
         private void ShowSelectAllProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = Class279.Dictionary_2["SELECT_ALL_TEXT_PROGRESS"];
+            progressDialog.String_0 = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
             progressDialog.Int32_0 = 1;
             progressDialog.Int32_1 = this.View.Int32_1;
             progressDialog.ShowDialog();
@@ -1864,7 +1866,7 @@ namespace PdfViewerControl
         private void ShowPrintingProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = Class279.Dictionary_2["PRINTING_PROGRESS"];
+            progressDialog.String_0 = LayoutHelper.UiTexts["PRINTING_PROGRESS"];
             progressDialog.Int32_0 = this.printCurrentPage;
             progressDialog.Int32_1 = this.printTotalPages;
             progressDialog.ShowDialog();
@@ -1979,18 +1981,18 @@ namespace PdfViewerControl
                 }
                 if (this.ParentForm != null)
                 {
-                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), LayoutHelper.UiTexts["TEXT_NOT_FOUND"]);
                     return;
                 }
                 if (messageBox == null)
                 {
-                    messageBox = new CustomMessageBox();
+                    messageBox = new NotFoundDialog();
                 }
                 if (this.hostWidth != 0 && this.hostHeight != 0)
                 {
                     messageBox.Location = new Point((this.hostWidth - messageBox.Width) / 2 + this.hostLeft, (this.hostHeight - messageBox.Height) / 2 + this.hostTop);
                 }
-                messageBox.String_0 = Class279.Dictionary_2["TEXT_NOT_FOUND"];
+                messageBox.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
                 messageBox.BringToFront();
                 messageBox.ShowDialog();
             }
@@ -2092,15 +2094,15 @@ namespace PdfViewerControl
                 }
                 if (this.ParentForm != null)
                 {
-                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+                    MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), LayoutHelper.UiTexts["TEXT_NOT_FOUND"]);
                     return;
                 }
-                MessageBox.Show(Class279.Dictionary_2["TEXT_NOT_FOUND"]);
+                MessageBox.Show(LayoutHelper.UiTexts["TEXT_NOT_FOUND"]);
             }
         }
         #endregion
 
-        public Class0.Enum0 method_51(string name, string key)
+        public LicenseManager.DisplayMode method_51(string name, string key)
         {
             if (name.Equals(licenseName) && key.Equals(licenseKey))
             {
@@ -2109,12 +2111,12 @@ namespace PdfViewerControl
                 licenseName = name;
                 licenseKey = key;
             
-            licenseStatus = Class0.smethod_14(licenseName, licenseKey, true, Class295.smethod_1(), Class0.Enum0.Error);
-            if (licenseStatus == Class0.Enum0.Connected || licenseStatus == Class0.Enum0.Error)
+            licenseStatus = LicenseManager.GetDisplayMode(licenseName, licenseKey, true, ProductInfo.GetProductName(), LicenseManager.DisplayMode.RetailerOEM);
+            if (licenseStatus == LicenseManager.DisplayMode.Suite || licenseStatus == LicenseManager.DisplayMode.RetailerOEM)
             {
               pdfPrint = new PdfPrint("Example Licensee Ltd.", "LICENSE-KEY-PLACEHOLDER");
             }
-            else if (licenseStatus == Class0.Enum0.Ended)
+            else if (licenseStatus == LicenseManager.DisplayMode.Enterprise)
             {
                 PdfPrint_0 = new PdfPrint("Example Licensee Ltd.", "LICENSE-KEY-PLACEHOLDER");
 
@@ -2367,7 +2369,7 @@ namespace PdfViewerControl
         private void lPages_SizeChanged(object sender, EventArgs e)
         {
             lPages.AutoSize = false;
-            Class279.smethod_2(lPages, (int)(16 * Class279.smethod_3(this) / 96.0f));
+            LayoutHelper.SyncHeight(lPages, (int)(16 * LayoutHelper.GetDpi(this) / 96.0f));
             lPages.AutoSize = true;
         }
         #endregion
@@ -2388,7 +2390,7 @@ namespace PdfViewerControl
         {
             var key = ((Control)button).Name.ToLower().Replace("btn", "") + "_" + state;
 
-            object image = Class315.ResourceManager.GetObject(key);
+            object image = ButtonImages.ResourceManager.GetObject(key);
             if (image != null)
             {
                 return (System.Drawing.Image)image;
@@ -2467,13 +2469,13 @@ namespace PdfViewerControl
         private void btnSave_Click(object sender, EventArgs e)
         {
             PdfSaveFileStatus pdfSaveFileStatus = this.ShowSaveDialog();
-            if (pdfSaveFileStatus.Result == PdfSaveFileStatus.PdfSaveFileResult.SUCCESS)
+            if (pdfSaveFileStatus.Result == PdfSaveFileStatus.PdfSaveFileResult.OK)
             {
-                MessageBox.Show(Class279.Dictionary_2["PDF_SAVE_SUCCESS"]);
+                MessageBox.Show(LayoutHelper.UiTexts["PDF_SAVE_SUCCESS"]);
             }
             else if (pdfSaveFileStatus.Result == PdfSaveFileStatus.PdfSaveFileResult.Error)
             {
-                MessageBox.Show(Class279.Dictionary_2["PDF_SAVE_ERROR"] + " " + pdfSaveFileStatus.Status);
+                MessageBox.Show(LayoutHelper.UiTexts["PDF_SAVE_ERROR"] + " " + pdfSaveFileStatus.Status);
             }
         }
         #endregion
@@ -2525,7 +2527,7 @@ namespace PdfViewerControl
                 }
             }
 
-                Class280 email = new Class280();
+                EmailSender email = new EmailSender();
                 email.method_3(fileName);
                 email.method_4("", "");
 

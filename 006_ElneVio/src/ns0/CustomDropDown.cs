@@ -10,7 +10,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns0 {
+namespace PdfViewerControl {
 
 	class CustomDropDown : UserControl, System.ComponentModel.INotifyPropertyChanged {
 
@@ -43,7 +43,7 @@ namespace ns0 {
 
 			tbValue.BackColor = BackColor;
 			tbValue.Text = "";
-			tbValue.Location = new Point(tbValue.Location.X, DocumentStrings.GetCenteredTop(tbValue, Height));
+			tbValue.Location = new Point(tbValue.Location.X, LayoutHelper.GetTopOffset(tbValue, Height));
 		}
 
 		private Color _borderColor;
@@ -142,10 +142,10 @@ namespace ns0 {
 
 			// The two special list labels become real percentages: fit-to-page takes the FitToPage
 			// text, and actual size becomes "100%".
-			if (value.Equals(DocumentStrings.Dictionary_2["ZOOM_TO_PAGE_LEVEL"]))
+			if (value.Equals(LayoutHelper.UiTexts["ZOOM_TO_PAGE_LEVEL"]))
 				_value = FitToPage;
 
-			if (value.Equals(DocumentStrings.Dictionary_2["ACTUAL_SIZE"]))
+			if (value.Equals(LayoutHelper.UiTexts["ACTUAL_SIZE"]))
 				_value = "100%";
 
 			if (!_value.EndsWith("%"))
@@ -209,7 +209,7 @@ namespace ns0 {
 			int selectedIndex = -1;
 			if (tbValue.Text.Equals(FitToPage))
 			{
-				selectedIndex = GetItemIndex(DocumentStrings.Dictionary_2["ZOOM_TO_PAGE_LEVEL"]);
+				selectedIndex = GetItemIndex(LayoutHelper.UiTexts["ZOOM_TO_PAGE_LEVEL"]);
 
 			}
 			else
@@ -260,9 +260,9 @@ namespace ns0 {
 			_popupForm.ListBox.UpdateControl();
 
 			if (zoom.Contains(100f))
-				_popupForm.ListBox.Add(DocumentStrings.Dictionary_2["ACTUAL_SIZE"]);
+				_popupForm.ListBox.Add(LayoutHelper.UiTexts["ACTUAL_SIZE"]);
 
-			_popupForm.ListBox.Add(DocumentStrings.Dictionary_2["ZOOM_TO_PAGE_LEVEL"]);
+			_popupForm.ListBox.Add(LayoutHelper.UiTexts["ZOOM_TO_PAGE_LEVEL"]);
 		}
 
 
@@ -362,7 +362,7 @@ namespace ns0 {
 
 		private void CustomDropDown_SizeChanged(object sender, EventArgs e)
 		{
-			DocumentStrings.ChangeSize(this, _unscaledHeight);
+			LayoutHelper.SyncHeight(this, _unscaledHeight);
 		}
 
 		protected override void Dispose(bool disposing)

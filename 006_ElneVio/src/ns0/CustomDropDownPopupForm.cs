@@ -7,7 +7,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns0 {
+namespace PdfViewerControl {
 	class CustomDropDownPopupForm : Form {
 		CustomDropDown _customDropDown;
 

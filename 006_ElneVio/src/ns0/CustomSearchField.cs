@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns0
+namespace PdfViewerControl
 {
 	internal class CustomSearchField : UserControl
 	{
@@ -23,17 +23,17 @@ namespace ns0
 
 		private TextBox tbSearch;
 
-		private Class278 btnSearch;
+		private FlatButton btnSearch;
 
-		private Class278 btnPreviousFound;
+		private FlatButton btnPreviousFound;
 
-		private Class278 btnNextFound;
+		private FlatButton btnNextFound;
 
-		private Class278 btnSearchOptions;
+		private FlatButton btnSearchOptions;
 
 		private CustomSeparator customSeparator1;
 
-		private Class278 btnResetSearch;
+		private FlatButton btnResetSearch;
 
 		public CustomSearchField()
 		{
@@ -42,7 +42,7 @@ namespace ns0
 			btnPreviousFound.Enabled = false;
 			btnNextFound.Enabled = false;
 			tbSearch.BackColor = BackColor;
-			tbSearch.Location = new Point(tbSearch.Location.X, Class279.smethod_1(tbSearch, base.Height));
+			tbSearch.Location = new Point(tbSearch.Location.X, LayoutHelper.GetTopOffset(tbSearch, base.Height));
 		}
 
 		public void method_0()
@@ -82,66 +82,66 @@ namespace ns0
 
 	    private void btnSearch_MouseEnter(object sender, EventArgs e)
 	    {
-	        btnSearch.BackgroundImage = Class315.search_hover;
+	        btnSearch.BackgroundImage = ButtonImages.search_hover;
 	    }
 
 	    private void btnSearch_MouseLeave(object sender, EventArgs e)
 	    {
 	        if (!btnSearch.Focused)
 	        {
-	            btnSearch.BackgroundImage = Class315.search_default;
+	            btnSearch.BackgroundImage = ButtonImages.search_default;
 	        }
 	    }
 
 	    private void btnPreviousFound_MouseEnter(object sender, EventArgs e)
 	    {
-	        btnPreviousFound.BackgroundImage = Class315.previousfind_hover;
+	        btnPreviousFound.BackgroundImage = ButtonImages.previousfind_hover;
 	    }
 
 	    private void btnPreviousFound_MouseLeave(object sender, EventArgs e)
 	    {
 	        if (!btnPreviousFound.Focused)
 	        {
-	            btnPreviousFound.BackgroundImage = Class315.previousfind_default;
+	            btnPreviousFound.BackgroundImage = ButtonImages.previousfind_default;
 	        }
 	    }
 
 	    private void btnNextFound_MouseEnter(object sender, EventArgs e)
 	    {
-	        btnNextFound.BackgroundImage = Class315.nextfind_hover;
+	        btnNextFound.BackgroundImage = ButtonImages.nextfind_hover;
 	    }
 
 	    private void btnNextFound_MouseLeave(object sender, EventArgs e)
 	    {
 	        if (!btnNextFound.Focused)
 	        {
-	            btnNextFound.BackgroundImage = Class315.nextfind_default;
+	            btnNextFound.BackgroundImage = ButtonImages.nextfind_default;
 	        }
 	    }
 
 	    private void btnSearchOptions_MouseEnter(object sender, EventArgs e)
 	    {
-	        btnSearchOptions.BackgroundImage = Class315.options_hover;
+	        btnSearchOptions.BackgroundImage = ButtonImages.options_hover;
 	    }
 
 	    private void btnSearchOptions_MouseLeave(object sender, EventArgs e)
 	    {
 	        if (!btnSearchOptions.Focused)
 	        {
-	            btnSearchOptions.BackgroundImage = Class315.options_default;
+	            btnSearchOptions.BackgroundImage = ButtonImages.options_default;
 	        }
 	    }
 
 	    private void btnResetSearch_MouseEnter(object sender, EventArgs e)
 	    {
-	        btnResetSearch.BackgroundImage = Class315.cancel_hover;
+	        btnResetSearch.BackgroundImage = ButtonImages.cancel_hover;
 	    }
 
 	    private void btnResetSearch_MouseLeave(object sender, EventArgs e)
 	    {
 	        if (!btnResetSearch.Focused)
 	        {
-	            btnResetSearch.BackgroundImage = Class315.cancel_default;
+	            btnResetSearch.BackgroundImage = ButtonImages.cancel_default;
 	        }
 	    }
 
@@ -149,11 +149,11 @@ namespace ns0
 	    {
 	        if (!btnResetSearch.Enabled)
 	        {
-	            btnResetSearch.BackgroundImage = Class315.cancel_disabled;
+	            btnResetSearch.BackgroundImage = ButtonImages.cancel_disabled;
 	        }
 	        else
 	        {
-	            btnResetSearch.BackgroundImage = Class315.cancel_default;
+	            btnResetSearch.BackgroundImage = ButtonImages.cancel_default;
 	        }
 	    }
 
@@ -161,11 +161,11 @@ namespace ns0
 	    {
 	        if (!btnSearch.Enabled)
 	        {
-	            btnSearch.BackgroundImage = Class315.search_disabled;
+	            btnSearch.BackgroundImage = ButtonImages.search_disabled;
 	        }
 	        else
 	        {
-	            btnSearch.BackgroundImage = Class315.search_default;
+	            btnSearch.BackgroundImage = ButtonImages.search_default;
 	        }
 	    }
 
@@ -173,11 +173,11 @@ namespace ns0
 	    {
 	        if (!btnPreviousFound.Enabled)
 	        {
-	            btnPreviousFound.BackgroundImage = Class315.previousfind_disabled;
+	            btnPreviousFound.BackgroundImage = ButtonImages.previousfind_disabled;
 	        }
 	        else
 	        {
-	            btnPreviousFound.BackgroundImage = Class315.previousfind_default;
+	            btnPreviousFound.BackgroundImage = ButtonImages.previousfind_default;
 	        }
 	    }
 
@@ -185,11 +185,11 @@ namespace ns0
 	    {
 	        if (!btnNextFound.Enabled)
 	        {
-	            btnNextFound.BackgroundImage = Class315.nextfind_disabled;
+	            btnNextFound.BackgroundImage = ButtonImages.nextfind_disabled;
 	        }
 	        else
 	        {
-	            btnNextFound.BackgroundImage = Class315.nextfind_default;
+	            btnNextFound.BackgroundImage = ButtonImages.nextfind_default;
 	        }
 	    }
 
@@ -197,11 +197,11 @@ namespace ns0
 	    {
 	        if (!btnSearchOptions.Enabled)
 	        {
-	            btnSearchOptions.BackgroundImage = Class315.options_disabled;
+	            btnSearchOptions.BackgroundImage = ButtonImages.options_disabled;
 	        }
 	        else
 	        {
-	            btnSearchOptions.BackgroundImage = Class315.options_default;
+	            btnSearchOptions.BackgroundImage = ButtonImages.options_default;
 	        }
 	    }
 
@@ -221,61 +221,61 @@ namespace ns0
 
 	    private void btnSearch_Enter(object sender, EventArgs e)
 	    {
-	        btnSearch.BackgroundImage = Class315.search_hover;
+	        btnSearch.BackgroundImage = ButtonImages.search_hover;
 	        btnSearch.Refresh();
 	    }
 
 	    private void btnSearch_Leave(object sender, EventArgs e)
 	    {
-	        btnSearch.BackgroundImage = Class315.search_default;
+	        btnSearch.BackgroundImage = ButtonImages.search_default;
 	        btnSearch.Refresh();
 	    }
 
 	    private void btnResetSearch_Enter(object sender, EventArgs e)
 	    {
-	        btnResetSearch.BackgroundImage = Class315.cancel_hover;
+	        btnResetSearch.BackgroundImage = ButtonImages.cancel_hover;
 	        btnResetSearch.Refresh();
 	    }
 
 	    private void btnResetSearch_Leave(object sender, EventArgs e)
 	    {
-	        btnResetSearch.BackgroundImage = Class315.cancel_default;
+	        btnResetSearch.BackgroundImage = ButtonImages.cancel_default;
 	        btnResetSearch.Refresh();
 	    }
 
 	    private void btnPreviousFound_Enter(object sender, EventArgs e)
 	    {
-	        btnPreviousFound.BackgroundImage = Class315.previousfind_hover;
+	        btnPreviousFound.BackgroundImage = ButtonImages.previousfind_hover;
 	        btnPreviousFound.Refresh();
 	    }
 
 	    private void btnPreviousFound_Leave(object sender, EventArgs e)
 	    {
-	        btnPreviousFound.BackgroundImage = Class315.previousfind_default;
+	        btnPreviousFound.BackgroundImage = ButtonImages.previousfind_default;
 	        btnPreviousFound.Refresh();
 	    }
 
 	    private void btnNextFound_Enter(object sender, EventArgs e)
 	    {
-	        btnNextFound.BackgroundImage = Class315.nextfind_hover;
+	        btnNextFound.BackgroundImage = ButtonImages.nextfind_hover;
 	        btnNextFound.Refresh();
 	    }
 
 	    private void btnNextFound_Leave(object sender, EventArgs e)
 	    {
-	        btnNextFound.BackgroundImage = Class315.nextfind_default;
+	        btnNextFound.BackgroundImage = ButtonImages.nextfind_default;
 	        btnNextFound.Refresh();
 	    }
 
 	    private void btnSearchOptions_Enter(object sender, EventArgs e)
 	    {
-	        btnSearchOptions.BackgroundImage = Class315.options_hover;
+	        btnSearchOptions.BackgroundImage = ButtonImages.options_hover;
 	        btnSearchOptions.Refresh();
 	    }
 
 	    private void btnSearchOptions_Leave(object sender, EventArgs e)
 	    {
-	        btnSearchOptions.BackgroundImage = Class315.options_default;
+	        btnSearchOptions.BackgroundImage = ButtonImages.options_default;
 	        btnSearchOptions.Refresh();
 	    }
 
@@ -355,27 +355,27 @@ namespace ns0
 
 		private void CustomSearchField_SizeChanged(object sender, EventArgs e)
 		{
-			Class279.smethod_2(this, fixedHeight);
+			LayoutHelper.SyncHeight(this, fixedHeight);
 		}
 
 		private void btnPreviousFound_SizeChanged(object sender, EventArgs e)
 		{
-			Class279.smethod_2(btnPreviousFound, buttonSize);
+			LayoutHelper.SyncHeight(btnPreviousFound, buttonSize);
 		}
 
 		private void btnNextFound_SizeChanged(object sender, EventArgs e)
 		{
-			Class279.smethod_2(btnNextFound, buttonSize);
+			LayoutHelper.SyncHeight(btnNextFound, buttonSize);
 		}
 
 		private void btnSearchOptions_SizeChanged(object sender, EventArgs e)
 		{
-			Class279.smethod_2(btnSearchOptions, buttonSize);
+			LayoutHelper.SyncHeight(btnSearchOptions, buttonSize);
 		}
 
 		private void btnSearch_SizeChanged(object sender, EventArgs e)
 		{
-			Class279.smethod_2(btnSearch, buttonSize);
+			LayoutHelper.SyncHeight(btnSearch, buttonSize);
 		}
 
 		protected override void Dispose(bool disposing)
@@ -391,11 +391,11 @@ namespace ns0
 		{
 			tbSearch = new TextBox();
 			customSeparator1 = new CustomSeparator();
-			btnSearchOptions = new Class278();
-			btnNextFound = new Class278();
-			btnPreviousFound = new Class278();
-			btnSearch = new Class278();
-			btnResetSearch = new Class278();
+			btnSearchOptions = new FlatButton();
+			btnNextFound = new FlatButton();
+			btnPreviousFound = new FlatButton();
+			btnSearch = new FlatButton();
+			btnResetSearch = new FlatButton();
 			base.SuspendLayout();
 			tbSearch.BackColor = SystemColors.Window;
 			tbSearch.BorderStyle = BorderStyle.None;
@@ -411,7 +411,7 @@ namespace ns0
 			customSeparator1.Name = "customSeparator1";
 			customSeparator1.Size = new Size(1, 24);
 			customSeparator1.TabIndex = 5;
-			btnSearchOptions.BackgroundImage = Class315.options_default;
+			btnSearchOptions.BackgroundImage = ButtonImages.options_default;
 			btnSearchOptions.BackgroundImageLayout = ImageLayout.Stretch;
 			btnSearchOptions.FlatAppearance.BorderSize = 0;
 			btnSearchOptions.FlatAppearance.MouseDownBackColor = Color.Transparent;
@@ -430,7 +430,7 @@ namespace ns0
 			btnSearchOptions.Leave += new EventHandler(btnSearchOptions_Leave);
 			btnSearchOptions.MouseEnter += new EventHandler(btnSearchOptions_MouseEnter);
 			btnSearchOptions.MouseLeave += new EventHandler(btnSearchOptions_MouseLeave);
-			btnNextFound.BackgroundImage = Class315.nextfind_default;
+			btnNextFound.BackgroundImage = ButtonImages.nextfind_default;
 			btnNextFound.BackgroundImageLayout = ImageLayout.Stretch;
 			btnNextFound.FlatAppearance.BorderSize = 0;
 			btnNextFound.FlatAppearance.MouseDownBackColor = Color.Transparent;
@@ -450,7 +450,7 @@ namespace ns0
 			btnNextFound.Leave += new EventHandler(btnNextFound_Leave);
 			btnNextFound.MouseEnter += new EventHandler(btnNextFound_MouseEnter);
 			btnNextFound.MouseLeave += new EventHandler(btnNextFound_MouseLeave);
-			btnPreviousFound.BackgroundImage = Class315.previousfind_default;
+			btnPreviousFound.BackgroundImage = ButtonImages.previousfind_default;
 			btnPreviousFound.BackgroundImageLayout = ImageLayout.Stretch;
 			btnPreviousFound.FlatAppearance.BorderSize = 0;
 			btnPreviousFound.FlatAppearance.MouseDownBackColor = Color.Transparent;
@@ -468,7 +468,7 @@ namespace ns0
 			btnPreviousFound.Leave += new EventHandler(btnPreviousFound_Leave);
 			btnPreviousFound.MouseEnter += new EventHandler(btnPreviousFound_MouseEnter);
 			btnPreviousFound.MouseLeave += new EventHandler(btnPreviousFound_MouseLeave);
-			btnSearch.BackgroundImage = Class315.search_default;
+			btnSearch.BackgroundImage = ButtonImages.search_default;
 			btnSearch.BackgroundImageLayout = ImageLayout.Stretch;
 			btnSearch.FlatAppearance.BorderSize = 0;
 			btnSearch.FlatAppearance.MouseDownBackColor = Color.Transparent;
@@ -487,7 +487,7 @@ namespace ns0
 			btnSearch.Leave += new EventHandler(btnSearch_Leave);
 			btnSearch.MouseEnter += new EventHandler(btnSearch_MouseEnter);
 			btnSearch.MouseLeave += new EventHandler(btnSearch_MouseLeave);
-			btnResetSearch.BackgroundImage = Class315.cancel_default;
+			btnResetSearch.BackgroundImage = ButtonImages.cancel_default;
 			btnResetSearch.BackgroundImageLayout = ImageLayout.Stretch;
 			btnResetSearch.FlatAppearance.BorderSize = 0;
 			btnResetSearch.FlatAppearance.MouseDownBackColor = Color.Transparent;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns0
+namespace PdfViewerControl
 {
 	internal class CustomSearchOptionsPopupForm : Form
 	{
@@ -40,8 +40,8 @@ namespace ns0
 
 		private void CustomSearchOptionsPopupForm_Shown(object sender, EventArgs e)
 		{
-			cbIsCaseSensitive.Text = Class279.Dictionary_2["CASE_SENSITIVE"];
-			cbWholeWordOnly.Text = Class279.Dictionary_2["WHOLE_WORDS_ONLY"];
+			cbIsCaseSensitive.Text = LayoutHelper.UiTexts["CASE_SENSITIVE"];
+			cbWholeWordOnly.Text = LayoutHelper.UiTexts["WHOLE_WORDS_ONLY"];
 		}
 
 		public bool Boolean_0

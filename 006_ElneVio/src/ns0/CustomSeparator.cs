@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns0
+namespace PdfViewerControl
 {
 	internal class CustomSeparator : UserControl
 	{

@@ -9,17 +9,18 @@ namespace ns0
     using System.Windows.Forms;
     using ElneVio;
     using PdfViewerNet;
+    using PdfViewerControl;
     using LinkClickedEventArgs = PdfViewerNet.LinkClickedEventArgs;
 
     internal class TWPDFViewer : UserControl
     {
-        private Class316 view = null;
+        private PageViewer view = null;
         private List<float> zoomLevels = new List<float>();
         private string documentPath;
         private byte[] documentBytes;
         private bool contentProtected;
         private int lastPage;
-        private Class0.Enum0 licenseState;
+        private global::LicenseManager.DisplayMode licenseState;
         private bool customLayout;
         private bool wheelZoom;
         private bool overText;
@@ -29,9 +30,9 @@ namespace ns0
         private bool selectionFinished;
         private Point doubleClickPoint;
         private Point lastMousePoint;
-        private Class323 selectionStart;
-        private Class323 selectionEnd;
-        private Class262 selectedImage;
+        private PageCharacter selectionStart;
+        private PageCharacter selectionEnd;
+        private Annotation selectedImage;
         private Color selectionColor;
         private bool autoScrolling;
         private bool overPageLink;
@@ -57,22 +58,22 @@ namespace ns0
         private Color borderColor;
         private Pen borderPen;
         private string searchText;
-        private Class323 searchMatch;
+        private PageCharacter searchMatch;
         private CustomToolbar toolbar;
         private bool contextMenuDisabled;
 
         public TWPDFViewer()
         {
             this.doubleClickPoint = System.Drawing.Point.Empty;
-            this.selectionStart = Class323.Class323_0;
-            this.selectionEnd = Class323.Class323_0;
+            this.selectionStart = PageCharacter.Empty;
+            this.selectionEnd = PageCharacter.Empty;
             this.overText = true;
             this.overImage = true;
             this.selectionColor = System.Drawing.Color.FromArgb(80, 0, 0x7d, 0x7d);
             this.borderColor = System.Drawing.Color.FromArgb(0xff, 0xcb, 0xcb, 0xcb);
             this.borderPen = new Pen(System.Drawing.Color.FromArgb(0xff, 0xcb, 0xcb, 0xcb), 1f);
             this.searchText = "";
-            this.searchMatch = Class323.Class323_0;
+            this.searchMatch = PageCharacter.Empty;
             this.InitializeComponent();
             this.SizeChanged += new EventHandler(this.TWPDFViewer_SizeChanged);
         }
@@ -160,14 +161,14 @@ namespace ns0
 
         private void copySelectToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            this.view.method_46();
+            this.view.CopySelectionToClipboard();
         }
 
         private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)
         {
             if (this.view != null)
             {
-                this.copySelectToolStripMenuItem.Enabled = this.view.Int32_5 > 0;
+                this.copySelectToolStripMenuItem.Enabled = this.view.GetSelectionCount() > 0;
             }
         }
 
@@ -195,7 +196,7 @@ namespace ns0
         {
             if (e.NewValue != e.OldValue)
             {
-                this.view.Int32_7 = e.NewValue;
+                this.view.SetScrollX(e.NewValue);
                 this.method_46();
             }
         }
@@ -204,9 +205,9 @@ namespace ns0
         {
             if ((this.view != null) && (e.NewValue != e.OldValue))
             {
-                this.view.Int32_6 = e.NewValue;
+                this.view.SetScrollY(e.NewValue);
                 this.method_46();
-                this.view.vmethod_0();
+                this.view.ResetView();
             }
         }
 
@@ -353,7 +354,7 @@ namespace ns0
                 this.selectionColor = System.Drawing.Color.FromArgb(80, (int)this.selectionColor.R, (int)this.selectionColor.G, (int)this.selectionColor.B);
                 if (this.view != null)
                 {
-                    this.view.Color_0 = value;
+                    this.view.SetHighlightColor(value);
                 }
             }
         }
@@ -412,10 +413,10 @@ namespace ns0
             if (this.view != null)
             {
                 this.UpdateScrollBars();
-                bool drawn = this.view.vmethod_1(e.Graphics);
-                if (this.view.Int32_0 != this.lastPage)
+                bool drawn = this.view.PaintOverlay(e.Graphics);
+                if (this.view.GetCurrentPage() != this.lastPage)
                 {
-                    this.lastPage = this.view.Int32_0;
+                    this.lastPage = this.view.GetCurrentPage();
                     this.vmethod_4(new CurrentPageEventArgs(this.Int32_0));
                 }
                 if (drawn)
@@ -428,50 +429,50 @@ namespace ns0
 
         public int method_21()
         {
-            return this.view.Int32_6;
+            return this.view.GetScrollY();
         }
 
         public int method_22()
         {
-            return this.view.Int32_7;
+            return this.view.GetScrollX();
         }
 
         public void method_23(int value)
         {
-            if (value > (this.view.MaxVerticalScroll - this.vScrollBar.LargeChange))
+            if (value > (this.view.GetSelectionStart() - this.vScrollBar.LargeChange))
             {
-                value = this.view.MaxVerticalScroll - this.vScrollBar.LargeChange;
+                value = this.view.GetSelectionStart() - this.vScrollBar.LargeChange;
             }
-            this.view.Int32_6 = value;
-            this.vScrollBar.Value = this.view.Int32_6;
-            this.view.vmethod_0();
+            this.view.SetScrollY(value);
+            this.vScrollBar.Value = this.view.GetScrollY();
+            this.view.ResetView();
             this.method_46();
         }
 
         public void method_24(int value)
         {
-            if (value > (this.view.MaxHorizontalScroll - this.hScrollBar.LargeChange))
+            if (value > (this.view.GetSelectionEnd() - this.hScrollBar.LargeChange))
             {
-                value = this.view.MaxHorizontalScroll - this.hScrollBar.LargeChange;
+                value = this.view.GetSelectionEnd() - this.hScrollBar.LargeChange;
             }
             if (value < 0)
             {
                 value = 0;
             }
-            this.view.Int32_7 = value;
-            this.hScrollBar.Value = this.view.Int32_7;
+            this.view.SetScrollX(value);
+            this.hScrollBar.Value = this.view.GetScrollX();
             this.method_46();
         }
 
         private void UpdateScrollBars()
         {
-            this.vScrollBar.Visible = this.view.Boolean_4;
-            this.hScrollBar.Visible = this.view.Boolean_3;
-            if (this.view.MaxVerticalScroll < this.view.Int32_6)
+            this.vScrollBar.Visible = this.view.IsDragging();
+            this.hScrollBar.Visible = this.view.IsSelecting();
+            if (this.view.GetSelectionStart() < this.view.GetScrollY())
             {
-                this.view.Int32_6 = this.view.MaxVerticalScroll;
+                this.view.SetScrollY(this.view.GetSelectionStart());
             }
-            this.vScrollBar.Maximum = this.view.MaxVerticalScroll;
+            this.vScrollBar.Maximum = this.view.GetSelectionStart();
             this.vScrollBar.SmallChange = (int)((this.vScrollBar.Maximum / 1.1f) * 0.01f);
             if (this.vScrollBar.SmallChange < 1)
             {
@@ -482,11 +483,11 @@ namespace ns0
             {
                 this.vScrollBar.LargeChange = 1;
             }
-            if (this.view.MaxHorizontalScroll < this.view.Int32_7)
+            if (this.view.GetSelectionEnd() < this.view.GetScrollX())
             {
-                this.view.Int32_7 = this.view.MaxHorizontalScroll;
+                this.view.SetScrollX(this.view.GetSelectionEnd());
             }
-            this.hScrollBar.Maximum = this.view.MaxHorizontalScroll;
+            this.hScrollBar.Maximum = this.view.GetSelectionEnd();
             this.hScrollBar.SmallChange = (int)((this.hScrollBar.Maximum / 1.1f) * 0.01f);
             if (this.hScrollBar.SmallChange < 1)
             {
@@ -497,13 +498,13 @@ namespace ns0
             {
                 this.hScrollBar.LargeChange = 1;
             }
-            if (this.view.Int32_6 >= 0)
+            if (this.view.GetScrollY() >= 0)
             {
-                this.vScrollBar.Value = this.view.Int32_6;
+                this.vScrollBar.Value = this.view.GetScrollY();
             }
-            if (this.view.Int32_7 >= 0)
+            if (this.view.GetScrollX() >= 0)
             {
-                this.hScrollBar.Value = this.view.Int32_7;
+                this.hScrollBar.Value = this.view.GetScrollX();
             }
             this.vScrollBar.Update();
         }
@@ -511,7 +512,7 @@ namespace ns0
         public void method_26(int delta)
         {
             this.vScrollBar.Value += delta;
-            this.view.vmethod_0();
+            this.view.ResetView();
             this.vScrollBar.Refresh();
         }
 
@@ -522,7 +523,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.Int32_0;
+                    return this.view.GetCurrentPage();
                 }
                 return 0;
             }
@@ -533,9 +534,9 @@ namespace ns0
         {
             get
             {
-                if ((this.view != null) && (this.view.class309_0 != null))
+                if ((this.view != null) && (this.view.Document != null))
                 {
-                    return this.view.class309_0.list_0.Count;
+                    return this.view.Document.Pages.Count;
                 }
                 return 0;
             }
@@ -548,7 +549,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.Int32_2;
+                    return this.view.GetAnchorWordIndex();
                 }
                 return -1;
             }
@@ -556,7 +557,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    this.view.Int32_2 = value;
+                    this.view.SetAnchorWordIndex(value);
                 }
             }
         }
@@ -568,7 +569,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.Int32_3;
+                    return this.view.GetFocusWordIndex();
                 }
                 return -1;
             }
@@ -576,14 +577,14 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    this.view.Int32_3 = value;
+                    this.view.SetFocusWordIndex(value);
                 }
             }
         }
 
         public int method_27(string text, int index, int page, bool matchCase, bool wholeWord)
         {
-            List<Class323> list = this.view.method_19(page, text, matchCase, wholeWord);
+            List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
             index++;
             if (list.Count == 0)
             {
@@ -598,7 +599,7 @@ namespace ns0
 
         public int method_28(string text, int index, int page, bool matchCase, bool wholeWord)
         {
-            List<Class323> list = this.view.method_19(page, text, matchCase, wholeWord);
+            List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
             index--;
             if (index >= list.Count)
             {
@@ -613,8 +614,8 @@ namespace ns0
 
         public void method_29(string text, int index, int page, bool matchCase, bool wholeWord)
         {
-            this.view.method_17();
-            List<Class323> list = this.view.method_19(page, text, matchCase, wholeWord);
+            this.view.ClearSelection();
+            List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
             if ((list.Count != 0) && (index < list.Count))
             {
                 this.searchMatch = list[index];
@@ -625,19 +626,19 @@ namespace ns0
 
         public void method_30()
         {
-            this.view.method_17();
-            this.searchMatch = Class323.Class323_0;
+            this.view.ClearSelection();
+            this.searchMatch = PageCharacter.Empty;
             this.method_46();
         }
 
         public void method_31()
         {
-            this.searchMatch = Class323.Class323_0;
+            this.searchMatch = PageCharacter.Empty;
             this.searchText = "";
             if (this.view != null)
             {
-                this.view.Int32_2 = -1;
-                this.view.Int32_3 = this.lastPage;
+                this.view.SetAnchorWordIndex(-1);
+                this.view.SetFocusWordIndex(this.lastPage);
             }
         }
 
@@ -647,10 +648,10 @@ namespace ns0
             {
                 return false;
             }
-            bool flag = this.view.method_49(this.method_4());
+            bool flag = this.view.ZoomToNextStep(this.method_4());
             if (flag)
             {
-                this.vmethod_2(new ZoomEventArgs(this.view.Single_0));
+                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
             return flag;
@@ -662,10 +663,10 @@ namespace ns0
             {
                 return false;
             }
-            bool flag = this.view.method_52(this.method_4());
+            bool flag = this.view.ZoomToPreviousStep(this.method_4());
             if (flag)
             {
-                this.vmethod_2(new ZoomEventArgs(this.view.Single_0));
+                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
             return flag;
@@ -675,8 +676,8 @@ namespace ns0
         {
             if (this.view != null)
             {
-                this.view.method_50(zoom);
-                this.vmethod_2(new ZoomEventArgs(this.view.Single_0));
+                this.view.SetZoomAndRefresh(zoom);
+                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
         }
@@ -685,7 +686,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                int num = this.view.Int32_1;
+                int num = this.view.GetRotation();
                 if (clockwise)
                 {
                     num += 90;
@@ -710,7 +711,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                this.view.method_51(rotation);
+                this.view.SetRotationAndRefresh(rotation);
                 this.method_46();
             }
         }
@@ -721,7 +722,7 @@ namespace ns0
             {
                 return float.MinValue;
             }
-            return this.view.Single_1;
+            return this.view.GetZoomFactor();
         }
 
         protected virtual void vmethod_2(ZoomEventArgs e)
@@ -747,22 +748,22 @@ namespace ns0
 
         public void method_39()
         {
-            Class6.Class6_0.method_10("TWPDFViewer.ClearDocument start ", Enum2.const_0);
+            Logger.Instance().Log("TWPDFViewer.ClearDocument start ", LogLevel.INFO);
             if (this.view != null)
             {
-                this.view.method_14();
+                this.view.ResetRendering();
             }
-            Class6.Class6_0.method_10("TWPDFViewer.ClearDocument 1 ", Enum2.const_0);
+            Logger.Instance().Log("TWPDFViewer.ClearDocument 1 ", LogLevel.INFO);
             if ((this.pbDisplayArea != null) && !this.pbDisplayArea.IsDisposed)
             {
-                Class6.Class6_0.method_10("TWPDFViewer.ClearDocument 2 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.ClearDocument 2 ", LogLevel.INFO);
                 this.pbDisplayArea.ContextMenuStrip = null;
             }
             else
             {
-                Class6.Class6_0.method_10("pbDisplayArea is null or disposed! ", Enum2.const_0);
+                Logger.Instance().Log("pbDisplayArea is null or disposed! ", LogLevel.INFO);
             }
-            Class6.Class6_0.method_10("TWPDFViewer.ClearDocument end ", Enum2.const_0);
+            Logger.Instance().Log("TWPDFViewer.ClearDocument end ", LogLevel.INFO);
         }
 
         public void method_40(bool reload)
@@ -780,8 +781,8 @@ namespace ns0
                     this.pbDisplayArea.InitialImage.Dispose();
                 }
                 this.pbDisplayArea.InitialImage = null;
-                this.view.PdfWatermark_0 = this.watermark;
-                this.view.vmethod_13(reload);
+                this.view.SetWatermark(this.watermark);
+                this.view.RefreshLayout(reload);
                 this.UpdateScrollBars();
                 if (this.ContextMenuDisable)
                 {
@@ -821,7 +822,7 @@ namespace ns0
                 this.Cursor = System.Windows.Forms.Cursors.Arrow;
                 if (this.view != null)
                 {
-                    this.view.method_13();
+                    this.view.DisposeDocument();
                 }
                 this.view = null;
             }
@@ -834,15 +835,15 @@ namespace ns0
                 this.method_39();
                 if (viewType == PageViewType.Continuous)
                 {
-                    this.view = new Class317(this.view);
+                    this.view = new PdfContinuousView(this.view);
                 }
                 if (viewType == PageViewType.Single)
                 {
-                    this.view = new Class318(this.view);
+                    this.view = new ScrollableView(this.view);
                 }
                 if (this.view != null)
                 {
-                    this.view.Enum0_0 = this.licenseState;
+                    this.view.SetDisplayMode(this.licenseState);
                 }
                 if (this.ContextMenuDisable)
                 {
@@ -860,41 +861,41 @@ namespace ns0
         {
             try
             {
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument start ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument start ", LogLevel.INFO);
                 this.documentPath = fileName;
                 this.documentBytes = data;
                 errorMessage = "";
                 this.method_39();
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 1 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 1 ", LogLevel.INFO);
                 if (viewType == PageViewType.Continuous)
                 {
-                    Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 2a ", Enum2.const_0);
-                    this.view = new Class317(fileName, data, password, this.pbDisplayArea, ref zoom, this.customLayout);
-                    Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 2b ", Enum2.const_0);
+                    Logger.Instance().Log("TWPDFViewer.LoadDocument 2a ", LogLevel.INFO);
+                    this.view = new PdfContinuousView(fileName, data, password, this.pbDisplayArea, ref zoom, this.customLayout);
+                    Logger.Instance().Log("TWPDFViewer.LoadDocument 2b ", LogLevel.INFO);
                 }
                 if (viewType == PageViewType.Single)
                 {
-                    Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 3a ", Enum2.const_0);
-                    this.view = new Class318(fileName, data, password, this.pbDisplayArea, ref zoom, this.customLayout);
-                    Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 3b ", Enum2.const_0);
+                    Logger.Instance().Log("TWPDFViewer.LoadDocument 3a ", LogLevel.INFO);
+                    this.view = new ScrollableView(fileName, data, password, this.pbDisplayArea, ref zoom, this.customLayout);
+                    Logger.Instance().Log("TWPDFViewer.LoadDocument 3b ", LogLevel.INFO);
                 }
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 4 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 4 ", LogLevel.INFO);
                 if (this.view != null)
                 {
-                    this.view.Boolean_0 = this.Boolean_1;
-                    this.view.Color_0 = this.Color_0;
-                    this.view.Enum0_0 = this.licenseState;
+                    this.view.SetRestricted(this.Boolean_1);
+                    this.view.SetHighlightColor(this.Color_0);
+                    this.view.SetDisplayMode(this.licenseState);
                 }
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 5 ", Enum2.const_0);
-                this.view.Boolean_1 = this.customLayout;
-                this.view.PdfWatermark_0 = this.watermark;
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 5 ", LogLevel.INFO);
+                this.view.EnableThumbnailMode(this.customLayout);
+                this.view.SetWatermark(this.watermark);
                 this.vmethod_3(new DocumentLoadedEventArgs(fileName));
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 6 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 6 ", LogLevel.INFO);
                 this.UpdateScrollBars();
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 7 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 7 ", LogLevel.INFO);
                 if (this.pbDisplayArea.IsDisposed)
                 {
-                    Class6.Class6_0.method_10("TWPDFViewer.LoadDocument pbDisplayArea is disposed!", Enum2.const_0);
+                    Logger.Instance().Log("TWPDFViewer.LoadDocument pbDisplayArea is disposed!", LogLevel.INFO);
                 }
                 if (this.ContextMenuDisable)
                 {
@@ -905,7 +906,7 @@ namespace ns0
                     this.pbDisplayArea.ContextMenuStrip = this.contextMenuStrip1;
                 }
                 this.pbDisplayArea.Invalidate();
-                Class6.Class6_0.method_10("TWPDFViewer.LoadDocument 9 ", Enum2.const_0);
+                Logger.Instance().Log("TWPDFViewer.LoadDocument 9 ", LogLevel.INFO);
                 return true;
             }
             catch (Exception exception)
@@ -915,9 +916,9 @@ namespace ns0
             }
         }
 
-        public Class321 method_44(int page)
+        public PdfPage method_44(int page)
         {
-            return this.view.class309_0.list_0[page - 1];
+            return this.view.Document.Pages[page - 1];
         }
 
         public PdfWatermark PdfWatermark_0
@@ -931,8 +932,8 @@ namespace ns0
                 this.watermark = value;
                 if (this.view != null)
                 {
-                    this.view.PdfWatermark_0 = value;
-                    this.view.vmethod_13(false);
+                    this.view.SetWatermark(value);
+                    this.view.RefreshLayout(false);
                 }
             }
         }
@@ -946,7 +947,7 @@ namespace ns0
                 {
                     return null;
                 }
-                return this.view.PdfBookmarkCollection_0;
+                return this.view.GetBookmarks();
             }
         }
 
@@ -955,9 +956,9 @@ namespace ns0
         {
             get
             {
-                if ((this.view != null) && (this.view.class309_0 != null))
+                if ((this.view != null) && (this.view.Document != null))
                 {
-                    return this.view.class309_0.DocumentPermissions;
+                    return this.view.Document.DocumentPermissions;
                 }
                 return null;
             }
@@ -972,7 +973,7 @@ namespace ns0
                 {
                     return new Dictionary<string, string>();
                 }
-                return this.view.Dictionary_0;
+                return this.view.GetDocumentProperties();
             }
         }
 
@@ -981,7 +982,11 @@ namespace ns0
         {
             get
             {
-                return this.view.Dictionary_1;
+                if (this.view == null)
+                {
+                    return new Dictionary<string, string>();
+                }
+                return this.view.GetPermissionProperties();
             }
         }
 
@@ -990,7 +995,11 @@ namespace ns0
         {
             get
             {
-                return this.view.List_0;
+                if (this.view == null)
+                {
+                    return new List<string>();
+                }
+                return this.view.GetAttachments();
             }
         }
 
@@ -1023,20 +1032,20 @@ namespace ns0
                 }
                 else
                 {
-                    int scroll = this.view.Int32_6 + (-(e.Delta / 2));
-                    if (scroll > ((this.view.MaxVerticalScroll - this.vScrollBar.LargeChange) + 1))
+                    int scroll = this.view.GetScrollY() + (-(e.Delta / 2));
+                    if (scroll > ((this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1))
                     {
-                        scroll = (this.view.MaxVerticalScroll - this.vScrollBar.LargeChange) + 1;
+                        scroll = (this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1;
                     }
                     if (scroll < 0)
                     {
                         scroll = 0;
                     }
-                    if ((scroll > -5) && (scroll <= this.view.MaxVerticalScroll))
+                    if ((scroll > -5) && (scroll <= this.view.GetSelectionStart()))
                     {
-                        this.view.Int32_6 = scroll;
+                        this.view.SetScrollY(scroll);
                     }
-                    this.view.vmethod_0();
+                    this.view.ResetView();
                     this.method_46();
                 }
             }
@@ -1065,12 +1074,12 @@ namespace ns0
             set
             {
                 this.contentProtected = value;
-                if ((this.view != null) && (this.view.Boolean_0 != value))
+                if ((this.view != null) && (this.view.IsRestricted() != value))
                 {
-                    this.view.Boolean_0 = value;
+                    this.view.SetRestricted(value);
                     if (value)
                     {
-                        this.view.method_40();
+                        this.view.ClearSelectionList();
                         this.Refresh();
                     }
                 }
@@ -1090,19 +1099,19 @@ namespace ns0
                 {
                     return true;
                 }
-                if (this.view.Boolean_0)
+                if (this.view.IsRestricted())
                 {
                     return true;
                 }
-                if (this.view.class309_0 == null)
+                if (this.view.Document == null)
                 {
                     return true;
                 }
-                if (this.view.class309_0.DocumentPermissions == null)
+                if (this.view.Document.DocumentPermissions == null)
                 {
                     return true;
                 }
-                return (!this.view.class309_0.DocumentPermissions.ExtractContent || !this.view.class309_0.DocumentPermissions.ExtractContentAccessibility);
+                return (!this.view.Document.DocumentPermissions.ExtractContent || !this.view.Document.DocumentPermissions.ExtractContentAccessibility);
             }
         }
 
@@ -1167,13 +1176,13 @@ namespace ns0
 
         public void method_47(int delta)
         {
-            this.view.Int32_6 += (int)(delta * this.Single_0);
+            this.view.SetScrollY(this.view.GetScrollY() + (int)(delta * this.Single_0));
             this.method_46();
         }
 
         public void method_48()
         {
-            int num = this.view.method_15();
+            int num = this.view.MoveBackInHistory();
             if (num != -1)
             {
                 this.method_52(num, false);
@@ -1182,7 +1191,7 @@ namespace ns0
 
         public void method_49()
         {
-            int num = this.view.method_16();
+            int num = this.view.MoveForwardInHistory();
             if (num != -1)
             {
                 this.method_52(num, false);
@@ -1195,7 +1204,7 @@ namespace ns0
             {
                 return true;
             }
-            return (this.view.Int32_4 < 1);
+            return (this.view.GetHistoryIndex() < 1);
         }
 
         public bool method_51()
@@ -1204,7 +1213,7 @@ namespace ns0
             {
                 return true;
             }
-            return (this.view.Int32_4 == (this.view.list_5.Count - 1));
+            return (this.view.GetHistoryIndex() == (this.view.pageHistory.Count - 1));
         }
 
         [Browsable(false)]
@@ -1214,7 +1223,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.Int32_4;
+                    return this.view.GetHistoryIndex();
                 }
                 return -1;
             }
@@ -1227,7 +1236,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.list_5;
+                    return this.view.pageHistory;
                 }
                 return new List<int>();
             }
@@ -1235,21 +1244,21 @@ namespace ns0
 
         public void method_52(int page, bool addToHistory = true)
         {
-            if (((this.view != null) && (this.view.class309_0 != null)) && ((page >= 1) && (this.view.class309_0.list_0.Count >= page)))
+            if (((this.view != null) && (this.view.Document != null)) && ((page >= 1) && (this.view.Document.Pages.Count >= page)))
             {
-                if (addToHistory && (this.view.Int32_0 != page))
+                if (addToHistory && (this.view.GetCurrentPage() != page))
                 {
                     this.AddToHistory(page);
                 }
-                this.view.Int32_0 = page;
-                Class321 pageInfo = this.view.class309_0.list_0[page - 1];
+                this.view.SetCurrentPage(page);
+                PdfPage pageInfo = this.view.Document.Pages[page - 1];
                 if (this.PageViewType_0 == PageViewType.Single)
                 {
-                    this.view.vmethod_12(pageInfo);
-                    this.hScrollBar.Visible = this.view.Boolean_3;
-                    this.vScrollBar.Visible = this.view.Boolean_4;
+                    this.view.OnPageDisplayed(pageInfo);
+                    this.hScrollBar.Visible = this.view.IsSelecting();
+                    this.vScrollBar.Visible = this.view.IsDragging();
                 }
-                this.view.Int32_6 = ((int)pageInfo.Rectangle.Y) - 5;
+                this.view.SetScrollY(((int)pageInfo.Rectangle.Y) - 5);
                 this.method_46();
             }
         }
@@ -1261,7 +1270,7 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.PageViewType_0;
+                    return this.view.GetPageViewType();
                 }
                 return PageViewType.Continuous;
             }
@@ -1288,13 +1297,13 @@ namespace ns0
                 {
                     return "";
                 }
-                return this.view.String_0;
+                return this.view.GetFilePath();
             }
             set
             {
                 if (this.view != null)
                 {
-                    this.view.String_0 = value;
+                    this.view.SetFilePath(value);
                 }
             }
         }
@@ -1308,7 +1317,7 @@ namespace ns0
                 {
                     return null;
                 }
-                return this.view.Byte_0;
+                return this.view.GetDocumentData();
             }
         }
 
@@ -1321,7 +1330,7 @@ namespace ns0
                 {
                     return "";
                 }
-                return this.view.String_1;
+                return this.view.GetDocumentTitle();
             }
         }
 
@@ -1332,18 +1341,18 @@ namespace ns0
             {
                 if (this.view != null)
                 {
-                    return this.view.method_47();
+                    return this.view.GetCurrentZoom();
                 }
                 return 0f;
             }
         }
 
-        public Class0.Enum0 method_0(string name, string key)
+        public global::LicenseManager.DisplayMode method_0(string name, string key)
         {
-            this.licenseState = Class0.smethod_14(name, key, true, Class295.smethod_1(), Class0.Enum0.const_2);
+            this.licenseState = global::LicenseManager.GetDisplayMode(name, key, true, ProductInfo.GetProductName(), global::LicenseManager.DisplayMode.RetailerOEM);
             if (this.view != null)
             {
-                this.view.Enum0_0 = this.licenseState;
+                this.view.SetDisplayMode(this.licenseState);
             }
             return this.licenseState;
         }
@@ -1352,7 +1361,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                return this.view.method_45();
+                return this.view.GetSelectedImage();
             }
             return null;
         }
@@ -1361,7 +1370,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                return this.view.method_44();
+                return this.view.GetSelectedText();
             }
             return null;
         }
@@ -1370,7 +1379,7 @@ namespace ns0
         {
             if ((this.view != null) && !this.Boolean_2)
             {
-                this.view.method_46();
+                this.view.CopySelectionToClipboard();
             }
         }
 
@@ -1387,25 +1396,25 @@ namespace ns0
             if (!this.Boolean_2)
             {
                 bool hasDoubleClick;
-                bool isSelecting = ((hasDoubleClick = !this.doubleClickPoint.IsEmpty)) ? false : (!this.selectionStart.Boolean_0 && !this.selectionFinished);
+                bool isSelecting = ((hasDoubleClick = !this.doubleClickPoint.IsEmpty)) ? false : (!this.selectionStart.IsEmpty() && !this.selectionFinished);
                 if (!hasDoubleClick && !isSelecting)
                 {
-                    if (!this.searchMatch.Boolean_0)
+                    if (!this.searchMatch.IsEmpty())
                     {
-                        Class323 matchEnd = this.view.method_36(this.searchMatch, this.searchText.Length);
-                        this.view.method_21(this.searchMatch, matchEnd, graphics);
-                        this.vmethod_0(new SelectionEventArgs(this.view.Int32_5, SelectionType.Text));
+                        PageCharacter matchEnd = this.view.SelectWordsFrom(this.searchMatch, this.searchText.Length);
+                        this.view.SelectTextRange(this.searchMatch, matchEnd, graphics);
+                        this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
                     }
                     else if (this.imageSelected)
                     {
-                        this.view.method_20(this.selectedImage, graphics);
-                        this.vmethod_0(new SelectionEventArgs(this.view.Int32_5, SelectionType.Image));
+                        this.view.SelectAnnotation(this.selectedImage, graphics);
+                        this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Image));
                         this.imageSelected = false;
                     }
                     else
                     {
-                        this.view.method_24(graphics);
-                        this.view.method_25(graphics);
+                        this.view.PaintSelection(graphics);
+                        this.view.PaintActiveAnnotation(graphics);
                     }
                 }
                 else
@@ -1413,14 +1422,14 @@ namespace ns0
                     this.method_31();
                     if (hasDoubleClick)
                     {
-                        this.view.vmethod_11(graphics, this.doubleClickPoint);
+                        this.view.PaintCursorOverlay(graphics, this.doubleClickPoint);
                         this.doubleClickPoint = System.Drawing.Point.Empty;
                     }
                     if (isSelecting)
                     {
-                        this.view.method_21(this.selectionStart, this.selectionEnd, graphics);
+                        this.view.SelectTextRange(this.selectionStart, this.selectionEnd, graphics);
                     }
-                    this.vmethod_0(new SelectionEventArgs(this.view.Int32_5, SelectionType.Text));
+                    this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
                 }
             }
         }
@@ -1429,7 +1438,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                this.view.method_43(value);
+                this.view.SelectPageText(value);
                 this.method_46();
             }
         }
@@ -1438,7 +1447,7 @@ namespace ns0
         {
             if ((this.view != null) && !this.Boolean_2)
             {
-                this.view.method_41();
+                this.view.SelectAllText();
                 this.method_46();
             }
         }
@@ -1447,19 +1456,19 @@ namespace ns0
         {
             if (this.view != null)
             {
-                this.view.method_40();
+                this.view.ClearSelectionList();
                 this.method_46();
             }
         }
 
         public void method_1()
         {
-            this.copySelectToolStripMenuItem.Text = Class279.Dictionary_2["COPY_CONTEXT_MENU"];
-            this.selectAllTextToolStripMenuItem.Text = Class279.Dictionary_2["SELECT_ALL_TEXT"];
-            this.propertiesToolStripMenuItem.Text = Class279.Dictionary_2["PROPERTIES"];
+            this.copySelectToolStripMenuItem.Text = LayoutHelper.UiTexts["COPY_CONTEXT_MENU"];
+            this.selectAllTextToolStripMenuItem.Text = LayoutHelper.UiTexts["SELECT_ALL_TEXT"];
+            this.propertiesToolStripMenuItem.Text = LayoutHelper.UiTexts["PROPERTIES"];
             if (this.view != null)
             {
-                this.view.method_1();
+                this.view.ClearPropertyCaches();
             }
         }
 
@@ -1489,7 +1498,7 @@ namespace ns0
             if (this.view != null)
             {
                 float fitZoom = (float)Math.Round((double)(this.method_37() * 100f), 2);
-                float maxZoom = (float)Math.Round((double)(this.view.method_48() * 100f), 2);
+                float maxZoom = (float)Math.Round((double)(this.view.GetFitZoom() * 100f), 2);
                 foreach (float level in this.zoomLevels)
                 {
                     float current = level;
@@ -1511,26 +1520,26 @@ namespace ns0
                 this.mouseIsDown = true;
                 if (!this.overText && !this.overImage)
                 {
-                    this.selectionStart = Class323.Class323_0;
-                    this.selectionEnd = Class323.Class323_0;
+                    this.selectionStart = PageCharacter.Empty;
+                    this.selectionEnd = PageCharacter.Empty;
                     this.selectedImage = null;
                     this.imageSelected = false;
                 }
                 else
                 {
                     this.selectionFinished = false;
-                    this.view.method_17();
+                    this.view.ClearSelection();
                     if (this.overText)
                     {
-                        this.selectionStart = this.view.vmethod_2(e.Location);
-                        this.selectionEnd = this.view.vmethod_2(e.Location);
+                        this.selectionStart = this.view.GetCharAtPoint(e.Location);
+                        this.selectionEnd = this.view.GetCharAtPoint(e.Location);
                     }
                     if (this.overImage)
                     {
-                        this.selectedImage = this.view.vmethod_10(e.Location);
+                        this.selectedImage = this.view.GetImageAnnotationAt(e.Location);
                         if (this.selectedImage != null)
                         {
-                            this.imageSelected = ((Class266)this.selectedImage).Image_0 != null;
+                            this.imageSelected = ((ImageAnnotation)this.selectedImage).GetImage() != null;
                         }
                     }
                 }
@@ -1540,8 +1549,8 @@ namespace ns0
         private void PanView(System.Drawing.Point point)
         {
             System.Drawing.Point delta = point - (System.Drawing.Size)this.lastMousePoint;
-            int vertical = this.view.Int32_6 - delta.Y;
-            int horizontal = this.view.Int32_7 - delta.X;
+            int vertical = this.view.GetScrollY() - delta.Y;
+            int horizontal = this.view.GetScrollX() - delta.X;
             if (vertical < 0)
             {
                 vertical = 0;
@@ -1550,8 +1559,8 @@ namespace ns0
             {
                 horizontal = 0;
             }
-            this.view.Int32_6 = vertical;
-            this.view.Int32_7 = horizontal;
+            this.view.SetScrollY(vertical);
+            this.view.SetScrollX(horizontal);
             this.method_46();
         }
 
@@ -1561,8 +1570,8 @@ namespace ns0
             int dy;
             int dx;
             System.Drawing.Point screenPoint;
-            int verticalScroll = this.view.Int32_6;
-            int horizontalScroll = this.view.Int32_7;
+            int verticalScroll = this.view.GetScrollY();
+            int horizontalScroll = this.view.GetScrollX();
             System.Drawing.Point location = this.pbDisplayArea.Location;
             bottom = location.Y + this.pbDisplayArea.Height;
             location = this.pbDisplayArea.Location;
@@ -1600,7 +1609,7 @@ namespace ns0
                     verticalScroll = 0;
                     this.autoScrolling = false;
                 }
-                this.view.Int32_6 = verticalScroll;
+                this.view.SetScrollY(verticalScroll);
             }
             if (e.X < this.pbDisplayArea.Location.X)
             {
@@ -1612,31 +1621,31 @@ namespace ns0
                     horizontalScroll = 0;
                     this.autoScrolling = false;
                 }
-                this.view.Int32_7 = horizontalScroll;
+                this.view.SetScrollX(horizontalScroll);
             }
             if (e.Y > bottom)
             {
                 this.autoScrolling = true;
                 verticalScroll += dy;
-                if (verticalScroll > this.view.MaxVerticalScroll)
+                if (verticalScroll > this.view.GetSelectionStart())
                 {
-                    verticalScroll = this.view.MaxVerticalScroll;
+                    verticalScroll = this.view.GetSelectionStart();
                     this.autoScrolling = false;
                 }
-                this.view.Int32_6 = verticalScroll;
+                this.view.SetScrollY(verticalScroll);
             }
             if (e.X > right)
             {
                 this.autoScrolling = true;
                 horizontalScroll += dx;
-                if (horizontalScroll > this.view.MaxHorizontalScroll)
+                if (horizontalScroll > this.view.GetSelectionEnd())
                 {
-                    horizontalScroll = this.view.MaxHorizontalScroll;
+                    horizontalScroll = this.view.GetSelectionEnd();
                     this.autoScrolling = false;
                 }
-                this.view.Int32_7 = horizontalScroll;
+                this.view.SetScrollX(horizontalScroll);
             }
-            this.selectionEnd = this.view.vmethod_2(new System.Drawing.Point(e.Location.X - dx, e.Location.Y - dy));
+            this.selectionEnd = this.view.GetCharAtPoint(new System.Drawing.Point(e.Location.X - dx, e.Location.Y - dy));
             this.method_46();
             if (this.autoScrolling)
             {
@@ -1664,10 +1673,10 @@ namespace ns0
                 }
                 else
                 {
-                    this.overUrlLink = this.view.vmethod_7(e.Location);
-                    this.overPageLink = this.view.vmethod_4(e.Location);
-                    this.overText = ((!this.overUrlLink && !this.overPageLink) && this.view.vmethod_3(e.Location)) && !this.Boolean_2;
-                    this.overImage = ((!this.overText && !this.overPageLink) && (!this.overUrlLink && this.view.vmethod_5(e.Location))) && !this.Boolean_2;
+                    this.overUrlLink = this.view.IsOverFormFieldAt(e.Location);
+                    this.overPageLink = this.view.IsOverMarkupAt(e.Location);
+                    this.overText = ((!this.overUrlLink && !this.overPageLink) && this.view.IsOverLinkAt(e.Location)) && !this.Boolean_2;
+                    this.overImage = ((!this.overText && !this.overPageLink) && (!this.overUrlLink && this.view.IsOverImageAt(e.Location))) && !this.Boolean_2;
                     System.Windows.Forms.Cursor cursor = System.Windows.Forms.Cursors.Arrow;
                     if (!this.overPageLink && !this.overUrlLink)
                     {
@@ -1718,7 +1727,7 @@ namespace ns0
         {
             if (this.view != null)
             {
-                if (!this.selectionStart.Boolean_0 && !this.selectionEnd.Boolean_0)
+                if (!this.selectionStart.IsEmpty() && !this.selectionEnd.IsEmpty())
                 {
                     this.selectionFinished = true;
                 }
@@ -1744,9 +1753,9 @@ namespace ns0
             if (this.view != null)
             {
                 this.doubleClickPoint = e.Location;
-                this.selectionStart = Class323.Class323_0;
-                this.selectionEnd = Class323.Class323_0;
-                this.view.method_17();
+                this.selectionStart = PageCharacter.Empty;
+                this.selectionEnd = PageCharacter.Empty;
+                this.view.ClearSelection();
                 this.method_46();
             }
         }
@@ -1758,13 +1767,13 @@ namespace ns0
             {
                 if (!this.overText || this.Boolean_2)
                 {
-                    this.selectionStart = Class323.Class323_0;
-                    this.selectionEnd = Class323.Class323_0;
-                    this.view.List_1.Clear();
+                    this.selectionStart = PageCharacter.Empty;
+                    this.selectionEnd = PageCharacter.Empty;
+                    this.view.GetSelectedChars().Clear();
                 }
                 if (!this.overImage || this.Boolean_2)
                 {
-                    this.view.Class262_0 = null;
+                    this.view.SetActiveAnnotation(null);
                 }
                 if (e.Button == MouseButtons.Left)
                 {
@@ -1787,7 +1796,7 @@ namespace ns0
             {
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    if (!File.Exists(fileName))
+                    if (!File.Exists(fileName) && !string.IsNullOrEmpty(this.documentPath) && !Path.IsPathRooted(fileName) && !Uri.IsWellFormedUriString(fileName, UriKind.Absolute))
                     {
                         fileName = Path.Combine(Path.GetDirectoryName(this.documentPath), fileName);
                     }
@@ -1798,6 +1807,14 @@ namespace ns0
                     if (hidden)
                     {
                         info.WindowStyle = ProcessWindowStyle.Hidden;
+                    }
+                    if (Environment.OSVersion.Platform == PlatformID.Unix && verb == "open")
+                    {
+                        // Mono's shell execute does not open documents or addresses: the desktop's opener does
+                        info.FileName = "xdg-open";
+                        info.Arguments = "\"" + fileName + "\"";
+                        info.Verb = "";
+                        info.UseShellExecute = false;
                     }
                     System.Diagnostics.Process process = new System.Diagnostics.Process();
                     process.StartInfo = info;
@@ -1863,10 +1880,10 @@ namespace ns0
         {
             if (this.view != null)
             {
-                Class262 link = this.view.vmethod_9(point);
+                Annotation link = this.view.GetFormFieldAt(point);
                 if (link != null)
                 {
-                    Class263 urlLink = (Class263)link;
+                    FormField urlLink = (FormField)link;
                     this.vmethod_1(new LinkClickedEventArgs(DestinationType.ExecuteURL, urlLink.Url, false));
                 }
             }
@@ -1876,14 +1893,14 @@ namespace ns0
         {
             if (this.view != null)
             {
-                Class262 link = this.view.vmethod_8(point);
+                Annotation link = this.view.GetMarkupAt(point);
                 if (link != null)
                 {
-                    Class271 pageLink = (Class271)link;
-                    LinkClickedEventArgs e = new LinkClickedEventArgs(pageLink.Destination_0.Type, pageLink.Destination_0.Value, false);
-                    if (pageLink.Destination_0.Type == DestinationType.ScrollToPage)
+                    Markup pageLink = (Markup)link;
+                    LinkClickedEventArgs e = new LinkClickedEventArgs(pageLink.GetDestination().Type, pageLink.GetDestination().Value, false);
+                    if (pageLink.GetDestination().Type == DestinationType.ScrollToPage)
                     {
-                        e.LinkValue = pageLink.Destination_0.PageNumber;
+                        e.LinkValue = pageLink.GetDestination().PageNumber;
                     }
                     this.vmethod_1(e);
                 }
@@ -1892,17 +1909,17 @@ namespace ns0
 
         private void AddToHistory(int page)
         {
-            if (this.view.list_5.Count > (this.view.Int32_4 + 1))
+            if (this.view.pageHistory.Count > (this.view.GetHistoryIndex() + 1))
             {
-                for (int i = this.view.list_5.Count - 1; i > this.view.Int32_4; i--)
+                for (int i = this.view.pageHistory.Count - 1; i > this.view.GetHistoryIndex(); i--)
                 {
-                    this.view.list_5.RemoveAt(i);
+                    this.view.pageHistory.RemoveAt(i);
                 }
             }
-            if ((this.view.list_5.Count > 0) && (this.view.list_5[this.view.list_5.Count - 1] != page))
+            if ((this.view.pageHistory.Count > 0) && (this.view.pageHistory[this.view.pageHistory.Count - 1] != page))
             {
-                this.view.list_5.Add(page);
-                this.view.Int32_4++;
+                this.view.pageHistory.Add(page);
+                this.view.SetHistoryIndex(this.view.GetHistoryIndex() + 1);
             }
         }
     }

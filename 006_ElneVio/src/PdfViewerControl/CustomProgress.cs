@@ -1,0 +1,129 @@
+/*
+ * The toolbar's progress dialog for searching, selecting all text and printing: a caption, a bar,
+ * "current / total" and Cancel. The toolbar shows it with ShowDialog on a worker thread while the
+ * UI thread sets its values and hides it, so every change is marshalled onto the dialog's own
+ * thread (Mono ends the process otherwise). Visible is true from Shown until it is hidden;
+ * Cancel or closing hides it, which the toolbar takes as cancelling.
+ */
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PdfViewerControl
+{
+    internal class CustomProgress : Form
+    {
+        private readonly Label lblCaption = new Label();
+        private readonly Label lblCount = new Label();
+        private readonly ProgressBar progressBar = new ProgressBar();
+        private readonly Button btnCancel = new Button();
+        private volatile bool shown;
+        private string caption = "";
+        private int current;
+        private int total;
+
+        public CustomProgress()
+        {
+            FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            ControlBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            TopMost = true;
+            ClientSize = new Size(320, 96);
+            lblCaption.SetBounds(10, 8, 300, 18);
+            progressBar.SetBounds(10, 30, 300, 18);
+            lblCount.SetBounds(10, 56, 150, 18);
+            btnCancel.SetBounds(230, 62, 80, 26);
+            btnCancel.Text = "Cancel";
+            btnCancel.Click += (s, e) => HideDialog();
+            Controls.AddRange(new Control[] { lblCaption, progressBar, lblCount, btnCancel });
+            Shown += (s, e) => { ApplyValues(); shown = true; };
+            FormClosing += (s, e) =>
+            {
+                shown = false;
+                if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; Hide(); }
+            };
+        }
+
+        public Color Color_0
+        {
+            set { RunOnDialogThread(() => progressBar.ForeColor = value); }
+        }
+
+        public string String_0
+        {
+            set { caption = value ?? ""; RunOnDialogThread(ApplyValues); }
+        }
+
+        public int Int32_0
+        {
+            get { return current; }
+            set { current = Math.Max(0, total > 0 ? Math.Min(value, total) : value); RunOnDialogThread(ApplyValues); }
+        }
+
+        public int Int32_1
+        {
+            get { return total; }
+            set { total = Math.Max(0, value); if (current > total) current = total; RunOnDialogThread(ApplyValues); }
+        }
+
+        public new bool Visible
+        {
+            get { return shown; }
+        }
+
+        /// <summary>
+        /// Hides the dialog, which ends its ShowDialog.
+        /// </summary>
+        public void method_1()
+        {
+            HideDialog();
+        }
+
+        public new DialogResult ShowDialog()
+        {
+            try
+            {
+                return base.ShowDialog();
+            }
+            finally
+            {
+                shown = false;
+                DestroyHandle();
+            }
+        }
+
+        private void HideDialog()
+        {
+            shown = false;
+            RunOnDialogThread(Hide);
+        }
+
+        private void ApplyValues()
+        {
+            Text = caption;
+            lblCaption.Text = caption;
+            progressBar.Maximum = Math.Max(1, total);
+            progressBar.Value = Math.Min(current, progressBar.Maximum);
+            lblCount.Text = current + " / " + total;
+        }
+
+        private void RunOnDialogThread(Action action)
+        {
+            if (!IsHandleCreated)
+            {
+                return;
+            }
+            try
+            {
+                if (InvokeRequired) Invoke(action); else action();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,247 @@
+/*
+ * The viewer's public control: the toolbar on top, below it a split panel with the bookmark tree
+ * (collapsed until shown) and the page display (TWPDFViewer). It hands the parts to each other
+ * before the toolbar loads, forwards links, the mouse wheel and the parts' events, and closes the
+ * document when disposed.
+ */
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using ElneVio;
+using ns0;
+using PdfViewerControl;
+
+namespace PdfViewerNet
+{
+    public class PdfViewer : UserControl
+    {
+        private readonly TWPDFViewer viewer;
+        private readonly CustomToolbar toolbar;
+        private readonly SplitContainer split;
+        private readonly TreeView tree;
+        private bool toolbarInitialized;
+        private PdfWatermark watermark;
+
+        public PdfViewer()
+        {
+            split = new SplitContainer { Dock = DockStyle.Fill };
+            viewer = new TWPDFViewer { Dock = DockStyle.Fill };
+            tree = new TreeView { Dock = DockStyle.Fill };
+            split.Panel1.Controls.Add(tree);
+            split.Panel2.Controls.Add(viewer);
+            split.Panel1Collapsed = true;
+
+            toolbar = new CustomToolbar { Dock = DockStyle.Top };
+            toolbar.View = viewer;
+            toolbar.ContentContainer = split;
+            toolbar.BookmarkView = tree;
+            toolbar.ParentControl = this;
+            viewer.Toolbar = toolbar;
+            toolbar.Load += (s, e) => toolbarInitialized = true;
+            Controls.Add(split);
+            Controls.Add(toolbar);
+
+            AutoPageSize = false;
+            IsPrintAutoRotate = true;
+            IsPrintContentCentered = true;
+            PrintScale = PdfPrint.ScaleTypes.Shrink;
+
+            viewer.Event_0 += (s, e) =>
+            {
+                LinkClicked?.Invoke(this, e);
+                if (!e.Cancel) viewer.method_17(e);
+            };
+            viewer.Event_1 += (s, e) => SelectionChanged?.Invoke(this, e);
+            viewer.Event_2 += (s, e) => DocumentLoaded?.Invoke(this, e);
+            viewer.Event_3 += (s, e) => CurrentPageChanged?.Invoke(this, e);
+            viewer.Event_4 += (s, e) => PageMouseMove?.Invoke(this, e);
+            viewer.Event_5 += (s, e) => ZoomChanged?.Invoke(this, e);
+            toolbar.Event_0 += (s, e) => DocumentPrintBegin?.Invoke(this, e);
+            toolbar.Event_1 += (s, e) => DocumentPrintEnd?.Invoke(this, e);
+            toolbar.Event_2 += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
+            toolbar.Event_3 += (s, e) => DocumentPrintPageEnd?.Invoke(this, e);
+            toolbar.Event_4 += (s, e) => DocumentSaved?.Invoke(this, e);
+            toolbar.Event_5 += (s, e) => FoundText?.Invoke(this, e);
+            toolbar.Event_6 += (s, e) => NotFoundText?.Invoke(this, e);
+
+            viewer.PictureBox_0.MouseWheel += OnWheel;
+            viewer.MouseWheel += OnWheel;
+            MouseWheel += OnWheel;
+            Resize += (s, e) => method_18();
+        }
+
+        public event EventHandler<DocumentLoadedEventArgs> DocumentLoaded;
+        public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
+        public event EventHandler<SelectionEventArgs> SelectionChanged;
+        public event EventHandler<CurrentPageEventArgs> CurrentPageChanged;
+        public event EventHandler<EventArgs0> PageMouseMove;
+        public event EventHandler<ZoomEventArgs> ZoomChanged;
+        public event EventHandler<LinkClickedEventArgs> LinkClicked;
+        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> DocumentPrintBegin;
+        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> DocumentPrintEnd;
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageBegin;
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageEnd;
+        public event EventHandler<DocumentSavedEventArgs> DocumentSaved;
+        public event EventHandler<FoundTextEventArgs> FoundText;
+        public event EventHandler<NotFoundTextEventArgs> NotFoundText;
+
+        /// <summary>Print pages on paper of their own size.</summary>
+        public bool AutoPageSize { get; set; }
+
+        public bool IsPrintAutoRotate { get; set; }
+
+        public bool IsPrintContentCentered { get; set; }
+
+        public PdfPrint.ScaleTypes PrintScale { get; set; }
+
+        /// <summary>True when the control is hosted by a WPF window (not here).</summary>
+        [Browsable(false)]
+        public bool IsCalledFromWPF { get; set; }
+
+        /// <summary>The watermark drawn on shown and printed pages.</summary>
+        public PdfWatermark Watermark
+        {
+            get { return watermark; }
+            set { watermark = value; viewer.PdfWatermark_0 = value; }
+        }
+
+        public bool ShowToolTips
+        {
+            get { return toolbar.Boolean_1; }
+            set { toolbar.Boolean_1 = value; }
+        }
+
+        public bool ShowBookmarks
+        {
+            get { return toolbar.Boolean_2; }
+            set { EnsureToolbar(); toolbar.Boolean_2 = value; }
+        }
+
+        public PageViewType PageViewType
+        {
+            get { return toolbar.PageViewType_0; }
+            set { EnsureToolbar(); toolbar.PageViewType_0 = value; }
+        }
+
+        [Browsable(false)]
+        public int PageCount
+        {
+            get { return viewer.Int32_1; }
+        }
+
+        [Browsable(false)]
+        public int CurrentPage
+        {
+            get { return viewer.Int32_0; }
+            set { EnsureToolbar(); toolbar.method_18(value); }
+        }
+
+        /// <summary>The zoom in percent, as the zoom box shows it.</summary>
+        [Browsable(false)]
+        public float Zoom
+        {
+            get { return toolbar.Single_0; }
+            set { EnsureToolbar(); toolbar.Single_0 = value; }
+        }
+
+        [Browsable(false)]
+        public string FileName
+        {
+            get { return viewer.String_0; }
+        }
+
+        public PdfOpenFileStatus OpenDocument(string fileName, string password = "", bool showErrors = true)
+        {
+            EnsureToolbar();
+            return toolbar.method_26(fileName, null, password, true, showErrors);
+        }
+
+        public PdfOpenFileStatus OpenDocument(byte[] data, string password = "", bool showErrors = true)
+        {
+            EnsureToolbar();
+            return toolbar.method_26("", data, password, true, showErrors);
+        }
+
+        public void CloseDocument()
+        {
+            bool open = viewer.Boolean_6;
+            string fileName = viewer.String_0;
+            toolbar.method_29();
+            if (open) DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(fileName));
+        }
+
+        public PdfSaveFileStatus SaveDocument(string targetFileName)
+        {
+            return toolbar.method_27(viewer.String_0, viewer.Byte_0, targetFileName);
+        }
+
+        public PdfPrint.Status PrintDocument()
+        {
+            return toolbar.method_53();
+        }
+
+        public void ZoomIn() { toolbar.method_12(); }
+
+        public void ZoomOut() { toolbar.method_16(); }
+
+        public void Rotate(bool clockwise) { toolbar.method_40(clockwise); }
+
+        public void FindNext(string text, bool matchCase, bool wholeWord) { toolbar.method_49(text, matchCase, wholeWord); }
+
+        public void FindPrevious(string text, bool matchCase, bool wholeWord) { toolbar.method_50(text, matchCase, wholeWord); }
+
+        public void SelectAllText() { toolbar.method_37(); }
+
+        public void CopySelection() { toolbar.method_39(); }
+
+        public void ShowDocumentInformation() { toolbar.method_35(); }
+
+        public void EmailDocument() { toolbar.method_61(); }
+
+        public void SetLicense(string name, string key)
+        {
+            toolbar.method_51(name, key);
+            viewer.method_0(name, key);
+        }
+
+        /// <summary>
+        /// Lays the toolbar out again and, with a document open, the pages (the page display does
+        /// not relayout itself).
+        /// </summary>
+        internal void method_18()
+        {
+            toolbar.method_9();
+            if (viewer.Boolean_6)
+            {
+                viewer.method_40(false);
+            }
+        }
+
+        /// <summary>
+        /// The toolbar initialises itself on Load, when first shown; a viewer used before (or never)
+        /// shown initialises it here, once.
+        /// </summary>
+        private void EnsureToolbar()
+        {
+            if (toolbarInitialized) return;
+            toolbarInitialized = true;
+            toolbar.method_10();
+        }
+
+        private void OnWheel(object sender, MouseEventArgs e)
+        {
+            viewer.method_45(e, Control.ModifierKeys == Keys.Control);
+            HandledMouseEventArgs handled = e as HandledMouseEventArgs;
+            if (handled != null) handled.Handled = true;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                toolbar.method_29();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Agent.Tests
+{
+    /// <summary>
+    /// The print commands to the CUPS queue "PDF" (cups-pdf writes each job as a PDF into $CUPS_PDF_OUT).
+    /// </summary>
+    public class PrintCommandTests : IClassFixture<LocalCommandTests.Agent>
+    {
+        private readonly AgentProcess agent;
+        public PrintCommandTests(LocalCommandTests.Agent fixture) { agent = fixture.A; }
+
+        private static void ServerFile(string odata, byte[] bytes)
+        {
+            string file = Path.Combine(AgentProcess.OdataRoot, "files", "main/files/Files.svc", odata);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, bytes);
+        }
+
+        /// <summary>A PDF of the given number of 200 x 300 pt pages.</summary>
+        private static byte[] Pdf(int pages)
+        {
+            var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [" + string.Join(" ", Enumerable.Range(0, pages).Select(i => (3 + 2 * i) + " 0 R")) + "] /Count " + pages + " >>" };
+            for (int i = 0; i < pages; i++)
+            {
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 300] /Contents " + (4 + 2 * i) + " 0 R >>");
+                objects.Add("<< /Length 18 >>\nstream\n0 g 10 10 50 50 re f\nendstream");
+            }
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (int i = 0; i < objects.Count; i++) { offsets.Add(pdf.Length); pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n"); }
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
+            foreach (int o in offsets) pdf.Append(o.ToString("D10")).Append(" 00000 n \n");
+            pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
+        }
+
+        /// <summary>Runs the command and gives the page counts of the PDFs cups-pdf wrote for it.</summary>
+        private static List<int> Printed(Action command, int jobs = 1)
+        {
+            string folder = Environment.GetEnvironmentVariable("CUPS_PDF_OUT");
+            var before = new HashSet<string>(Directory.GetFiles(folder, "*.pdf"));
+            command();
+            var watch = Stopwatch.StartNew();
+            List<string> created = new List<string>();
+            while (watch.Elapsed < TimeSpan.FromSeconds(30))
+            {
+                created = Directory.GetFiles(folder, "*.pdf").Where(f => !before.Contains(f)).ToList();
+                if (created.Count >= jobs && created.All(f => new FileInfo(f).Length > 0))
+                {
+                    Thread.Sleep(500);
+                    return created.Select(Pages).OrderBy(n => n).ToList();
+                }
+                Thread.Sleep(200);
+            }
+            throw new TimeoutException("no cups-pdf output");
+        }
+
+        private static int Pages(string pdf)
+        {
+            var p = Process.Start(new ProcessStartInfo("pdfinfo", "\"" + pdf + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string info = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return int.Parse(info.Split('\n').First(l => l.StartsWith("Pages:")).Substring(6).Trim());
+        }
+
+        [Fact]
+        public void DownloadAndPrintSendsAPdfToTheDefaultPrinter()
+        {
+            ServerFile("Print(1)/FileData", Pdf(3));
+            Assert.Equal(new[] { 3 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(1)/FileData", filename = "print1.pdf" })));
+        }
+
+        [Fact]
+        public void DownloadAndPrintToPrintsTheCopiesOnTheNamedPrinter()
+        {
+            ServerFile("Print(2)/FileData", Pdf(2));
+            Assert.Equal(new[] { 4 }, Printed(() => agent.Ok("DownloadAndPrintTo", new { odata = "Print(2)/FileData", filename = "print2.pdf", printer = "PDF", copies = "2" })));
+            Assert.Contains("PRINTER_DOESNT_EXIST", agent.Fails("DownloadAndPrintTo", new { odata = "Print(2)/FileData", filename = "print2.pdf", printer = "NoSuchPrinter", copies = "1" }));
+        }
+
+        [Fact]
+        public void TextFilesAndTheSystemDefaultFlagGoThroughLp()
+        {
+            ServerFile("Print(3)/FileData", Encoding.ASCII.GetBytes("a text file\n"));
+            ServerFile("Print(4)/FileData", Pdf(2));
+            Assert.Equal(new[] { 1 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(3)/FileData", filename = "print3.txt" })));
+            Assert.Equal(new[] { 2 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(4)/FileData", filename = "print4.pdf", printpdfusingwindowsdefault = "True" })));
+            // lp once per copy
+            Assert.Equal(new[] { 1, 1 }, Printed(() => agent.Ok("DownloadAndPrintTo", new { odata = "Print(3)/FileData", filename = "print3.txt", printer = "PDF", copies = "2" }), 2));
+        }
+    }
+}
