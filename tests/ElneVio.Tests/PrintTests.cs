@@ -31,18 +31,7 @@ internal static class PrintPdfs
             objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
         }
         objects[1] = "<< /Type /Pages /Kids [" + string.Join(" ", kids) + "] /Count " + sizes.Length + " >>";
-        StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
-        List<int> offsets = new List<int>();
-        for (int i = 0; i < objects.Count; i++)
-        {
-            offsets.Add(pdf.Length);
-            pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-        }
-        int xref = pdf.Length;
-        pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
-        foreach (int offset in offsets) pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-        pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-        return Encoding.ASCII.GetBytes(pdf.ToString());
+        return TestPdfs.Build(objects);
     }
 
     public static byte[] Portrait(int pages) { return Make(Enumerable.Repeat(new SizeF(200, 300), pages).ToArray()); }

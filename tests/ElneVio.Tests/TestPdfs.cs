@@ -24,7 +24,7 @@ internal static class TestPdfs
     /// <summary>
     /// Objects numbered from 1 in order; object 1 is the catalog.
     /// </summary>
-    private static byte[] Build(IList<string> objects, string trailerExtra = "")
+    internal static byte[] Build(IList<string> objects, string trailerExtra = "")
     {
         StringBuilder pdf = new StringBuilder("%PDF-1.7\n%\u00e2\u00e3\u00cf\u00d3\n");
         List<int> offsets = new List<int>();
