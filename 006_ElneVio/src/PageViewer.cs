@@ -666,7 +666,7 @@ class PageViewer
                 }
                 else
                 {
-                    graphics.DrawImageUnscaled(renderedPages[cachedIndex].dtf, new Point((int)(page.Rectangle.X - GetViewportBounds().X), (int)(page.Rectangle.Y - GetViewportBounds().Y)));
+                    graphics.DrawImage(renderedPages[cachedIndex].dtf, (int)(page.Rectangle.X - GetViewportBounds().X), (int)(page.Rectangle.Y - GetViewportBounds().Y), page.Rectangle.Width * GetDpiScale(), page.Rectangle.Height * GetDpiScale());
                     drawn = true;
                 }
             }
@@ -910,7 +910,7 @@ class PageViewer
         List<PageCharacter> matches = new List<PageCharacter>();
         for (start = 0; start < chars.Count; start++)
         {
-            if (start + text.Length > chars.Count - 1)
+            if (start + text.Length > chars.Count)
             {
                 break;
             }
@@ -921,6 +921,12 @@ class PageViewer
             skipped = 0;
             for (offset = 0; offset < text.Length; offset++)
             {
+                if (start + offset + skipped >= chars.Count)
+                {
+                    isMatch = false;
+                    break;
+                }
+
                 var character = chars[start + offset + skipped].Text;
                 var code = (int)character;
                 if (code == 10 || code == 13)
@@ -967,7 +973,7 @@ class PageViewer
                 else
                 {
                     bool atStart = start == 0;
-                    var next = chars.Count < start + text.Length ? ' ' : chars[start + text.Length].Text;
+                    var next = chars.Count <= start + text.Length ? ' ' : chars[start + text.Length].Text;
                     var previous = atStart ? ' ' : chars[start - 1].Text;
                     endsWord = next.Equals('.') || next.Equals('?') || next.Equals('!') || next.Equals(',') || next.Equals(' ');
                     if ((previous.Equals('.') || previous.Equals('?') || previous.Equals(',') || previous.Equals(' ')) && endsWord)

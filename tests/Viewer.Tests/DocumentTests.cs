@@ -106,6 +106,19 @@ public class DocumentTests
             Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(target));
             Assert.NotNull(saved);
             Assert.Equal(target, host.Viewer.FileName);
+
+            string source = host.Write(TestPdfs.Sample());              // file names differ only in case
+            string upper = Path.Combine(Path.GetDirectoryName(source), Path.GetFileName(source).ToUpperInvariant());
+            host.Viewer.OpenDocument(source, "", false);
+            try
+            {
+                host.Viewer.SaveDocument(upper);
+                Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(upper));
+            }
+            finally
+            {
+                File.Delete(upper);
+            }
         }
     }
 

@@ -38,6 +38,10 @@ public class SearchTests
             Assert.Equal(2, host.Viewer.CurrentPage);
             Assert.Equal(2, found.Last());
             host.Viewer.CurrentPage = 1;
+            host.Viewer.FindNext("page", false, true);        // the last word on page 2
+            Assert.Equal(2, host.Viewer.CurrentPage);
+            Assert.Null(notFound);
+            host.Viewer.CurrentPage = 1;
             host.Viewer.FindNext("hell", false, true);
             Assert.NotNull(notFound);
             Assert.Equal("hell", notFound.Text);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -121,6 +122,34 @@ public class ZoomTests
             host.Viewer.PageViewType = PageViewType.Continuous;
             Assert.Equal(PageViewType.Continuous, host.View.PageViewType_0);
             Assert.Equal(2, host.Viewer.CurrentPage);
+        }
+    }
+}
+
+public class DisplayTests
+{
+    [Fact]
+    public void DrawsThePageAtItsLaidOutSizeWithTheScrollBarAtTheEdge()
+    {
+        using (var host = new ViewerHost(shown: true))
+        {
+            host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
+            ViewerHost.Pump(1500);                                         // render thread, then paint
+            PictureBox display = host.View.PictureBox_0;
+            VScrollBar bar = host.View.Controls.OfType<VScrollBar>().Single();
+            Assert.True(bar.Visible);
+            Assert.Equal(display.Width - 1, bar.Right);                    // follows the resized control
+
+            RectangleF page = host.View.method_44(1).Rectangle;            // 200 x 300 pt, scrolled to the top
+            Point origin = display.PointToScreen(Point.Empty);
+            int y = origin.Y + (int)(page.Y + page.Height * 0.75f);        // a blank row of the page
+            using (var screen = new Bitmap(1, 1))
+            using (Graphics g = Graphics.FromImage(screen))
+            {
+                Func<float, Color> at = x => { g.CopyFromScreen(origin.X + (int)x, y, 0, 0, screen.Size); return screen.GetPixel(0, 0); };
+                Assert.Equal(Color.White.ToArgb(), at(page.Right - 3).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), at(page.Right + 3).ToArgb());
+            }
         }
     }
 }

@@ -81,7 +81,7 @@ namespace PdfViewerControl
             this.btnEmail.Name = "btnEmail";
             this.btnEmail.Size = new System.Drawing.Size(24, 24);
             this.btnEmail.TabIndex = 56;
-            this.btnEmail.Tag = "A2|9";
+            this.btnEmail.Tag = "A3|9";
             this.btnEmail.UseVisualStyleBackColor = false;
             this.btnEmail.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
             this.btnEmail.Click += new System.EventHandler(this.btnEmail_Click);
@@ -103,7 +103,7 @@ namespace PdfViewerControl
             this.btnSave.Name = "btnSave";
             this.btnSave.Size = new System.Drawing.Size(24, 24);
             this.btnSave.TabIndex = 55;
-            this.btnSave.Tag = "A1|9";
+            this.btnSave.Tag = "A2|9";
             this.btnSave.UseVisualStyleBackColor = false;
             this.btnSave.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
@@ -201,7 +201,7 @@ namespace PdfViewerControl
             this.separatorOpenPrint.Size = new System.Drawing.Size(1, 24);
             this.separatorOpenPrint.TabIndex = 48;
             this.separatorOpenPrint.TabStop = false;
-            this.separatorOpenPrint.Tag = "A3|9";
+            this.separatorOpenPrint.Tag = "A5|9";
             // 
             // btnBookmark
             // 
@@ -524,7 +524,7 @@ namespace PdfViewerControl
             this.btnPrint.Name = "btnPrint";
             this.btnPrint.Size = new System.Drawing.Size(24, 24);
             this.btnPrint.TabIndex = 2;
-            this.btnPrint.Tag = "A2|9";
+            this.btnPrint.Tag = "A4|9";
             this.btnPrint.UseVisualStyleBackColor = true;
             this.btnPrint.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
             this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);

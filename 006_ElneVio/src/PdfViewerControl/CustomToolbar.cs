@@ -1312,7 +1312,7 @@ namespace PdfViewerControl
                 }
                 if (!string.IsNullOrEmpty(sourceFileName))
                 {
-                    if (!targetFileName.Trim().ToUpper().Equals(sourceFileName.Trim().ToUpper()))
+                    if (!string.Equals(targetFileName.Trim(), sourceFileName.Trim(), Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
                     {
                         if (File.Exists(targetFileName))
                         {

@@ -213,7 +213,7 @@ namespace ns0
 
         private void pbDisplayArea_SizeChanged(object sender, EventArgs e)
         {
-            if (this.customLayout)
+            // in both layouts: under Mono the anchored scroll bars do not follow this control's size
             {
                 this.vScrollBar.Size = new System.Drawing.Size(this.vScrollBar.Width, this.pbDisplayArea.Height - 2);
                 this.vScrollBar.Location = new System.Drawing.Point((this.pbDisplayArea.Width - this.vScrollBar.Width) - 1, 1);
