@@ -109,10 +109,16 @@ namespace Agent.Tests
         [InlineData("ChooseLocalFile")]
         public void PickersOpenADialog(string command)
         {
+            AssertOpensAWindow(command, new { title = "Pick one", description = "Pick one" });
+        }
+
+        // Runs the command in an agent of its own and waits for a new top-level window.
+        internal static void AssertOpensAWindow(string command, object args)
+        {
             using (var own = new AgentProcess())
             {
                 string before = Windows();
-                own.Write(command, new { title = "Pick one", description = "Pick one" });
+                own.Write(command, args);
                 string after = before;
                 for (int i = 0; i < 50 && CountLines(after) <= CountLines(before); i++) { Thread.Sleep(200); after = Windows(); }
                 Assert.True(CountLines(after) > CountLines(before), after);

@@ -33,14 +33,7 @@ namespace Agent.Tests
                 objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 300] /Contents " + (4 + 2 * i) + " 0 R >>");
                 objects.Add("<< /Length 18 >>\nstream\n0 g 10 10 50 50 re f\nendstream");
             }
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new List<int>();
-            for (int i = 0; i < objects.Count; i++) { offsets.Add(pdf.Length); pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n"); }
-            int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Count + 1).Append("\n0000000000 65535 f \n");
-            foreach (int o in offsets) pdf.Append(o.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Count + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            return Encoding.ASCII.GetBytes(pdf.ToString());
+            return TestPdfs.Build(objects);
         }
 
         /// <summary>Runs the command and gives the page counts of the PDFs cups-pdf wrote for it.</summary>
@@ -85,6 +78,13 @@ namespace Agent.Tests
             ServerFile("Print(2)/FileData", Pdf(2));
             Assert.Equal(new[] { 4 }, Printed(() => agent.Ok("DownloadAndPrintTo", new { odata = "Print(2)/FileData", filename = "print2.pdf", printer = "PDF", copies = "2" })));
             Assert.Contains("PRINTER_DOESNT_EXIST", agent.Fails("DownloadAndPrintTo", new { odata = "Print(2)/FileData", filename = "print2.pdf", printer = "NoSuchPrinter", copies = "1" }));
+        }
+
+        [Fact]
+        public void DownloadAndPrintToWithoutAPrinterOpensThePrintDialog()
+        {
+            ServerFile("Print(5)/FileData", Pdf(1));
+            LocalCommandTests.AssertOpensAWindow("DownloadAndPrintTo", new { odata = "Print(5)/FileData", filename = "print5.pdf" });
         }
 
         [Fact]
