@@ -7,7 +7,7 @@ trap 'for p in "${PIDS[@]:-}"; do kill "$p" 2>/dev/null || true; done' EXIT
 source ./services.sh
 dotnet build EnterpriseApplications.sln -c Release -nologo -v q
 set +e
-dotnet test EnterpriseApplications.sln -c Release --no-build --blame-hang-timeout 5m \
+dotnet test EnterpriseApplications.sln -c Release --no-build -m:1 --blame-hang-timeout 5m \
   --logger trx --results-directory "$W/tr"
 rc=$?
 set -e

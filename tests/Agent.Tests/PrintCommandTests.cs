@@ -39,30 +39,7 @@ namespace Agent.Tests
         /// <summary>Runs the command and gives the page counts of the PDFs cups-pdf wrote for it.</summary>
         private static List<int> Printed(Action command, int jobs = 1)
         {
-            string folder = Environment.GetEnvironmentVariable("CUPS_PDF_OUT");
-            var before = new HashSet<string>(Directory.GetFiles(folder, "*.pdf"));
-            command();
-            var watch = Stopwatch.StartNew();
-            List<string> created = new List<string>();
-            while (watch.Elapsed < TimeSpan.FromSeconds(30))
-            {
-                created = Directory.GetFiles(folder, "*.pdf").Where(f => !before.Contains(f)).ToList();
-                if (created.Count >= jobs && created.All(f => new FileInfo(f).Length > 0))
-                {
-                    Thread.Sleep(500);
-                    return created.Select(Pages).OrderBy(n => n).ToList();
-                }
-                Thread.Sleep(200);
-            }
-            throw new TimeoutException("no cups-pdf output");
-        }
-
-        private static int Pages(string pdf)
-        {
-            var p = Process.Start(new ProcessStartInfo("pdfinfo", "\"" + pdf + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            string info = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return int.Parse(info.Split('\n').First(l => l.StartsWith("Pages:")).Substring(6).Trim());
+            return CupsOutput.Jobs(command, jobs).Select(CupsOutput.Pages).OrderBy(n => n).ToList();
         }
 
         [Fact]

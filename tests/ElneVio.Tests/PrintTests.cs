@@ -44,47 +44,6 @@ internal static class PrintPdfs
     }
 }
 
-/// <summary>Waits for the PDF that cups-pdf writes for a job started by the action.</summary>
-internal static class CupsOutput
-{
-    public static string Folder { get { return Environment.GetEnvironmentVariable("CUPS_PDF_OUT"); } }
-
-    public static string After(Action print)
-    {
-        HashSet<string> before = new HashSet<string>(Directory.GetFiles(Folder, "*.pdf"));
-        print();
-        Stopwatch watch = Stopwatch.StartNew();
-        while (watch.Elapsed < TimeSpan.FromSeconds(30))
-        {
-            string created = Directory.GetFiles(Folder, "*.pdf").FirstOrDefault(f => !before.Contains(f));
-            if (created != null && !IsGrowing(created))
-            {
-                return created;
-            }
-            Thread.Sleep(200);
-        }
-        throw new TimeoutException("no cups-pdf output");
-    }
-
-    private static bool IsGrowing(string file)
-    {
-        long size = new FileInfo(file).Length;
-        Thread.Sleep(300);
-        return size == 0 || size != new FileInfo(file).Length;
-    }
-
-    public static PdfPrintDocument Open(string file)
-    {
-        return PdfPrintDocument.OpenDocument(File.ReadAllBytes(file), null, false, false, false, false);
-    }
-
-    public static int Pages(string file)
-    {
-        using (PdfPrintDocument doc = Open(file)) return doc.Pages.Count;
-    }
-
-}
-
 public class PrintTests
 {
     private static PdfPrint NewPrint() { return new PdfPrint("Example Licensee Ltd.", "LICENSE-KEY-PLACEHOLDER"); }
