@@ -194,6 +194,8 @@ namespace ElneVio
 
 		internal void EnsureLoaded()
 		{
+			lock (Document.PageLoadLock)
+			{
 			if (GetPageHandle() != IntPtr.Zero)
 				return;
 			
@@ -205,6 +207,7 @@ namespace ElneVio
 			NativeMethods.OnAfterLoadPage(GetPageHandle(), Document.GetNativeDocument());
 			NativeMethods.DoPageAction(GetPageHandle(), Document.GetNativeDocument(), NativeEnums.NativeFlag.PageOpen);
 			Document.ReleasePagesExcept(m_Page);
+			}
 		}
 
 		internal void RenderTo(IntPtr formHandle, IntPtr bitmap, 

@@ -38,6 +38,7 @@ namespace ElneVio
 
 		private string myFileName = string.Empty;
 		private IntPtr xmlFormDataPtr = IntPtr.Zero;
+		internal readonly object PageLoadLock = new object();
 
 		#endregion
 

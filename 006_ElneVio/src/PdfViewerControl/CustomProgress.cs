@@ -1,9 +1,10 @@
 /*
  * The toolbar's progress dialog for searching, selecting all text and printing: a caption, a bar,
  * "current / total" and Cancel. The toolbar shows it with ShowDialog on a worker thread while the
- * UI thread sets its values and hides it, so every change is marshalled onto the dialog's own
- * thread (Mono ends the process otherwise). Visible is true from Shown until it is hidden;
- * Cancel or closing hides it, which the toolbar takes as cancelling.
+ * UI thread sets its values and ends it, so every change is marshalled onto the dialog's own
+ * thread (Mono ends the process otherwise). Visible is true from Shown until it is ended;
+ * Cancel or closing ends it, which the toolbar takes as cancelling. It ends through DialogResult,
+ * so that ShowDialog enables the forms it disabled again.
  */
 using System;
 using System.Drawing;
@@ -38,11 +39,7 @@ namespace PdfViewerControl
             btnCancel.Click += (s, e) => HideDialog();
             Controls.AddRange(new Control[] { lblCaption, progressBar, lblCount, btnCancel });
             Shown += (s, e) => { ApplyValues(); shown = true; };
-            FormClosing += (s, e) =>
-            {
-                shown = false;
-                if (e.CloseReason == CloseReason.UserClosing) { e.Cancel = true; Hide(); }
-            };
+            FormClosing += (s, e) => shown = false;
         }
 
         public Color Color_0
@@ -73,7 +70,7 @@ namespace PdfViewerControl
         }
 
         /// <summary>
-        /// Hides the dialog, which ends its ShowDialog.
+        /// Ends the dialog's ShowDialog.
         /// </summary>
         public void method_1()
         {
@@ -96,7 +93,7 @@ namespace PdfViewerControl
         private void HideDialog()
         {
             shown = false;
-            RunOnDialogThread(Hide);
+            RunOnDialogThread(() => DialogResult = DialogResult.Cancel);
         }
 
         private void ApplyValues()
