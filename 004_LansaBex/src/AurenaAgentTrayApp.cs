@@ -9,27 +9,21 @@ namespace LansaBex
     public class AurenaAgentTrayApp : ApplicationContext
     {
         internal NotifyIcon notifyIcon;
-        private AgentLogger logger;
 
-        public AurenaAgentTrayApp(AgentLogger logger)
+        public AurenaAgentTrayApp()
         {
-            this.logger = logger;
             MainForm = new HiddenForm();
-            var menu = new ContextMenuStrip();
-            menu.Items.Add("Exit", null, (s, e) => ExitThread());
             notifyIcon = new NotifyIcon
             {
                 Icon = SystemIcons.Application,
                 Text = "WELTADOR Aurena Agent",
-                ContextMenuStrip = menu,
                 Visible = true
             };
         }
 
         public void setProblem(string problem)
         {
-            logger.log(problem);
-            notifyIcon.Text = problem.Length > 63 ? problem.Substring(0, 63) : problem;
+            notifyIcon.Text = problem;
             notifyIcon.ShowBalloonTip(5000, "WELTADOR Aurena Agent", problem, ToolTipIcon.Error);
         }
 

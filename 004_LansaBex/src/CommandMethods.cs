@@ -404,8 +404,7 @@ namespace LansaBex
         {
             filename = AgentUtils.DefaultToDownloadFolder(filename);
             FileInfo fi = new FileInfo(filename);
-            // an absent argument arrives as "" (and JSON false as "False"): both mean PrintHandler
-            if (fi.Extension.ToLower().Equals(".pdf") && (IsNullOrEmpty(printpdfusingwindowsdefault) || printpdfusingwindowsdefault.Equals("False", StringComparison.OrdinalIgnoreCase)))
+            if (fi.Extension.ToLower().Equals(".pdf") && (printpdfusingwindowsdefault=="False" || IsNullOrEmpty(printpdfusingwindowsdefault)))
             {
                 PrintHandler ph = new PrintHandler();
                 ph.print(filename, null, 1, null, logger);

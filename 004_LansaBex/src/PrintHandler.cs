@@ -13,22 +13,9 @@ namespace LansaBex
         internal void print(string filename, string printer, short copies, string password, AgentLogger logger)
         {
             PdfPrint pdfPrint = new PdfPrint("", "");
+            // PdfPrint checks that the printer exists before it sets it on the settings
+            pdfPrint.PrinterName = printer;
             PrinterSettings settings = new PrinterSettings();
-            if (!string.IsNullOrEmpty(printer))
-            {
-                bool installed = false;
-                foreach (string name in PrinterSettings.InstalledPrinters)
-                {
-                    installed |= name == printer;
-                }
-                if (!installed)
-                {
-                    // an unknown name is never assigned: under Mono the setter throws NullReferenceException
-                    logger.log("Print " + filename + " to " + printer + ": " + PdfPrint.Status.PRINTER_DOESNT_EXIST);
-                    throw new Exception("Printing failed: " + PdfPrint.Status.PRINTER_DOESNT_EXIST + " (" + printer + ")");
-                }
-                settings.PrinterName = printer;
-            }
             settings.Copies = copies;
             PdfPrint.Status status = pdfPrint.Print(filename, settings, password, null);
             logger.log("Print " + filename + " to " + settings.PrinterName + " (" + copies + "): " + status);

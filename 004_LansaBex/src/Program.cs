@@ -18,7 +18,7 @@ namespace LansaBex
             // allowed_hosts.txt and settings.txt are read beside the exe
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             var logger = new AgentLogger();
-            var app = new AurenaAgentTrayApp(logger);
+            var app = new AurenaAgentTrayApp();
             var processor = new CommandProcessor(logger, app);
             var reader = new Thread(() =>
             {

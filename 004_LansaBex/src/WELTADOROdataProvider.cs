@@ -11,13 +11,11 @@ namespace LansaBex
     internal class WELTADOROdataProvider : HttpClient
     {
         private readonly string url;
-        private AgentLogger logger;
 
         public WELTADOROdataProvider(string url, AgentLogger logger)
             : base(new HttpClientHandler { UseCookies = false })
         {
             this.url = url;
-            this.logger = logger;
             BaseAddress = new Uri(url.TrimEnd('/') + "/");
         }
 

@@ -100,7 +100,7 @@ internal sealed class FormField : Annotation
 
     public string Url { get; set; }
 
-    public List<RectangleF> GetAreas() { return areas; }
+    public List<RectangleF> eql() { return areas; }
 }
 
 /// <summary>

@@ -643,7 +643,7 @@ internal static class NativeMethods
                         if (ImportLinkGetRect(links, i, r, out left, out top, out right, out bottom) != 0)
                         {
                             RectangleF area = ConvertToPageRect(page, left, top, right, bottom);
-                            field.GetAreas().Add(area);
+                            field.eql().Add(area);
                             bounds = bounds.IsEmpty ? area : RectangleF.Union(bounds, area);
                         }
                     }

@@ -1158,21 +1158,21 @@ class PageViewer
         {
             if (current == null)
             {
-                current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
+                current = new TextRun(run.grk(), run.gri(), run.grm());
             }
             else
             {
                 bool overlaps;
-                if (run.GetPage().PageNumber == current.GetPage().PageNumber)
+                if (run.grk().PageNumber == current.grk().PageNumber)
                 {
-                    bounds = run.GetRectangle();
+                    bounds = run.gri();
                     int runBottom = (int)bounds.Bottom;
-                    bounds = current.GetRectangle();
+                    bounds = current.gri();
                     if (runBottom > (int)bounds.Top)
                     {
-                        bounds = run.GetRectangle();
+                        bounds = run.gri();
                         int runTop = (int)bounds.Top;
-                        bounds = current.GetRectangle();
+                        bounds = current.gri();
                         overlaps = runTop < (int)bounds.Bottom;
                     }
                     else
@@ -1187,13 +1187,13 @@ class PageViewer
 
                 if (overlaps)
                 {
-                    current.SetRectangle(UnionRects(current.GetRectangle(), run.GetRectangle(), '\0'));
-                    current.SetText(current.GetText() + run.GetText());
+                    current.grj(UnionRects(current.gri(), run.gri(), '\0'));
+                    current.grn(current.grm() + run.grm());
                 }
                 else
                 {
                     merged.Add(current);
-                    current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
+                    current = new TextRun(run.grk(), run.gri(), run.grm());
                 }
             }
         }
@@ -1215,9 +1215,9 @@ class PageViewer
         List<TextRun> runs = BuildTextRuns();
         foreach (var run in MergeRuns(runs))
         {
-            run.SetRectangle(InflateRect(run.GetRectangle(), 1, 1));
-            RectangleF screenRect = ToScreenRect(run.GetRectangle(), run.GetPage(), GetZoom(), rotation);
-            if (!(this is ScrollableView) || GetCurrentPage() == run.GetPage().PageNumber)
+            run.grj(InflateRect(run.gri(), 1, 1));
+            RectangleF screenRect = ToScreenRect(run.gri(), run.grk(), GetZoom(), rotation);
+            if (!(this is ScrollableView) || GetCurrentPage() == run.grk().PageNumber)
             {
                 graphics.FillRectangle(highlightBrush, screenRect);
             }
@@ -1336,7 +1336,7 @@ class PageViewer
     {
         foreach (Annotation field in page.GetFormObjects())
         {
-            foreach (RectangleF area in ((FormField)field).GetAreas())
+            foreach (RectangleF area in ((FormField)field).eql())
             {
                 var screenRect = ToScreenRect(area, page, Zoom, rotation);
                 if (screenRect.Contains(point))
@@ -1629,7 +1629,7 @@ class PageViewer
             }
             catch (ExternalException ex)
             {
-                Logger.Instance().Log(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
+                Logger.gay().gbo(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
             }
         }
 

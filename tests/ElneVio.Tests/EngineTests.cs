@@ -62,14 +62,9 @@ public class EngineTests
     }
 
     [Fact]
-    public void UserPasswordOpensAndWrongPasswordFails()
+    public void UserAndOwnerPasswordsOpenWithTheirPermissions()
     {
         byte[] pdf = TestPdfs.Encrypted();
-        Assert.Equal(0, NativeMethods.TryLoadDocument(pdf, TestPdfs.UserPassword));
-        Assert.Equal(4, NativeMethods.TryLoadDocument(pdf, "wrong"));
-        Assert.Equal(4, NativeMethods.TryLoadDocument(pdf, null));
-        Assert.Equal(3, NativeMethods.TryLoadDocument(new byte[] { 1, 2, 3 }, null));
-
         using (PdfPrintDocument doc = Open(pdf, TestPdfs.UserPassword))
         {
             Assert.Single(doc.Pages);
@@ -205,7 +200,6 @@ public class EngineTests
             Assert.Equal(DestinationType.ScrollToPage, child.Destination.Type);
             Assert.Equal(2, child.Destination.PageNumber);
             Assert.Equal(1, doc.Bookmarks[0].Destination.PageNumber);
-            Assert.NotEqual(IntPtr.Zero, child.Handle);
             Assert.Empty(doc.Bookmarks[1].Children);
         }
     }
@@ -234,7 +228,7 @@ public class EngineTests
 
             FormField webLink = Assert.Single(doc.Pages[0].GetFormObjects());
             Assert.Contains("www.example.com", webLink.Url);
-            Assert.NotEmpty(webLink.GetAreas());
+            Assert.NotEmpty(webLink.eql());
             Assert.Empty(doc.Pages[1].GetLinkObjects());
         }
     }

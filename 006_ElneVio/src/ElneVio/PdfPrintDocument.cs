@@ -325,7 +325,6 @@ namespace ElneVio
 			PdfAction pdfAction = NativeMethods.FPDFAction_GetActionInfo(GetDocumentHandle(), action);
 
 			PdfBookmark newBookmark = new PdfBookmark(destination, pdfAction);
-			newBookmark.Handle = bookmark;
 			newBookmark.SetTitle(GetTitle(bookmark));
 
 			IntPtr firstChild = NativeMethods.FPDFBookmark_GetFirstChild(GetDocumentHandle(), bookmark);
@@ -364,7 +363,7 @@ namespace ElneVio
 			byte[] buffer = new byte[length];
 			NativeMethods.FPDFBookmark_GetTitle(bookmark, buffer, length);
 			string s =  System.Text.Encoding.Unicode.GetString(buffer);
-			return s.Length == 0 ? s : s.Substring(0, s.Length - 1);
+			return s.Substring(0, s.Length - 1);
 		}
 
 

@@ -2527,7 +2527,7 @@ namespace PdfViewerControl
                 }
             }
 
-                EmailSender email = new EmailSender();
+                Class280 email = new Class280();
                 email.method_3(fileName);
                 email.method_4("", "");
 

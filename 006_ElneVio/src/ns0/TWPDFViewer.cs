@@ -213,7 +213,7 @@ namespace ns0
 
         private void pbDisplayArea_SizeChanged(object sender, EventArgs e)
         {
-            // in both layouts: under Mono the anchored scroll bars do not follow this control's size
+            if (this.customLayout || Path.DirectorySeparatorChar != '\\') // under Mono the anchored scroll bars do not follow the size
             {
                 this.vScrollBar.Size = new System.Drawing.Size(this.vScrollBar.Width, this.pbDisplayArea.Height - 2);
                 this.vScrollBar.Location = new System.Drawing.Point((this.pbDisplayArea.Width - this.vScrollBar.Width) - 1, 1);
@@ -982,10 +982,6 @@ namespace ns0
         {
             get
             {
-                if (this.view == null)
-                {
-                    return new Dictionary<string, string>();
-                }
                 return this.view.GetPermissionProperties();
             }
         }
@@ -995,10 +991,6 @@ namespace ns0
         {
             get
             {
-                if (this.view == null)
-                {
-                    return new List<string>();
-                }
                 return this.view.GetAttachments();
             }
         }

@@ -11,7 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace PdfViewerControl
 {
-    internal class EmailSender
+    internal class Class280
     {
         private string attachment;
 
@@ -31,7 +31,7 @@ namespace PdfViewerControl
             }
             catch (Exception ex)
             {
-                Logger.Instance().Log("EmailSender: " + ex.Message, LogLevel.ERROR);
+                Logger.Instance().Log("Class280: " + ex.Message, LogLevel.ERROR);
             }
         }
 
@@ -44,7 +44,7 @@ namespace PdfViewerControl
             {
                 process.WaitForExit();
                 if (process.ExitCode != 0)
-                    Logger.Instance().Log("EmailSender: xdg-email exit code " + process.ExitCode, LogLevel.ERROR);
+                    Logger.Instance().Log("Class280: xdg-email exit code " + process.ExitCode, LogLevel.ERROR);
             }
         }
 
@@ -102,7 +102,7 @@ namespace PdfViewerControl
                 }
                 int result = MAPISendMail(IntPtr.Zero, IntPtr.Zero, message, MAPI_DIALOG | MAPI_LOGON_UI, 0);
                 if (result > 1)
-                    Logger.Instance().Log("EmailSender: MAPISendMail error " + result, LogLevel.ERROR);
+                    Logger.Instance().Log("Class280: MAPISendMail error " + result, LogLevel.ERROR);
             }
             finally
             {
