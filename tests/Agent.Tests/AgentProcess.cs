@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -62,6 +64,22 @@ namespace Agent.Tests
             JObject r = Send(name, args);
             Xunit.Assert.Equal("FAILED", (string)r["status"]);
             return (string)r["value"];
+        }
+
+        private static string[] Lines(string log) => File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+
+        public static int LineCount(string log) => Lines(log).Length;
+
+        /// <summary>The lines written to the log after its first skip lines, once there are count of them (10 s at most).</summary>
+        public static string[] LinesAdded(string log, int skip, int count)
+        {
+            var watch = Stopwatch.StartNew();
+            string[] added;
+            while ((added = Lines(log).Skip(skip).ToArray()).Length < count && watch.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                Thread.Sleep(100);
+            }
+            return added;
         }
 
         public void Dispose()

@@ -79,11 +79,11 @@ namespace Agent.Tests
             string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
             string a = Path.Combine(agent.Downloads, "a.txt"), b = Path.Combine(agent.Downloads, "b c.txt");
             File.WriteAllText(a, "a"); File.WriteAllText(b, "b");
+            int before = AgentProcess.LineCount(log);
             agent.Ok("OpenFile", new { filename = a });
             agent.Ok("OpenFile", new { filename = "a.txt" + RS + b });
-            Thread.Sleep(500);
-            string[] opened = File.ReadAllLines(log);
-            Assert.Equal(new[] { a, a, b }, opened.Skip(opened.Length - 3));
+            // each opener is started without waiting: their lines come in any order
+            Assert.Equal(new[] { a, a, b }, AgentProcess.LinesAdded(log, before, 3).OrderBy(l => l, StringComparer.Ordinal));
             Assert.Equal("Can not open file. Illegal path.", agent.Fails("OpenFile", new { filename = "missing.txt" }));
         }
 

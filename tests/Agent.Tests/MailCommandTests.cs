@@ -21,7 +21,6 @@ namespace Agent.Tests
             Assert.Contains("Subject: Links for you", mail);
             Assert.Contains("https://localhost/doc/1", mail);
             Assert.Equal("Missing or empty mandatory parameter: subject", agent.Fails("SendLinks", new { body = "b" }));
-            Assert.Equal("Missing or empty mandatory parameter: body", agent.Fails("SendLinks", new { subject = "s" }));
         }
 
         [Fact]

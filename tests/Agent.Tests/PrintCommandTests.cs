@@ -24,14 +24,16 @@ namespace Agent.Tests
             File.WriteAllBytes(file, bytes);
         }
 
-        /// <summary>A PDF of the given number of 200 x 300 pt pages.</summary>
+        /// <summary>A PDF of the given number of 200 x 300 pt pages, each with a black square and the text "Agent page".</summary>
         private static byte[] Pdf(int pages)
         {
-            var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [" + string.Join(" ", Enumerable.Range(0, pages).Select(i => (3 + 2 * i) + " 0 R")) + "] /Count " + pages + " >>" };
+            const string content = "0 g 10 10 50 50 re f BT /F1 12 Tf 20 250 Td (Agent page) Tj ET";
+            var objects = new List<string> { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [" + string.Join(" ", Enumerable.Range(0, pages).Select(i => (4 + 2 * i) + " 0 R")) + "] /Count " + pages + " >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
             for (int i = 0; i < pages; i++)
             {
-                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 300] /Contents " + (4 + 2 * i) + " 0 R >>");
-                objects.Add("<< /Length 18 >>\nstream\n0 g 10 10 50 50 re f\nendstream");
+                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 300] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (5 + 2 * i) + " 0 R >>");
+                objects.Add("<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream");
             }
             return TestPdfs.Build(objects);
         }
@@ -43,10 +45,12 @@ namespace Agent.Tests
         }
 
         [Fact]
-        public void DownloadAndPrintSendsAPdfToTheDefaultPrinter()
+        public void DownloadAndPrintSendsAPdfThroughPdfPrintToTheDefaultPrinter()
         {
             ServerFile("Print(1)/FileData", Pdf(3));
-            Assert.Equal(new[] { 3 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(1)/FileData", filename = "print1.pdf" })));
+            string output = CupsOutput.After(() => agent.Ok("DownloadAndPrint", new { odata = "Print(1)/FileData", filename = "print1.pdf" }));
+            Assert.Equal(3, CupsOutput.Pages(output));
+            Assert.True(CupsOutput.HasLicenceNotice(output, 1));    // drawn by the agent's unlicensed PdfPrint
         }
 
         [Fact]
@@ -70,7 +74,10 @@ namespace Agent.Tests
             ServerFile("Print(3)/FileData", Encoding.ASCII.GetBytes("a text file\n"));
             ServerFile("Print(4)/FileData", Pdf(2));
             Assert.Equal(new[] { 1 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(3)/FileData", filename = "print3.txt" })));
-            Assert.Equal(new[] { 2 }, Printed(() => agent.Ok("DownloadAndPrint", new { odata = "Print(4)/FileData", filename = "print4.pdf", printpdfusingwindowsdefault = "True" })));
+            string output = CupsOutput.After(() => agent.Ok("DownloadAndPrint", new { odata = "Print(4)/FileData", filename = "print4.pdf", printpdfusingwindowsdefault = "True" }));
+            Assert.Equal(2, CupsOutput.Pages(output));
+            Assert.Contains("Agent page", CupsOutput.Text(output, 1));    // the PDF itself, not PdfPrint's rendering
+            Assert.False(CupsOutput.HasLicenceNotice(output, 1));
             // lp once per copy
             Assert.Equal(new[] { 1, 1 }, Printed(() => agent.Ok("DownloadAndPrintTo", new { odata = "Print(3)/FileData", filename = "print3.txt", printer = "PDF", copies = "2" }), 2));
         }

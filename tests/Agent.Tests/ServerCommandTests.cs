@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using LansaBex;
@@ -87,9 +86,10 @@ namespace Agent.Tests
         public void DownloadAndOpen()
         {
             ServerFile("main/files/Files.svc/Open", new byte[] { 7 });
+            string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
+            int before = AgentProcess.LineCount(log);
             agent.Ok("DownloadAndOpen", new { odata = "Open", filename = "open.bin" });
-            Thread.Sleep(500);
-            Assert.Equal(Path.Combine(agent.Downloads, "open.bin"), File.ReadLines(Environment.GetEnvironmentVariable("XDG_OPEN_LOG")).Last());
+            Assert.Equal(new[] { Path.Combine(agent.Downloads, "open.bin") }, AgentProcess.LinesAdded(log, before, 1));
         }
 
         [Fact]

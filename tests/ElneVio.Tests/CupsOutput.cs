@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -65,5 +66,27 @@ internal static class CupsOutput
     public static int Pages(string file)
     {
         using (PdfPrintDocument doc = Open(file)) return doc.Pages.Count;
+    }
+
+    public static string Text(string file, int page)
+    {
+        using (PdfPrintDocument doc = Open(file)) return doc.GetText(page);
+    }
+
+    /// <summary>Whether the page carries the licence notice (translucent red text) that unlicensed printing draws.</summary>
+    public static bool HasLicenceNotice(string file, int page)
+    {
+        using (PdfPrintDocument doc = Open(file))
+        using (Bitmap bmp = (Bitmap)doc.RenderPageAsImage(page, 298, 421, 36, 36, RenderFlags.Annotations))
+        {
+            int pink = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.R > 200 && c.G < 225 && c.B < 225 && c.R - c.G > 25) pink++;
+                }
+            return pink > 5;
+        }
     }
 }

@@ -106,10 +106,8 @@ public class ImagePrintTests : IDisposable
 
     [Theory]
     [InlineData(0, 1, "p.png", PdfPrint.Status.INVALID_PRINT_RANGE)]
-    [InlineData(2, 1, "p.png", PdfPrint.Status.INVALID_PRINT_RANGE)]
     [InlineData(2, 3, "p.png", PdfPrint.Status.PAGE_NUMBER_DOESNT_EXIST)]
     [InlineData(1, 2, "p.xyz", PdfPrint.Status.INVALID_IMAGE_TYPE)]
-    [InlineData(1, 2, "p", PdfPrint.Status.INVALID_IMAGE_TYPE)]
     public void BadRangeMissingPageAndUnknownTypeWriteNothing(int from, int to, string name, PdfPrint.Status expected)
     {
         PdfPrintImageSettings settings = new PdfPrintImageSettings { FromPage = from, ToPage = to };

@@ -65,23 +65,10 @@ public class PrintTests
         Assert.Equal(PdfPrint.Status.OK, status);
         Assert.Equal(3, CupsOutput.Pages(output));
         Assert.Equal(new[] { "begin 3/3", "page 0:1/3", "done 1", "page 1:2/3", "done 2", "page 2:3/3", "done 3", "end 3 OK" }, events);
-        // no valid key: the licence notice (translucent red text) is drawn on every page
-        using (PdfPrintDocument doc = CupsOutput.Open(output))
+        // no valid key: the licence notice is drawn on every page
+        for (int page = 1; page <= 3; page++)
         {
-            for (int page = 1; page <= 3; page++)
-            {
-                using (Bitmap bmp = (Bitmap)doc.RenderPageAsImage(page, 298, 421, 36, 36, RenderFlags.Annotations))
-                {
-                    int pink = 0;
-                    for (int y = 0; y < bmp.Height; y++)
-                        for (int x = 0; x < bmp.Width; x++)
-                        {
-                            Color c = bmp.GetPixel(x, y);
-                            if (c.R > 200 && c.G < 225 && c.B < 225 && c.R - c.G > 25) pink++;
-                        }
-                    Assert.True(pink > 5, "no notice on page " + page);
-                }
-            }
+            Assert.True(CupsOutput.HasLicenceNotice(output, page), "no notice on page " + page);
         }
     }
 

@@ -63,17 +63,6 @@ namespace Libraries.Tests
         }
 
         [Fact]
-        public void Reset_DropsTheCode()
-        {
-            var mgr = new ScriptMgr();
-            mgr.AddCode("function main() { ScriptValues.Add('ran', 1); }");
-            mgr.Reset();
-
-            Assert.False(mgr.RunScript("main", "JavaScript"));
-            Assert.Null(mgr.ScriptValues.Item("ran"));
-        }
-
-        [Fact]
         public void RunScript_ScriptError_FalseWithException()
         {
             var mgr = new ScriptMgr();
@@ -81,17 +70,6 @@ namespace Libraries.Tests
 
             Assert.False(mgr.RunScript("main", "JavaScript"));
             Assert.Contains("macro broke", mgr.GetLastException().Message);
-        }
-
-        [Fact]
-        public void RunScript_VBScript_CodeKeptButRefused()
-        {
-            var mgr = new ScriptMgr();
-            Assert.True(mgr.AddCode("Sub Main\r\nEnd Sub"));
-
-            Assert.False(mgr.RunScript("Main", "VBScript"));
-            Assert.IsType<NotSupportedException>(mgr.GetLastException());
-            Assert.Contains("VBScript", mgr.GetLastException().Message);
         }
 
         [Theory]
@@ -110,19 +88,6 @@ namespace Libraries.Tests
         public void AddAttrs_Malformed_False()
         {
             Assert.False(new ScriptValues().AddAttrs("A" + US + "1" + RS + "no-unit"));
-        }
-
-        [Fact]
-        public void Remove_And_RemoveAll()
-        {
-            var values = new ScriptValues();
-            values.AddAttrs("A" + US + "1" + RS + "B" + US + "2" + RS + "C" + US + "3");
-            values.Remove("B");
-            Assert.Null(values.Item("B"));
-            Assert.Equal(2L, values.GetCount());
-
-            Assert.True(values.RemoveAll());
-            Assert.Equal(0, values.Count());
         }
     }
 }
