@@ -18,26 +18,30 @@ public class BookmarkAndLinkTests
         return (PageViewer)host.View.GetType().GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.View);
     }
 
-    private static Point CentreOf(PageViewer view, Annotation link)
+    /// <summary>Moves the mouse over the link's centre on the page display and clicks there.</summary>
+    private static void ClickLink(ViewerHost host, Annotation link)
     {
+        PageViewer view = ViewOf(host);
         PdfPage page = view.Document.Pages[link.GetPageNumber() - 1];
         RectangleF r = view.ToScreenRect(link.GetRectangle(), page, view.GetZoom(), view.GetRotation());
-        return new Point((int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2));
+        int x = (int)(r.X + r.Width / 2), y = (int)(r.Y + r.Height / 2);
+        ViewerHost.Raise(host.View.PictureBox_0, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+        ViewerHost.Raise(host.View.PictureBox_0, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
     }
 
     [Fact]
     public void BookmarksShowAndDoubleClickGoesToThePage()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            host.Viewer.ShowBookmarks = true;
+            host.Click("btnBookmark");
             SplitContainer split = host.Viewer.Controls.OfType<SplitContainer>().Single();
             TreeView tree = split.Panel1.Controls.OfType<TreeView>().Single();
             Assert.False(split.Panel1Collapsed);
             TreeNode chapter2 = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Chapter 2");
 
-            Toolbar.Call(host.Toolbar, "BookmarkView_NodeMouseDoubleClick", tree, new TreeNodeMouseClickEventArgs(chapter2, MouseButtons.Left, 2, 0, 0));
+            ViewerHost.Raise(tree, "OnNodeMouseDoubleClick", new TreeNodeMouseClickEventArgs(chapter2, MouseButtons.Left, 2, 0, 0));
             Assert.Equal(2, host.Viewer.CurrentPage);
         }
     }
@@ -50,24 +54,18 @@ public class BookmarkAndLinkTests
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
             var links = new List<LinkClickedEventArgs>();
             host.Viewer.LinkClicked += (s, e) => links.Add(e);
-            PageViewer view = ViewOf(host);
-            PdfPage page1 = view.Document.Pages[0];
+            PdfPage page1 = ViewOf(host).Document.Pages[0];
 
-            Annotation pageLink = page1.GetLinkObjects().First();
-            Toolbar.Call(host.View, "HandleLinkClick", CentreOf(view, pageLink), 1);
+            ClickLink(host, page1.GetLinkObjects().First());
             Assert.Equal(DestinationType.ScrollToPage, links.Single().LinkType);
             Assert.Equal(2, host.Viewer.CurrentPage);
 
             host.Viewer.CurrentPage = 1;
             string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
-            Annotation webLink = page1.GetFormObjects().Cast<FormField>().First(f => f.Url.Contains("example.com"));
-            Toolbar.Call(host.View, "HandleUrlClick", CentreOf(view, webLink), 1);
+            ClickLink(host, page1.GetFormObjects().Cast<FormField>().First(f => f.Url.Contains("example.com")));
             Assert.Equal(DestinationType.ExecuteURL, links.Last().LinkType);
-            if (log != null)
-            {
-                ViewerHost.Until(() => File.Exists(log) && File.ReadAllText(log).Contains("example.com"), 5000);
-                Assert.Contains("example.com", File.ReadAllText(log));
-            }
+            ViewerHost.Until(() => File.Exists(log) && File.ReadAllText(log).Contains("example.com"), 5000);
+            Assert.Contains("example.com", File.ReadAllText(log));
         }
     }
 }
@@ -77,7 +75,7 @@ public class DocumentTests
     [Fact]
     public void DocumentInformationListsFileAndProperties()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             string path = host.Write(TestPdfs.Sample());
             host.Viewer.OpenDocument(path, "", false);
@@ -87,22 +85,34 @@ public class DocumentTests
                 rows = f.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToList();
                 f.Close();
             });
-            host.Viewer.ShowDocumentInformation();
+            host.Click("btnDocumentInfo");
             Assert.Contains(path, rows);
             Assert.Contains("2", rows);                               // page count
         }
     }
 
+    /// <summary>Saves with the toolbar's button, giving the file name in the save dialog and closing the message that follows.</summary>
+    private static void SaveAs(ViewerHost host, string target)
+    {
+        ViewerHost.AnswerWhenOpen<Form>(f =>
+        {
+            Descendants(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = target;   // "File name:"
+            Descendants(f).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+        }, f => Descendants(f).Any(c => c.GetType().Name == "MWFFileView"));
+        ViewerHost.AnswerWhenOpen<Form>(f => f.Close(), f => f.GetType().Name == "MessageBoxForm");
+        host.Click("btnSave");
+    }
+
     [Fact]
     public void SavesACopyAndRaisesDocumentSaved()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
             DocumentSavedEventArgs saved = null;
             host.Viewer.DocumentSaved += (s, e) => saved = e;
             string target = host.TempName();
-            PdfSaveFileStatus status = host.Viewer.SaveDocument(target);
+            SaveAs(host, target);
             Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(target));
             Assert.NotNull(saved);
             Assert.Equal(target, host.Viewer.FileName);
@@ -112,7 +122,7 @@ public class DocumentTests
             host.Viewer.OpenDocument(source, "", false);
             try
             {
-                host.Viewer.SaveDocument(upper);
+                SaveAs(host, upper);
                 Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(upper));
             }
             finally
@@ -134,10 +144,10 @@ public class DocumentTests
         Environment.SetEnvironmentVariable("XDG_EMAIL_OUTBOX", outbox);
         try
         {
-            using (var host = new ViewerHost())
+            using (var host = new ViewerHost(shown: true))
             {
                 host.Viewer.OpenDocument(host.Write(TestPdfs.Sample(), "viewer-mail.pdf"), "", false);
-                host.Viewer.EmailDocument();
+                host.Click("btnEmail");
                 Assert.Contains("attach=", File.ReadAllText(log));
                 string sent = Directory.GetFiles(outbox).Single();
                 Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(sent));
@@ -151,33 +161,61 @@ public class DocumentTests
         }
     }
 
-    [Fact]
-    public void PrintsToTheQueueWithProgressAndWatermark()
+    /// <summary>Prints with the toolbar's button, answering the print dialog with OK, and waits until the job has ended.</summary>
+    private static void Print(ViewerHost host, List<string> events)
     {
-        string output = Environment.GetEnvironmentVariable("CUPS_PDF_OUT");
-        if (output == null) return;                                   // needs with-services.sh
+        events.Clear();
+        ViewerHost.AnswerWhenOpen<Form>(f =>
+        {
+            Button ok = Descendants(f).OfType<Button>()
+                .FirstOrDefault(b => b.DialogResult == DialogResult.OK || b.Text == "OK" || b.Text == "Print");
+            if (ok != null) ok.PerformClick(); else f.DialogResult = DialogResult.OK;
+        });
+        host.Click("btnPrint");
+        ViewerHost.Until(() => events.Contains("end"));
+        ViewerHost.AfterProgress();
+    }
+
+    /// <summary>Pixels of the printed page that are clearly blue (the licence notice is red, page 2's own text black).</summary>
+    private static int BluePixels(string output, int page)
+    {
+        using (PdfPrintDocument doc = CupsOutput.Open(output))
+        using (Bitmap bmp = (Bitmap)doc.RenderPageAsImage(page, 298, 421, 36, 36, RenderFlags.Annotations))
+        {
+            int blue = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.B > 150 && c.R < 120 && c.G < 120) blue++;
+                }
+            return blue;
+        }
+    }
+
+    [Fact]
+    public void PrintsTwiceFromTheToolbarWithTheWatermarkAndTheViewerAnswersAfterEach()
+    {
         using (var host = new ViewerHost(shown: true))
         {
-            host.Viewer.Watermark = new PdfWatermark { Text = "DRAFT", TextColor = Color.Red, PrintWatermark = true };
+            host.Viewer.Watermark = new PdfWatermark { Text = "DRAFT", TextColor = Color.Blue, TextFont = new Font(FontFamily.GenericSansSerif, 36), PrintWatermark = true };
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            Assert.Same(host.Viewer.Watermark, host.View.PdfWatermark_0);
             var events = new List<string>();
             host.Viewer.DocumentPrintBegin += (s, e) => events.Add("begin");
             host.Viewer.DocumentPrintPageEnd += (s, e) => events.Add("page");
             host.Viewer.DocumentPrintEnd += (s, e) => events.Add("end");
-            int before = Directory.GetFiles(output).Length;
 
-            ViewerHost.AnswerWhenOpen<Form>(f =>
-            {
-                Button ok = Descendants(f).OfType<Button>()
-                    .FirstOrDefault(b => b.DialogResult == DialogResult.OK || b.Text == "OK" || b.Text == "Print");
-                if (ok != null) ok.PerformClick(); else f.DialogResult = DialogResult.OK;
-            }, f => f != host.Form && !(f is CustomProgress));
-            host.Viewer.PrintDocument();
-            ViewerHost.Until(() => events.Contains("end"));
+            string first = CupsOutput.After(() => Print(host, events));
             Assert.Equal(new[] { "begin", "page", "page", "end" }, events);
-            ViewerHost.Until(() => Directory.GetFiles(output).Length > before, 30000);
-            Assert.True(Directory.GetFiles(output).Length > before);
+            Assert.True(BluePixels(first, 2) > 20, "no watermark on the printed page");
+            host.Click("btnNextPage");                                // the viewer answers after printing
+            Assert.Equal(2, host.Viewer.CurrentPage);
+
+            string second = CupsOutput.After(() => Print(host, events));
+            Assert.Equal(new[] { "begin", "page", "page", "end" }, events);
+            Assert.Equal(2, CupsOutput.Pages(second));
+            host.Click("btnPreviousPage");
+            Assert.Equal(1, host.Viewer.CurrentPage);
         }
     }
 

@@ -1,54 +1,63 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using PdfViewerControl;
 using PdfViewerNet;
 using Xunit;
 
 public class SearchTests
 {
+    /// <summary>Ticks or unticks an option in the search field's options pop-up, opened from its button.</summary>
+    private static void Option(ViewerHost host, string checkBox, bool ticked)
+    {
+        host.Click("btnSearchOptions");
+        var popup = (Form)typeof(CustomSearchField).GetField("optionsPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.Find<CustomSearchField>("customSearchField1"));
+        CheckBox box = popup.Controls.OfType<CheckBox>().Single(c => c.Name == checkBox);
+        if (box.Checked != ticked) ViewerHost.Raise(box, "OnClick", System.EventArgs.Empty);
+        popup.Hide();
+    }
+
     [Fact]
     public void FindsWithCaseAndWholeWordOptionsBothWaysAndReportsAbsentText()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
-            host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);   // page 1: "Hello World hello"
+            host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);   // page 1: "Hello World hello", page 2: "Second page"
             var found = new List<int>();
             NotFoundTextEventArgs notFound = null;
             host.Viewer.FoundText += (s, e) => found.Add(e.Page);
             host.Viewer.NotFoundText += (s, e) => { notFound = e; e.AvoidDisplayingDialog = true; };
 
-            host.Viewer.FindNext("hello", false, false);     // match numbers on the page: "Hello", "hello"
+            host.Type("tbSearch", "hello");                // match numbers on the page: "Hello", "hello"
             Assert.Equal(0, host.View.Int32_2);
-            host.Viewer.FindNext("hello", false, false);
+            host.Click("btnNextFound");
             Assert.Equal(1, host.View.Int32_2);
-            host.Viewer.FindPrevious("hello", false, false);
+            host.Click("btnPreviousFound");
             Assert.Equal(0, host.View.Int32_2);
             Assert.Null(notFound);
-
-            host.Viewer.CloseDocument();
-            host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            host.Viewer.FindNext("hello", true, false);       // case: only the last word
-            Assert.Equal(0, host.View.Int32_2);
-            host.Viewer.FindNext("hello", true, false);
+            host.Click("btnPreviousFound");                // nothing before the first match
             Assert.NotNull(notFound);
             notFound = null;
 
-            host.Viewer.CurrentPage = 1;
-            host.Viewer.FindNext("Second", false, true);
+            Option(host, "cbIsCaseSensitive", true);       // case: only the last word
+            host.Type("tbSearch", "hello");
+            Assert.Equal(0, host.View.Int32_2);
+            Assert.Null(notFound);
+            host.Click("btnNextFound");
+            Assert.NotNull(notFound);
+            notFound = null;
+
+            Option(host, "cbIsCaseSensitive", false);
+            Option(host, "cbWholeWordOnly", true);
+            host.Type("tbSearch", "page");                 // the last word on page 2
             Assert.Equal(2, host.Viewer.CurrentPage);
             Assert.Equal(2, found.Last());
-            host.Viewer.CurrentPage = 1;
-            host.Viewer.FindNext("page", false, true);        // the last word on page 2
-            Assert.Equal(2, host.Viewer.CurrentPage);
             Assert.Null(notFound);
-            host.Viewer.CurrentPage = 1;
-            host.Viewer.FindNext("hell", false, true);
+            host.Click("btnPreviousPage");
+            host.Type("tbSearch", "hell");
             Assert.NotNull(notFound);
             Assert.Equal("hell", notFound.Text);
-            notFound = null;
-            host.Viewer.CurrentPage = 1;
-            host.Viewer.FindNext("absent", false, false);
-            Assert.NotNull(notFound);
         }
     }
 }
@@ -56,25 +65,28 @@ public class SearchTests
 public class SelectionTests
 {
     [Fact]
-    public void SelectsAllTextAndCopiesIt()
+    public void SelectsAllTextAndCopiesItFromTheContextMenu()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            SelectionEventArgs selection = null;
-            host.Viewer.SelectionChanged += (s, e) => selection = e;
+            ContextMenuStrip menu = host.View.PictureBox_0.ContextMenuStrip;
+            ToolStripItem copy = menu.Items["copySelectToolStripMenuItem"];
             Clipboard.SetText("before");
 
-            host.Viewer.SelectAllText();
-            host.Viewer.CopySelection();
+            menu.Show(host.View.PictureBox_0, 50, 50);     // nothing selected: no copying
+            Assert.False(copy.Enabled);
+            menu.Items["selectAllTextToolStripMenuItem"].PerformClick();
+            menu.Close();
+            ViewerHost.AfterProgress();
+
+            menu.Show(host.View.PictureBox_0, 50, 50);
+            Assert.True(copy.Enabled);
+            copy.PerformClick();
+            menu.Close();
             string copied = Clipboard.GetText();
             Assert.Contains("Hello World hello", copied);
             Assert.Contains("Second page", copied);
-
-            host.Toolbar.method_38();
-            Clipboard.SetText("before");
-            host.Viewer.CopySelection();
-            Assert.Equal("before", Clipboard.GetText());
         }
     }
 }

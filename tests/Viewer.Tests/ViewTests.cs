@@ -8,61 +8,33 @@ using PdfViewerControl;
 using PdfViewerNet;
 using Xunit;
 
-internal static class Toolbar
-{
-    public static void Call(object target, string method, params object[] args)
-    {
-        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-    }
-
-    public static void Click(ViewerHost host, string button)
-    {
-        Call(host.Toolbar, button + "_Click", null, EventArgs.Empty);
-    }
-
-    /// <summary>Types a value into one of the toolbar's boxes and presses Enter.</summary>
-    public static void Type(Control box, string value)
-    {
-        TextBox inner = box.Controls.OfType<TextBox>().Single();
-        inner.Text = value;
-        Call(box, "tbValue_KeyPress", inner, new KeyPressEventArgs('\r'));
-    }
-
-    public static T Find<T>(ViewerHost host, string name) where T : Control
-    {
-        return (T)host.Toolbar.Controls.Find(name, true).Single();
-    }
-}
-
 public class NavigationTests
 {
     [Fact]
     public void PagesByButtonsTypedNumberAndVisitedHistory()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            var pages = new List<int>();
-            host.Viewer.CurrentPageChanged += (s, e) => pages.Add(e.CurrentPage);
 
-            Toolbar.Click(host, "btnNextPage");
+            host.Click("btnNextPage");
             Assert.Equal(2, host.Viewer.CurrentPage);
-            Toolbar.Click(host, "btnNextPage");            // last page: stays
+            host.Click("btnNextPage");                     // last page: stays
             Assert.Equal(2, host.Viewer.CurrentPage);
-            Toolbar.Click(host, "btnPreviousPage");
+            host.Click("btnPreviousPage");
             Assert.Equal(1, host.Viewer.CurrentPage);
 
-            Toolbar.Type(Toolbar.Find<CustomTextBox>(host, "ctbPageNumber"), "2");
+            host.Type("ctbPageNumber", "2");
             Assert.Equal(2, host.Viewer.CurrentPage);
-            host.Viewer.CurrentPage = 1;
+            host.Click("btnPreviousPage");
             Assert.Equal(1, host.Viewer.CurrentPage);
 
             // visited: 1, 2, 1, 2, 1 -> back twice, forward once
-            Toolbar.Click(host, "btnPreviousView");
+            host.Click("btnPreviousView");
             Assert.Equal(2, host.Viewer.CurrentPage);
-            Toolbar.Click(host, "btnPreviousView");
+            host.Click("btnPreviousView");
             Assert.Equal(1, host.Viewer.CurrentPage);
-            Toolbar.Click(host, "btnNextView");
+            host.Click("btnNextView");
             Assert.Equal(2, host.Viewer.CurrentPage);
         }
     }
@@ -73,28 +45,29 @@ public class ZoomTests
     [Fact]
     public void ZoomStepsPresetTypedAndEvents()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
             float fit = host.Viewer.Zoom;
             var zooms = new List<float>();
             host.Viewer.ZoomChanged += (s, e) => zooms.Add(e.Zoom);
 
-            host.Viewer.ZoomIn();
+            host.Click("btnZoomIn");
             float larger = host.Viewer.Zoom;
             Assert.True(larger > fit);
             Assert.Equal(larger, (float)Math.Round(host.View.Single_0 * 100f, 2));
-            host.Viewer.ZoomOut();
+            host.Click("btnZoomOut");
             Assert.True(host.Viewer.Zoom < larger);
             Assert.Equal(2, zooms.Count);
 
-            Toolbar.Type(Toolbar.Find<CustomDropDown>(host, "cddZoom"), "150");
+            host.Type("cddZoom", "150");
             Assert.Equal(1.5f, host.View.Single_0, 3);
 
             // a preset level picked from the drop-down's list
-            var popup = (CustomDropDownPopupForm)typeof(CustomDropDown).GetField("_popupForm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Toolbar.Find<CustomDropDown>(host, "cddZoom"));
-            Control item = popup.ListBox.Controls.Cast<Control>().First(c => c.Text == "50%");
-            Toolbar.Call(item, "OnClick", EventArgs.Empty);
+            host.Click("btnDropDown");
+            var popup = (CustomDropDownPopupForm)typeof(CustomDropDown).GetField("_popupForm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.Find<CustomDropDown>("cddZoom"));
+            Assert.True(popup.Visible);
+            ViewerHost.Raise(popup.ListBox.Controls.Cast<Control>().First(c => c.Text == "50%"), "OnClick", EventArgs.Empty);
             Assert.Equal(0.5f, host.View.Single_0, 3);
         }
     }
@@ -102,24 +75,24 @@ public class ZoomTests
     [Fact]
     public void RotatesBothWaysAndSwitchesViews()
     {
-        using (var host = new ViewerHost())
+        using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
             var page = host.View.method_44(1);
             Assert.True(page.Rectangle.Height > page.Rectangle.Width);   // 200 x 300 pt
-            host.Viewer.Rotate(true);
+            host.Click("btnClockwise");
             Assert.True(page.Rectangle.Width > page.Rectangle.Height);
-            host.Viewer.Rotate(false);
+            host.Click("btnCounterClockwise");
             Assert.True(page.Rectangle.Height > page.Rectangle.Width);
-            host.Viewer.Rotate(false);
+            host.Click("btnCounterClockwise");
             Assert.True(page.Rectangle.Width > page.Rectangle.Height);
 
-            host.Viewer.PageViewType = PageViewType.Single;
+            host.Click("btnSinglePage");
             Assert.Equal(PageViewType.Single, host.View.PageViewType_0);
-            host.Viewer.CurrentPage = 2;
+            host.Click("btnNextPage");
             Assert.Equal(2, host.Viewer.CurrentPage);
-            host.Viewer.ZoomIn();
-            host.Viewer.PageViewType = PageViewType.Continuous;
+            host.Click("btnZoomIn");
+            host.Click("btnMultiPage");
             Assert.Equal(PageViewType.Continuous, host.View.PageViewType_0);
             Assert.Equal(2, host.Viewer.CurrentPage);
         }

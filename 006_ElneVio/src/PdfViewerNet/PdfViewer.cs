@@ -180,24 +180,6 @@ namespace PdfViewerNet
             return toolbar.method_53();
         }
 
-        public void ZoomIn() { toolbar.method_12(); }
-
-        public void ZoomOut() { toolbar.method_16(); }
-
-        public void Rotate(bool clockwise) { toolbar.method_40(clockwise); }
-
-        public void FindNext(string text, bool matchCase, bool wholeWord) { toolbar.method_49(text, matchCase, wholeWord); }
-
-        public void FindPrevious(string text, bool matchCase, bool wholeWord) { toolbar.method_50(text, matchCase, wholeWord); }
-
-        public void SelectAllText() { toolbar.method_37(); }
-
-        public void CopySelection() { toolbar.method_39(); }
-
-        public void ShowDocumentInformation() { toolbar.method_35(); }
-
-        public void EmailDocument() { toolbar.method_61(); }
-
         public void SetLicense(string name, string key)
         {
             toolbar.method_51(name, key);
