@@ -73,20 +73,25 @@ internal static class CupsOutput
         using (PdfPrintDocument doc = Open(file)) return doc.GetText(page);
     }
 
-    /// <summary>Whether the page carries the licence notice (translucent red text) that unlicensed printing draws.</summary>
-    public static bool HasLicenceNotice(string file, int page)
+    /// <summary>The pixels of the page, rendered at 36 dpi on A4, whose colour matches.</summary>
+    public static int CountPixels(string file, int page, Func<Color, bool> matches)
     {
         using (PdfPrintDocument doc = Open(file))
         using (Bitmap bmp = (Bitmap)doc.RenderPageAsImage(page, 298, 421, 36, 36, RenderFlags.Annotations))
         {
-            int pink = 0;
+            int count = 0;
             for (int y = 0; y < bmp.Height; y++)
                 for (int x = 0; x < bmp.Width; x++)
                 {
-                    Color c = bmp.GetPixel(x, y);
-                    if (c.R > 200 && c.G < 225 && c.B < 225 && c.R - c.G > 25) pink++;
+                    if (matches(bmp.GetPixel(x, y))) count++;
                 }
-            return pink > 5;
+            return count;
         }
+    }
+
+    /// <summary>Whether the page carries the licence notice (translucent red text) that unlicensed printing draws.</summary>
+    public static bool HasLicenceNotice(string file, int page)
+    {
+        return CountPixels(file, page, c => c.R > 200 && c.G < 225 && c.B < 225 && c.R - c.G > 25) > 5;
     }
 }

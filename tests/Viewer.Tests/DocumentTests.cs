@@ -176,23 +176,6 @@ public class DocumentTests
         ViewerHost.AfterProgress();
     }
 
-    /// <summary>Pixels of the printed page that are clearly blue (the licence notice is red, page 2's own text black).</summary>
-    private static int BluePixels(string output, int page)
-    {
-        using (PdfPrintDocument doc = CupsOutput.Open(output))
-        using (Bitmap bmp = (Bitmap)doc.RenderPageAsImage(page, 298, 421, 36, 36, RenderFlags.Annotations))
-        {
-            int blue = 0;
-            for (int y = 0; y < bmp.Height; y++)
-                for (int x = 0; x < bmp.Width; x++)
-                {
-                    Color c = bmp.GetPixel(x, y);
-                    if (c.B > 150 && c.R < 120 && c.G < 120) blue++;
-                }
-            return blue;
-        }
-    }
-
     [Fact]
     public void PrintsTwiceFromTheToolbarWithTheWatermarkAndTheViewerAnswersAfterEach()
     {
@@ -207,7 +190,8 @@ public class DocumentTests
 
             string first = CupsOutput.After(() => Print(host, events));
             Assert.Equal(new[] { "begin", "page", "page", "end" }, events);
-            Assert.True(BluePixels(first, 2) > 20, "no watermark on the printed page");
+            // clearly blue pixels: the licence notice is red, page 2's own text black
+            Assert.True(CupsOutput.CountPixels(first, 2, c => c.B > 150 && c.R < 120 && c.G < 120) > 20, "no watermark on the printed page");
             host.Click("btnNextPage");                                // the viewer answers after printing
             Assert.Equal(2, host.Viewer.CurrentPage);
 
