@@ -367,8 +367,6 @@ internal sealed class PageSettingsUtil
     /// <param name="value">The memory pointer to the DevMode structure.</param>
     private void SetDevModePointer(IntPtr value)
     {
-        // Clone copies this pointer as it is, so the clone and the original refer to the same
-        // native memory.
         this.devModePointer = value;
     }
 
@@ -1434,10 +1432,11 @@ internal sealed class PageSettingsUtil
 
         // The rest are just shallow copy
         result.SetPrinterName(this.GetPrinterName());
-        // The native pointer and handle are shared with this instance, not duplicated.
-        result.SetDevModePointer(this.GetDevModePointer());
+        // The clone gets its own native DevMode and makes its own handle on first use, so releasing
+        // both instances frees each block once.
+        result.SetDevModePointer(Marshal.AllocHGlobal(this.GetDevModeBytes().Length));
+        Marshal.Copy(this.GetDevModeBytes(), 0, result.GetDevModePointer(), this.GetDevModeBytes().Length);
         result.SetPortName(this.GetPortName());
-        result.SetDevModeHandle(this.GetDevModeHandle());
         result.SetDriverName(this.GetDriverName());
         result.SetLoadedPageSettings(this.GetLoadedPageSettings().Copy());
         result.SetPageSettings(this.GetPageSettings().Copy());

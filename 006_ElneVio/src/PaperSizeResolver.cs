@@ -93,6 +93,7 @@ internal sealed class PaperSizeResolver : PrintDocument
     private PdfPrintPageSettings queriedPageSettings; //queried pdfpage settings
     /// <summary>
     /// Set when a page-query handler cancels; OnPrintPage then ends the job without drawing.
+    /// OnBeginPrint clears it for the next job.
     /// </summary>
     public bool printCancelled;
 
@@ -392,7 +393,7 @@ internal sealed class PaperSizeResolver : PrintDocument
 
     /// <summary>
     /// Rebuilds pageList from the range settings and the printer, announces the job with total and
-    /// selected page counts, and rewinds pageIndex for the new job.
+    /// selected page counts, and rewinds pageIndex and clears an earlier job's cancel for the new job.
     /// </summary>
     protected override void OnBeginPrint(PrintEventArgs e)
     {
@@ -400,6 +401,7 @@ internal sealed class PaperSizeResolver : PrintDocument
         PageRangeCalculator.Calculate(ref pageList, pageRange, rangeType, document.Pages.Count, PrinterSettings);
         RaisePrintBegin(new PdfPrint.DocumentPrintBeginEventArgs(document, document.FileName, document.FileContent, document.Pages.Count, pageList.Count, PrinterSettings.PrinterName, 0));
         pageIndex = 0;
+        printCancelled = false;
         // With nothing selected, the job is cancelled here, before any page query or page print
         // that would index pageList[pageIndex].
         if (pageList.Count == 0)

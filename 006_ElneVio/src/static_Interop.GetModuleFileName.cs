@@ -235,6 +235,10 @@ internal sealed class PageRenderer
             System.Drawing.Font font = (watermark.UseRelativeTextSize) ? new System.Drawing.Font(watermark.TextFont.FontFamily, watermark.TextFont.Size * zoom, watermark.TextFont.Style) : watermark.TextFont;
             graphics.DrawString(watermark.Text, font, brush, origin);
             brush.Dispose();
+            if (watermark.UseRelativeTextSize)
+            {
+                font.Dispose();
+            }
         }
 
         if (angle != 0)

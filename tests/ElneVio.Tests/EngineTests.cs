@@ -231,6 +231,19 @@ public class EngineTests
             Assert.NotEmpty(webLink.eql());
             Assert.Empty(doc.Pages[1].GetLinkObjects());
         }
+        // a go-to link whose named destination is missing: no destination, a current-document action
+        using (PdfPrintDocument doc = Open(TestPdfs.Build(new[]
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+            "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [<< /Type /Annot /Subtype /Link /Rect [20 20 80 60] /A << /S /GoTo /D (missing) >> >>] >>",
+        })))
+        {
+            Destination missing = Assert.Single(doc.Pages[0].GetLinkObjects()).GetDestination();
+            Assert.Equal(DestinationType.ScrollToPage, missing.Type);
+            Assert.Equal(string.Empty, missing.Value);
+            Assert.Equal(-1, missing.PageNumber);
+        }
     }
 
     [Fact]

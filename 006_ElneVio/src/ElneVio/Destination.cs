@@ -139,11 +139,12 @@ namespace ElneVio
                     // whether it holds a web address, a document path or an application path.
                     return getPdfAction().ActionURL;
                 }
-                else if (Type == DestinationType.ScrollToPage)
+                else if (Type == DestinationType.ScrollToPage && getPdfDestination() != null)
                 {
                     return getPdfDestination().Name;
                 }
-                // An Unsupported destination yields an empty string rather than null.
+                // An Unsupported destination, or a current-document action without a destination,
+                // yields an empty string rather than null.
                 return string.Empty;
             }
         }

@@ -310,8 +310,7 @@ namespace ElneVio
         }
 
         /// <summary>
-        /// The Win32 job settings of a printer from PrinterSettings; the page range travels as the
-        /// settings' driver name.
+        /// The Win32 job settings of a printer from PrinterSettings.
         /// </summary>
         internal static PageSettingsUtil BuildJobSettings(string printerName, PrinterSettings ps, string pages, int pageCount)
         {
@@ -323,7 +322,6 @@ namespace ElneVio
             page.PaperSource = ps.DefaultPageSettings.PaperSource;
             page.PrinterResolution = ps.DefaultPageSettings.PrinterResolution;
             job.RebuildPageSettings();
-            job.SetDriverName(pages);
             return job;
         }
 

@@ -77,6 +77,8 @@ namespace ElneVio
 			this.Password = password;
 
 			SetMultiplyWeighted(multiplyWeighted);
+			SetLightweight(lightweight);
+			SetCompactLoading(compactLoading);
 
 			// Open the pdf file
 			SetDocumentHandle(NativeMethods.FPDF_LoadMemDocument(myFileContent, myFileContent.Length, password, ref myFileContentPointer));

@@ -284,7 +284,6 @@ namespace ElneVio
 			if (pws == null)
 			{
 				pws = new PageSettingsUtil(fileName);
-				pws.SetDriverName(Pages);
 				iSetPendingChangesToPageSettings(pws);
 			}
 
