@@ -116,7 +116,7 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
             // is right-aligned against the start of the major tick mark.
             for (int i = labelCount - 1; i >= 0; i--)
             {
-                labelValue = series[i].Value;
+                labelValue = i < series.Count ? series[i].Value : string.Empty;
                 XSize textSize = theG.MeasureString(labelValue, theCmd.TickLabelsFont);
                 theG.DrawString(labelValue, theCmd.TickLabelsFont, theCmd.TickLabelsBrush, startPoint.X - textSize.Width, startPoint.Y + textSize.Height / 2d);
 

@@ -70,13 +70,21 @@ internal sealed class EntryCache
     {
         StringBuilder stringBuilder = new StringBuilder(ResourceStrings.Lookup(-1508969410));
         stringBuilder.Append(ResourceStrings.Lookup(-1508983671));
-        Dictionary<string, CacheEntry>.KeyCollection keys = EntryCache.GetInstance().entries.Keys;
-        string[] sortedKeys = new string[keys.Count];
-        keys.CopyTo(sortedKeys, 0);
-        Array.Sort<string>(sortedKeys, StringComparer.OrdinalIgnoreCase);
-        foreach (string key in sortedKeys)
+        try
         {
-            stringBuilder.AppendFormat(ResourceStrings.Lookup(-1508969353), key, EntryCache.GetInstance().entries[key].gdx());
+            ThreadGuard.aov();
+            Dictionary<string, CacheEntry>.KeyCollection keys = EntryCache.GetInstance().entries.Keys;
+            string[] sortedKeys = new string[keys.Count];
+            keys.CopyTo(sortedKeys, 0);
+            Array.Sort<string>(sortedKeys, StringComparer.OrdinalIgnoreCase);
+            foreach (string key in sortedKeys)
+            {
+                stringBuilder.AppendFormat(ResourceStrings.Lookup(-1508969353), key, EntryCache.GetInstance().entries[key].gdx());
+            }
+        }
+        finally
+        {
+            ThreadGuard.aow();
         }
         stringBuilder.Append('\n');
         return stringBuilder.ToString();

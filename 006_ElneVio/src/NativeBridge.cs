@@ -220,7 +220,9 @@ static class NativeBridge
                 else
                 {
                     NativeBridge.module32 = NativeBridge.LoadModule32();
-                    binding.SetPointer(vs.gmp(NativeBridge.module32, NativeBridge.ToUnicodePointer(name)));
+                    byte* symbol = NativeBridge.ToUnicodePointer(name);
+                    binding.SetPointer(vs.gmp(NativeBridge.module32, symbol));
+                    Marshal.FreeHGlobal(new IntPtr(symbol));
                 }
             }
             else
@@ -232,7 +234,9 @@ static class NativeBridge
                 else
                 {
                     NativeBridge.module64 = NativeBridge.LoadModule64();
-                    binding.SetPointer(rj.egn(NativeBridge.module64, NativeBridge.ToUnicodePointer(name)));
+                    byte* symbol = NativeBridge.ToUnicodePointer(name);
+                    binding.SetPointer(rj.egn(NativeBridge.module64, symbol));
+                    Marshal.FreeHGlobal(new IntPtr(symbol));
                 }
             }
         }

@@ -33,7 +33,8 @@ internal sealed class PdfParser
 
     public int SeekToObject(PdfObjectID objectID)
     {
-        int position = document.xrefTable[objectID].Position;
+        PdfReference reference = document.xrefTable[objectID];
+        int position = reference == null ? -1 : reference.Position;
         if (position == -1)
             return position;
         return lexer.Position = position;
@@ -167,14 +168,8 @@ internal sealed class PdfParser
             case Symbol.BeginDictionary:
                 var pdfDictionary = pdfObject == null ? new PdfDictionary(document) : (PdfDictionary)pdfObject;
                 isDictionary = true;
-                try
-                {
-
-                    pdfObject = ReadDictionary(pdfDictionary, includeReferences);
-                    pdfObject.SetObjectID(objectNumber, generationNumber);
-
-                }
-                catch { }
+                pdfObject = ReadDictionary(pdfDictionary, includeReferences);
+                pdfObject.SetObjectID(objectNumber, generationNumber);
                 break;
             case Symbol.Null:
                 pdfObject = new PdfNullObject(document);
@@ -685,6 +680,7 @@ internal sealed class PdfParser
         if (document == null)
             throw new ArgumentNullException("document");
         PdfParser parser = new PdfParser(document);
+        parser.SetFileBytes(Encoding.GetEncoding(28591).GetBytes(parser.lexer.ReadRawString(0, parser.lexer.PdfLength)));
         return parser.ReadObject(null, objectID, false, false);
     }
 

@@ -61,17 +61,17 @@ internal sealed class ZlibCompressor
     }
 
     /// <summary>
-    /// Returns the engine's input count, while GetTotalIn below returns the bytes copied to
-    /// callers' output arrays.
+    /// Returns the bytes copied to callers' output arrays, while GetTotalIn below returns the
+    /// engine's input count.
     /// </summary>
     public long GetTotalOut()
     {
-        return this.engine.GetTotalIn();
+        return this.totalOut;
     }
 
     public long GetTotalIn()
     {
-        return this.totalOut;
+        return this.engine.GetTotalIn();
     }
 
     public void SyncFlush()

@@ -41,7 +41,9 @@ internal sealed class CompiledFont
     {
         this.fontName = name;
         int length = data.Length;
-        Array.Copy(data, this.GetSource().Bytes, length);
+        byte[] bytes = new byte[length];
+        Array.Copy(data, bytes, length);
+        this.SetSource(PdfEdit.Drawing.XFontSource.CreateCompiledFont(bytes));
         this.ParseTables();
     }
 
@@ -323,8 +325,16 @@ internal sealed class CompiledFont
 
         font.AddTable(glyphTable);
         font.AddTable(this.Hmtx);
-        font.AddTable(this.Os2);
-        font.AddTable(this.Post);
+        if (this.Os2 != null)
+        {
+            font.AddTable(this.Os2);
+        }
+
+        if (this.Post != null)
+        {
+            font.AddTable(this.Post);
+        }
+
         font.AddTable(loca);
 
         if (this.Maxp != null)
@@ -335,6 +345,21 @@ internal sealed class CompiledFont
         if (this.FontInfo != null)
         {
             font.AddTable(this.FontInfo);
+        }
+
+        if (this.Cvt != null)
+        {
+            font.AddTable(this.Cvt);
+        }
+
+        if (this.Fpgm != null)
+        {
+            font.AddTable(this.Fpgm);
+        }
+
+        if (this.Prep != null)
+        {
+            font.AddTable(this.Prep);
         }
 
         this.Glyphs.ebb(glyphs);
