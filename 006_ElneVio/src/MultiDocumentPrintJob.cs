@@ -461,7 +461,7 @@ internal sealed class MultiDocumentPrintJob
 			multiDocPrintEventInfo.CurrentDocumentNumberOfPagesForPrint = this.documents[this.currentDocumentIndex].izy().Count;
 			if (multiDocPrintEventInfo.CurrentDocumentNumberOfPagesForPrint > 0)
 			{
-				multiDocPrintEventInfo.CurrentDocumentOriginalPageNumber = this.documents[this.currentDocumentIndex].izv().Pages[this.currentPageIndex].PageNumber;
+				multiDocPrintEventInfo.CurrentDocumentOriginalPageNumber = this.documents[this.currentDocumentIndex].izv().Pages[this.documents[this.currentDocumentIndex].izy()[this.currentPageIndex] - 1].PageNumber;
 			}
 			else
 			{
@@ -512,6 +512,10 @@ internal sealed class MultiDocumentPrintJob
 		catch (Exception ex)
 		{
 			Logger.gay().gbo(ResourceStrings.dqn(-1509024150) + ex.Message, LogLevel.INFO);
+			if (this.GetJobId() > 0)
+			{
+				NativePrinter.chc(this.GetPageSettings().bsh());
+			}
 			throw;
 		}
 	}
@@ -825,7 +829,7 @@ internal sealed class MultiDocumentPrintJob
 		{
 			this.currentPageIndex = -1;
 			this.currentDocumentIndex++;
-			result = (this.MoveToNextPage() || this.MoveToNextPage());
+			result = (this.MoveToNextPage() || this.MoveToNextDocument());
 			return result;
 		}
 	}

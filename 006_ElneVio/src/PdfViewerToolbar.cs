@@ -1305,14 +1305,14 @@ internal sealed partial class PdfViewerToolbar : UserControl
 
             if (!string.IsNullOrEmpty(fileName))
             {
-                if (!newFileName.Trim().ToUpper().Equals(fileName.Trim().ToUpper()))
+                if (!string.Equals(newFileName.Trim(), fileName.Trim(), System.IO.Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
                 {
                     if (System.IO.File.Exists(newFileName))
                     {
                         System.IO.File.Delete(newFileName);
                     }
+                    System.IO.File.Copy(fileName, newFileName);
                 }
-                System.IO.File.Copy(fileName, newFileName);
             }
             else
             {
@@ -1837,7 +1837,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
                     this.SetCursor(Cursors.Arrow);
                     return;
                 }
-                progressDialog.SetCurrent(page);
+                progressDialog.Invoke((MethodInvoker)(() => progressDialog.SetCurrent(page)));
             }
             this.GetDocumentModel().LoadPage(page);
         }
@@ -1846,7 +1846,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
         {
             if (progressDialog.Visible)
             {
-                progressDialog.HideDialog();
+                progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
             }
             this.SetCursor(Cursors.Arrow);
         }
@@ -1899,10 +1899,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
 
     private void PrepareProgressDialog()
     {
-        if (progressDialog == null)
-        {
-            progressDialog = new ProgressDialog();
-        }
+        progressDialog = new ProgressDialog();
 
         if (this.ParentForm != null)
         {
@@ -2012,7 +2009,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
                         this.SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.SetCurrent(this.GetDocumentModel().GetSearchPage());
+                    progressDialog.Invoke((MethodInvoker)(() => progressDialog.SetCurrent(this.GetDocumentModel().GetSearchPage())));
                 }
             }
             else
@@ -2051,7 +2048,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
                         this.SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.HideDialog();
+                    progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
                 }
             }
         } while ((this.GetDocumentModel().GetSearchPosition() == -1) &&
@@ -2062,7 +2059,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
             this.SetCursor(Cursors.Arrow);
             if (progressDialog.Visible)
             {
-                progressDialog.HideDialog();
+                progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
             }
         }
 
@@ -2154,7 +2151,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
                         this.SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.SetCurrent(progressDialog.GetTotal() - this.GetDocumentModel().GetSearchPage());
+                    progressDialog.Invoke((MethodInvoker)(() => progressDialog.SetCurrent(progressDialog.GetTotal() - this.GetDocumentModel().GetSearchPage())));
                 }
             }
             else
@@ -2188,7 +2185,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
                         this.SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.HideDialog();
+                    progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
                 }
             }
 
@@ -2204,7 +2201,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
             this.SetCursor(Cursors.Arrow);
             if (progressDialog.Visible)
             {
-                progressDialog.HideDialog();
+                progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
             }
         }
 
@@ -2287,7 +2284,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
         }
 
         System.Drawing.Printing.PrinterSettings selectedPrinter = new System.Drawing.Printing.PrinterSettings();
-        printingStatus = PdfPrint.Status.OK;
+        printingStatus = PdfPrint.Status.STARTED;
 
         if ((this.GetDocumentModel() != null) &&
             (this.GetDocumentModel().GetPermissions() != null) &&
@@ -2408,19 +2405,19 @@ internal sealed partial class PdfViewerToolbar : UserControl
     /// <param name="e">The event data.</param>
     protected void OnPrintEnd(PdfPrint.DocumentPrintEndEventArgs e)
     {
-        if (!this.GetViewer().Visible) { return; }
-
-        if (progressDialog.Visible)
-        {
-            progressDialog.HideDialog();
-        }
-
-        this.SetCursor(Cursors.Arrow);
-
         if (this.DocumentPrintEnd != null)
         {
             this.DocumentPrintEnd(this, e);
         }
+
+        if (!this.GetViewer().Visible) { return; }
+
+        if (progressDialog.Visible)
+        {
+            progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
+        }
+
+        this.SetCursor(Cursors.Arrow);
     }
 
     private void OnPrinterPageEnd(object sender, PdfPrint.DocumentPrintPageEventArgs e)
@@ -2448,8 +2445,11 @@ internal sealed partial class PdfViewerToolbar : UserControl
             return;
         }
 
-        progressDialog.SetCurrent(e.CurrentPageIndex + 1);
-        progressDialog.SetTotal(e.TotalNumberOfPagesToPrint);
+        progressDialog.Invoke((MethodInvoker)(() =>
+        {
+            progressDialog.SetCurrent(e.CurrentPageIndex + 1);
+            progressDialog.SetTotal(e.TotalNumberOfPagesToPrint);
+        }));
     }
 
     private void OnPrinterEnd(object sender, PdfPrint.DocumentPrintEndEventArgs e)
@@ -2459,7 +2459,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
 
         if (progressDialog.Visible)
         {
-            progressDialog.HideDialog();
+            progressDialog.Invoke((MethodInvoker)(() => progressDialog.HideDialog()));
         }
 
         this.SetCursor(Cursors.Arrow);

@@ -21,7 +21,13 @@ internal sealed class SearchBox : UserControl
     public Color BorderColor
     {
         get => this.borderColor;
-        set => this.borderColor = value;
+        set
+        {
+            this.borderColor = value;
+            this.borderPen?.Dispose();
+            this.borderPen = null;
+            this.Invalidate();
+        }
     }
 
     // 私有成员变量
@@ -286,6 +292,12 @@ internal sealed class SearchBox : UserControl
         if (disposing && this.components != null)
         {
             this.components.Dispose();
+        }
+
+        if (disposing)
+        {
+            this.borderPen?.Dispose();
+            this.popup?.Dispose();
         }
 
         base.Dispose(disposing);

@@ -57,6 +57,12 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		set
 		{
 			this.borderColor = value;
+			if (this.borderPen != null)
+			{
+				this.borderPen.Dispose();
+				this.borderPen = null;
+			}
+			base.Invalidate();
 		}
 	}
 
@@ -300,6 +306,17 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		if (disposing && this.components != null)
 		{
 			this.components.Dispose();
+		}
+		if (disposing)
+		{
+			if (this.borderPen != null)
+			{
+				this.borderPen.Dispose();
+			}
+			if (this.dropDown != null)
+			{
+				this.dropDown.Dispose();
+			}
 		}
 		base.Dispose(disposing);
 	}

@@ -145,8 +145,11 @@ namespace Interop.Printing
             // The raw address is turned into a StartJobDelegate on every call, so that delegate's
             // signature must match what the engine function expects.
             StartJobDelegate function = (StartJobDelegate)Marshal.GetDelegateForFunctionPointer(new IntPtr((void*)pageCountProc), typeof(StartJobDelegate));
-            return function(file
+            int result = function(file
                     , option);
+            Marshal.FreeHGlobal(file);
+            Marshal.FreeHGlobal(option);
+            return result;
         }
         #endregion
 
@@ -187,6 +190,10 @@ namespace Interop.Printing
                   , range
                   , showDialog
                   , option);
+            Marshal.FreeHGlobal(printer);
+            Marshal.FreeHGlobal(file);
+            Marshal.FreeHGlobal(range);
+            Marshal.FreeHGlobal(option);
             return result;
         }
         #endregion
@@ -211,13 +218,20 @@ namespace Interop.Printing
             IntPtr hBitmap = function(file
                 , page, maxWidth
                 , antialias, option);
-            // Image.FromHbitmap makes a managed copy of the GDI bitmap, so the native handle can
-            // be released right afterwards.
-            Bitmap bitmap = Image.FromHbitmap(hBitmap);
-            // Deletes the GDI handle once the copy exists; doing this before FromHbitmap would
-            // leave nothing to copy.
-            DeleteObject(hBitmap);
-            return bitmap;
+            Marshal.FreeHGlobal(file);
+            Marshal.FreeHGlobal(option);
+            try
+            {
+                // Image.FromHbitmap makes a managed copy of the GDI bitmap, so the native handle can
+                // be released right afterwards.
+                return Image.FromHbitmap(hBitmap);
+            }
+            finally
+            {
+                // Deletes the GDI handle once the copy exists, or the copy failed; doing this before
+                // FromHbitmap would leave nothing to copy.
+                DeleteObject(hBitmap);
+            }
         }
         #endregion
 
@@ -234,7 +248,9 @@ namespace Interop.Printing
             QueryDelegate function = (QueryDelegate)Marshal.GetDelegateForFunctionPointer(new IntPtr((void*)validateProc)
                   , typeof(QueryDelegate)
                   );
-            return function(file);
+            bool result = function(file);
+            Marshal.FreeHGlobal(file);
+            return result;
         }
         #endregion
 
@@ -253,8 +269,11 @@ namespace Interop.Printing
                 , secret = Marshal.StringToHGlobalUni(password + '\0');
             SetupDelegate function = (SetupDelegate)Marshal.GetDelegateForFunctionPointer(new IntPtr((void*)passwordProc)
                   , typeof(SetupDelegate));
-            return function(file
+            bool result = function(file
                   , secret);
+            Marshal.FreeHGlobal(file);
+            Marshal.FreeHGlobal(secret);
+            return result;
         }
         #endregion
 
@@ -268,7 +287,9 @@ namespace Interop.Printing
             IntPtr file = Marshal.StringToHGlobalUni(fileName + '\0');
             OptionDelegate function = (OptionDelegate)Marshal.GetDelegateForFunctionPointer(new IntPtr((void*)taintedProc)
                     , typeof(OptionDelegate));
-            return function(file);
+            bool result = function(file);
+            Marshal.FreeHGlobal(file);
+            return result;
         }
         #endregion
         #endregion
