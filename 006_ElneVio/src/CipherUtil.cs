@@ -42,10 +42,10 @@ internal sealed class CipherUtil
     /// <returns>encrypted data</returns>
     public static byte[] EncryptAes128(byte[] data, byte[] key)
     {
-        // The output is the CBC encryption of the IV followed by data, with the provider's default
-        // PKCS7 padding, and the IV is never written in clear. For 20 data bytes, the 36-byte
-        // buffer pads to 48 output bytes. DecryptAes can still read it, because under CBC the
-        // first ciphertext block serves as the chaining value for the second.
+        // The output is the CBC encryption of a random block followed by data, with the provider's
+        // default PKCS7 padding, and neither random value is written in clear. For 20 data bytes,
+        // the 36-byte buffer pads to 48 output bytes. DecryptAes can still read it, because under
+        // CBC the first ciphertext block serves as the chaining value for the second.
         byte[] result = null;
         byte[] iv = new byte[16];
         byte[] buffer = new byte[iv.Length + data.Length];
@@ -67,6 +67,8 @@ internal sealed class CipherUtil
                 Array.Copy(iv, 0, buffer, 0, iv.Length);
                 // buffer now holds the 16 IV bytes and then data, 16 + data.Length bytes in all.
                 Array.Copy(data, 0, buffer, iv.Length, data.Length);
+                // a second random IV chains the encryption, so the first block is not the encryption of zero
+                aes.GenerateIV();
 
                 // start encryption
                 using (CryptoStream crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
@@ -153,6 +155,8 @@ internal sealed class CipherUtil
                 // the random IV is put in front of the data before it is encrypted
                 Array.Copy(iv, 0, buffer, 0, iv.Length);
                 Array.Copy(data, 0, buffer, iv.Length, data.Length);
+                // a second random IV chains the encryption, so the first block is not the encryption of zero
+                aes.GenerateIV();
 
                 // start encryption
                 using (CryptoStream crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))

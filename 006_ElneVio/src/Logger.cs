@@ -27,8 +27,8 @@ internal sealed class Logger {
     /// </summary>
     private static Logger instance; private RegistryLocation registryConfig; private LogOptions settings = new LogOptions(); private string defaultCategory = string.Empty;
     /// <summary>
-    /// This lock serialises Log, so concurrent callers do not interleave opening, writing and
-    /// closing the file.
+    /// This lock serialises Log and settings loading, so concurrent callers do not interleave
+    /// opening, writing and closing the file, nor read settings while they are reloaded.
     /// </summary>
     private Logger() { LoadSettingsSafely(); } private static object syncRoot = new object();
     /// <summary>
@@ -38,7 +38,7 @@ internal sealed class Logger {
     /// <summary>
     /// The instance is created on the first call, and its constructor loads settings at once.
     /// </summary>
-    public static Logger Instance() { if (instance == null) { instance = new Logger(); } return instance; }
+    public static Logger Instance() { lock (syncRoot) { if (instance == null) { instance = new Logger(); } } return instance; }
     public static Logger GetLogger() { return Instance(); } public static Logger gay() { return Instance(); }
     /// <summary>
     /// Gathers one formatted line per fact about the assembly, process, user and runtime. Any
@@ -77,7 +77,7 @@ internal sealed class Logger {
     /// <summary>
     /// Swallows every exception, so a broken settings file leaves the earlier settings in place.
     /// </summary>
-    public void LoadSettingsSafely() { try { LoadSettings(); } catch (Exception) { } }
+    public void LoadSettingsSafely() { lock (syncRoot) { try { LoadSettings(); } catch (Exception) { } } }
     private string GetAssemblyDirectory() {
         // CodeBase is a file URI; taking UriBuilder.Path and unescaping it gives a local path with
         // escapes such as %20 restored.
@@ -193,15 +193,22 @@ internal sealed class Logger {
     /// <summary>
     /// Encrypts with the RSA key loaded from a looked-up XML string, using OAEP padding, and
     /// returns Base64. With a 5120-bit key, OAEP accepts at most 640 - 42 = 598 bytes, so longer
-    /// UTF-8 text throws. Log catches that and prints it to the console, and that line is not
-    /// written. Clearing PersistKeyInCsp stops the imported key from being kept in a key container.
+    /// UTF-8 text is cut at character boundaries into pieces of at most that size, each encrypted
+    /// alone and written as its own Base64 line, the form Decrypt reads. Clearing PersistKeyInCsp
+    /// stops the imported key from being kept in a key container.
     /// </summary>
     private static string Encrypt(string b) {
         string c = ResourceStrings.Lookup(-1508908307); UTF8Encoding d = new UTF8Encoding(); byte[] e = d.GetBytes(b);
         using (RSACryptoServiceProvider f = new RSACryptoServiceProvider(5120)) {
             try {
                 f.FromXmlString(c.ToString());
-                return Convert.ToBase64String(f.Encrypt(e, true));
+                int g = f.KeySize / 8 - 42, h = 0; StringBuilder i = new StringBuilder();
+                do {
+                    int j = Math.Min(h + g, e.Length); while (j < e.Length && (e[j] & 0xC0) == 0x80) { j--; }
+                    byte[] k = new byte[j - h]; Array.Copy(e, h, k, 0, k.Length);
+                    if (h > 0) { i.Append(Environment.NewLine); } i.Append(Convert.ToBase64String(f.Encrypt(k, true))); h = j;
+                } while (h < e.Length);
+                return i.ToString();
             } finally { f.PersistKeyInCsp = false; }
         }
     }
@@ -308,16 +315,16 @@ internal sealed class Logger {
     /// plus index 0. A configured file name replaces the base used below.
     /// </summary>
     private string GetLogFilePath(bool b) {
-        string c, d, e = ResourceStrings.Lookup(-1508909290); int f; string g = GetLogDirectoryPath(); d = WindowsIdentity.GetCurrent().Name; d = d.Replace('\\', '.');
+        string c, d, e = ResourceStrings.Lookup(-1508909290); int f; string g = GetLogDirectoryPath(); using (WindowsIdentity l = WindowsIdentity.GetCurrent()) { d = l.Name; } d = d.Replace('\\', '.');
         if (b) { e = ResourceStrings.Lookup(-1508909287); } c = g + ResourceStrings.Lookup(-1509009718) + d + ResourceStrings.Lookup(-1509015918) + 0 + e;
         if (!string.IsNullOrEmpty(settings.GetLogFileName())) { d = settings.GetLogFileName(); }
         // With at most one file and a configured name, rotation is skipped and the single file is
         // emptied once it reaches the limit; 5 MB means 5 * 1048576 = 5242880 bytes.
-        // LimitTotalLogSize keeps the size at 2000 MB or less when the count is positive, so this
-        // product fits in an int.
+        // The product is taken in long, as a size of 2048 MB or more overflows an int when the
+        // count is not positive and LimitTotalLogSize leaves the size uncapped.
         if (settings.GetMaxFileCount() <= 1 && !string.IsNullOrEmpty(settings.GetLogFileName())) {
             c = g + ResourceStrings.Lookup(-1509009718) + settings.GetLogFileName() + e; FileInfo h = new FileInfo(c);
-            if (File.Exists(c) && (ulong)h.Length >= (ulong)(long)(settings.GetMaxFileSizeMb() * 1048576)) {
+            if (File.Exists(c) && (ulong)h.Length >= (ulong)((long)settings.GetMaxFileSizeMb() * 1048576)) {
                 try { File.WriteAllText(c, string.Empty); } catch (Exception) { }
             } return c;
         }
@@ -325,7 +332,7 @@ internal sealed class Logger {
         // MB files: if .0 and .1 are full and .2 is missing, .2 is returned.
         for (f = 0; f < settings.GetMaxFileCount(); f++) {
             c = g + ResourceStrings.Lookup(-1509009718) + d + ResourceStrings.Lookup(-1509015918) + f + e; FileInfo i = new FileInfo(c);
-            if (File.Exists(c) && (ulong)i.Length < (ulong)(long)(settings.GetMaxFileSizeMb() * 1048576) || !File.Exists(c)) { break; }
+            if (File.Exists(c) && (ulong)i.Length < (ulong)((long)settings.GetMaxFileSizeMb() * 1048576) || !File.Exists(c)) { break; }
             // When every slot is full, the least recently written matching file is deleted and its
             // path reused, so the next append starts it fresh. With a count of zero or less the
             // loop never runs, and the index-0 default name is returned.
@@ -353,20 +360,20 @@ internal sealed class Logger {
     }
     /// <summary>
     /// Matches the category case-insensitively and exactly against comma-separated entries. Entries
-    /// are not trimmed, so "a, b" holds " b". A null filter excludes nothing.
+    /// are not trimmed, so "a, b" holds " b". A null or empty filter excludes nothing.
     /// </summary>
     private bool IsExcluded(string b) {
-        if (settings != null && settings.GetExcludeFilter() != null) {
+        if (settings != null && !string.IsNullOrEmpty(settings.GetExcludeFilter())) {
             foreach (string e in settings.GetExcludeFilter().ToLower().Split(new char[] { ',' })) { if (e.Equals(b.ToLower())) { return true; } }
         }
         return false;
     }
     /// <summary>
-    /// A null include filter lets every category through, and a non-null filter must contain the
-    /// category. An empty filter splits into one empty entry, so only the empty category passes.
+    /// A null or empty include filter lets every category through, and any other filter must
+    /// contain the category.
     /// </summary>
     private bool IsIncluded(string b) {
-        if (settings != null && settings.GetIncludeFilter() != null) {
+        if (settings != null && !string.IsNullOrEmpty(settings.GetIncludeFilter())) {
             foreach (string e in settings.GetIncludeFilter().ToLower().Split(new char[] { ',' })) { if (e.Equals(b.ToLower())) { return true; } }
         } else if (settings != null) {
             if (settings.GetIncludeFilter() == null || settings.GetIncludeFilter().Equals(string.Empty)) { return true; }
