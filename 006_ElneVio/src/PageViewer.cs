@@ -581,10 +581,11 @@ class PageViewer
                     lock (pendingPages)
                     {
                         step = 29;
-                        if ((pendingIndex > -1 && pendingIndex < pendingPages.Count) && pendingPages.Count > pendingIndex && pendingPages[pendingIndex].dtf != null)
+                        pendingIndex = FindPendingPageIndex(pageNumber);
+                        if (pendingIndex > -1)
                         {
                             step = 30;
-                            pendingPages[pendingIndex].dtf.Dispose();
+                            pendingPages[pendingIndex].dtf?.Dispose();
                             pendingPages.RemoveAt(pendingIndex);
                             step = 31;
                         }
@@ -595,9 +596,9 @@ class PageViewer
                     step = 33;
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-                throw new Exception(ResourceStrings.dqn(-1508903764) + step + ResourceStrings.dqn(-1508903728) + cachedIndex + ResourceStrings.dqn(-1508903738) + pageRect);
+                Logger.Instance().Log(ResourceStrings.dqn(-1508903764) + step + ResourceStrings.dqn(-1508903728) + cachedIndex + ResourceStrings.dqn(-1508903738) + pageRect + " " + exception, LogLevel.ERROR);
             }
         }
     }
@@ -744,18 +745,9 @@ class PageViewer
     {
         renderTimer.Enabled = false;
         isStopped = true;
-        bool allStopped = false;
-        while (!allStopped)
+        for (int index = renderThreads.Count - 1; index >= 0; index--)
         {
-            allStopped = true;
-            for (int index = renderThreads.Count - 1; index >= 0; index--)
-            {
-                if (renderThreads[index].ThreadState == ThreadState.Running)
-                {
-                    allStopped = false;
-                    break;
-                }
-            }
+            renderThreads[index].Join();
         }
 
         for (int index = renderedPages.Count - 1; index >= 0; index--)
@@ -1407,15 +1399,15 @@ class PageViewer
     }
     public PageCharacter SelectWordsFrom(PageCharacter start, int count)
     {
-        List<PageCharacter> pageChars = Document.Pages[start.Page.PageNumber - 1].GetCharacterObjects();
         selectedChars.Clear();
-        if (start != null)
+        if (start != null && start.Page != null)
         {
+            List<PageCharacter> pageChars = Document.Pages[start.Page.PageNumber - 1].GetCharacterObjects();
             int extra = 0;
             int index = pageChars.IndexOf(start);
             if (index > -1)
             {
-                while (selectedChars.Count < count + extra)
+                while (selectedChars.Count < count + extra && index < pageChars.Count)
                 {
                     PageCharacter character = pageChars[index];
                     selectedChars.Add(character);
@@ -1435,7 +1427,7 @@ class PageViewer
             }
         }
 
-        return selectedChars[selectedChars.Count - 1];
+        return selectedChars.Count > 0 ? selectedChars[selectedChars.Count - 1] : PageCharacter.Empty;
     }
     protected RectangleF UnionRects(RectangleF first, RectangleF second, char character)
     {
@@ -1728,7 +1720,7 @@ class PageViewer
         ratio = 0;
         if (nextStep != 0)
         {
-            ratio = currentPercent / nextStep;
+            ratio = nextStep / currentPercent;
         }
 
         if (ratio != 0)
@@ -1770,7 +1762,7 @@ class PageViewer
         ratio = 0;
         if (previousStep != 0)
         {
-            ratio = currentPercent / previousStep;
+            ratio = previousStep / currentPercent;
         }
 
         if (ratio != 0)

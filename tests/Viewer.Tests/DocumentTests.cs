@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using ElneVio;
 using PdfViewerControl;
@@ -66,6 +67,29 @@ public class BookmarkAndLinkTests
             Assert.Equal(DestinationType.ExecuteURL, links.Last().LinkType);
             ViewerHost.Until(() => File.Exists(log) && File.ReadAllText(log).Contains("example.com"), 5000);
             Assert.Contains("example.com", File.ReadAllText(log));
+        }
+    }
+
+    [Fact]
+    public void LaunchLinkHandsTheFileToTheOpenerAndRunsNothing()
+    {
+        using (var host = new ViewerHost())
+        {
+            string ran = host.TempName(".ran");
+            string program = host.Write(Encoding.ASCII.GetBytes("#!/bin/sh\ntouch " + ran + "\n"), "viewer-test-" + Guid.NewGuid().ToString("N") + ".sh");
+            System.Diagnostics.Process.Start("chmod", "+x " + program).WaitForExit();
+            host.Viewer.OpenDocument(host.Write(TestPdfs.Build(new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 200] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Link /Rect [20 20 80 60] /Border [0 0 0] /A << /S /Launch /F (" + Path.GetFileName(program) + ") >> >>",
+            })), "", false);
+            string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
+            ClickLink(host, ViewOf(host).Document.Pages[0].GetLinkObjects().Single());
+            ViewerHost.Until(() => File.Exists(log) && File.ReadAllText(log).Contains(program), 5000);
+            Assert.Contains(program, File.ReadAllText(log));
+            Assert.False(File.Exists(ran));
         }
     }
 }
@@ -151,6 +175,11 @@ public class DocumentTests
                 Assert.Contains("attach=", File.ReadAllText(log));
                 string sent = Directory.GetFiles(outbox).Single();
                 Assert.Equal(TestPdfs.Sample(), File.ReadAllBytes(sent));
+
+                host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);   // in memory, with a full path once saved
+                host.Viewer.SaveDocument(host.TempName());
+                host.Click("btnEmail");
+                Assert.Equal(2, Directory.GetFiles(outbox).Length);
             }
         }
         finally

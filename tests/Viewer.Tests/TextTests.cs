@@ -58,6 +58,14 @@ public class SearchTests
             host.Type("tbSearch", "hell");
             Assert.NotNull(notFound);
             Assert.Equal("hell", notFound.Text);
+            notFound = null;
+
+            // page 1 ends "hello\r\nwww.example.com": one space stands for the line break
+            host.Type("tbSearch", "hello  www.example.com");
+            ViewerHost.Pump(300);                          // the match is painted highlighted
+            Assert.Null(notFound);
+            host.Type("tbSearch", "hellowww.example.comx");   // runs past the page's end
+            Assert.NotNull(notFound);
         }
     }
 }

@@ -73,6 +73,23 @@ public class ZoomTests
     }
 
     [Fact]
+    public void TypedZoomAboveThePresetsTakesTheLargestWhenNoneIs100()
+    {
+        using (var host = new ViewerHost())
+        {
+            // one 4000 pt page: the zoom stays under 100 %, so the presets end at 75 %
+            host.Viewer.OpenDocument(TestPdfs.Build(new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 4000 4000] >>",
+            }), "", false);
+            host.Type("cddZoom", "90");
+            Assert.Equal(0.75f, host.View.Single_0, 3);
+        }
+    }
+
+    [Fact]
     public void RotatesBothWaysAndSwitchesViews()
     {
         using (var host = new ViewerHost(shown: true))
@@ -112,6 +129,9 @@ public class DisplayTests
             VScrollBar bar = host.View.Controls.OfType<VScrollBar>().Single();
             Assert.True(bar.Visible);
             Assert.Equal(display.Width - 1, bar.Right);                    // follows the resized control
+            object view = host.View.GetType().GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.View);
+            var renderTimer = (System.Windows.Forms.Timer)typeof(PageViewer).GetField("renderTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            Assert.False(renderTimer.Enabled);                             // all pages rendered: nothing pending
 
             RectangleF page = host.View.method_44(1).Rectangle;            // 200 x 300 pt, scrolled to the top
             Point origin = display.PointToScreen(Point.Empty);

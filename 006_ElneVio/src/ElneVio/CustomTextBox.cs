@@ -21,7 +21,7 @@ namespace PdfViewerControl
 		public System.Drawing.Color BorderColor
 		{
 			get { return borderColor; }
-			set { borderColor = value; }
+			set { borderColor = value; if (borderPen != null) { borderPen.Dispose(); borderPen = null; } }
 		}
 
 		public TextBox TextBox
@@ -118,6 +118,10 @@ namespace PdfViewerControl
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing && (borderPen != null))
+			{
+				borderPen.Dispose();
 			}
 			base.Dispose(disposing);
 		}

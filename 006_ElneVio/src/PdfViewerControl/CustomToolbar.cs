@@ -772,7 +772,8 @@ namespace PdfViewerControl
 
                 if (controls[i] is Label)
                 {
-                    num += (int)(controls[i].CreateGraphics().MeasureString(controls[i].Text, controls[i].Font).Width);
+                    using (Graphics graphics = controls[i].CreateGraphics())
+                        num += (int)(graphics.MeasureString(controls[i].Text, controls[i].Font).Width);
                 }
                 else
                 {
@@ -829,7 +830,8 @@ namespace PdfViewerControl
 
                 if (list[i - 1] is Label)
                 {
-                    num2 = list[i - 1].Left + (int)(list[i - 1].CreateGraphics().MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
+                    using (Graphics graphics = list[i - 1].CreateGraphics())
+                        num2 = list[i - 1].Left + (int)(graphics.MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
                 }
                 list[i].Location = new Point(num2 + num, list[i].Location.Y);                
             }
@@ -1489,6 +1491,7 @@ namespace PdfViewerControl
             btnDocumentInfo.BackgroundImage = ButtonImages.documentinfo_hover;
             DocumentInfoForm documentInfoForm = new DocumentInfoForm(this.View);
             documentInfoForm.ShowDialog();
+            documentInfoForm.Dispose();
             btnDocumentInfo.BackgroundImage = ButtonImages.documentinfo_default;
             btnDocumentInfo.Focus();
         }
@@ -2499,9 +2502,11 @@ namespace PdfViewerControl
         public void method_62(byte[] data, string fileName = "")
         {
             if (string.IsNullOrEmpty(fileName))
-                fileName = Path.GetTempFileName() + ".pdf";
+                fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
             else
-                fileName = Path.GetTempPath() + fileName;
+                fileName = Path.Combine(Path.GetTempPath(), Path.GetFileName(fileName));
+            if (File.Exists(fileName)) // the document itself, or another file, under that name: keep it
+                fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
 
             File.WriteAllBytes(fileName, data);
             method_63(fileName);
@@ -2513,7 +2518,7 @@ namespace PdfViewerControl
         {
             if (string.IsNullOrEmpty(fileName))
             {
-                fileName = Path.GetTempFileName() + ".pdf";
+                fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
                 File.WriteAllBytes(fileName, this.View.Byte_0);
 
             }

@@ -52,7 +52,7 @@ namespace PdfViewerControl {
 		public Color BorderColor
 		{
 			get { return _borderColor; }
-			set { _borderColor = value; }
+			set { _borderColor = value; if (pen != null) { pen.Dispose(); pen = null; } }
 		}
 
 		/// <summary>
@@ -332,9 +332,9 @@ namespace PdfViewerControl {
 					else
 					{
 
-						// Count - 3 steps back past the actual-size and fit-to-page entries that
-						// SetZoomLevels appends when 100 is among the levels.
-						string maxZoom = _popupForm.ListBox.Controls[_popupForm.ListBox.Controls.Count - 3].Text;
+						// Steps back past the fit-to-page entry and, when 100 is among the levels, the
+						// actual-size entry that SetZoomLevels appends.
+						string maxZoom = _popupForm.ListBox.Controls[_popupForm.ListBox.Controls.Count - (GetItemIndex(LayoutHelper.UiTexts["ACTUAL_SIZE"]) == -1 ? 2 : 3)].Text;
 						float maxZoomValue = float.Parse(maxZoom.Replace("%", ""));
 
 						if (enteredZoomValue > maxZoomValue)
@@ -370,6 +370,14 @@ namespace PdfViewerControl {
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && _popupForm != null)
+			{
+				_popupForm.Dispose();
+			}
+			if (disposing && pen != null)
+			{
+				pen.Dispose();
 			}
 			base.Dispose(disposing);
 		}

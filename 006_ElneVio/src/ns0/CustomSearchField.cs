@@ -350,6 +350,11 @@ namespace PdfViewerControl
 			set
 			{
 				borderColor = value;
+				if (borderPen != null)
+				{
+					borderPen.Dispose();
+					borderPen = null;
+				}
 			}
 		}
 
@@ -383,6 +388,14 @@ namespace PdfViewerControl
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && borderPen != null)
+			{
+				borderPen.Dispose();
+			}
+			if (disposing && optionsPopup != null)
+			{
+				optionsPopup.Dispose();
 			}
 			base.Dispose(disposing);
 		}

@@ -74,6 +74,10 @@ namespace PdfViewerControl
 			{
 				components.Dispose();
 			}
+			if (disposing && borderPen != null)
+			{
+				borderPen.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

@@ -194,7 +194,7 @@ namespace ns0
 
         private void hScrollBar_Scroll(object sender, ScrollEventArgs e)
         {
-            if (e.NewValue != e.OldValue)
+            if ((this.view != null) && (e.NewValue != e.OldValue))
             {
                 this.view.SetScrollX(e.NewValue);
                 this.method_46();
@@ -354,7 +354,7 @@ namespace ns0
                 this.selectionColor = System.Drawing.Color.FromArgb(80, (int)this.selectionColor.R, (int)this.selectionColor.G, (int)this.selectionColor.B);
                 if (this.view != null)
                 {
-                    this.view.SetHighlightColor(value);
+                    this.view.SetHighlightColor(this.selectionColor);
                 }
             }
         }
@@ -511,9 +511,11 @@ namespace ns0
 
         public void method_26(int delta)
         {
-            this.vScrollBar.Value += delta;
+            this.view.SetScrollY(Math.Max(0, Math.Min(this.vScrollBar.Value + delta, (this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1)));
+            this.vScrollBar.Value = this.view.GetScrollY();
             this.view.ResetView();
             this.vScrollBar.Refresh();
+            this.method_46();
         }
 
         [Browsable(false)]
@@ -1862,7 +1864,7 @@ namespace ns0
                     string application = linkArgs.LinkValue.ToString();
                     if (!string.IsNullOrEmpty(application))
                     {
-                        this.StartProcess(application, "", "", false);
+                        this.OpenFile(application);
                     }
                 }
             }
