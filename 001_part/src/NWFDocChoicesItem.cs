@@ -19,6 +19,7 @@ class NWFDocChoicesItem : NWFViewItem
         try
         {
             control = new ListBox();
+            control.SelectionMode = SelectionMode.MultiExtended; // selectLine may add to the selection
             success = true;
         }
         finally

@@ -110,9 +110,9 @@ namespace Weltador.Application.Docman.MacroManagement
             }
         }
 
-        public void Eval(string sExp)
+        public Object Eval(string sExp)
         {
-            scriptControl.Eval(sExp);
+            return scriptControl.Eval(sExp);
         }
 
         public void Reset()

@@ -218,19 +218,22 @@ namespace LansaBex
             FileInfo file = new FileInfo(filename);
             file.Directory.Create(); // If the directory already exists, this method does nothing.
             if(File.Exists(filename) && !IsNullOrEmpty(overwritereadonly)
-                    && "TRUE|YES|ON".Contains(overwritereadonly.ToUpper()))
+                    && new[] { "TRUE", "YES", "ON" }.Contains(overwritereadonly.ToUpper()))
             {
                 file.IsReadOnly = false;
             }
             using (var fs = new FileStream(filename,
-                                  FileMode.Create,
+                                  FileMode.OpenOrCreate,
                                   FileAccess.ReadWrite))
             {
                 try
                 {
-                    var stream = httpClient.GetStreamAsync(AgentUtils.GetODataWithoutProjection(odata)).Result;
-                    stream.CopyTo(fs);
-                    if (!IsNullOrEmpty(setreadonly) && "TRUE|YES|ON".Contains(setreadonly.ToUpper()))
+                    using (var stream = httpClient.GetStreamAsync(AgentUtils.GetODataWithoutProjection(odata)).Result)
+                    {
+                        fs.SetLength(0); // the old content goes only once the server has answered
+                        stream.CopyTo(fs);
+                    }
+                    if (!IsNullOrEmpty(setreadonly) && new[] { "TRUE", "YES", "ON" }.Contains(setreadonly.ToUpper()))
                     {
                         file.IsReadOnly = true;
                     }
@@ -283,7 +286,7 @@ namespace LansaBex
             {
                 throw new Exception("File empty!");
             }
-            if (!IsNullOrEmpty(removefile) && "TRUE|YES|ON".Contains(removefile.ToUpper()))
+            if (!IsNullOrEmpty(removefile) && new[] { "TRUE", "YES", "ON" }.Contains(removefile.ToUpper()))
             {
                 FileInfo file2 = new FileInfo(filename);
                 file2.IsReadOnly = false;

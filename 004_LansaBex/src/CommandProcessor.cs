@@ -78,7 +78,7 @@ namespace LansaBex
                 {
                     if (index < args.Count)
                     {
-                        positionalArgs.Add(args[index].ToObject<object>());
+                        positionalArgs.Add(args[index].ToObject(parameter.ParameterType));
                     }
                     else
                     {

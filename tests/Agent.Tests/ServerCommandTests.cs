@@ -67,6 +67,15 @@ namespace Agent.Tests
         }
 
         [Fact]
+        public void FailedDownloadKeepsTheLocalFile()
+        {
+            string local = Path.Combine(agent.Downloads, "kept.bin");
+            File.WriteAllBytes(local, new byte[] { 9, 8 });
+            agent.Fails("Download", new { odata = "Missing", filename = "kept.bin" });
+            Assert.Equal(new byte[] { 9, 8 }, File.ReadAllBytes(local));
+        }
+
+        [Fact]
         public void DetailedLogLevelLogsTheRequest()
         {
             string settings = Path.Combine(AgentProcess.Bin, "settings.txt");

@@ -107,6 +107,8 @@ public unsafe class DocChoicesTests
             Assert.Equal(1, f.docChoices.getSelectedIndex());
             Assert.Equal(3, f.docChoices.appendDocChoicesLine(f.str("Memo.txt"), 0, 3));
             Assert.Equal(1, f.docChoices.getSelectedIndex());
+            f.docChoices.selectLine(3, false);
+            Assert.Equal(new[] { 1, 3 }, list.SelectedIndices.Cast<int>());
             f.docChoices.clearLines(1, 2);
             Assert.Equal(new[] { "Invoice.pdf", "Memo.txt" }, list.Items.Cast<string>());
             f.docChoices.clearLines(0, -1);
