@@ -131,6 +131,7 @@ public class DisplayTests
             Assert.Equal(display.Width - 1, bar.Right);                    // follows the resized control
             object view = host.View.GetType().GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.View);
             var renderTimer = (System.Windows.Forms.Timer)typeof(PageViewer).GetField("renderTimer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            ViewerHost.Until(() => !renderTimer.Enabled, 10000);
             Assert.False(renderTimer.Enabled);                             // all pages rendered: nothing pending
 
             RectangleF page = host.View.method_44(1).Rectangle;            // 200 x 300 pt, scrolled to the top
