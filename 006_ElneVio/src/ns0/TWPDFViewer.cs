@@ -443,6 +443,10 @@ namespace ns0
             {
                 value = this.view.GetSelectionStart() - this.vScrollBar.LargeChange;
             }
+            if (value < 0)
+            {
+                value = 0;
+            }
             this.view.SetScrollY(value);
             this.vScrollBar.Value = this.view.GetScrollY();
             this.view.ResetView();
@@ -511,11 +515,8 @@ namespace ns0
 
         public void method_26(int delta)
         {
-            this.view.SetScrollY(Math.Max(0, Math.Min(this.vScrollBar.Value + delta, (this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1)));
-            this.vScrollBar.Value = this.view.GetScrollY();
-            this.view.ResetView();
+            this.method_23(this.vScrollBar.Value + delta);
             this.vScrollBar.Refresh();
-            this.method_46();
         }
 
         [Browsable(false)]
