@@ -45,7 +45,7 @@ namespace Weltador.Fnd.Mail
       public Attachment( string pathName, string fileName )
       {
          FileName = fileName;
-         if( ContainsUnicodeCharacter(pathName) )
+         if( ContainsNonAsciiCharacter(pathName) )
          {
             StringBuilder shortPath = new StringBuilder(255);
             // A zero return signals failure (or no kernel32), so the else branch keeps the path as given.
@@ -67,12 +67,12 @@ namespace Weltador.Fnd.Mail
          }
       }
 
-      private bool ContainsUnicodeCharacter(string inputString)
+      private bool ContainsNonAsciiCharacter(string inputString)
       {
          // 127 is the last ASCII code, so a path with "é" (code 233) counts as non-ASCII and gets
          // shortened.
-         const int MaxAnsiCode = 127;
-         return inputString.Any(c => c > MaxAnsiCode);
+         const int MaxAsciiCode = 127;
+         return inputString.Any(c => c > MaxAsciiCode);
       }
    }
 }
