@@ -121,8 +121,7 @@ namespace LansaBex
         // get the internal buffer and empty it.
         public string[] getLastEntries()
         {
-            string[] msgs = new string[buffer.Count];
-            msgs = buffer.ToArray();
+            string[] msgs = buffer.ToArray();
             buffer.Clear();
             return msgs;
         }

@@ -426,7 +426,7 @@ namespace LansaBex
                 info.WindowStyle = ProcessWindowStyle.Hidden;
                 info.Verb = "Print";
 
-                Process p = Process.Start(info);
+                Process.Start(info);
             }
         }
 
@@ -492,7 +492,7 @@ namespace LansaBex
                         info.Verb = "PrintTo";
                         for (int i = 0; i < copies; i++)
                         {
-                            Process p = Process.Start(info);
+                            Process.Start(info);
                         }
                     }
                 }
