@@ -2532,9 +2532,9 @@ namespace PdfViewerControl
                 }
             }
 
-                Class280 email = new Class280();
-                email.method_3(fileName);
-                email.method_4("", "");
+                EmailSender email = new EmailSender();
+                email.SetAttachment(fileName);
+                email.SendMail("", "");
 
                 if (topMost)
                 {

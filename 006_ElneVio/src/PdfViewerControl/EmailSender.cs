@@ -1,6 +1,6 @@
 /*
- * The toolbar's e-mail hand-off: keeps the file to attach (method_3) and opens the desktop's mail
- * program with a new message carrying it (method_4), returning once the program has the file
+ * The toolbar's e-mail hand-off: keeps the file to attach (SetAttachment) and opens the desktop's mail
+ * program with a new message carrying it (SendMail), returning once the program has the file
  * (the toolbar deletes its temporary copy right after). On Windows through Simple MAPI
  * (MAPISendMail with its dialog), elsewhere through xdg-email (xdg-utils). Failures are logged.
  */
@@ -11,16 +11,16 @@ using System.Runtime.InteropServices;
 
 namespace PdfViewerControl
 {
-    internal class Class280
+    internal class EmailSender
     {
         private string attachment;
 
-        public void method_3(string fileName)
+        public void SetAttachment(string fileName)
         {
             attachment = fileName;
         }
 
-        public void method_4(string subject, string body)
+        public void SendMail(string subject, string body)
         {
             try
             {
@@ -31,7 +31,7 @@ namespace PdfViewerControl
             }
             catch (Exception ex)
             {
-                Logger.Instance().Log("Class280: " + ex.Message, LogLevel.ERROR);
+                Logger.Instance().Log("EmailSender: " + ex.Message, LogLevel.ERROR);
             }
         }
 
@@ -44,7 +44,7 @@ namespace PdfViewerControl
             {
                 process.WaitForExit();
                 if (process.ExitCode != 0)
-                    Logger.Instance().Log("Class280: xdg-email exit code " + process.ExitCode, LogLevel.ERROR);
+                    Logger.Instance().Log("EmailSender: xdg-email exit code " + process.ExitCode, LogLevel.ERROR);
             }
         }
 
@@ -102,7 +102,7 @@ namespace PdfViewerControl
                 }
                 int result = MAPISendMail(IntPtr.Zero, IntPtr.Zero, message, MAPI_DIALOG | MAPI_LOGON_UI, 0);
                 if (result > 1)
-                    Logger.Instance().Log("Class280: MAPISendMail error " + result, LogLevel.ERROR);
+                    Logger.Instance().Log("EmailSender: MAPISendMail error " + result, LogLevel.ERROR);
             }
             finally
             {
