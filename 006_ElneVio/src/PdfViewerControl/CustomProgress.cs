@@ -42,23 +42,23 @@ namespace PdfViewerControl
             FormClosing += (s, e) => shown = false;
         }
 
-        public Color Color_0
+        public Color BarColor
         {
             set { RunOnDialogThread(() => progressBar.ForeColor = value); }
         }
 
-        public string String_0
+        public string Caption
         {
             set { caption = value ?? ""; RunOnDialogThread(ApplyValues); }
         }
 
-        public int Int32_0
+        public int Current
         {
             get { return current; }
             set { current = Math.Max(0, total > 0 ? Math.Min(value, total) : value); RunOnDialogThread(ApplyValues); }
         }
 
-        public int Int32_1
+        public int Total
         {
             get { return total; }
             set { total = Math.Max(0, value); if (current > total) current = total; RunOnDialogThread(ApplyValues); }
@@ -72,7 +72,7 @@ namespace PdfViewerControl
         /// <summary>
         /// Ends the dialog's ShowDialog.
         /// </summary>
-        public void method_1()
+        public void EndDialog()
         {
             HideDialog();
         }

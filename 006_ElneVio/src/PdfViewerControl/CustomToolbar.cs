@@ -1769,7 +1769,7 @@ namespace PdfViewerControl
                         SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.Int32_0 = page;
+                    progressDialog.Current = page;
                 }
                 this.View.method_6(page);
             }
@@ -1777,7 +1777,7 @@ namespace PdfViewerControl
             {
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
                 SetCursor(Cursors.Arrow);
             }
@@ -1836,42 +1836,42 @@ namespace PdfViewerControl
             {
                 progressDialog.Location = new Point(this.hostWidth - progressDialog.Width - 40 + this.hostLeft, this.hostHeight - progressDialog.Height - 30 + this.hostTop);
             }
-            progressDialog.Color_0 = this.Color_0;
+            progressDialog.BarColor = this.Color_0;
         }
 
         private void ShowSearchNextProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
-            progressDialog.Int32_0 = this.View.Int32_3;
-            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
+            progressDialog.Current = this.View.Int32_3;
+            progressDialog.Total = this.View.Int32_1;
             progressDialog.ShowDialog();
         }
 
         private void ShowSearchPreviousProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
-            progressDialog.Int32_0 = 1;
-            progressDialog.Int32_1 = this.View.Int32_3;
+            progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
+            progressDialog.Current = 1;
+            progressDialog.Total = this.View.Int32_3;
             progressDialog.ShowDialog();
         }
 
         private void ShowSelectAllProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
-            progressDialog.Int32_0 = 1;
-            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.Caption = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
+            progressDialog.Current = 1;
+            progressDialog.Total = this.View.Int32_1;
             progressDialog.ShowDialog();
         }
 
         private void ShowPrintingProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["PRINTING_PROGRESS"];
-            progressDialog.Int32_0 = this.printCurrentPage;
-            progressDialog.Int32_1 = this.printTotalPages;
+            progressDialog.Caption = LayoutHelper.UiTexts["PRINTING_PROGRESS"];
+            progressDialog.Current = this.printCurrentPage;
+            progressDialog.Total = this.printTotalPages;
             progressDialog.ShowDialog();
         }
 
@@ -1926,7 +1926,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Int32_0 = this.View.Int32_3;
+                        progressDialog.Current = this.View.Int32_3;
                     }
                 }
                 else
@@ -1957,7 +1957,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.method_1();
+                        progressDialog.EndDialog();
                     }
                 }
             }
@@ -1968,7 +1968,7 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
             }
             if (this.View.Int32_2 == -1)
@@ -2042,7 +2042,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Int32_0 = progressDialog.Int32_1 - this.View.Int32_3;
+                        progressDialog.Current = progressDialog.Total - this.View.Int32_3;
                     }
                 }
                 else
@@ -2070,7 +2070,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.method_1();
+                        progressDialog.EndDialog();
                     }
                 }
             }
@@ -2081,7 +2081,7 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
             }
             if (this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue)
@@ -2320,8 +2320,8 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 return;
             }
-            progressDialog.Int32_0 = e.CurrentPageIndex + 1;
-            progressDialog.Int32_1 = e.TotalNumberOfPagesToPrint;
+            progressDialog.Current = e.CurrentPageIndex + 1;
+            progressDialog.Total = e.TotalNumberOfPagesToPrint;
         }
         #endregion
         #region pdfPrint_DocumentPrintEnd
@@ -2332,7 +2332,7 @@ namespace PdfViewerControl
             if (this.ParentControl.Visible == false) return;
             if (progressDialog.Visible)
             {
-                progressDialog.method_1();
+                progressDialog.EndDialog();
             }
             SetCursor(Cursors.Arrow);
         }
