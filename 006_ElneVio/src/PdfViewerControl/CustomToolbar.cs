@@ -1227,7 +1227,7 @@ namespace PdfViewerControl
                 PDFPasswordForm passwordForm = new PDFPasswordForm();
                 if (passwordForm.ShowDialog() == DialogResult.OK)
                 {
-                    password = passwordForm.String_0;
+                    password = passwordForm.Password;
                     bool validPassword = string.IsNullOrEmpty(fileName)
                         ? this.PdfPrint_0.IsValidPassword(data, password)
                         : this.PdfPrint_0.IsValidPassword(fileName, password);

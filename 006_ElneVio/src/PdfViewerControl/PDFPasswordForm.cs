@@ -28,7 +28,7 @@ namespace PdfViewerControl
             CancelButton = cancel;
         }
 
-        public string String_0
+        public string Password
         {
             get { return tbPassword.Text; }
         }
