@@ -76,9 +76,9 @@ namespace PdfViewerControl
         }
 
         #region Public events
-        #region Event_0
+        #region DocumentPrintBegin
 
-        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> Event_0
+        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> DocumentPrintBegin
         {
             add
             {
@@ -107,9 +107,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_1
+        #region DocumentPrintEnd
 
-        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> Event_1
+        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> DocumentPrintEnd
         {
             add
             {
@@ -138,9 +138,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_2
+        #region DocumentPrintPageBegin
 
-        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_2
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageBegin
         {
             add
             {
@@ -169,9 +169,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_3
+        #region DocumentPrintPageEnd
 
-        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_3
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageEnd
         {
             add
             {
@@ -200,12 +200,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_4
+        #region DocumentSaved
 
         /// <summary>
         /// Event raised when document has been successfully saved
         /// </summary>
-        public event EventHandler<DocumentSavedEventArgs> Event_4
+        public event EventHandler<DocumentSavedEventArgs> DocumentSaved
         {
             add
             {
@@ -234,12 +234,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_5
+        #region FoundText
 
         /// <summary>
         /// Event raised when matched text has been found
         /// </summary>
-        public event EventHandler<FoundTextEventArgs> Event_5
+        public event EventHandler<FoundTextEventArgs> FoundText
         {
             add
             {
@@ -268,12 +268,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_6
+        #region NotFoundText
 
         /// <summary>
         /// Event raised when match text has not been found
         /// </summary>
-        public event EventHandler<NotFoundTextEventArgs> Event_6
+        public event EventHandler<NotFoundTextEventArgs> NotFoundText
         {
             add
             {
@@ -665,7 +665,7 @@ namespace PdfViewerControl
         #region Event raesing methods
 
         /// <summary>
-        /// Raises the Event_4 event
+        /// Raises the DocumentSaved event
         /// </summary>
         /// <param name="e">A PdfViewerNet.DocumentSavedEventArgs that contains the event data</param>
         protected virtual void OnDocumentSaved(DocumentSavedEventArgs e)

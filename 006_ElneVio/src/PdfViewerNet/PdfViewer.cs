@@ -56,13 +56,13 @@ namespace PdfViewerNet
             viewer.Event_3 += (s, e) => CurrentPageChanged?.Invoke(this, e);
             viewer.Event_4 += (s, e) => PageMouseMove?.Invoke(this, e);
             viewer.Event_5 += (s, e) => ZoomChanged?.Invoke(this, e);
-            toolbar.Event_0 += (s, e) => DocumentPrintBegin?.Invoke(this, e);
-            toolbar.Event_1 += (s, e) => DocumentPrintEnd?.Invoke(this, e);
-            toolbar.Event_2 += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
-            toolbar.Event_3 += (s, e) => DocumentPrintPageEnd?.Invoke(this, e);
-            toolbar.Event_4 += (s, e) => DocumentSaved?.Invoke(this, e);
-            toolbar.Event_5 += (s, e) => FoundText?.Invoke(this, e);
-            toolbar.Event_6 += (s, e) => NotFoundText?.Invoke(this, e);
+            toolbar.DocumentPrintBegin += (s, e) => DocumentPrintBegin?.Invoke(this, e);
+            toolbar.DocumentPrintEnd += (s, e) => DocumentPrintEnd?.Invoke(this, e);
+            toolbar.DocumentPrintPageBegin += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
+            toolbar.DocumentPrintPageEnd += (s, e) => DocumentPrintPageEnd?.Invoke(this, e);
+            toolbar.DocumentSaved += (s, e) => DocumentSaved?.Invoke(this, e);
+            toolbar.FoundText += (s, e) => FoundText?.Invoke(this, e);
+            toolbar.NotFoundText += (s, e) => NotFoundText?.Invoke(this, e);
 
             viewer.PictureBox_0.MouseWheel += OnWheel;
             viewer.MouseWheel += OnWheel;
