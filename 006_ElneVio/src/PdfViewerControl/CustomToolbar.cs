@@ -305,10 +305,10 @@ namespace PdfViewerControl
         #endregion
 
         #region Public properties
-        #region Color_0
+        #region ToolbarColor
 
         [Category("Appearance")]
-        public Color Color_0
+        public Color ToolbarColor
         {
             get
             {
@@ -353,29 +353,29 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Boolean_0
+        #region IsFitToPage
 
         [Browsable(false)]
-        public bool Boolean_0
+        public bool IsFitToPage
         {
             get { return this.cddZoom.Value.Equals(this.cddZoom.FitToPage); }
         }
 
         #endregion
-        #region String_0
+        #region FitToPageValue
 
         [Browsable(false)]
-        public String String_0
+        public String FitToPageValue
         {
             get { return this.cddZoom.FitToPage; }
             set { this.cddZoom.FitToPage = value; }
         }
 
         #endregion
-        #region Boolean_1
+        #region ShowToolTips
 
         [Browsable(false)]
-        public bool Boolean_1
+        public bool ShowToolTips
         {
             get
             {
@@ -417,10 +417,10 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Single_0
+        #region Zoom
 
         [Browsable(false)]
-        public float Single_0
+        public float Zoom
         {
             get
             {
@@ -568,10 +568,10 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Boolean_2
+        #region ShowBookmarks
 
         [Browsable(false)]
-        public bool Boolean_2
+        public bool ShowBookmarks
         {
             get
             {
@@ -645,7 +645,7 @@ namespace PdfViewerControl
         #endregion
         #region DisableDocumentPrinting
 
-        public bool Boolean_5
+        public bool DisableDocumentPrinting
         {
             get
             {
@@ -944,12 +944,12 @@ namespace PdfViewerControl
             }
             if (this.View.method_32())
             {
-                this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
+                this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
             }
         }
 
         [Browsable(false)]
-        public PageViewType PageViewType_0
+        public PageViewType PageViewType
         {
             get
             {
@@ -974,12 +974,12 @@ namespace PdfViewerControl
 
         private void btnSinglePage_Click(object sender, EventArgs e)
         {
-            this.PageViewType_0 = PageViewType.Single;
+            this.PageViewType = PageViewType.Single;
         }
 
         private void btnMultiPage_Click(object sender, EventArgs e)
         {
-            this.PageViewType_0 = PageViewType.Continuous;
+            this.PageViewType = PageViewType.Continuous;
         }
 
         private PdfSaveFileStatus ShowSaveDialog()
@@ -1021,7 +1021,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            float zoom = this.Single_0 / 100f;
+            float zoom = this.Zoom / 100f;
             if (this.View.Single_0 != zoom)
             {
                 this.View.method_34(zoom);
@@ -1256,7 +1256,7 @@ namespace PdfViewerControl
             this.Cursor = Cursors.WaitCursor;
             this.View.Cursor = Cursors.WaitCursor;
             Logger.Instance().Log("CustomToolbar.OpenDocument 5 ", LogLevel.INFO);
-            bool opened = this.View.method_43(fileName, data, password, this.PageViewType_0, ref errorMessage, -1f);
+            bool opened = this.View.method_43(fileName, data, password, this.PageViewType, ref errorMessage, -1f);
             Logger.Instance().Log("CustomToolbar.OpenDocument 6 ", LogLevel.INFO);
             this.Cursor = previousCursor;
             this.View.Cursor = previousCursor;
@@ -1280,8 +1280,8 @@ namespace PdfViewerControl
                 return status;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 9 ", LogLevel.INFO);
-            this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
-            this.cddZoom.FitToPage = this.Single_0 + "%";
+            this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
+            this.cddZoom.FitToPage = this.Zoom + "%";
             lPages.Text = "/" + this.View.Int32_1;
             this.ctbPageNumber.Value = this.View.Int32_0.ToString();
             Logger.Instance().Log("CustomToolbar.OpenDocument 10 ", LogLevel.INFO);
@@ -1291,12 +1291,12 @@ namespace PdfViewerControl
             Logger.Instance().Log("CustomToolbar.OpenDocument 12 ", LogLevel.INFO);
             if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
             {
-                this.Boolean_2 = false;
+                this.ShowBookmarks = false;
             }
-            if (this.Boolean_2 && this.ContentContainer.Panel1Collapsed)
+            if (this.ShowBookmarks && this.ContentContainer.Panel1Collapsed)
             {
-                this.Boolean_2 = false;
-                this.Boolean_2 = true;
+                this.ShowBookmarks = false;
+                this.ShowBookmarks = true;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 13 ", LogLevel.INFO);
             this.method_9();
@@ -1378,7 +1378,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.Boolean_5;
+            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.DisableDocumentPrinting;
             btnClockwise.Enabled = this.View.Boolean_6;
             btnCounterClockwise.Enabled = this.View.Boolean_6;
             btnBookmark.Enabled = this.View.Boolean_6 && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
@@ -1478,7 +1478,7 @@ namespace PdfViewerControl
 
         private void btnBookmark_Click(object sender, EventArgs e)
         {
-            this.Boolean_2 = !this.Boolean_2;
+            this.ShowBookmarks = !this.ShowBookmarks;
         }
 
         public void method_35()
@@ -1518,7 +1518,7 @@ namespace PdfViewerControl
             separatorOpenPrint.Focus();
         }
 
-        public bool Boolean_6
+        public bool ShowZoom
         {
             get { return this.showZoom; }
             set
@@ -1540,7 +1540,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_7
+        public bool ShowEmail
         {
             get { return this.showEmail; }
             set
@@ -1556,7 +1556,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_8
+        public bool ShowSave
         {
             get { return this.showSave; }
             set
@@ -1572,7 +1572,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_9
+        public bool ShowPrint
         {
             get { return this.showPrint; }
             set
@@ -1590,7 +1590,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_10
+        public bool ShowOpen
         {
             get { return this.showOpen; }
             set
@@ -1608,7 +1608,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_11
+        public bool ShowPageNavigation
         {
             get { return this.showPageNavigation; }
             set
@@ -1632,7 +1632,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_12
+        public bool ShowRotate
         {
             get { return this.showRotate; }
             set
@@ -1652,7 +1652,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_13
+        public bool ShowPageViewType
         {
             get { return this.showPageViewType; }
             set
@@ -1672,7 +1672,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_14
+        public bool ShowVisitedPages
         {
             get { return this.showVisitedPages; }
             set
@@ -1692,7 +1692,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_15
+        public bool ShowSearch
         {
             get { return this.showSearch; }
             set
@@ -1710,7 +1710,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_16
+        public bool ShowBookmarkButton
         {
             get { return this.showBookmarkButton; }
             set
@@ -1726,7 +1726,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_17
+        public bool ShowDocumentInfo
         {
             get { return this.showDocumentInfo; }
             set
@@ -1836,7 +1836,7 @@ namespace PdfViewerControl
             {
                 progressDialog.Location = new Point(this.hostWidth - progressDialog.Width - 40 + this.hostLeft, this.hostHeight - progressDialog.Height - 30 + this.hostTop);
             }
-            progressDialog.BarColor = this.Color_0;
+            progressDialog.BarColor = this.ToolbarColor;
         }
 
         private void ShowSearchNextProgress()
@@ -2429,42 +2429,42 @@ namespace PdfViewerControl
         #region btnBookmark_MouseLeave
         private void btnBookmark_MouseLeave(object sender, EventArgs e)
         {
-            string state = btnBookmark.Focused || Boolean_2 ? "focus" : "default";
+            string state = btnBookmark.Focused || ShowBookmarks ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnMultiPage_MouseLeave
         private void btnMultiPage_MouseLeave(object sender, EventArgs e)
         {            
-            string state = this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default";
+            string state = this.PageViewType == PageViewType.Continuous ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnSinglePage_MouseLeave
         private void btnSinglePage_MouseLeave(object sender, EventArgs e)
         {
-            string state = this.PageViewType_0 == PageViewType.Single ? "focus" : "default";
+            string state = this.PageViewType == PageViewType.Single ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region AnchorTop_MouseLeave
         private void AnchorTop_MouseLeave(object sender, EventArgs e)
         {
-            string state = Boolean_2 ? "focus" : "default";
+            string state = ShowBookmarks ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnMultiPage_EnabledChanged
         private void btnMultiPage_EnabledChanged(object sender, EventArgs e)
         {
-            string state = !btnMultiPage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default");
+            string state = !btnMultiPage.Enabled ? "disabled" : (this.PageViewType == PageViewType.Continuous ? "focus" : "default");
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnSinglePage_EnabledChanged
         private void btnSinglePage_EnabledChanged(object sender, EventArgs e)
         {
-            string state = !btnSinglePage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Single ? "focus" : "default");
+            string state = !btnSinglePage.Enabled ? "disabled" : (this.PageViewType == PageViewType.Single ? "focus" : "default");
             BackgroundImageChange(sender, state);
         }
         #endregion

@@ -107,20 +107,20 @@ namespace PdfViewerNet
 
         public bool ShowToolTips
         {
-            get { return toolbar.Boolean_1; }
-            set { toolbar.Boolean_1 = value; }
+            get { return toolbar.ShowToolTips; }
+            set { toolbar.ShowToolTips = value; }
         }
 
         public bool ShowBookmarks
         {
-            get { return toolbar.Boolean_2; }
-            set { EnsureToolbar(); toolbar.Boolean_2 = value; }
+            get { return toolbar.ShowBookmarks; }
+            set { EnsureToolbar(); toolbar.ShowBookmarks = value; }
         }
 
         public PageViewType PageViewType
         {
-            get { return toolbar.PageViewType_0; }
-            set { EnsureToolbar(); toolbar.PageViewType_0 = value; }
+            get { return toolbar.PageViewType; }
+            set { EnsureToolbar(); toolbar.PageViewType = value; }
         }
 
         [Browsable(false)]
@@ -140,8 +140,8 @@ namespace PdfViewerNet
         [Browsable(false)]
         public float Zoom
         {
-            get { return toolbar.Single_0; }
-            set { EnsureToolbar(); toolbar.Single_0 = value; }
+            get { return toolbar.Zoom; }
+            set { EnsureToolbar(); toolbar.Zoom = value; }
         }
 
         [Browsable(false)]
