@@ -445,22 +445,22 @@ namespace PdfViewerControl
 
         #endregion
 
-        public void method_1()
+        public void ResetSearch()
         {
             this.customSearchField1.method_1();
         }
 
-        public void method_2()
+        public void FocusZoom()
         {
             this.cddZoom.Focus();
         }
 
-        public void method_3()
+        public void FocusPageNumber()
         {
             this.ctbPageNumber.Focus();
         }
 
-        public void method_4()
+        public void FocusSearch()
         {
             this.customSearchField1.method_0();
         }
@@ -699,9 +699,9 @@ namespace PdfViewerControl
 
         }
 
-        public void method_6()
+        public void RefreshTexts()
         {            
-            this.method_20();
+            this.UpdateZoomLevels();
             this.UpdateToolTips();
             if (this.View != null)
             {
@@ -786,7 +786,7 @@ namespace PdfViewerControl
         /// <summary>
         /// Method that positions all controls within parent controls
         /// </summary>
-        public void method_9()
+        public void LayoutControls()
         {
             if (base.Parent == null)
             {
@@ -869,7 +869,7 @@ namespace PdfViewerControl
         /// <summary>
         /// Initializes control; Must be called prior opening any PDF docuemnt or once when using the form that holds PdfViewer control
         /// </summary>
-        public void method_10()
+        public void InitializeToolbar()
         {
             if (this.View != null)
             {
@@ -900,12 +900,12 @@ namespace PdfViewerControl
                 int minSize = (int)(16.0f * (LayoutHelper.GetDpi(this) / 96.0f));
                 lPages.Location = new Point(lPages.Location.X, (this.Height - minSize) / 2);
             }
-            method_9();
+            LayoutControls();
         }
 
         private void CustomToolbar_Load(object sender, EventArgs e)
         {
-            method_10();
+            InitializeToolbar();
         }
 
         /// <summary>
@@ -933,10 +933,10 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.method_18(bookmark.Destination.PageNumber);
+            this.GoToPage(bookmark.Destination.PageNumber);
         }
 
-        public void method_12()
+        public void ZoomIn()
         {
             if (this.View == null)
             {
@@ -992,7 +992,7 @@ namespace PdfViewerControl
             }
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                return this.method_27(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
+                return this.SaveDocument(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
             }
             return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, LayoutHelper.UiTexts["SAVE_WAS_CANCELLED"]);
         }
@@ -1005,7 +1005,7 @@ namespace PdfViewerControl
             openFileDialog.Filter = "PDF documents (*.pdf)|*.pdf";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                return this.method_26(openFileDialog.FileName, null, "", true, true);
+                return this.OpenDocument(openFileDialog.FileName, null, "", true, true);
             }
             return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, LayoutHelper.UiTexts["LOAD_WAS_CANCELLED"]);
         }
@@ -1030,7 +1030,7 @@ namespace PdfViewerControl
             btnZoomIn.Enabled = !this.View.Boolean_4;
         }
 
-        public void method_16()
+        public void ZoomOut()
         {
             if (this.View == null)
             {
@@ -1044,7 +1044,7 @@ namespace PdfViewerControl
 
         private void btnZoomOut_Click(object sender, EventArgs e)
         {
-            method_16();
+            ZoomOut();
         }
 
         private void ctbPageNumber_ValueChanged(object sender, EventArgs e)
@@ -1054,7 +1054,7 @@ namespace PdfViewerControl
                 int pageNumber = int.Parse(this.ctbPageNumber.Value);
                 if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
                 {
-                    this.method_18(pageNumber);
+                    this.GoToPage(pageNumber);
                     Graphics graphics = this.CreateGraphics();
                     SizeF size = graphics.MeasureString(this.ctbPageNumber.Value, this.ctbPageNumber.Font, 200);
                     graphics.Dispose();
@@ -1062,7 +1062,7 @@ namespace PdfViewerControl
                     if (width > this.ctbPageNumber.Width)
                     {
                         this.ctbPageNumber.Width = (int)size.Width;
-                        this.method_9();
+                        this.LayoutControls();
                     }
                 }
                 else
@@ -1077,7 +1077,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_18(int pageNumber)
+        public void GoToPage(int pageNumber)
         {
             if (this.View != null)
             {
@@ -1095,15 +1095,15 @@ namespace PdfViewerControl
 
         private void btnPreviousPage_Click(object sender, EventArgs e)
         {
-            this.method_18(this.View.Int32_0 - 1);
+            this.GoToPage(this.View.Int32_0 - 1);
         }
 
         private void btnNextPage_Click(object sender, EventArgs e)
         {
-            this.method_18(this.View.Int32_0 + 1);
+            this.GoToPage(this.View.Int32_0 + 1);
         }
 
-        public void method_19()
+        public void SetDefaultZoomLevels()
         {
             this.View.List_0.Clear();
             this.View.List_0.Add(10f);
@@ -1123,28 +1123,28 @@ namespace PdfViewerControl
             this.View.List_0.Add(6400f);
         }
 
-        public void method_20()
+        public void UpdateZoomLevels()
         {
-            this.method_19();
+            this.SetDefaultZoomLevels();
             cddZoom.SetZoomLevels(this.View.method_4());
         }
 
-        public float method_21()
+        public float GetMinZoom()
         {
             return this.View.method_3();
         }
 
-        public float method_22()
+        public float GetMaxZoom()
         {
             return this.View.method_2();
         }
 
-        public List<float> method_23()
+        public List<float> GetZoomLevels()
         {
             return this.View.method_4();
         }
 
-        public PdfOpenFileStatus method_24()
+        public PdfOpenFileStatus PromptOpenDocument()
         {
             return this.ShowOpenDialog();
         }
@@ -1204,7 +1204,7 @@ namespace PdfViewerControl
             return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["DOCUMENT_NOT_SET"]);
         }
 
-        public PdfOpenFileStatus method_26(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
+        public PdfOpenFileStatus OpenDocument(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
         {
             Logger.Instance().Log("CustomToolbar.OpenDocument start " + fileName, LogLevel.INFO);
             PdfOpenFileStatus status = this.ValidateDocument(fileName, data, password);
@@ -1249,7 +1249,7 @@ namespace PdfViewerControl
                 }
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 3 ", LogLevel.INFO);
-            this.method_29();
+            this.CloseDocument();
             Logger.Instance().Log("CustomToolbar.OpenDocument 4 ", LogLevel.INFO);
             string errorMessage = "";
             Cursor previousCursor = this.Cursor;
@@ -1275,7 +1275,7 @@ namespace PdfViewerControl
                 lPages.Text = "/0";
                 this.ctbPageNumber.Value = "";
                 Logger.Instance().Log("CustomToolbar.OpenDocument 8c ", LogLevel.INFO);
-                this.method_9();
+                this.LayoutControls();
                 Logger.Instance().Log("CustomToolbar.OpenDocument 8d ", LogLevel.INFO);
                 return status;
             }
@@ -1287,7 +1287,7 @@ namespace PdfViewerControl
             Logger.Instance().Log("CustomToolbar.OpenDocument 10 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.OpenDocument 11 ", LogLevel.INFO);
-            this.method_20();
+            this.UpdateZoomLevels();
             Logger.Instance().Log("CustomToolbar.OpenDocument 12 ", LogLevel.INFO);
             if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
             {
@@ -1299,12 +1299,12 @@ namespace PdfViewerControl
                 this.ShowBookmarks = true;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 13 ", LogLevel.INFO);
-            this.method_9();
+            this.LayoutControls();
             Logger.Instance().Log("CustomToolbar.OpenDocument 14 ", LogLevel.INFO);
             return status;
         }
 
-        public PdfSaveFileStatus method_27(string sourceFileName, byte[] data, string targetFileName)
+        public PdfSaveFileStatus SaveDocument(string sourceFileName, byte[] data, string targetFileName)
         {
             try
             {
@@ -1341,12 +1341,12 @@ namespace PdfViewerControl
             }
         }
 
-        public PdfSaveFileStatus method_28()
+        public PdfSaveFileStatus PromptSaveDocument()
         {
             return this.ShowSaveDialog();
         }
 
-        public void method_29()
+        public void CloseDocument()
         {
             Logger.Instance().Log("CustomToolbar.CloseDocument start ", LogLevel.INFO);
             if (this.View == null)
@@ -1365,10 +1365,10 @@ namespace PdfViewerControl
             Logger.Instance().Log("CustomToolbar.CloseDocument 4 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.CloseDocument 5 ", LogLevel.INFO);
-            this.method_20();
+            this.UpdateZoomLevels();
             Logger.Instance().Log("CustomToolbar.CloseDocument 6 ", LogLevel.INFO);
             this.ContentContainer.Panel1Collapsed = true;
-            this.method_9();
+            this.LayoutControls();
             Logger.Instance().Log("CustomToolbar.CloseDocument 7 ", LogLevel.INFO);
         }
 
@@ -1416,15 +1416,15 @@ namespace PdfViewerControl
 
         private void btnPreviousView_Click(object sender, EventArgs e)
         {
-            this.method_32();
+            this.GoToPreviousView();
         }
 
         private void btnNextView_Click(object sender, EventArgs e)
         {
-            this.method_31();
+            this.GoToNextView();
         }
 
-        public void method_31()
+        public void GoToNextView()
         {
             if (this.View == null)
             {
@@ -1436,7 +1436,7 @@ namespace PdfViewerControl
             this.Refresh();
         }
 
-        public void method_32()
+        public void GoToPreviousView()
         {
             if (this.View == null)
             {
@@ -1481,7 +1481,7 @@ namespace PdfViewerControl
             this.ShowBookmarks = !this.ShowBookmarks;
         }
 
-        public void method_35()
+        public void ShowDocumentInfoDialog()
         {
             if (this.View == null)
             {
@@ -1498,7 +1498,7 @@ namespace PdfViewerControl
 
         private void btnDocumentInfo_Click(object sender, EventArgs e)
         {
-            this.method_35();
+            this.ShowDocumentInfoDialog();
         }
 
         private void SetControlAllowed(Control control, bool allowed)
@@ -1536,7 +1536,7 @@ namespace PdfViewerControl
                 SetControlAllowed(btnZoomOut, value);
                 SetControlAllowed(cddZoom, value);
                 SetControlAllowed(separatorZoom, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1552,7 +1552,7 @@ namespace PdfViewerControl
                 this.showEmail = value;
                 btnEmail.Visible = value;
                 SetControlAllowed(btnEmail, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1568,7 +1568,7 @@ namespace PdfViewerControl
                 this.showSave = value;
                 btnSave.Visible = value;
                 SetControlAllowed(btnSave, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1586,7 +1586,7 @@ namespace PdfViewerControl
                 separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
                 SetControlAllowed(btnPrint, value);
                 SetControlAllowed(separatorOpenPrint, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1604,7 +1604,7 @@ namespace PdfViewerControl
                 separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
                 SetControlAllowed(btnOpen, value);
                 SetControlAllowed(separatorOpenPrint, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1628,7 +1628,7 @@ namespace PdfViewerControl
                 SetControlAllowed(btnPreviousPage, value);
                 SetControlAllowed(btnNextPage, value);
                 SetControlAllowed(separatorPages, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1648,7 +1648,7 @@ namespace PdfViewerControl
                 SetControlAllowed(btnClockwise, value);
                 SetControlAllowed(btnCounterClockwise, value);
                 SetControlAllowed(separatorRotate, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1668,7 +1668,7 @@ namespace PdfViewerControl
                 SetControlAllowed(btnMultiPage, value);
                 SetControlAllowed(btnSinglePage, value);
                 SetControlAllowed(separatorPageViewType, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1688,7 +1688,7 @@ namespace PdfViewerControl
                 SetControlAllowed(btnPreviousView, value);
                 SetControlAllowed(btnNextView, value);
                 SetControlAllowed(separatorVisited, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1706,7 +1706,7 @@ namespace PdfViewerControl
                 separatorSearch.Visible = value;
                 SetControlAllowed(customSearchField1, value);
                 SetControlAllowed(separatorSearch, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1722,7 +1722,7 @@ namespace PdfViewerControl
                 this.showBookmarkButton = value;
                 btnBookmark.Visible = value;
                 SetControlAllowed(btnBookmark, value);
-                method_9();
+                LayoutControls();
             }
         }
 
@@ -1738,11 +1738,11 @@ namespace PdfViewerControl
                 this.showDocumentInfo = value;
                 btnDocumentInfo.Visible = value;
                 SetControlAllowed(btnDocumentInfo, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public void method_37()
+        public void SelectAllText()
         {
             if (this.View == null)
             {
@@ -1758,14 +1758,14 @@ namespace PdfViewerControl
                     Thread.Sleep(10);
                 }
             }
-            this.method_38();
+            this.ClearSelection();
             for (int page = 1; page <= this.View.Int32_1; page++)
             {
                 if (this.ParentControl.Visible)
                 {
                     if (!progressDialog.Visible)
                     {
-                        this.method_38();
+                        this.ClearSelection();
                         SetCursor(Cursors.Arrow);
                         return;
                     }
@@ -1783,7 +1783,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_38()
+        public void ClearSelection()
         {
             if (this.View == null)
             {
@@ -1792,7 +1792,7 @@ namespace PdfViewerControl
             this.View.method_8();
         }
 
-        public void method_39()
+        public void CopySelection()
         {
             if (this.View == null)
             {
@@ -1801,7 +1801,7 @@ namespace PdfViewerControl
             this.View.method_11();
         }
 
-        public void method_40(bool clockwise)
+        public void Rotate(bool clockwise)
         {
             if (this.View == null)
             {
@@ -1810,13 +1810,13 @@ namespace PdfViewerControl
             this.View.method_35(clockwise);
         }
 
-        public void method_41(int left, int top)
+        public void SetHostLocation(int left, int top)
         {
             this.hostLeft = left;
             this.hostTop = top;
         }
 
-        public void method_42(int width, int height)
+        public void SetHostSize(int width, int height)
         {
             this.hostWidth = width;
             this.hostHeight = height;
@@ -1882,7 +1882,7 @@ namespace PdfViewerControl
             this.ParentControl.Cursor = cursor;
         }
 
-        public void method_49(string text, bool matchCase, bool wholeWord)
+        public void FindNext(string text, bool matchCase, bool wholeWord)
         {
             if (this.View == null)
             {
@@ -1936,7 +1936,7 @@ namespace PdfViewerControl
                         int position = this.View.Int32_2;
                         this.ctbPageNumber.Value = this.View.Int32_3.ToString();
                         currentPage = this.View.Int32_3;
-                        this.method_18(this.View.Int32_3);
+                        this.GoToPage(this.View.Int32_3);
                         this.View.Int32_3 = this.View.Int32_0;
                         this.View.Int32_2 = position;
                     }
@@ -2001,7 +2001,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_50(string text, bool matchCase, bool wholeWord)
+        public void FindPrevious(string text, bool matchCase, bool wholeWord)
         {
             if (this.View == null)
             {
@@ -2051,7 +2051,7 @@ namespace PdfViewerControl
                     {
                         this.ctbPageNumber.Value = this.View.Int32_3.ToString();
                         currentPage = this.View.Int32_3;
-                        this.method_18(this.View.Int32_3);
+                        this.GoToPage(this.View.Int32_3);
                     }
                     FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, false, this.View.Int32_3, false);
                     OnFoundText(foundArgs);
@@ -2199,8 +2199,8 @@ namespace PdfViewerControl
                 printStatus = PdfPrint_0.Print(this.View.String_0, printerSettings, View.String_1, this.ParentControl.Watermark);
             }
         }
-        #region method_53
-        public PdfPrint.Status method_53()
+        #region PrintDocument
+        public PdfPrint.Status PrintDocument()
         {
             StartPrinting();
             return printStatus;
@@ -2209,13 +2209,13 @@ namespace PdfViewerControl
         #region btnPrint_Click
         private void btnPrint_Click(object sender, EventArgs e)
         {
-            this.method_53();
+            this.PrintDocument();
         }
         #endregion
         #region btnZoomIn_Click
         private void btnZoomIn_Click(object sender, EventArgs e)
         {
-            method_12();
+            ZoomIn();
         }
         #endregion
         #endregion
@@ -2482,24 +2482,24 @@ namespace PdfViewerControl
             }
         }
         #endregion
-        #region method_61
-        public void method_61()
+        #region EmailDocument
+        public void EmailDocument()
         {
             if (this.View == null)
                 return;
             if (this.View.Byte_0 != null)
             {
-                method_62(this.View.Byte_0, this.View.String_0);
+                EmailDocument(this.View.Byte_0, this.View.String_0);
                 return;
             }
             else 
             {
-                method_63(this.View.String_0);
+                EmailFile(this.View.String_0);
             }            
         }
         #endregion
-        #region method_62
-        public void method_62(byte[] data, string fileName = "")
+        #region EmailDocument
+        public void EmailDocument(byte[] data, string fileName = "")
         {
             if (string.IsNullOrEmpty(fileName))
                 fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
@@ -2509,12 +2509,12 @@ namespace PdfViewerControl
                 fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
 
             File.WriteAllBytes(fileName, data);
-            method_63(fileName);
+            EmailFile(fileName);
             File.Delete(fileName);
         }
         #endregion
-        #region method_63
-        public void method_63(String fileName)
+        #region EmailFile
+        public void EmailFile(String fileName)
         {
             if (string.IsNullOrEmpty(fileName))
             {
@@ -2546,7 +2546,7 @@ namespace PdfViewerControl
         #region btnEmail_Click
         private void btnEmail_Click(object sender, EventArgs e)
         {
-            method_61();
+            EmailDocument();
         }
         #endregion
 

@@ -133,7 +133,7 @@ namespace PdfViewerNet
         public int CurrentPage
         {
             get { return viewer.Int32_0; }
-            set { EnsureToolbar(); toolbar.method_18(value); }
+            set { EnsureToolbar(); toolbar.GoToPage(value); }
         }
 
         /// <summary>The zoom in percent, as the zoom box shows it.</summary>
@@ -153,31 +153,31 @@ namespace PdfViewerNet
         public PdfOpenFileStatus OpenDocument(string fileName, string password = "", bool showErrors = true)
         {
             EnsureToolbar();
-            return toolbar.method_26(fileName, null, password, true, showErrors);
+            return toolbar.OpenDocument(fileName, null, password, true, showErrors);
         }
 
         public PdfOpenFileStatus OpenDocument(byte[] data, string password = "", bool showErrors = true)
         {
             EnsureToolbar();
-            return toolbar.method_26("", data, password, true, showErrors);
+            return toolbar.OpenDocument("", data, password, true, showErrors);
         }
 
         public void CloseDocument()
         {
             bool open = viewer.Boolean_6;
             string fileName = viewer.String_0;
-            toolbar.method_29();
+            toolbar.CloseDocument();
             if (open) DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(fileName));
         }
 
         public PdfSaveFileStatus SaveDocument(string targetFileName)
         {
-            return toolbar.method_27(viewer.String_0, viewer.Byte_0, targetFileName);
+            return toolbar.SaveDocument(viewer.String_0, viewer.Byte_0, targetFileName);
         }
 
         public PdfPrint.Status PrintDocument()
         {
-            return toolbar.method_53();
+            return toolbar.PrintDocument();
         }
 
         public void SetLicense(string name, string key)
@@ -192,7 +192,7 @@ namespace PdfViewerNet
         /// </summary>
         internal void method_18()
         {
-            toolbar.method_9();
+            toolbar.LayoutControls();
             if (viewer.Boolean_6)
             {
                 viewer.method_40(false);
@@ -207,7 +207,7 @@ namespace PdfViewerNet
         {
             if (toolbarInitialized) return;
             toolbarInitialized = true;
-            toolbar.method_10();
+            toolbar.InitializeToolbar();
         }
 
         private void OnWheel(object sender, MouseEventArgs e)
@@ -221,7 +221,7 @@ namespace PdfViewerNet
         {
             if (disposing)
             {
-                toolbar.method_29();
+                toolbar.CloseDocument();
             }
             base.Dispose(disposing);
         }

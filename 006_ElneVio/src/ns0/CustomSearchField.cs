@@ -295,7 +295,7 @@ namespace PdfViewerControl
 			{
 				return;
 			}
-			toolbar.method_50(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
+			toolbar.FindPrevious(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
 		}
 
 		private void btnNextFound_Click(object sender, EventArgs e)
@@ -304,7 +304,7 @@ namespace PdfViewerControl
 			{
 				return;
 			}
-			toolbar.method_49(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
+			toolbar.FindNext(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
 		}
 
 		private void tbSearch_KeyPress(object sender, KeyPressEventArgs e)

@@ -176,7 +176,7 @@ namespace ns0
         {
             if (this.Toolbar != null)
             {
-                this.Toolbar.method_37();
+                this.Toolbar.SelectAllText();
             }
             else
             {
@@ -188,7 +188,7 @@ namespace ns0
         {
             if (this.Toolbar != null)
             {
-                this.Toolbar.method_35();
+                this.Toolbar.ShowDocumentInfoDialog();
             }
         }
 
