@@ -83,12 +83,12 @@ namespace PdfViewerControl
             this.btnEmail.TabIndex = 56;
             this.btnEmail.Tag = "A3|9";
             this.btnEmail.UseVisualStyleBackColor = false;
-            this.btnEmail.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnEmail.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnEmail.Click += new System.EventHandler(this.btnEmail_Click);
-            this.btnEmail.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnEmail.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnEmail.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnEmail.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnEmail.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnEmail.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnEmail.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnEmail.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnSave
             // 
@@ -105,12 +105,12 @@ namespace PdfViewerControl
             this.btnSave.TabIndex = 55;
             this.btnSave.Tag = "A2|9";
             this.btnSave.UseVisualStyleBackColor = false;
-            this.btnSave.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnSave.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
-            this.btnSave.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnSave.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnSave.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnSave.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnSave.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnSave.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnSave.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnSave.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // customSearchField1
             // 
@@ -219,11 +219,11 @@ namespace PdfViewerControl
             this.btnBookmark.TabIndex = 16;
             this.btnBookmark.Tag = "F2|3";
             this.btnBookmark.UseVisualStyleBackColor = true;
-            this.btnBookmark.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnBookmark.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnBookmark.Click += new System.EventHandler(this.btnBookmark_Click);
-            this.btnBookmark.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnBookmark.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnBookmark.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
+            this.btnBookmark.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnBookmark.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnBookmark.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
             this.btnBookmark.MouseLeave += new System.EventHandler(this.btnBookmark_MouseLeave);
             // 
             // btnDocumentInfo
@@ -242,12 +242,12 @@ namespace PdfViewerControl
             this.btnDocumentInfo.TabIndex = 15;
             this.btnDocumentInfo.Tag = "F1|2";
             this.btnDocumentInfo.UseVisualStyleBackColor = true;
-            this.btnDocumentInfo.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnDocumentInfo.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnDocumentInfo.Click += new System.EventHandler(this.btnDocumentInfo_Click);
-            this.btnDocumentInfo.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnDocumentInfo.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnDocumentInfo.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnDocumentInfo.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnDocumentInfo.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnDocumentInfo.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnDocumentInfo.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnDocumentInfo.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // cddZoom
             // 
@@ -292,12 +292,12 @@ namespace PdfViewerControl
             this.btnCounterClockwise.TabIndex = 14;
             this.btnCounterClockwise.Tag = "E2|4";
             this.btnCounterClockwise.UseVisualStyleBackColor = true;
-            this.btnCounterClockwise.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnCounterClockwise.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnCounterClockwise.Click += new System.EventHandler(this.btnCounterClockwise_Click);
-            this.btnCounterClockwise.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnCounterClockwise.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnCounterClockwise.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnCounterClockwise.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnCounterClockwise.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnCounterClockwise.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnCounterClockwise.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnCounterClockwise.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnClockwise
             // 
@@ -314,12 +314,12 @@ namespace PdfViewerControl
             this.btnClockwise.TabIndex = 13;
             this.btnClockwise.Tag = "E1|4";
             this.btnClockwise.UseVisualStyleBackColor = true;
-            this.btnClockwise.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnClockwise.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnClockwise.Click += new System.EventHandler(this.btnClockwise_Click);
-            this.btnClockwise.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnClockwise.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnClockwise.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnClockwise.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnClockwise.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnClockwise.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnClockwise.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnClockwise.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnNextView
             // 
@@ -336,12 +336,12 @@ namespace PdfViewerControl
             this.btnNextView.TabIndex = 12;
             this.btnNextView.Tag = "D2|1";
             this.btnNextView.UseVisualStyleBackColor = true;
-            this.btnNextView.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnNextView.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnNextView.Click += new System.EventHandler(this.btnNextView_Click);
-            this.btnNextView.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnNextView.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnNextView.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnNextView.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnNextView.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnNextView.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnNextView.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnNextView.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnPreviousView
             // 
@@ -358,12 +358,12 @@ namespace PdfViewerControl
             this.btnPreviousView.TabIndex = 11;
             this.btnPreviousView.Tag = "D1|1";
             this.btnPreviousView.UseVisualStyleBackColor = true;
-            this.btnPreviousView.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnPreviousView.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnPreviousView.Click += new System.EventHandler(this.btnPreviousView_Click);
-            this.btnPreviousView.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPreviousView.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnPreviousView.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPreviousView.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnPreviousView.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPreviousView.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnPreviousView.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPreviousView.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnPreviousPage
             // 
@@ -382,12 +382,12 @@ namespace PdfViewerControl
             this.btnPreviousPage.TabIndex = 8;
             this.btnPreviousPage.Tag = "C1|7";
             this.btnPreviousPage.UseVisualStyleBackColor = true;
-            this.btnPreviousPage.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnPreviousPage.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnPreviousPage.Click += new System.EventHandler(this.btnPreviousPage_Click);
-            this.btnPreviousPage.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPreviousPage.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnPreviousPage.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPreviousPage.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnPreviousPage.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPreviousPage.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnPreviousPage.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPreviousPage.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnNextPage
             // 
@@ -406,12 +406,12 @@ namespace PdfViewerControl
             this.btnNextPage.TabIndex = 9;
             this.btnNextPage.Tag = "C2|7";
             this.btnNextPage.UseVisualStyleBackColor = true;
-            this.btnNextPage.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnNextPage.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnNextPage.Click += new System.EventHandler(this.btnNextPage_Click);
-            this.btnNextPage.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnNextPage.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnNextPage.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnNextPage.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnNextPage.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnNextPage.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnNextPage.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnNextPage.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnMultiPage
             // 
@@ -432,9 +432,9 @@ namespace PdfViewerControl
             this.btnMultiPage.UseVisualStyleBackColor = true;
             this.btnMultiPage.EnabledChanged += new System.EventHandler(this.btnMultiPage_EnabledChanged);
             this.btnMultiPage.Click += new System.EventHandler(this.btnMultiPage_Click);
-            this.btnMultiPage.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
+            this.btnMultiPage.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
             this.btnMultiPage.Leave += new System.EventHandler(this.btnMultiPage_MouseLeave);
-            this.btnMultiPage.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
+            this.btnMultiPage.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
             this.btnMultiPage.MouseLeave += new System.EventHandler(this.btnMultiPage_MouseLeave);
             // 
             // btnSinglePage
@@ -456,9 +456,9 @@ namespace PdfViewerControl
             this.btnSinglePage.UseVisualStyleBackColor = true;
             this.btnSinglePage.EnabledChanged += new System.EventHandler(this.btnSinglePage_EnabledChanged);
             this.btnSinglePage.Click += new System.EventHandler(this.btnSinglePage_Click);
-            this.btnSinglePage.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
+            this.btnSinglePage.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
             this.btnSinglePage.Leave += new System.EventHandler(this.btnSinglePage_MouseLeave);
-            this.btnSinglePage.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
+            this.btnSinglePage.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
             this.btnSinglePage.MouseLeave += new System.EventHandler(this.btnSinglePage_MouseLeave);
             // 
             // btnZoomOut
@@ -478,12 +478,12 @@ namespace PdfViewerControl
             this.btnZoomOut.TabIndex = 4;
             this.btnZoomOut.Tag = "B2|5";
             this.btnZoomOut.UseVisualStyleBackColor = true;
-            this.btnZoomOut.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnZoomOut.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnZoomOut.Click += new System.EventHandler(this.btnZoomOut_Click);
-            this.btnZoomOut.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnZoomOut.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnZoomOut.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnZoomOut.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnZoomOut.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnZoomOut.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnZoomOut.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnZoomOut.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnZoomIn
             // 
@@ -502,12 +502,12 @@ namespace PdfViewerControl
             this.btnZoomIn.TabIndex = 3;
             this.btnZoomIn.Tag = "B1|5";
             this.btnZoomIn.UseVisualStyleBackColor = true;
-            this.btnZoomIn.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnZoomIn.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnZoomIn.Click += new System.EventHandler(this.btnZoomIn_Click);
-            this.btnZoomIn.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnZoomIn.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnZoomIn.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnZoomIn.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnZoomIn.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnZoomIn.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnZoomIn.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnZoomIn.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnPrint
             // 
@@ -526,12 +526,12 @@ namespace PdfViewerControl
             this.btnPrint.TabIndex = 2;
             this.btnPrint.Tag = "A4|9";
             this.btnPrint.UseVisualStyleBackColor = true;
-            this.btnPrint.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnPrint.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
-            this.btnPrint.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPrint.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnPrint.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnPrint.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnPrint.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPrint.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnPrint.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnPrint.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // btnOpen
             // 
@@ -551,12 +551,12 @@ namespace PdfViewerControl
             this.btnOpen.TabIndex = 1;
             this.btnOpen.Tag = "A1|9";
             this.btnOpen.UseVisualStyleBackColor = false;
-            this.btnOpen.EnabledChanged += new System.EventHandler(this.btnOpen_EnabledChanged);
+            this.btnOpen.EnabledChanged += new System.EventHandler(this.ToolbarButton_EnabledChanged);
             this.btnOpen.Click += new System.EventHandler(this.btnOpen_Click);
-            this.btnOpen.Enter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnOpen.Leave += new System.EventHandler(this.btnOpen_MouseLeave);
-            this.btnOpen.MouseEnter += new System.EventHandler(this.btnOpen_MouseEnter);
-            this.btnOpen.MouseLeave += new System.EventHandler(this.btnOpen_MouseLeave);
+            this.btnOpen.Enter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnOpen.Leave += new System.EventHandler(this.ToolbarButton_MouseLeave);
+            this.btnOpen.MouseEnter += new System.EventHandler(this.ToolbarButton_MouseEnter);
+            this.btnOpen.MouseLeave += new System.EventHandler(this.ToolbarButton_MouseLeave);
             // 
             // CustomToolbar
             // 

@@ -2404,22 +2404,22 @@ namespace PdfViewerControl
             }
         }
         #endregion
-        #region btnOpen_MouseEnter
-        private void btnOpen_MouseEnter(object sender, EventArgs e)
+        #region ToolbarButton_MouseEnter
+        private void ToolbarButton_MouseEnter(object sender, EventArgs e)
         {
             BackgroundImageChange(sender, "hover");
         }
         #endregion
-        #region btnOpen_MouseLeave
-        private void btnOpen_MouseLeave(object sender, EventArgs e)
+        #region ToolbarButton_MouseLeave
+        private void ToolbarButton_MouseLeave(object sender, EventArgs e)
         {
             var btn = sender as Control;
             string state = btn.Enabled ? "default" : "disabled";
             BackgroundImageChange(sender, state);
         }
         #endregion
-        #region btnOpen_EnabledChanged
-        private void btnOpen_EnabledChanged(object sender, EventArgs e)
+        #region ToolbarButton_EnabledChanged
+        private void ToolbarButton_EnabledChanged(object sender, EventArgs e)
         {
             var btn = sender as Control;
             string state = btn.Enabled ? "default" : "disabled";
