@@ -33,7 +33,7 @@ namespace PdfViewerControl
         private int hostTop;
         private int hostWidth;
         private int hostHeight;
-        private static NotFoundDialog messageBox;
+        private static NotFoundDialog notFoundDialog;
         private static CustomProgress progressDialog;
         private LicenseManager.DisplayMode licenseStatus;
         private static PdfPrint.Status printStatus;
@@ -583,10 +583,10 @@ namespace PdfViewerControl
                 {
                     return;
                 }
-                bool flag = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
-                bool flag2 = !(value && flag);
-                bool flag3 = flag2 != this.ContentContainer.Panel1Collapsed;
-                if (flag)
+                bool hasBookmarks = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
+                bool collapse = !(value && hasBookmarks);
+                bool collapseChanged = collapse != this.ContentContainer.Panel1Collapsed;
+                if (hasBookmarks)
                 {
                     if(value && this.BookmarkView.Nodes.Count == 0)
                     {
@@ -596,12 +596,12 @@ namespace PdfViewerControl
                         }
                     }
                 }
-                if (flag3)
+                if (collapseChanged)
                 {
-                    this.ContentContainer.Panel1Collapsed = flag2;
+                    this.ContentContainer.Panel1Collapsed = collapse;
                     this.ParentControl.method_18();
                 }
-                this.showBookmarks = (value && flag && btnBookmark.Enabled);
+                this.showBookmarks = (value && hasBookmarks && btnBookmark.Enabled);
                 if (this.showBookmarks)
                 {
                     BackgroundImageChange(this.btnBookmark, "focus");
@@ -1987,17 +1987,17 @@ namespace PdfViewerControl
                     MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), LayoutHelper.UiTexts["TEXT_NOT_FOUND"]);
                     return;
                 }
-                if (messageBox == null)
+                if (notFoundDialog == null)
                 {
-                    messageBox = new NotFoundDialog();
+                    notFoundDialog = new NotFoundDialog();
                 }
                 if (this.hostWidth != 0 && this.hostHeight != 0)
                 {
-                    messageBox.Location = new Point((this.hostWidth - messageBox.Width) / 2 + this.hostLeft, (this.hostHeight - messageBox.Height) / 2 + this.hostTop);
+                    notFoundDialog.Location = new Point((this.hostWidth - notFoundDialog.Width) / 2 + this.hostLeft, (this.hostHeight - notFoundDialog.Height) / 2 + this.hostTop);
                 }
-                messageBox.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
-                messageBox.BringToFront();
-                messageBox.ShowDialog();
+                notFoundDialog.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
+                notFoundDialog.BringToFront();
+                notFoundDialog.ShowDialog();
             }
         }
 
