@@ -764,23 +764,23 @@ namespace PdfViewerControl
             }
             controls.Sort((Control control1, Control control2) => (control1.Tag == null ? "" : control1.Tag.ToString()).CompareTo(control2.Tag == null ? "" : control2.Tag.ToString()));
 
-            int num = 12 + controls[0].Width;
+            int width = 12 + controls[0].Width;
             for (int i = 1; i < controls.Count; i++)
             {
-                int num2 = (controls[i] is Label) ? 2 : 12;
-                num += num2;
+                int gap = (controls[i] is Label) ? 2 : 12;
+                width += gap;
 
                 if (controls[i] is Label)
                 {
                     using (Graphics graphics = controls[i].CreateGraphics())
-                        num += (int)(graphics.MeasureString(controls[i].Text, controls[i].Font).Width);
+                        width += (int)(graphics.MeasureString(controls[i].Text, controls[i].Font).Width);
                 }
                 else
                 {
-                    num += controls[i].Width;
+                    width += controls[i].Width;
                 }
             }
-            return num;
+            return width;
         }
 
         /// <summary>
@@ -824,16 +824,16 @@ namespace PdfViewerControl
             list[0].Location = new Point(12, list[0].Location.Y);
             for (int i = 1; i < list.Count; i++)
             {
-                int num = (list[i] is Label) ? 2 : 12;
+                int gap = (list[i] is Label) ? 2 : 12;
 
-                int num2 = list[i - 1].Right;
+                int previousRight = list[i - 1].Right;
 
                 if (list[i - 1] is Label)
                 {
                     using (Graphics graphics = list[i - 1].CreateGraphics())
-                        num2 = list[i - 1].Left + (int)(graphics.MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
+                        previousRight = list[i - 1].Left + (int)(graphics.MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
                 }
-                list[i].Location = new Point(num2 + num, list[i].Location.Y);                
+                list[i].Location = new Point(previousRight + gap, list[i].Location.Y);                
             }
             list = new List<Control>();
             foreach (Control control2 in controls)
@@ -850,14 +850,14 @@ namespace PdfViewerControl
             }
             list.Sort((Control control1, Control control2) => (control2.Tag == null ? "" : control2.Tag.ToString()).CompareTo(control1.Tag == null ? "" : control1.Tag.ToString()));
 
-            int num3 = base.Width - 12 - list[0].Width;
-            list[0].Location = new Point(num3, list[0].Location.Y);
+            int left = base.Width - 12 - list[0].Width;
+            list[0].Location = new Point(left, list[0].Location.Y);
             for (int j = 1; j < list.Count; j++)
             {
-                int num4 = list[j - 1].Left;
-                num3 = num4 - 12 - list[j].Width;
+                int previousLeft = list[j - 1].Left;
+                left = previousLeft - 12 - list[j].Width;
                 
-                list[j].Location = new Point(num3, list[j].Location.Y);
+                list[j].Location = new Point(left, list[j].Location.Y);
             }
 
             base.Refresh();
