@@ -686,8 +686,8 @@ namespace PdfViewerControl
             {
                 this.ctbPageNumber.Value = e.CurrentPage.ToString();
 
-                btnPreviousPage.Enabled = e.CurrentPage > 1 ? true : false;
-                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1 ? true : false;
+                btnPreviousPage.Enabled = e.CurrentPage > 1;
+                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1;
 
                 btnPreviousView.Enabled = !View.method_50();
                 btnNextView.Enabled = !View.method_51();
