@@ -975,7 +975,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.UpdateZoomDisplay();
     }
 
-    private void cbxZoomLevel5_TextChanged(object sender, EventArgs e)
+    private void PageNumberBox_ValueChanged(object sender, EventArgs e)
     {
         try
         {
@@ -2912,7 +2912,7 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.pageNumberBox.TabIndex = 10;
         this.pageNumberBox.Tag = "15|9";
         this.pageNumberBox.Value = string.Empty;
-        this.pageNumberBox.AddValueChanged(new EventHandler(this.cbxZoomLevel5_TextChanged));
+        this.pageNumberBox.AddValueChanged(new EventHandler(this.PageNumberBox_ValueChanged));
         // 
         // btnSelect
         // 
