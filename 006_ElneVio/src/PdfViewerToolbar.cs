@@ -2517,13 +2517,13 @@ internal sealed partial class PdfViewerToolbar : UserControl
         SetButtonImage(sender, HoverState);
     }
 
-    private void BtnZoomOut_MouseLeave(object sender, EventArgs e)
+    private void ToolbarButton_MouseLeave(object sender, EventArgs e)
     {
         string state = (sender as Control).Enabled ? NormalState : DisabledState;
         SetButtonImage(sender, state);
     }
 
-    private void BtnZoomOut_EnabledChanged(object sender, EventArgs e)
+    private void ToolbarButton_EnabledChanged(object sender, EventArgs e)
     {
         string state = (sender as Control).Enabled ? NormalState : DisabledState;
         SetButtonImage(sender, state);
@@ -2720,12 +2720,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnOpenExternal.TabIndex = 56;
         this.btnOpenExternal.Tag = "03|3";
         this.btnOpenExternal.UseVisualStyleBackColor = false;
-        this.btnOpenExternal.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnOpenExternal.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnOpenExternal.Click += new EventHandler(this.BtnOpenExternal_Click);
         this.btnOpenExternal.Enter += new EventHandler(this.OnMouseOver);
-        this.btnOpenExternal.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnOpenExternal.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnOpenExternal.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnOpenExternal.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnOpenExternal.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnSave
         // 
@@ -2742,12 +2742,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnSave.TabIndex = 55;
         this.btnSave.Tag = "02|9";
         this.btnSave.UseVisualStyleBackColor = false;
-        this.btnSave.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnSave.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnSave.Click += new EventHandler(this.BtnSave_Click);
         this.btnSave.Enter += new EventHandler(this.OnMouseOver);
-        this.btnSave.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSave.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnSave.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnSave.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSave.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // searchBox
         // 
@@ -2856,10 +2856,10 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnBookmarks.TabIndex = 16;
         this.btnBookmarks.Tag = "52|7";
         this.btnBookmarks.UseVisualStyleBackColor = true;
-        this.btnBookmarks.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnBookmarks.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnBookmarks.Click += new EventHandler(this.BtnNavigation_Click);
         this.btnBookmarks.Enter += new EventHandler(this.OnMouseOver);
-        this.btnBookmarks.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnBookmarks.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnBookmarks.MouseEnter += new EventHandler(this.OnMouseOver);
         this.btnBookmarks.MouseLeave += new EventHandler(this.SetNavigationButtonBackground);
         // 
@@ -2879,12 +2879,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnSettings.TabIndex = 15;
         this.btnSettings.Tag = "51|6";
         this.btnSettings.UseVisualStyleBackColor = true;
-        this.btnSettings.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnSettings.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnSettings.Click += new EventHandler(this.BtnSettings_Click);
         this.btnSettings.Enter += new EventHandler(this.OnMouseOver);
-        this.btnSettings.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSettings.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnSettings.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnSettings.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSettings.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // zoomBox
         // 
@@ -2929,12 +2929,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnSelect.TabIndex = 14;
         this.btnSelect.Tag = "22|2";
         this.btnSelect.UseVisualStyleBackColor = true;
-        this.btnSelect.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnSelect.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnSelect.Click += new EventHandler(this.BtnSelect_Click);
         this.btnSelect.Enter += new EventHandler(this.OnMouseOver);
-        this.btnSelect.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSelect.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnSelect.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnSelect.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnSelect.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnHand
         // 
@@ -2951,12 +2951,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnHand.TabIndex = 13;
         this.btnHand.Tag = "21|2";
         this.btnHand.UseVisualStyleBackColor = true;
-        this.btnHand.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnHand.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnHand.Click += new EventHandler(this.BtnHand_Click);
         this.btnHand.Enter += new EventHandler(this.OnMouseOver);
-        this.btnHand.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnHand.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnHand.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnHand.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnHand.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnRotateRight
         // 
@@ -2973,12 +2973,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnRotateRight.TabIndex = 12;
         this.btnRotateRight.Tag = "19|4";
         this.btnRotateRight.UseVisualStyleBackColor = true;
-        this.btnRotateRight.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnRotateRight.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnRotateRight.Click += new EventHandler(this.BtnRotateRight_Click);
         this.btnRotateRight.Enter += new EventHandler(this.OnMouseOver);
-        this.btnRotateRight.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnRotateRight.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnRotateRight.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnRotateRight.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnRotateRight.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnRotateLeft
         // 
@@ -2995,12 +2995,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnRotateLeft.TabIndex = 11;
         this.btnRotateLeft.Tag = "18|4";
         this.btnRotateLeft.UseVisualStyleBackColor = true;
-        this.btnRotateLeft.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnRotateLeft.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnRotateLeft.Click += (object sender, EventArgs e) => this.RotateLeft();
         this.btnRotateLeft.Enter += new EventHandler(this.OnMouseOver);
-        this.btnRotateLeft.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnRotateLeft.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnRotateLeft.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnRotateLeft.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnRotateLeft.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnPreviousPage
         // 
@@ -3019,12 +3019,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnPreviousPage.TabIndex = 8;
         this.btnPreviousPage.Tag = "13|9";
         this.btnPreviousPage.UseVisualStyleBackColor = true;
-        this.btnPreviousPage.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnPreviousPage.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnPreviousPage.Click += new EventHandler(this.BtnPrevPage_Click);
         this.btnPreviousPage.Enter += new EventHandler(this.OnMouseOver);
-        this.btnPreviousPage.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnPreviousPage.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnPreviousPage.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnPreviousPage.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnPreviousPage.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnNextPage
         // 
@@ -3043,12 +3043,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnNextPage.TabIndex = 9;
         this.btnNextPage.Tag = "14|9";
         this.btnNextPage.UseVisualStyleBackColor = true;
-        this.btnNextPage.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnNextPage.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnNextPage.Click += new EventHandler(this.BtnNextPage_Click);
         this.btnNextPage.Enter += new EventHandler(this.OnMouseOver);
-        this.btnNextPage.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnNextPage.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnNextPage.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnNextPage.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnNextPage.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnContinuousView
         // 
@@ -3123,12 +3123,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnZoomIn.TabIndex = 4;
         this.btnZoomIn.Tag = "07|8";
         this.btnZoomIn.UseVisualStyleBackColor = true;
-        this.btnZoomIn.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnZoomIn.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnZoomIn.Click += new EventHandler(this.BtnZoomIn_Click);
         this.btnZoomIn.Enter += new EventHandler(this.OnMouseOver);
-        this.btnZoomIn.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnZoomIn.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnZoomIn.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnZoomIn.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnZoomIn.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnZoomOut
         // 
@@ -3147,12 +3147,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnZoomOut.TabIndex = 3;
         this.btnZoomOut.Tag = "06|8";
         this.btnZoomOut.UseVisualStyleBackColor = true;
-        this.btnZoomOut.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnZoomOut.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnZoomOut.Click += (object sender, EventArgs e) => this.ZoomToViewerScale();
         this.btnZoomOut.Enter += new EventHandler(this.OnMouseOver);
-        this.btnZoomOut.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnZoomOut.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnZoomOut.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnZoomOut.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnZoomOut.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnPrint
         // 
@@ -3171,12 +3171,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnPrint.TabIndex = 2;
         this.btnPrint.Tag = "04|9";
         this.btnPrint.UseVisualStyleBackColor = true;
-        this.btnPrint.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnPrint.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnPrint.Click += new EventHandler(this.BtnPdfPrint_Click);
         this.btnPrint.Enter += new EventHandler(this.OnMouseOver);
-        this.btnPrint.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnPrint.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnPrint.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnPrint.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnPrint.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // btnOpen
         // 
@@ -3196,12 +3196,12 @@ internal sealed partial class PdfViewerToolbar : UserControl
         this.btnOpen.TabIndex = 1;
         this.btnOpen.Tag = "01|9";
         this.btnOpen.UseVisualStyleBackColor = false;
-        this.btnOpen.EnabledChanged += new EventHandler(this.BtnZoomOut_EnabledChanged);
+        this.btnOpen.EnabledChanged += new EventHandler(this.ToolbarButton_EnabledChanged);
         this.btnOpen.Click += new EventHandler(this.BtnOpen_Click);
         this.btnOpen.Enter += new EventHandler(this.OnMouseOver);
-        this.btnOpen.Leave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnOpen.Leave += new EventHandler(this.ToolbarButton_MouseLeave);
         this.btnOpen.MouseEnter += new EventHandler(this.OnMouseOver);
-        this.btnOpen.MouseLeave += new EventHandler(this.BtnZoomOut_MouseLeave);
+        this.btnOpen.MouseLeave += new EventHandler(this.ToolbarButton_MouseLeave);
         // 
         // PdfViewerToolbar
         // 
