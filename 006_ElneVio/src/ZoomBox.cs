@@ -186,20 +186,20 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 	{
 		Point point = this.dropButton.PointToScreen(new Point(0, 0));
 		this.dropDown.Location = new Point(point.X, point.Y + this.dropButton.Height + 1);
-		int num = -1;
+		int presetIndex = -1;
 		if (this.valueTextBox.Text.Equals(this.FitToPage))
 		{
-			num = this.FindPresetIndex(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029324)]);
+			presetIndex = this.FindPresetIndex(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029324)]);
 		}
 		else
 		{
-			num = this.FindPresetIndex(this.valueTextBox.Text);
+			presetIndex = this.FindPresetIndex(this.valueTextBox.Text);
 		}
-		if (num != -1 && this.dropDown.ean() != num)
+		if (presetIndex != -1 && this.dropDown.ean() != presetIndex)
 		{
-			this.dropDown.eao(num);
+			this.dropDown.eao(presetIndex);
 		}
-		if (num == -1)
+		if (presetIndex == -1)
 		{
 			this.dropDown.eap();
 		}
@@ -274,17 +274,17 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 			if (this.FindPresetIndex(text) == -1)
 			{
 				string text2 = this.dropDown.eam().Controls[0].Text;
-				float num = float.Parse(text2.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
-				float num2 = float.Parse(text.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
-				if (num2 < num)
+				float lowest = float.Parse(text2.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
+				float zoom = float.Parse(text.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
+				if (zoom < lowest)
 				{
 					text = text2;
 				}
 				else
 				{
 					string text3 = this.dropDown.eam().Controls[this.dropDown.eam().Controls.Count - 3].Text;
-					float num3 = float.Parse(text3.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
-					if (num2 > num3)
+					float highest = float.Parse(text3.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
+					if (zoom > highest)
 					{
 						text = text3;
 					}
