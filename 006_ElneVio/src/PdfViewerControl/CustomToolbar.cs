@@ -33,7 +33,7 @@ namespace PdfViewerControl
         private int hostTop;
         private int hostWidth;
         private int hostHeight;
-        private static NotFoundDialog messageBox;
+        private static NotFoundDialog notFoundDialog;
         private static CustomProgress progressDialog;
         private LicenseManager.DisplayMode licenseStatus;
         private static PdfPrint.Status printStatus;
@@ -76,9 +76,9 @@ namespace PdfViewerControl
         }
 
         #region Public events
-        #region Event_0
+        #region DocumentPrintBegin
 
-        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> Event_0
+        public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> DocumentPrintBegin
         {
             add
             {
@@ -107,9 +107,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_1
+        #region DocumentPrintEnd
 
-        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> Event_1
+        public event EventHandler<PdfPrint.DocumentPrintEndEventArgs> DocumentPrintEnd
         {
             add
             {
@@ -138,9 +138,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_2
+        #region DocumentPrintPageBegin
 
-        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_2
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageBegin
         {
             add
             {
@@ -169,9 +169,9 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_3
+        #region DocumentPrintPageEnd
 
-        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> Event_3
+        public event EventHandler<PdfPrint.DocumentPrintPageEventArgs> DocumentPrintPageEnd
         {
             add
             {
@@ -200,12 +200,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_4
+        #region DocumentSaved
 
         /// <summary>
         /// Event raised when document has been successfully saved
         /// </summary>
-        public event EventHandler<DocumentSavedEventArgs> Event_4
+        public event EventHandler<DocumentSavedEventArgs> DocumentSaved
         {
             add
             {
@@ -234,12 +234,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_5
+        #region FoundText
 
         /// <summary>
         /// Event raised when matched text has been found
         /// </summary>
-        public event EventHandler<FoundTextEventArgs> Event_5
+        public event EventHandler<FoundTextEventArgs> FoundText
         {
             add
             {
@@ -268,12 +268,12 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Event_6
+        #region NotFoundText
 
         /// <summary>
         /// Event raised when match text has not been found
         /// </summary>
-        public event EventHandler<NotFoundTextEventArgs> Event_6
+        public event EventHandler<NotFoundTextEventArgs> NotFoundText
         {
             add
             {
@@ -305,10 +305,10 @@ namespace PdfViewerControl
         #endregion
 
         #region Public properties
-        #region Color_0
+        #region ToolbarColor
 
         [Category("Appearance")]
-        public Color Color_0
+        public Color ToolbarColor
         {
             get
             {
@@ -353,29 +353,29 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Boolean_0
+        #region IsFitToPage
 
         [Browsable(false)]
-        public bool Boolean_0
+        public bool IsFitToPage
         {
             get { return this.cddZoom.Value.Equals(this.cddZoom.FitToPage); }
         }
 
         #endregion
-        #region String_0
+        #region FitToPageValue
 
         [Browsable(false)]
-        public String String_0
+        public String FitToPageValue
         {
             get { return this.cddZoom.FitToPage; }
             set { this.cddZoom.FitToPage = value; }
         }
 
         #endregion
-        #region Boolean_1
+        #region ShowToolTips
 
         [Browsable(false)]
-        public bool Boolean_1
+        public bool ShowToolTips
         {
             get
             {
@@ -417,10 +417,10 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Single_0
+        #region Zoom
 
         [Browsable(false)]
-        public float Single_0
+        public float Zoom
         {
             get
             {
@@ -445,22 +445,22 @@ namespace PdfViewerControl
 
         #endregion
 
-        public void method_1()
+        public void ResetSearch()
         {
             this.customSearchField1.method_1();
         }
 
-        public void method_2()
+        public void FocusZoom()
         {
             this.cddZoom.Focus();
         }
 
-        public void method_3()
+        public void FocusPageNumber()
         {
             this.ctbPageNumber.Focus();
         }
 
-        public void method_4()
+        public void FocusSearch()
         {
             this.customSearchField1.method_0();
         }
@@ -568,10 +568,10 @@ namespace PdfViewerControl
         }
 
         #endregion
-        #region Boolean_2
+        #region ShowBookmarks
 
         [Browsable(false)]
-        public bool Boolean_2
+        public bool ShowBookmarks
         {
             get
             {
@@ -583,10 +583,10 @@ namespace PdfViewerControl
                 {
                     return;
                 }
-                bool flag = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
-                bool flag2 = !(value && flag);
-                bool flag3 = flag2 != this.ContentContainer.Panel1Collapsed;
-                if (flag)
+                bool hasBookmarks = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
+                bool collapse = !(value && hasBookmarks);
+                bool collapseChanged = collapse != this.ContentContainer.Panel1Collapsed;
+                if (hasBookmarks)
                 {
                     if(value && this.BookmarkView.Nodes.Count == 0)
                     {
@@ -596,12 +596,12 @@ namespace PdfViewerControl
                         }
                     }
                 }
-                if (flag3)
+                if (collapseChanged)
                 {
-                    this.ContentContainer.Panel1Collapsed = flag2;
+                    this.ContentContainer.Panel1Collapsed = collapse;
                     this.ParentControl.method_18();
                 }
-                this.showBookmarks = (value && flag && btnBookmark.Enabled);
+                this.showBookmarks = (value && hasBookmarks && btnBookmark.Enabled);
                 if (this.showBookmarks)
                 {
                     BackgroundImageChange(this.btnBookmark, "focus");
@@ -645,7 +645,7 @@ namespace PdfViewerControl
         #endregion
         #region DisableDocumentPrinting
 
-        public bool Boolean_5
+        public bool DisableDocumentPrinting
         {
             get
             {
@@ -665,7 +665,7 @@ namespace PdfViewerControl
         #region Event raesing methods
 
         /// <summary>
-        /// Raises the Event_4 event
+        /// Raises the DocumentSaved event
         /// </summary>
         /// <param name="e">A PdfViewerNet.DocumentSavedEventArgs that contains the event data</param>
         protected virtual void OnDocumentSaved(DocumentSavedEventArgs e)
@@ -686,8 +686,8 @@ namespace PdfViewerControl
             {
                 this.ctbPageNumber.Value = e.CurrentPage.ToString();
 
-                btnPreviousPage.Enabled = e.CurrentPage > 1 ? true : false;
-                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1 ? true : false;
+                btnPreviousPage.Enabled = e.CurrentPage > 1;
+                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1;
 
                 btnPreviousView.Enabled = !View.method_50();
                 btnNextView.Enabled = !View.method_51();
@@ -699,9 +699,9 @@ namespace PdfViewerControl
 
         }
 
-        public void method_6()
+        public void RefreshTexts()
         {            
-            this.method_20();
+            this.UpdateZoomLevels();
             this.UpdateToolTips();
             if (this.View != null)
             {
@@ -764,29 +764,29 @@ namespace PdfViewerControl
             }
             controls.Sort((Control control1, Control control2) => (control1.Tag == null ? "" : control1.Tag.ToString()).CompareTo(control2.Tag == null ? "" : control2.Tag.ToString()));
 
-            int num = 12 + controls[0].Width;
+            int width = 12 + controls[0].Width;
             for (int i = 1; i < controls.Count; i++)
             {
-                int num2 = (controls[i] is Label) ? 2 : 12;
-                num += num2;
+                int gap = (controls[i] is Label) ? 2 : 12;
+                width += gap;
 
                 if (controls[i] is Label)
                 {
                     using (Graphics graphics = controls[i].CreateGraphics())
-                        num += (int)(graphics.MeasureString(controls[i].Text, controls[i].Font).Width);
+                        width += (int)(graphics.MeasureString(controls[i].Text, controls[i].Font).Width);
                 }
                 else
                 {
-                    num += controls[i].Width;
+                    width += controls[i].Width;
                 }
             }
-            return num;
+            return width;
         }
 
         /// <summary>
         /// Method that positions all controls within parent controls
         /// </summary>
-        public void method_9()
+        public void LayoutControls()
         {
             if (base.Parent == null)
             {
@@ -824,16 +824,16 @@ namespace PdfViewerControl
             list[0].Location = new Point(12, list[0].Location.Y);
             for (int i = 1; i < list.Count; i++)
             {
-                int num = (list[i] is Label) ? 2 : 12;
+                int gap = (list[i] is Label) ? 2 : 12;
 
-                int num2 = list[i - 1].Right;
+                int previousRight = list[i - 1].Right;
 
                 if (list[i - 1] is Label)
                 {
                     using (Graphics graphics = list[i - 1].CreateGraphics())
-                        num2 = list[i - 1].Left + (int)(graphics.MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
+                        previousRight = list[i - 1].Left + (int)(graphics.MeasureString(list[i - 1].Text, list[i - 1].Font).Width);
                 }
-                list[i].Location = new Point(num2 + num, list[i].Location.Y);                
+                list[i].Location = new Point(previousRight + gap, list[i].Location.Y);                
             }
             list = new List<Control>();
             foreach (Control control2 in controls)
@@ -850,14 +850,14 @@ namespace PdfViewerControl
             }
             list.Sort((Control control1, Control control2) => (control2.Tag == null ? "" : control2.Tag.ToString()).CompareTo(control1.Tag == null ? "" : control1.Tag.ToString()));
 
-            int num3 = base.Width - 12 - list[0].Width;
-            list[0].Location = new Point(num3, list[0].Location.Y);
+            int left = base.Width - 12 - list[0].Width;
+            list[0].Location = new Point(left, list[0].Location.Y);
             for (int j = 1; j < list.Count; j++)
             {
-                int num4 = list[j - 1].Left;
-                num3 = num4 - 12 - list[j].Width;
+                int previousLeft = list[j - 1].Left;
+                left = previousLeft - 12 - list[j].Width;
                 
-                list[j].Location = new Point(num3, list[j].Location.Y);
+                list[j].Location = new Point(left, list[j].Location.Y);
             }
 
             base.Refresh();
@@ -869,7 +869,7 @@ namespace PdfViewerControl
         /// <summary>
         /// Initializes control; Must be called prior opening any PDF docuemnt or once when using the form that holds PdfViewer control
         /// </summary>
-        public void method_10()
+        public void InitializeToolbar()
         {
             if (this.View != null)
             {
@@ -900,12 +900,12 @@ namespace PdfViewerControl
                 int minSize = (int)(16.0f * (LayoutHelper.GetDpi(this) / 96.0f));
                 lPages.Location = new Point(lPages.Location.X, (this.Height - minSize) / 2);
             }
-            method_9();
+            LayoutControls();
         }
 
         private void CustomToolbar_Load(object sender, EventArgs e)
         {
-            method_10();
+            InitializeToolbar();
         }
 
         /// <summary>
@@ -933,10 +933,10 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.method_18(bookmark.Destination.PageNumber);
+            this.GoToPage(bookmark.Destination.PageNumber);
         }
 
-        public void method_12()
+        public void ZoomIn()
         {
             if (this.View == null)
             {
@@ -944,12 +944,12 @@ namespace PdfViewerControl
             }
             if (this.View.method_32())
             {
-                this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
+                this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
             }
         }
 
         [Browsable(false)]
-        public PageViewType PageViewType_0
+        public PageViewType PageViewType
         {
             get
             {
@@ -974,12 +974,12 @@ namespace PdfViewerControl
 
         private void btnSinglePage_Click(object sender, EventArgs e)
         {
-            this.PageViewType_0 = PageViewType.Single;
+            this.PageViewType = PageViewType.Single;
         }
 
         private void btnMultiPage_Click(object sender, EventArgs e)
         {
-            this.PageViewType_0 = PageViewType.Continuous;
+            this.PageViewType = PageViewType.Continuous;
         }
 
         private PdfSaveFileStatus ShowSaveDialog()
@@ -992,7 +992,7 @@ namespace PdfViewerControl
             }
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                return this.method_27(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
+                return this.SaveDocument(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
             }
             return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, LayoutHelper.UiTexts["SAVE_WAS_CANCELLED"]);
         }
@@ -1005,7 +1005,7 @@ namespace PdfViewerControl
             openFileDialog.Filter = "PDF documents (*.pdf)|*.pdf";
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                return this.method_26(openFileDialog.FileName, null, "", true, true);
+                return this.OpenDocument(openFileDialog.FileName, null, "", true, true);
             }
             return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Cancelled, LayoutHelper.UiTexts["LOAD_WAS_CANCELLED"]);
         }
@@ -1021,7 +1021,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            float zoom = this.Single_0 / 100f;
+            float zoom = this.Zoom / 100f;
             if (this.View.Single_0 != zoom)
             {
                 this.View.method_34(zoom);
@@ -1030,7 +1030,7 @@ namespace PdfViewerControl
             btnZoomIn.Enabled = !this.View.Boolean_4;
         }
 
-        public void method_16()
+        public void ZoomOut()
         {
             if (this.View == null)
             {
@@ -1044,7 +1044,7 @@ namespace PdfViewerControl
 
         private void btnZoomOut_Click(object sender, EventArgs e)
         {
-            method_16();
+            ZoomOut();
         }
 
         private void ctbPageNumber_ValueChanged(object sender, EventArgs e)
@@ -1054,7 +1054,7 @@ namespace PdfViewerControl
                 int pageNumber = int.Parse(this.ctbPageNumber.Value);
                 if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
                 {
-                    this.method_18(pageNumber);
+                    this.GoToPage(pageNumber);
                     Graphics graphics = this.CreateGraphics();
                     SizeF size = graphics.MeasureString(this.ctbPageNumber.Value, this.ctbPageNumber.Font, 200);
                     graphics.Dispose();
@@ -1062,7 +1062,7 @@ namespace PdfViewerControl
                     if (width > this.ctbPageNumber.Width)
                     {
                         this.ctbPageNumber.Width = (int)size.Width;
-                        this.method_9();
+                        this.LayoutControls();
                     }
                 }
                 else
@@ -1077,7 +1077,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_18(int pageNumber)
+        public void GoToPage(int pageNumber)
         {
             if (this.View != null)
             {
@@ -1095,15 +1095,15 @@ namespace PdfViewerControl
 
         private void btnPreviousPage_Click(object sender, EventArgs e)
         {
-            this.method_18(this.View.Int32_0 - 1);
+            this.GoToPage(this.View.Int32_0 - 1);
         }
 
         private void btnNextPage_Click(object sender, EventArgs e)
         {
-            this.method_18(this.View.Int32_0 + 1);
+            this.GoToPage(this.View.Int32_0 + 1);
         }
 
-        public void method_19()
+        public void SetDefaultZoomLevels()
         {
             this.View.List_0.Clear();
             this.View.List_0.Add(10f);
@@ -1123,28 +1123,28 @@ namespace PdfViewerControl
             this.View.List_0.Add(6400f);
         }
 
-        public void method_20()
+        public void UpdateZoomLevels()
         {
-            this.method_19();
+            this.SetDefaultZoomLevels();
             cddZoom.SetZoomLevels(this.View.method_4());
         }
 
-        public float method_21()
+        public float GetMinZoom()
         {
             return this.View.method_3();
         }
 
-        public float method_22()
+        public float GetMaxZoom()
         {
             return this.View.method_2();
         }
 
-        public List<float> method_23()
+        public List<float> GetZoomLevels()
         {
             return this.View.method_4();
         }
 
-        public PdfOpenFileStatus method_24()
+        public PdfOpenFileStatus PromptOpenDocument()
         {
             return this.ShowOpenDialog();
         }
@@ -1204,7 +1204,7 @@ namespace PdfViewerControl
             return new PdfOpenFileStatus(PdfOpenFileStatus.PdfOpenFileResult.Error, LayoutHelper.UiTexts["DOCUMENT_NOT_SET"]);
         }
 
-        public PdfOpenFileStatus method_26(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
+        public PdfOpenFileStatus OpenDocument(string fileName, byte[] data, string password, bool askForPassword, bool showErrors)
         {
             Logger.Instance().Log("CustomToolbar.OpenDocument start " + fileName, LogLevel.INFO);
             PdfOpenFileStatus status = this.ValidateDocument(fileName, data, password);
@@ -1227,7 +1227,7 @@ namespace PdfViewerControl
                 PDFPasswordForm passwordForm = new PDFPasswordForm();
                 if (passwordForm.ShowDialog() == DialogResult.OK)
                 {
-                    password = passwordForm.String_0;
+                    password = passwordForm.Password;
                     bool validPassword = string.IsNullOrEmpty(fileName)
                         ? this.PdfPrint_0.IsValidPassword(data, password)
                         : this.PdfPrint_0.IsValidPassword(fileName, password);
@@ -1249,14 +1249,14 @@ namespace PdfViewerControl
                 }
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 3 ", LogLevel.INFO);
-            this.method_29();
+            this.CloseDocument();
             Logger.Instance().Log("CustomToolbar.OpenDocument 4 ", LogLevel.INFO);
             string errorMessage = "";
             Cursor previousCursor = this.Cursor;
             this.Cursor = Cursors.WaitCursor;
             this.View.Cursor = Cursors.WaitCursor;
             Logger.Instance().Log("CustomToolbar.OpenDocument 5 ", LogLevel.INFO);
-            bool opened = this.View.method_43(fileName, data, password, this.PageViewType_0, ref errorMessage, -1f);
+            bool opened = this.View.method_43(fileName, data, password, this.PageViewType, ref errorMessage, -1f);
             Logger.Instance().Log("CustomToolbar.OpenDocument 6 ", LogLevel.INFO);
             this.Cursor = previousCursor;
             this.View.Cursor = previousCursor;
@@ -1275,36 +1275,36 @@ namespace PdfViewerControl
                 lPages.Text = "/0";
                 this.ctbPageNumber.Value = "";
                 Logger.Instance().Log("CustomToolbar.OpenDocument 8c ", LogLevel.INFO);
-                this.method_9();
+                this.LayoutControls();
                 Logger.Instance().Log("CustomToolbar.OpenDocument 8d ", LogLevel.INFO);
                 return status;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 9 ", LogLevel.INFO);
-            this.Single_0 = (float)Math.Round(this.View.Single_0 * 100f, 2);
-            this.cddZoom.FitToPage = this.Single_0 + "%";
+            this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
+            this.cddZoom.FitToPage = this.Zoom + "%";
             lPages.Text = "/" + this.View.Int32_1;
             this.ctbPageNumber.Value = this.View.Int32_0.ToString();
             Logger.Instance().Log("CustomToolbar.OpenDocument 10 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.OpenDocument 11 ", LogLevel.INFO);
-            this.method_20();
+            this.UpdateZoomLevels();
             Logger.Instance().Log("CustomToolbar.OpenDocument 12 ", LogLevel.INFO);
             if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
             {
-                this.Boolean_2 = false;
+                this.ShowBookmarks = false;
             }
-            if (this.Boolean_2 && this.ContentContainer.Panel1Collapsed)
+            if (this.ShowBookmarks && this.ContentContainer.Panel1Collapsed)
             {
-                this.Boolean_2 = false;
-                this.Boolean_2 = true;
+                this.ShowBookmarks = false;
+                this.ShowBookmarks = true;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 13 ", LogLevel.INFO);
-            this.method_9();
+            this.LayoutControls();
             Logger.Instance().Log("CustomToolbar.OpenDocument 14 ", LogLevel.INFO);
             return status;
         }
 
-        public PdfSaveFileStatus method_27(string sourceFileName, byte[] data, string targetFileName)
+        public PdfSaveFileStatus SaveDocument(string sourceFileName, byte[] data, string targetFileName)
         {
             try
             {
@@ -1341,12 +1341,12 @@ namespace PdfViewerControl
             }
         }
 
-        public PdfSaveFileStatus method_28()
+        public PdfSaveFileStatus PromptSaveDocument()
         {
             return this.ShowSaveDialog();
         }
 
-        public void method_29()
+        public void CloseDocument()
         {
             Logger.Instance().Log("CustomToolbar.CloseDocument start ", LogLevel.INFO);
             if (this.View == null)
@@ -1365,10 +1365,10 @@ namespace PdfViewerControl
             Logger.Instance().Log("CustomToolbar.CloseDocument 4 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.CloseDocument 5 ", LogLevel.INFO);
-            this.method_20();
+            this.UpdateZoomLevels();
             Logger.Instance().Log("CustomToolbar.CloseDocument 6 ", LogLevel.INFO);
             this.ContentContainer.Panel1Collapsed = true;
-            this.method_9();
+            this.LayoutControls();
             Logger.Instance().Log("CustomToolbar.CloseDocument 7 ", LogLevel.INFO);
         }
 
@@ -1378,7 +1378,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.Boolean_5;
+            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.DisableDocumentPrinting;
             btnClockwise.Enabled = this.View.Boolean_6;
             btnCounterClockwise.Enabled = this.View.Boolean_6;
             btnBookmark.Enabled = this.View.Boolean_6 && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
@@ -1416,15 +1416,15 @@ namespace PdfViewerControl
 
         private void btnPreviousView_Click(object sender, EventArgs e)
         {
-            this.method_32();
+            this.GoToPreviousView();
         }
 
         private void btnNextView_Click(object sender, EventArgs e)
         {
-            this.method_31();
+            this.GoToNextView();
         }
 
-        public void method_31()
+        public void GoToNextView()
         {
             if (this.View == null)
             {
@@ -1436,7 +1436,7 @@ namespace PdfViewerControl
             this.Refresh();
         }
 
-        public void method_32()
+        public void GoToPreviousView()
         {
             if (this.View == null)
             {
@@ -1478,10 +1478,10 @@ namespace PdfViewerControl
 
         private void btnBookmark_Click(object sender, EventArgs e)
         {
-            this.Boolean_2 = !this.Boolean_2;
+            this.ShowBookmarks = !this.ShowBookmarks;
         }
 
-        public void method_35()
+        public void ShowDocumentInfoDialog()
         {
             if (this.View == null)
             {
@@ -1498,7 +1498,7 @@ namespace PdfViewerControl
 
         private void btnDocumentInfo_Click(object sender, EventArgs e)
         {
-            this.method_35();
+            this.ShowDocumentInfoDialog();
         }
 
         private void SetControlAllowed(Control control, bool allowed)
@@ -1518,7 +1518,7 @@ namespace PdfViewerControl
             separatorOpenPrint.Focus();
         }
 
-        public bool Boolean_6
+        public bool ShowZoom
         {
             get { return this.showZoom; }
             set
@@ -1536,11 +1536,11 @@ namespace PdfViewerControl
                 SetControlAllowed(btnZoomOut, value);
                 SetControlAllowed(cddZoom, value);
                 SetControlAllowed(separatorZoom, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_7
+        public bool ShowEmail
         {
             get { return this.showEmail; }
             set
@@ -1552,11 +1552,11 @@ namespace PdfViewerControl
                 this.showEmail = value;
                 btnEmail.Visible = value;
                 SetControlAllowed(btnEmail, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_8
+        public bool ShowSave
         {
             get { return this.showSave; }
             set
@@ -1568,11 +1568,11 @@ namespace PdfViewerControl
                 this.showSave = value;
                 btnSave.Visible = value;
                 SetControlAllowed(btnSave, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_9
+        public bool ShowPrint
         {
             get { return this.showPrint; }
             set
@@ -1586,11 +1586,11 @@ namespace PdfViewerControl
                 separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
                 SetControlAllowed(btnPrint, value);
                 SetControlAllowed(separatorOpenPrint, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_10
+        public bool ShowOpen
         {
             get { return this.showOpen; }
             set
@@ -1604,11 +1604,11 @@ namespace PdfViewerControl
                 separatorOpenPrint.Visible = btnPrint.Visible || btnOpen.Visible;
                 SetControlAllowed(btnOpen, value);
                 SetControlAllowed(separatorOpenPrint, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_11
+        public bool ShowPageNavigation
         {
             get { return this.showPageNavigation; }
             set
@@ -1628,11 +1628,11 @@ namespace PdfViewerControl
                 SetControlAllowed(btnPreviousPage, value);
                 SetControlAllowed(btnNextPage, value);
                 SetControlAllowed(separatorPages, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_12
+        public bool ShowRotate
         {
             get { return this.showRotate; }
             set
@@ -1648,11 +1648,11 @@ namespace PdfViewerControl
                 SetControlAllowed(btnClockwise, value);
                 SetControlAllowed(btnCounterClockwise, value);
                 SetControlAllowed(separatorRotate, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_13
+        public bool ShowPageViewType
         {
             get { return this.showPageViewType; }
             set
@@ -1668,11 +1668,11 @@ namespace PdfViewerControl
                 SetControlAllowed(btnMultiPage, value);
                 SetControlAllowed(btnSinglePage, value);
                 SetControlAllowed(separatorPageViewType, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_14
+        public bool ShowVisitedPages
         {
             get { return this.showVisitedPages; }
             set
@@ -1688,11 +1688,11 @@ namespace PdfViewerControl
                 SetControlAllowed(btnPreviousView, value);
                 SetControlAllowed(btnNextView, value);
                 SetControlAllowed(separatorVisited, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_15
+        public bool ShowSearch
         {
             get { return this.showSearch; }
             set
@@ -1706,11 +1706,11 @@ namespace PdfViewerControl
                 separatorSearch.Visible = value;
                 SetControlAllowed(customSearchField1, value);
                 SetControlAllowed(separatorSearch, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_16
+        public bool ShowBookmarkButton
         {
             get { return this.showBookmarkButton; }
             set
@@ -1722,11 +1722,11 @@ namespace PdfViewerControl
                 this.showBookmarkButton = value;
                 btnBookmark.Visible = value;
                 SetControlAllowed(btnBookmark, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public bool Boolean_17
+        public bool ShowDocumentInfo
         {
             get { return this.showDocumentInfo; }
             set
@@ -1738,11 +1738,11 @@ namespace PdfViewerControl
                 this.showDocumentInfo = value;
                 btnDocumentInfo.Visible = value;
                 SetControlAllowed(btnDocumentInfo, value);
-                method_9();
+                LayoutControls();
             }
         }
 
-        public void method_37()
+        public void SelectAllText()
         {
             if (this.View == null)
             {
@@ -1758,18 +1758,18 @@ namespace PdfViewerControl
                     Thread.Sleep(10);
                 }
             }
-            this.method_38();
+            this.ClearSelection();
             for (int page = 1; page <= this.View.Int32_1; page++)
             {
                 if (this.ParentControl.Visible)
                 {
                     if (!progressDialog.Visible)
                     {
-                        this.method_38();
+                        this.ClearSelection();
                         SetCursor(Cursors.Arrow);
                         return;
                     }
-                    progressDialog.Int32_0 = page;
+                    progressDialog.Current = page;
                 }
                 this.View.method_6(page);
             }
@@ -1777,13 +1777,13 @@ namespace PdfViewerControl
             {
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
                 SetCursor(Cursors.Arrow);
             }
         }
 
-        public void method_38()
+        public void ClearSelection()
         {
             if (this.View == null)
             {
@@ -1792,7 +1792,7 @@ namespace PdfViewerControl
             this.View.method_8();
         }
 
-        public void method_39()
+        public void CopySelection()
         {
             if (this.View == null)
             {
@@ -1801,7 +1801,7 @@ namespace PdfViewerControl
             this.View.method_11();
         }
 
-        public void method_40(bool clockwise)
+        public void Rotate(bool clockwise)
         {
             if (this.View == null)
             {
@@ -1810,13 +1810,13 @@ namespace PdfViewerControl
             this.View.method_35(clockwise);
         }
 
-        public void method_41(int left, int top)
+        public void SetHostLocation(int left, int top)
         {
             this.hostLeft = left;
             this.hostTop = top;
         }
 
-        public void method_42(int width, int height)
+        public void SetHostSize(int width, int height)
         {
             this.hostWidth = width;
             this.hostHeight = height;
@@ -1836,42 +1836,42 @@ namespace PdfViewerControl
             {
                 progressDialog.Location = new Point(this.hostWidth - progressDialog.Width - 40 + this.hostLeft, this.hostHeight - progressDialog.Height - 30 + this.hostTop);
             }
-            progressDialog.Color_0 = this.Color_0;
+            progressDialog.BarColor = this.ToolbarColor;
         }
 
         private void ShowSearchNextProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
-            progressDialog.Int32_0 = this.View.Int32_3;
-            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
+            progressDialog.Current = this.View.Int32_3;
+            progressDialog.Total = this.View.Int32_1;
             progressDialog.ShowDialog();
         }
 
         private void ShowSearchPreviousProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
-            progressDialog.Int32_0 = 1;
-            progressDialog.Int32_1 = this.View.Int32_3;
+            progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
+            progressDialog.Current = 1;
+            progressDialog.Total = this.View.Int32_3;
             progressDialog.ShowDialog();
         }
 
         private void ShowSelectAllProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
-            progressDialog.Int32_0 = 1;
-            progressDialog.Int32_1 = this.View.Int32_1;
+            progressDialog.Caption = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
+            progressDialog.Current = 1;
+            progressDialog.Total = this.View.Int32_1;
             progressDialog.ShowDialog();
         }
 
         private void ShowPrintingProgress()
         {
             PrepareProgress();
-            progressDialog.String_0 = LayoutHelper.UiTexts["PRINTING_PROGRESS"];
-            progressDialog.Int32_0 = this.printCurrentPage;
-            progressDialog.Int32_1 = this.printTotalPages;
+            progressDialog.Caption = LayoutHelper.UiTexts["PRINTING_PROGRESS"];
+            progressDialog.Current = this.printCurrentPage;
+            progressDialog.Total = this.printTotalPages;
             progressDialog.ShowDialog();
         }
 
@@ -1882,7 +1882,7 @@ namespace PdfViewerControl
             this.ParentControl.Cursor = cursor;
         }
 
-        public void method_49(string text, bool matchCase, bool wholeWord)
+        public void FindNext(string text, bool matchCase, bool wholeWord)
         {
             if (this.View == null)
             {
@@ -1926,7 +1926,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Int32_0 = this.View.Int32_3;
+                        progressDialog.Current = this.View.Int32_3;
                     }
                 }
                 else
@@ -1936,7 +1936,7 @@ namespace PdfViewerControl
                         int position = this.View.Int32_2;
                         this.ctbPageNumber.Value = this.View.Int32_3.ToString();
                         currentPage = this.View.Int32_3;
-                        this.method_18(this.View.Int32_3);
+                        this.GoToPage(this.View.Int32_3);
                         this.View.Int32_3 = this.View.Int32_0;
                         this.View.Int32_2 = position;
                     }
@@ -1957,7 +1957,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.method_1();
+                        progressDialog.EndDialog();
                     }
                 }
             }
@@ -1968,7 +1968,7 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
             }
             if (this.View.Int32_2 == -1)
@@ -1987,21 +1987,21 @@ namespace PdfViewerControl
                     MessageBox.Show(new WindowWrapper(this.ParentForm.Handle), LayoutHelper.UiTexts["TEXT_NOT_FOUND"]);
                     return;
                 }
-                if (messageBox == null)
+                if (notFoundDialog == null)
                 {
-                    messageBox = new NotFoundDialog();
+                    notFoundDialog = new NotFoundDialog();
                 }
                 if (this.hostWidth != 0 && this.hostHeight != 0)
                 {
-                    messageBox.Location = new Point((this.hostWidth - messageBox.Width) / 2 + this.hostLeft, (this.hostHeight - messageBox.Height) / 2 + this.hostTop);
+                    notFoundDialog.Location = new Point((this.hostWidth - notFoundDialog.Width) / 2 + this.hostLeft, (this.hostHeight - notFoundDialog.Height) / 2 + this.hostTop);
                 }
-                messageBox.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
-                messageBox.BringToFront();
-                messageBox.ShowDialog();
+                notFoundDialog.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
+                notFoundDialog.BringToFront();
+                notFoundDialog.ShowDialog();
             }
         }
 
-        public void method_50(string text, bool matchCase, bool wholeWord)
+        public void FindPrevious(string text, bool matchCase, bool wholeWord)
         {
             if (this.View == null)
             {
@@ -2042,7 +2042,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Int32_0 = progressDialog.Int32_1 - this.View.Int32_3;
+                        progressDialog.Current = progressDialog.Total - this.View.Int32_3;
                     }
                 }
                 else
@@ -2051,7 +2051,7 @@ namespace PdfViewerControl
                     {
                         this.ctbPageNumber.Value = this.View.Int32_3.ToString();
                         currentPage = this.View.Int32_3;
-                        this.method_18(this.View.Int32_3);
+                        this.GoToPage(this.View.Int32_3);
                     }
                     FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, false, this.View.Int32_3, false);
                     OnFoundText(foundArgs);
@@ -2070,7 +2070,7 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.method_1();
+                        progressDialog.EndDialog();
                     }
                 }
             }
@@ -2081,7 +2081,7 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 if (progressDialog.Visible)
                 {
-                    progressDialog.method_1();
+                    progressDialog.EndDialog();
                 }
             }
             if (this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue)
@@ -2199,8 +2199,8 @@ namespace PdfViewerControl
                 printStatus = PdfPrint_0.Print(this.View.String_0, printerSettings, View.String_1, this.ParentControl.Watermark);
             }
         }
-        #region method_53
-        public PdfPrint.Status method_53()
+        #region PrintDocument
+        public PdfPrint.Status PrintDocument()
         {
             StartPrinting();
             return printStatus;
@@ -2209,13 +2209,13 @@ namespace PdfViewerControl
         #region btnPrint_Click
         private void btnPrint_Click(object sender, EventArgs e)
         {
-            this.method_53();
+            this.PrintDocument();
         }
         #endregion
         #region btnZoomIn_Click
         private void btnZoomIn_Click(object sender, EventArgs e)
         {
-            method_12();
+            ZoomIn();
         }
         #endregion
         #endregion
@@ -2320,8 +2320,8 @@ namespace PdfViewerControl
                 SetCursor(Cursors.Arrow);
                 return;
             }
-            progressDialog.Int32_0 = e.CurrentPageIndex + 1;
-            progressDialog.Int32_1 = e.TotalNumberOfPagesToPrint;
+            progressDialog.Current = e.CurrentPageIndex + 1;
+            progressDialog.Total = e.TotalNumberOfPagesToPrint;
         }
         #endregion
         #region pdfPrint_DocumentPrintEnd
@@ -2332,7 +2332,7 @@ namespace PdfViewerControl
             if (this.ParentControl.Visible == false) return;
             if (progressDialog.Visible)
             {
-                progressDialog.method_1();
+                progressDialog.EndDialog();
             }
             SetCursor(Cursors.Arrow);
         }
@@ -2404,22 +2404,22 @@ namespace PdfViewerControl
             }
         }
         #endregion
-        #region btnOpen_MouseEnter
-        private void btnOpen_MouseEnter(object sender, EventArgs e)
+        #region ToolbarButton_MouseEnter
+        private void ToolbarButton_MouseEnter(object sender, EventArgs e)
         {
             BackgroundImageChange(sender, "hover");
         }
         #endregion
-        #region btnOpen_MouseLeave
-        private void btnOpen_MouseLeave(object sender, EventArgs e)
+        #region ToolbarButton_MouseLeave
+        private void ToolbarButton_MouseLeave(object sender, EventArgs e)
         {
             var btn = sender as Control;
             string state = btn.Enabled ? "default" : "disabled";
             BackgroundImageChange(sender, state);
         }
         #endregion
-        #region btnOpen_EnabledChanged
-        private void btnOpen_EnabledChanged(object sender, EventArgs e)
+        #region ToolbarButton_EnabledChanged
+        private void ToolbarButton_EnabledChanged(object sender, EventArgs e)
         {
             var btn = sender as Control;
             string state = btn.Enabled ? "default" : "disabled";
@@ -2429,42 +2429,42 @@ namespace PdfViewerControl
         #region btnBookmark_MouseLeave
         private void btnBookmark_MouseLeave(object sender, EventArgs e)
         {
-            string state = btnBookmark.Focused || Boolean_2 ? "focus" : "default";
+            string state = btnBookmark.Focused || ShowBookmarks ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnMultiPage_MouseLeave
         private void btnMultiPage_MouseLeave(object sender, EventArgs e)
         {            
-            string state = this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default";
+            string state = this.PageViewType == PageViewType.Continuous ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnSinglePage_MouseLeave
         private void btnSinglePage_MouseLeave(object sender, EventArgs e)
         {
-            string state = this.PageViewType_0 == PageViewType.Single ? "focus" : "default";
+            string state = this.PageViewType == PageViewType.Single ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region AnchorTop_MouseLeave
         private void AnchorTop_MouseLeave(object sender, EventArgs e)
         {
-            string state = Boolean_2 ? "focus" : "default";
+            string state = ShowBookmarks ? "focus" : "default";
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnMultiPage_EnabledChanged
         private void btnMultiPage_EnabledChanged(object sender, EventArgs e)
         {
-            string state = !btnMultiPage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Continuous ? "focus" : "default");
+            string state = !btnMultiPage.Enabled ? "disabled" : (this.PageViewType == PageViewType.Continuous ? "focus" : "default");
             BackgroundImageChange(sender, state);
         }
         #endregion
         #region btnSinglePage_EnabledChanged
         private void btnSinglePage_EnabledChanged(object sender, EventArgs e)
         {
-            string state = !btnSinglePage.Enabled ? "disabled" : (this.PageViewType_0 == PageViewType.Single ? "focus" : "default");
+            string state = !btnSinglePage.Enabled ? "disabled" : (this.PageViewType == PageViewType.Single ? "focus" : "default");
             BackgroundImageChange(sender, state);
         }
         #endregion
@@ -2482,24 +2482,24 @@ namespace PdfViewerControl
             }
         }
         #endregion
-        #region method_61
-        public void method_61()
+        #region EmailDocument
+        public void EmailDocument()
         {
             if (this.View == null)
                 return;
             if (this.View.Byte_0 != null)
             {
-                method_62(this.View.Byte_0, this.View.String_0);
+                EmailDocument(this.View.Byte_0, this.View.String_0);
                 return;
             }
             else 
             {
-                method_63(this.View.String_0);
+                EmailFile(this.View.String_0);
             }            
         }
         #endregion
-        #region method_62
-        public void method_62(byte[] data, string fileName = "")
+        #region EmailDocument
+        public void EmailDocument(byte[] data, string fileName = "")
         {
             if (string.IsNullOrEmpty(fileName))
                 fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
@@ -2509,12 +2509,12 @@ namespace PdfViewerControl
                 fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
 
             File.WriteAllBytes(fileName, data);
-            method_63(fileName);
+            EmailFile(fileName);
             File.Delete(fileName);
         }
         #endregion
-        #region method_63
-        public void method_63(String fileName)
+        #region EmailFile
+        public void EmailFile(String fileName)
         {
             if (string.IsNullOrEmpty(fileName))
             {
@@ -2532,9 +2532,9 @@ namespace PdfViewerControl
                 }
             }
 
-                Class280 email = new Class280();
-                email.method_3(fileName);
-                email.method_4("", "");
+                EmailSender email = new EmailSender();
+                email.SetAttachment(fileName);
+                email.SendMail("", "");
 
                 if (topMost)
                 {
@@ -2546,7 +2546,7 @@ namespace PdfViewerControl
         #region btnEmail_Click
         private void btnEmail_Click(object sender, EventArgs e)
         {
-            method_61();
+            EmailDocument();
         }
         #endregion
 

@@ -56,13 +56,13 @@ namespace PdfViewerNet
             viewer.Event_3 += (s, e) => CurrentPageChanged?.Invoke(this, e);
             viewer.Event_4 += (s, e) => PageMouseMove?.Invoke(this, e);
             viewer.Event_5 += (s, e) => ZoomChanged?.Invoke(this, e);
-            toolbar.Event_0 += (s, e) => DocumentPrintBegin?.Invoke(this, e);
-            toolbar.Event_1 += (s, e) => DocumentPrintEnd?.Invoke(this, e);
-            toolbar.Event_2 += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
-            toolbar.Event_3 += (s, e) => DocumentPrintPageEnd?.Invoke(this, e);
-            toolbar.Event_4 += (s, e) => DocumentSaved?.Invoke(this, e);
-            toolbar.Event_5 += (s, e) => FoundText?.Invoke(this, e);
-            toolbar.Event_6 += (s, e) => NotFoundText?.Invoke(this, e);
+            toolbar.DocumentPrintBegin += (s, e) => DocumentPrintBegin?.Invoke(this, e);
+            toolbar.DocumentPrintEnd += (s, e) => DocumentPrintEnd?.Invoke(this, e);
+            toolbar.DocumentPrintPageBegin += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
+            toolbar.DocumentPrintPageEnd += (s, e) => DocumentPrintPageEnd?.Invoke(this, e);
+            toolbar.DocumentSaved += (s, e) => DocumentSaved?.Invoke(this, e);
+            toolbar.FoundText += (s, e) => FoundText?.Invoke(this, e);
+            toolbar.NotFoundText += (s, e) => NotFoundText?.Invoke(this, e);
 
             viewer.PictureBox_0.MouseWheel += OnWheel;
             viewer.MouseWheel += OnWheel;
@@ -107,20 +107,20 @@ namespace PdfViewerNet
 
         public bool ShowToolTips
         {
-            get { return toolbar.Boolean_1; }
-            set { toolbar.Boolean_1 = value; }
+            get { return toolbar.ShowToolTips; }
+            set { toolbar.ShowToolTips = value; }
         }
 
         public bool ShowBookmarks
         {
-            get { return toolbar.Boolean_2; }
-            set { EnsureToolbar(); toolbar.Boolean_2 = value; }
+            get { return toolbar.ShowBookmarks; }
+            set { EnsureToolbar(); toolbar.ShowBookmarks = value; }
         }
 
         public PageViewType PageViewType
         {
-            get { return toolbar.PageViewType_0; }
-            set { EnsureToolbar(); toolbar.PageViewType_0 = value; }
+            get { return toolbar.PageViewType; }
+            set { EnsureToolbar(); toolbar.PageViewType = value; }
         }
 
         [Browsable(false)]
@@ -133,15 +133,15 @@ namespace PdfViewerNet
         public int CurrentPage
         {
             get { return viewer.Int32_0; }
-            set { EnsureToolbar(); toolbar.method_18(value); }
+            set { EnsureToolbar(); toolbar.GoToPage(value); }
         }
 
         /// <summary>The zoom in percent, as the zoom box shows it.</summary>
         [Browsable(false)]
         public float Zoom
         {
-            get { return toolbar.Single_0; }
-            set { EnsureToolbar(); toolbar.Single_0 = value; }
+            get { return toolbar.Zoom; }
+            set { EnsureToolbar(); toolbar.Zoom = value; }
         }
 
         [Browsable(false)]
@@ -153,31 +153,31 @@ namespace PdfViewerNet
         public PdfOpenFileStatus OpenDocument(string fileName, string password = "", bool showErrors = true)
         {
             EnsureToolbar();
-            return toolbar.method_26(fileName, null, password, true, showErrors);
+            return toolbar.OpenDocument(fileName, null, password, true, showErrors);
         }
 
         public PdfOpenFileStatus OpenDocument(byte[] data, string password = "", bool showErrors = true)
         {
             EnsureToolbar();
-            return toolbar.method_26("", data, password, true, showErrors);
+            return toolbar.OpenDocument("", data, password, true, showErrors);
         }
 
         public void CloseDocument()
         {
             bool open = viewer.Boolean_6;
             string fileName = viewer.String_0;
-            toolbar.method_29();
+            toolbar.CloseDocument();
             if (open) DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(fileName));
         }
 
         public PdfSaveFileStatus SaveDocument(string targetFileName)
         {
-            return toolbar.method_27(viewer.String_0, viewer.Byte_0, targetFileName);
+            return toolbar.SaveDocument(viewer.String_0, viewer.Byte_0, targetFileName);
         }
 
         public PdfPrint.Status PrintDocument()
         {
-            return toolbar.method_53();
+            return toolbar.PrintDocument();
         }
 
         public void SetLicense(string name, string key)
@@ -192,7 +192,7 @@ namespace PdfViewerNet
         /// </summary>
         internal void method_18()
         {
-            toolbar.method_9();
+            toolbar.LayoutControls();
             if (viewer.Boolean_6)
             {
                 viewer.method_40(false);
@@ -207,7 +207,7 @@ namespace PdfViewerNet
         {
             if (toolbarInitialized) return;
             toolbarInitialized = true;
-            toolbar.method_10();
+            toolbar.InitializeToolbar();
         }
 
         private void OnWheel(object sender, MouseEventArgs e)
@@ -221,7 +221,7 @@ namespace PdfViewerNet
         {
             if (disposing)
             {
-                toolbar.method_29();
+                toolbar.CloseDocument();
             }
             base.Dispose(disposing);
         }
