@@ -79,7 +79,7 @@ class NWFDocChoicesItem : NWFViewItem
         return retVal;
     }
 
-    public override unsafe int appendDocChoicesLine(std.h* theLine, int itemType, int iconIndex)
+    public override unsafe int appendDocChoicesLine(std.wstring* theLine, int itemType, int iconIndex)
     {
         String s = StringConverter.convert(theLine);
         // Returns the index that Items.Add gives the new line.

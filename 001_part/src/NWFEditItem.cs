@@ -185,7 +185,7 @@ class NWFEditItem : NWFViewItem
 		return retVal;
     }
 
-    public override unsafe int appendLine(std.h* theLine)
+    public override unsafe int appendLine(std.wstring* theLine)
     {
         // The handler is detached so the two AppendText calls don't each start a scrollbar check;
         // one explicit check runs after the line is in place.
@@ -204,7 +204,7 @@ class NWFEditItem : NWFViewItem
 		return 0;
     }
 
-    public override unsafe void setScreenField(std.h* field)
+    public override unsafe void setScreenField(std.wstring* field)
     {
         setText(field);
     }

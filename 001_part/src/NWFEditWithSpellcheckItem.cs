@@ -163,7 +163,7 @@ class NWFEditWithSpellcheckItem : NWFViewItem
         GC.KeepAlive(this);
     }
 
-    public override unsafe void setScreenField(std.h* field)
+    public override unsafe void setScreenField(std.wstring* field)
     {
         setText(field);
     }

@@ -73,7 +73,7 @@ class NWFGraphicTextButtonItem : NWFViewItem
         return retVal;
     }
 
-    public override unsafe void setText(std.h* text)
+    public override unsafe void setText(std.wstring* text)
     {
         String s = StringConverter.convert(text);
         this.text = s;

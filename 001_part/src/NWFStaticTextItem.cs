@@ -86,7 +86,7 @@ class NWFStaticTextItem : NWFViewItem
         return retVal;
     }
 
-    public override unsafe void setText(std.h* text)
+    public override unsafe void setText(std.wstring* text)
     {
         String s = StringConverter.convert(text);
         this.text = s;
@@ -101,7 +101,7 @@ class NWFStaticTextItem : NWFViewItem
         GC.KeepAlive(this);
     }
 
-    public override unsafe void setScreenField(std.h* field)
+    public override unsafe void setScreenField(std.wstring* field)
     {
         setText(field);
     }

@@ -85,17 +85,17 @@ abstract class NWFViewItem : IDisposable
         dimensions->bottom = measureHeight(0);
     }
 
-    public virtual unsafe void setText(std.h* text)
+    public virtual unsafe void setText(std.wstring* text)
     {
         getControl().Text = StringConverter.convert(text);
     }
 
-    public virtual unsafe void setScreenField(std.h* field)
+    public virtual unsafe void setScreenField(std.wstring* field)
     {
         setText(field);
     }
 
-    public virtual unsafe int appendDocChoicesLine(std.h* theLine, int itemType, int iconIndex) { return 0; }
+    public virtual unsafe int appendDocChoicesLine(std.wstring* theLine, int itemType, int iconIndex) { return 0; }
 
     public virtual int getSelectedIndex() { return -1; }
 
@@ -127,7 +127,7 @@ abstract class NWFViewItem : IDisposable
 
     public virtual int countLines() { return 0; }
 
-    public virtual unsafe int appendLine(std.h* theLine) { return 0; }
+    public virtual unsafe int appendLine(std.wstring* theLine) { return 0; }
 
     public virtual void setItemMaxEntry(uint maxChars) { }
 

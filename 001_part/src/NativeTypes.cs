@@ -34,14 +34,14 @@ struct tagRECT
 static class std
 {
     [StructLayout(LayoutKind.Sequential)]
-    public struct h
+    public struct wstring
     {
     }
 }
 
 static class StringConverter
 {
-    public static unsafe string convert(std.h* s)
+    public static unsafe string convert(std.wstring* s)
     {
         return s == null ? "" : new string((char*)s);
     }

@@ -111,11 +111,11 @@ unsafe class ExampleScreen : Form
         return (ScreenTemplateItem*)item;
     }
 
-    internal std.h* str(string s)
+    internal std.wstring* str(string s)
     {
         IntPtr p = Marshal.StringToHGlobalUni(s);
         blocks.Add(p);
-        return (std.h*)p;
+        return (std.wstring*)p;
     }
 
     static Bitmap image(int width, int height, Color color)
