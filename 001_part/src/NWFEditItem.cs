@@ -30,22 +30,22 @@ class NWFEditItem : NWFViewItem
         {
             control = new TextBox();
 			
-			// The block from Module1.@new is constructed in place; the inner finally frees it only
+			// The block from NativeModule.@new is constructed in place; the inner finally frees it only
 			// if constructSpellingChecker throws, and a null allocation leaves spellingChecker
 			// null.
-			SpellingChecker* pcheckr = (SpellingChecker*)Module1.@new(8u);
+			SpellingChecker* pcheckr = (SpellingChecker*)NativeModule.@new(8u);
 			bool constructed = false;
 			SpellingChecker* checker;
 			try
 			{
-				checker = pcheckr != null ? Module1.constructSpellingChecker(pcheckr) : null;
+				checker = pcheckr != null ? NativeModule.constructSpellingChecker(pcheckr) : null;
 				constructed = true;
 			}
 			finally
 			{
 				// clean up partially constructed class to prevent memory leak
 				if (!constructed)
-					Module1.delete(pcheckr, 8u);
+					NativeModule.delete(pcheckr, 8u);
 			}
 			spellingChecker = checker;
 			
@@ -70,9 +70,9 @@ class NWFEditItem : NWFViewItem
 
     unsafe void doRelease()
     {
-        // Called only from Dispose(true); it frees with the same size passed to Module1.@new,
+        // Called only from Dispose(true); it frees with the same size passed to NativeModule.@new,
         // and clears spellingChecker so a second release frees nothing.
-        Module1.delete(spellingChecker, 8u);
+        NativeModule.delete(spellingChecker, 8u);
         spellingChecker = null;
         GC.KeepAlive(this);
     }
@@ -117,7 +117,7 @@ class NWFEditItem : NWFViewItem
     {
         // Error state exists only as this padding, which move reads back; clearErrorState returns
         // it to zero.
-        containerControl.Padding = new Padding(Module1.ConvertMeasurementForHighDpi(3));
+        containerControl.Padding = new Padding(NativeModule.ConvertMeasurementForHighDpi(3));
 		GC.KeepAlive(this);
     }
 
@@ -251,7 +251,7 @@ class NWFEditItem : NWFViewItem
             || 0 != (screenTemplateItem->itemType & 0x20))
             {
                 e.Handled = true;
-                Module1.kPress(view);
+                NativeModule.kPress(view);
 				GC.KeepAlive(this);
                 return;
             }

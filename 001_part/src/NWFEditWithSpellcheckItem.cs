@@ -4,7 +4,7 @@
  * DoRetroSpellcheck at the pointer, and spellcheck and spellcheckInteractively check the whole box
  * silently or with interaction. As with the plain entry item, getControl returns the TextBox while
  * a ContainerControl carries placement and error padding. The checker is freed only in
- * Dispose(true). Return submits through Module1.kPress for single-line boxes or when bit 0x20 of
+ * Dispose(true). Return submits through NativeModule.kPress for single-line boxes or when bit 0x20 of
  * the item type is set, and several Ctrl shortcuts are marked handled.
  */
 using System;
@@ -29,19 +29,19 @@ class NWFEditWithSpellcheckItem : NWFViewItem
             control = new TextBox();
             // If constructSpellingChecker throws, the inner finally frees the raw block, and a
             // null allocation leaves spellingChecker null.
-            SpellingChecker* pcheckr = (SpellingChecker*)Module1.@new(8u);
+            SpellingChecker* pcheckr = (SpellingChecker*)NativeModule.@new(8u);
             bool constructed = false;
             SpellingChecker* checker;
             try
             {
-                checker = pcheckr != null ? Module1.constructSpellingChecker(pcheckr) : null;
+                checker = pcheckr != null ? NativeModule.constructSpellingChecker(pcheckr) : null;
                 constructed = true;
             }
             finally
             {
                 // clean up partially constructed class to prevent memory leak
                 if (!constructed)
-                    Module1.delete(pcheckr, 8u);
+                    NativeModule.delete(pcheckr, 8u);
             }
             spellingChecker = checker;
 
@@ -64,9 +64,9 @@ class NWFEditWithSpellcheckItem : NWFViewItem
 
     unsafe void doRelease()
     {
-        // Frees with the same size that the constructor passed to Module1.@new, and clears
+        // Frees with the same size that the constructor passed to NativeModule.@new, and clears
         // spellingChecker so a second release frees nothing.
-        Module1.delete(spellingChecker, 8u);
+        NativeModule.delete(spellingChecker, 8u);
         spellingChecker = null;
         GC.KeepAlive(this);
     }
@@ -100,7 +100,7 @@ class NWFEditWithSpellcheckItem : NWFViewItem
 
     public override void setErrorState()
     {
-        containerControl.Padding = new Padding(Module1.ConvertMeasurementForHighDpi(3));
+        containerControl.Padding = new Padding(NativeModule.ConvertMeasurementForHighDpi(3));
         GC.KeepAlive(this);
     }
 
@@ -206,7 +206,7 @@ class NWFEditWithSpellcheckItem : NWFViewItem
             || (0 != (screenTemplateItem->itemType & 0x20)))
             {
                 e.Handled = true;
-                Module1.kPress(view);
+                NativeModule.kPress(view);
                 GC.KeepAlive(this);
             }
         }

@@ -1,6 +1,6 @@
 /*
  * Shows a button with a caption drawn over a background image, sized from that image's width and
- * height scaled by Module1.ConvertMeasurementForHighDpi. setText converts the native string and
+ * height scaled by NativeModule.ConvertMeasurementForHighDpi. setText converts the native string and
  * puts it in both the stored text and the button. getRect and move act through the container
  * stored by addToContainer, so they need that call first.
  */
@@ -60,7 +60,7 @@ class NWFGraphicTextButtonItem : NWFViewItem
     {
         // BackgroundImage must already be set, because its Height is read here with no null check,
         // unlike the plain image button.
-        int retVal = Module1.ConvertMeasurementForHighDpi(control.BackgroundImage.Height);
+        int retVal = NativeModule.ConvertMeasurementForHighDpi(control.BackgroundImage.Height);
 
         GC.KeepAlive(this);
         return retVal;
@@ -68,7 +68,7 @@ class NWFGraphicTextButtonItem : NWFViewItem
 
     public override int measureWidth()
     {
-        int retVal = Module1.ConvertMeasurementForHighDpi(control.BackgroundImage.Width);
+        int retVal = NativeModule.ConvertMeasurementForHighDpi(control.BackgroundImage.Width);
         GC.KeepAlive(this);
         return retVal;
     }

@@ -1,7 +1,7 @@
 /*
  * Short example host for the 001 screen items (NWFItems). It plays the native screen host, which
  * is not in this repository: a Form wrapped in a ControlContainer, native blocks for the view, the
- * template items and the strings, and a submit action registered for Module1.kPress that prints
+ * template items and the strings, and a submit action registered for NativeModule.kPress that prints
  * the fields. Run under X (or Xvfb): mono NwfExample.exe
  */
 using System;
@@ -37,7 +37,7 @@ unsafe class ExampleScreen : Form
         ClientSize = new Size(420, 360);
         container = new ControlContainer(this);
         view = (NWFView*)alloc(1);
-        Module1.registerScreen(view, submit);
+        NativeModule.registerScreen(view, submit);
         ScreenTemplateItem* band = template(0, 0);
         bandItem = (IntPtr)band;
         NWFViewItem.onBackground = sti => sti == bandItem;
@@ -72,8 +72,8 @@ unsafe class ExampleScreen : Form
         sendButton = new NWFGraphicTextButtonItem(view, template(0, 0));
         sendButton.getControl().BackgroundImage = image(80, 24, Color.SteelBlue);
         place(sendButton, 190, 290, 190 + sendButton.measureWidth(), 290 + sendButton.measureHeight(0), "Send");
-        okButton.getControl().Click += (o, e) => Module1.kPress(view);
-        sendButton.getControl().Click += (o, e) => Module1.kPress(view);
+        okButton.getControl().Click += (o, e) => NativeModule.kPress(view);
+        sendButton.getControl().Click += (o, e) => NativeModule.kPress(view);
     }
 
     void submit()
@@ -98,7 +98,7 @@ unsafe class ExampleScreen : Form
 
     IntPtr alloc(int size)
     {
-        IntPtr p = (IntPtr)Module1.@new((uint)size);
+        IntPtr p = (IntPtr)NativeModule.@new((uint)size);
         blocks.Add(p);
         return p;
     }
@@ -139,7 +139,7 @@ unsafe class ExampleScreen : Form
             item.removeFromContainer();
             item.Dispose();
         }
-        Module1.registerScreen(view, null);
+        NativeModule.registerScreen(view, null);
         NWFViewItem.onBackground = null;
         foreach (IntPtr p in blocks)
             Marshal.FreeHGlobal(p);

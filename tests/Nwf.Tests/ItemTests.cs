@@ -153,7 +153,7 @@ public unsafe class EditTests
         {
             Control holder = Box(f.nameEdit).Parent;
             f.nameEdit.setErrorState();
-            Assert.Equal(new Padding(Module1.ConvertMeasurementForHighDpi(3)), holder.Padding);
+            Assert.Equal(new Padding(NativeModule.ConvertMeasurementForHighDpi(3)), holder.Padding);
             tagRECT box = new tagRECT { left = 110, top = 10, right = 410, bottom = 36 };
             f.nameEdit.move(&box);
             Assert.Equal(10 + holder.Padding.Top, box.top);

@@ -139,7 +139,7 @@ public unsafe class GraphicButtonTests
 
             Button send = (Button)f.sendButton.getControl();
             Assert.Equal("Send", send.Text);
-            Assert.Equal(new Size(Module1.ConvertMeasurementForHighDpi(80), Module1.ConvertMeasurementForHighDpi(24)), send.Size);
+            Assert.Equal(new Size(NativeModule.ConvertMeasurementForHighDpi(80), NativeModule.ConvertMeasurementForHighDpi(24)), send.Size);
             Assert.True(Ui.Same(Color.SteelBlue, Ui.Pixel(send, 2, 2)));
             Point caption = Enumerable.Range(0, send.Width).SelectMany(x => Enumerable.Range(0, send.Height), (x, y) => new Point(x, y))
                 .FirstOrDefault(p => !Ui.Same(Color.SteelBlue, Ui.Pixel(send, p.X, p.Y)));

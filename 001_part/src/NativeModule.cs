@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-static class Module1
+static class NativeModule
 {
     static readonly Dictionary<IntPtr, Action> screens = new Dictionary<IntPtr, Action>();
 
