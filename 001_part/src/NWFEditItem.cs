@@ -189,7 +189,7 @@ class NWFEditItem : NWFViewItem
     {
         // The handler is detached so the two AppendText calls don't each start a scrollbar check;
         // one explicit check runs after the line is in place.
-        control.TextChanged -= new System.EventHandler(this.handleTextChanged);
+        control.TextChanged -= handleTextChanged;
         // A line break is added only between lines, so the first append into an empty box starts
         // no blank line.
         if (control.Text.Length > 0)
@@ -198,7 +198,7 @@ class NWFEditItem : NWFViewItem
         }
         String theString = StringConverter.convert(theLine);
         control.AppendText(theString);
-        control.TextChanged += new System.EventHandler(this.handleTextChanged);
+        control.TextChanged += handleTextChanged;
 
         checkForVerticalScrollbar();
 		return 0;
@@ -357,7 +357,7 @@ class NWFEditItem : NWFViewItem
                     // if found it, then override the input to be a continguous replacement.
                     if (replStr != null)
                     {
-                        control.TextChanged -= new System.EventHandler(this.handleTextChanged);
+                        control.TextChanged -= handleTextChanged;
 
                         e.Handled = true;
                         if (control.Lines.Length == 0)
@@ -382,7 +382,7 @@ class NWFEditItem : NWFViewItem
                         control.SelectionLength = currentLineStart - eSelStart + replStr.Length - 1;
                         control.ScrollToCaret();
 
-                        control.TextChanged += new System.EventHandler(this.handleTextChanged);
+                        control.TextChanged += handleTextChanged;
                         checkForVerticalScrollbar();
                     }
                 }
@@ -435,9 +435,9 @@ class NWFEditItem : NWFViewItem
         if (need != showingVerticalScrollbar)
         {
             showingVerticalScrollbar = need;
-            control.Enter -= new System.EventHandler(this.handleEnter);
+            control.Enter -= handleEnter;
             control.ScrollBars = need ? ScrollBars.Vertical : ScrollBars.None;
-            control.Enter += new System.EventHandler(this.handleEnter);
+            control.Enter += handleEnter;
         }
 
         GC.KeepAlive(this);
