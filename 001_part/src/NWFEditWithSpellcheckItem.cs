@@ -226,9 +226,7 @@ class NWFEditWithSpellcheckItem : NWFViewItem
         {
             // Only a right-button release starts DoRetroSpellcheck, with the pointer position as
             // the event reports it.
-            int y = e.Y;
-            int x = e.X;
-            spellingChecker->DoRetroSpellcheck(control, x, y);
+            spellingChecker->DoRetroSpellcheck(control, e.X, e.Y);
         }
         GC.KeepAlive(this);
     }
