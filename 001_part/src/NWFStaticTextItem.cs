@@ -89,7 +89,6 @@ class NWFStaticTextItem : NWFViewItem
     public override unsafe void setText(std.wstring* text)
     {
         String s = StringConverter.convert(text);
-        this.text = s;
 
         // need this to be able to display on multiple lines
         s = s.Replace("\r", "\r\n");
