@@ -41,14 +41,14 @@ internal static class NativePrinter
     private static extern bool DeleteDC(IntPtr hdc);
 
     /// <summary>OpenPrinter: the printer handle, zero on failure.</summary>
-    public static IntPtr cgu(string printer)
+    public static IntPtr OpenPrinter(string printer)
     {
         IntPtr handle;
         return OpenPrinterW(printer, out handle, IntPtr.Zero) ? handle : IntPtr.Zero;
     }
 
     /// <summary>DocumentProperties: the printer's DEVMODE in memory from AllocHGlobal (the caller frees it).</summary>
-    public static IntPtr chg(string printer, IntPtr hPrinter)
+    public static IntPtr ReadDevMode(string printer, IntPtr hPrinter)
     {
         int size = DocumentPropertiesW(IntPtr.Zero, hPrinter, printer, IntPtr.Zero, IntPtr.Zero, 0);
         if (size <= 0)
@@ -61,7 +61,7 @@ internal static class NativePrinter
     }
 
     /// <summary>ClosePrinter.</summary>
-    public static void cgv(IntPtr hPrinter)
+    public static void ClosePrinterHandle(IntPtr hPrinter)
     {
         if (hPrinter != IntPtr.Zero)
         {
@@ -70,9 +70,9 @@ internal static class NativePrinter
     }
 
     /// <summary>The port name of a printer (PRINTER_INFO_2.pPortName).</summary>
-    public static string chf(string printer)
+    public static string GetPortName(string printer)
     {
-        IntPtr handle = cgu(printer);
+        IntPtr handle = OpenPrinter(printer);
         if (handle == IntPtr.Zero)
         {
             return string.Empty;
@@ -102,12 +102,12 @@ internal static class NativePrinter
         }
         finally
         {
-            cgv(handle);
+            ClosePrinterHandle(handle);
         }
     }
 
     /// <summary>The paper sizes of a printer (DeviceCapabilities sizes in 0.1 mm, given in 0.01 inch).</summary>
-    public static List<PaperSize> chh(string printer, IntPtr devMode, string port)
+    public static List<PaperSize> GetPaperSizes(string printer, IntPtr devMode, string port)
     {
         List<PaperSize> result = new List<PaperSize>();
         int count = DeviceCapabilitiesW(printer, port, DC_PAPERS, IntPtr.Zero, devMode);
@@ -141,7 +141,7 @@ internal static class NativePrinter
     }
 
     /// <summary>The paper sources (bins) of a printer.</summary>
-    public static List<PaperSource> chi(string printer, IntPtr devMode, string port)
+    public static List<PaperSource> GetPaperSources(string printer, IntPtr devMode, string port)
     {
         List<PaperSource> result = new List<PaperSource>();
         int count = DeviceCapabilitiesW(printer, port, DC_BINS, IntPtr.Zero, devMode);
@@ -169,7 +169,7 @@ internal static class NativePrinter
     }
 
     /// <summary>The resolutions of a printer (pairs of dpi).</summary>
-    public static List<PrinterResolution> chj(string printer, IntPtr devMode, string port)
+    public static List<PrinterResolution> GetPrinterResolutions(string printer, IntPtr devMode, string port)
     {
         List<PrinterResolution> result = new List<PrinterResolution>();
         int count = DeviceCapabilitiesW(printer, port, DC_ENUMRESOLUTIONS, IntPtr.Zero, devMode);
@@ -194,25 +194,25 @@ internal static class NativePrinter
     }
 
     /// <summary>CreateIC for the printer with the DEVMODE.</summary>
-    public static IntPtr cgr(string printer, IntPtr devMode)
+    public static IntPtr CreateIC(string printer, IntPtr devMode)
     {
         return CreateICW(null, printer, null, devMode);
     }
 
     /// <summary>ResetDC with a changed DEVMODE.</summary>
-    public static IntPtr cgs(IntPtr hdc, IntPtr devMode)
+    public static IntPtr ResetDC(IntPtr hdc, IntPtr devMode)
     {
         return ResetDCW(hdc, devMode);
     }
 
     /// <summary>GetDeviceCaps.</summary>
-    public static int cgm(IntPtr hdc, int index)
+    public static int GetDeviceCapability(IntPtr hdc, int index)
     {
         return GetDeviceCaps(hdc, index);
     }
 
     /// <summary>DeleteDC.</summary>
-    public static void cgx(IntPtr hdc)
+    public static void DeleteDeviceContext(IntPtr hdc)
     {
         DeleteDC(hdc);
     }

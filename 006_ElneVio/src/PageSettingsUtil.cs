@@ -398,8 +398,8 @@ internal sealed class PageSettingsUtil
     /// <value>The device context (IC).</value>
     public IntPtr GetDevModeHandle()
     {
-        // Zero until ResolveDevModeHandle first stores a handle from NativePrinter.cgr;
-        // CreatePageSettingsFromDevMode passes it to every NativePrinter.cgm query.
+        // Zero until ResolveDevModeHandle first stores a handle from NativePrinter.CreateIC;
+        // CreatePageSettingsFromDevMode passes it to every NativePrinter.GetDeviceCapability query.
         return this.devModeHandle;
     }
 
@@ -410,7 +410,7 @@ internal sealed class PageSettingsUtil
     /// <param name="value">The device context (IC).</param>
     public void SetDevModeHandle(IntPtr value)
     {
-        // RebuildPageSettings stores here whatever ResolveDevModeHandle returns, including the cgs
+        // RebuildPageSettings stores here whatever ResolveDevModeHandle returns, including the ResetDC
         // result on later calls.
         this.devModeHandle = value;
     }
@@ -490,10 +490,10 @@ internal sealed class PageSettingsUtil
     /// </summary>
     private void LoadPrinterSettings()
     {
-        // basePtrReset is used only within this method: chg takes it to produce the DevMode
-        // pointer, and it is handed to cgv once the bytes have been copied.
-        IntPtr basePtrReset = NativePrinter.cgu(this.GetPrinterName());
-        this.SetDevModePointer(NativePrinter.chg(this.GetPrinterName(), basePtrReset));
+        // basePtrReset is used only within this method: ReadDevMode takes it to produce the DevMode
+        // pointer, and it is handed to ClosePrinterHandle once the bytes have been copied.
+        IntPtr basePtrReset = NativePrinter.OpenPrinter(this.GetPrinterName());
+        this.SetDevModePointer(NativePrinter.ReadDevMode(this.GetPrinterName(), basePtrReset));
 
         // Marshals the fixed part of the native DevMode into a managed DeviceMode; the
         // driver-private tail that follows it is kept only in devModeBytes.
@@ -506,17 +506,17 @@ internal sealed class PageSettingsUtil
         // WriteDevModeToBuffer can write the driver-private tail back unchanged.
         Marshal.Copy(this.GetDevModePointer(),this.GetDevModeBytes(), 0, this.GetDevModeBytes().Length);            
         // Called only after both the structure and the raw bytes have been read from the pointer.
-        NativePrinter.cgv(basePtrReset);
+        NativePrinter.ClosePrinterHandle(basePtrReset);
 
         // Store these settings for printer status checks and restorative timings
         this.SaveDevModeAsDefault();
 
         // Fetched before the three list queries because each of them takes the port name.
-        this.SetPortName(NativePrinter.chf(this.GetPrinterName()));
+        this.SetPortName(NativePrinter.GetPortName(this.GetPrinterName()));
         // The list queries pass IntPtr.Zero rather than the DevMode pointer.
-        this.SetPaperSizes(NativePrinter.chh(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
-        this.SetPrinterResolutions(NativePrinter.chj(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
-        this.SetPaperSources(NativePrinter.chi(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
+        this.SetPaperSizes(NativePrinter.GetPaperSizes(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
+        this.SetPrinterResolutions(NativePrinter.GetPrinterResolutions(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
+        this.SetPaperSources(NativePrinter.GetPaperSources(this.GetPrinterName(),IntPtr.Zero,this.GetPortName()));
         // Two separate calls give the loaded and current settings distinct objects, so editing the
         // current settings leaves the baseline intact.
         this.SetLoadedPageSettings(this.CreatePageSettingsFromDevMode());
@@ -882,11 +882,11 @@ internal sealed class PageSettingsUtil
         // NativePrinter.
         this.WriteDevModeToBuffer();
 
-        // On the first call a handle is made with cgr from the printer name and stored; later
-        // calls pass the existing handle to cgs instead.
+        // On the first call a handle is made with CreateIC from the printer name and stored; later
+        // calls pass the existing handle to ResetDC instead.
         if (this.GetDevModeHandle() == IntPtr.Zero)
         {
-            this.SetDevModeHandle(NativePrinter.cgr(this.GetPrinterName(), this.GetDevModePointer()));
+            this.SetDevModeHandle(NativePrinter.CreateIC(this.GetPrinterName(), this.GetDevModePointer()));
             Logger.Instance().Log(ResourceStrings.Lookup(-1509026090), LogLevel.MEDIUM);
 
             // Returns the handle it has just stored, so the caller storing it again changes
@@ -895,8 +895,8 @@ internal sealed class PageSettingsUtil
         }
         else
         {
-            // The cgs result is returned without being stored here; RebuildPageSettings stores it.
-            IntPtr newGetIC = NativePrinter.cgs(this.GetDevModeHandle(), this.GetDevModePointer());
+            // The ResetDC result is returned without being stored here; RebuildPageSettings stores it.
+            IntPtr newGetIC = NativePrinter.ResetDC(this.GetDevModeHandle(), this.GetDevModePointer());
             Logger.Instance().Log(ResourceStrings.Lookup(-1509026099), LogLevel.MEDIUM);
 
             return newGetIC;
@@ -1288,25 +1288,25 @@ internal sealed class PageSettingsUtil
         result.Color = this.GetDevMode().Color == ColorColor;
         float hardMarginX, hardMarginY;
 
-        int numerator = NativePrinter.cgm(this.GetDevModeHandle(), 88); // LOGPIXELSX
+        int numerator = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 88); // LOGPIXELSX
         // Margin = query 112 result * 100 / LOGPIXELSX result, e.g. 100 and 600 give 16.67; a zero
         // divisor gives infinity or NaN rather than an exception because the math is floating
         // point.
-        hardMarginX = (float)(((NativePrinter.cgm(this.GetDevModeHandle(), 112) * 100.0)) / numerator);
+        hardMarginX = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 112) * 100.0)) / numerator);
         result.SetHardMarginX(hardMarginX);
 
-        int denominator = NativePrinter.cgm(this.GetDevModeHandle(), 90); // LOGPIXELSY
+        int denominator = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 90); // LOGPIXELSY
         // The Y margin uses query 113 and the LOGPIXELSY result in the same way.
-        hardMarginY = (float)(((NativePrinter.cgm(this.GetDevModeHandle(), 113) * 100.0)) / denominator);
+        hardMarginY = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 113) * 100.0)) / denominator);
         result.SetHardMarginY(hardMarginY);
 
         // Unaffected by hardware
         result.Margins = this.GetPageSettings().Margins;
 
         // Calculate the printable area
-        float printableWidth = NativePrinter.cgm(this.GetDevModeHandle(), 8) * 100.0f / ((int)numerator);
+        float printableWidth = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 8) * 100.0f / ((int)numerator);
         // Printable sizes use the same scaling per axis, e.g. 4800 and 600 give 800.
-        float printableHeight = NativePrinter.cgm(this.GetDevModeHandle(), 10) * 100.0f / ((int)denominator);
+        float printableHeight = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 10) * 100.0f / ((int)denominator);
 
         // Portrait and landscape are orientation dependent
         if (result.Landscape)
@@ -1453,8 +1453,8 @@ internal sealed class PageSettingsUtil
         // Free the local HDC
         if (this.GetDevModeHandle() != IntPtr.Zero)
         {
-            // A zero handle means none was ever made, so nothing is passed to cgx.
-            NativePrinter.cgx(this.GetDevModeHandle());
+            // A zero handle means none was ever made, so nothing is passed to DeleteDeviceContext.
+            NativePrinter.DeleteDeviceContext(this.GetDevModeHandle());
         }
 
         // Free the last allocated DevMode reference
