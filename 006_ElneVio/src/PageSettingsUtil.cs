@@ -490,10 +490,10 @@ internal sealed class PageSettingsUtil
     /// </summary>
     private void LoadPrinterSettings()
     {
-        // basePtrReset is used only within this method: ReadDevMode takes it to produce the DevMode
+        // printerHandle is used only within this method: ReadDevMode takes it to produce the DevMode
         // pointer, and it is handed to ClosePrinterHandle once the bytes have been copied.
-        IntPtr basePtrReset = NativePrinter.OpenPrinter(this.GetPrinterName());
-        this.SetDevModePointer(NativePrinter.ReadDevMode(this.GetPrinterName(), basePtrReset));
+        IntPtr printerHandle = NativePrinter.OpenPrinter(this.GetPrinterName());
+        this.SetDevModePointer(NativePrinter.ReadDevMode(this.GetPrinterName(), printerHandle));
 
         // Marshals the fixed part of the native DevMode into a managed DeviceMode; the
         // driver-private tail that follows it is kept only in devModeBytes.
@@ -506,7 +506,7 @@ internal sealed class PageSettingsUtil
         // WriteDevModeToBuffer can write the driver-private tail back unchanged.
         Marshal.Copy(this.GetDevModePointer(),this.GetDevModeBytes(), 0, this.GetDevModeBytes().Length);            
         // Called only after both the structure and the raw bytes have been read from the pointer.
-        NativePrinter.ClosePrinterHandle(basePtrReset);
+        NativePrinter.ClosePrinterHandle(printerHandle);
 
         // Store these settings for printer status checks and restorative timings
         this.SaveDevModeAsDefault();
@@ -536,13 +536,13 @@ internal sealed class PageSettingsUtil
     {
         // The temporary unmanaged block is sized to the fixed structure only, not to the driver
         // tail.
-        IntPtr ptrDEVMODE = Marshal.AllocHGlobal((int)this.GetDevMode().Size);
+        IntPtr ptrDEVMODE = Marshal.AllocHGlobal(this.GetDevMode().Size);
         // false tells StructureToPtr not to free any old contents first, which suits a block that
         // was just allocated.
         Marshal.StructureToPtr(this.GetDevMode(), ptrDEVMODE, false);
         // Overwrites only the first Size bytes of devModeBytes; the DriverExtra tail copied at
         // load stays as it was.
-        Marshal.Copy(ptrDEVMODE, this.GetDevModeBytes(), 0, (int)this.GetDevMode().Size);
+        Marshal.Copy(ptrDEVMODE, this.GetDevModeBytes(), 0, this.GetDevMode().Size);
         // Writes the whole buffer, fixed part plus driver tail, to the native DevMode at
         // devModePointer.
         Marshal.Copy(this.GetDevModeBytes(),0, this.GetDevModePointer(),this.GetDevModeBytes().Length);
@@ -896,10 +896,10 @@ internal sealed class PageSettingsUtil
         else
         {
             // The ResetDC result is returned without being stored here; RebuildPageSettings stores it.
-            IntPtr newGetIC = NativePrinter.ResetDC(this.GetDevModeHandle(), this.GetDevModePointer());
+            IntPtr resetHandle = NativePrinter.ResetDC(this.GetDevModeHandle(), this.GetDevModePointer());
             Logger.Instance().Log(ResourceStrings.Lookup(-1509026099), LogLevel.MEDIUM);
 
-            return newGetIC;
+            return resetHandle;
         }
     }
 
@@ -955,7 +955,7 @@ internal sealed class PageSettingsUtil
         int h = (int)Math.Round(size.Height / 72f * 100f, 0);
         // Smallest error found so far; it stays at float.MaxValue when the list is empty, which
         // then counts as no match.
-        float sove = float.MaxValue;
+        float bestError = float.MaxValue;
 
         // Force smallest dimension to be width of paper.  PaperSize.Width is always smallest of the two properties of PaperSize
         if (w > h)
@@ -974,13 +974,13 @@ internal sealed class PageSettingsUtil
             float resultError = Math.Abs(ps.Width - w)
                 + Math.Abs(ps.Height - h);
             // The strict comparison keeps the first of several equally close sizes.
-            if (sove > resultError)
+            if (bestError > resultError)
             {
-                sove = resultError;
+                bestError = resultError;
                 r = ps;
 
                 // Exact equals perfect solution
-                if (sove == 0)
+                if (bestError == 0)
                 {
                     // An exact match cannot be beaten, so the search stops.
                     break;
@@ -996,12 +996,12 @@ internal sealed class PageSettingsUtil
             }
         }            
         // Total error above 2 hundredths of an inch is no match; an error of 3 gives null.
-        if (sove > 2)
+        if (bestError > 2)
         {
             // Not equal
             r = null;
         }
-        if (sove > 2 && allowCustom)
+        if (bestError > 2 && allowCustom)
         {
             // The custom size uses the rounded, swapped w and h, so its Width is never larger than
             // its Height.
@@ -1288,25 +1288,25 @@ internal sealed class PageSettingsUtil
         result.Color = this.GetDevMode().Color == ColorColor;
         float hardMarginX, hardMarginY;
 
-        int numerator = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 88); // LOGPIXELSX
+        int logPixelsX = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 88); // LOGPIXELSX
         // Margin = query 112 result * 100 / LOGPIXELSX result, e.g. 100 and 600 give 16.67; a zero
         // divisor gives infinity or NaN rather than an exception because the math is floating
         // point.
-        hardMarginX = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 112) * 100.0)) / numerator);
+        hardMarginX = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 112) * 100.0)) / logPixelsX);
         result.SetHardMarginX(hardMarginX);
 
-        int denominator = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 90); // LOGPIXELSY
+        int logPixelsY = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 90); // LOGPIXELSY
         // The Y margin uses query 113 and the LOGPIXELSY result in the same way.
-        hardMarginY = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 113) * 100.0)) / denominator);
+        hardMarginY = (float)(((NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 113) * 100.0)) / logPixelsY);
         result.SetHardMarginY(hardMarginY);
 
         // Unaffected by hardware
         result.Margins = this.GetPageSettings().Margins;
 
         // Calculate the printable area
-        float printableWidth = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 8) * 100.0f / ((int)numerator);
+        float printableWidth = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 8) * 100.0f / logPixelsX;
         // Printable sizes use the same scaling per axis, e.g. 4800 and 600 give 800.
-        float printableHeight = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 10) * 100.0f / ((int)denominator);
+        float printableHeight = NativePrinter.GetDeviceCapability(this.GetDevModeHandle(), 10) * 100.0f / logPixelsY;
 
         // Portrait and landscape are orientation dependent
         if (result.Landscape)
