@@ -771,12 +771,12 @@ internal sealed class MultiDocumentPrintJob
 		if (index < this.GetCurrentDocument().izy().Count)
 		{
 			PageMetrics metrics = new PageMetrics();
-			metrics.ftj(g.DpiX);
-			metrics.ftl(g.DpiY);
-			metrics.ftn(printerPageSettings.HardMarginX);
-			metrics.ftp(printerPageSettings.HardMarginY);
-			metrics.ftt(printerPageSettings.PrintableArea.Height);
-			metrics.ftr(printerPageSettings.PrintableArea.Width);
+			metrics.SetDpiX(g.DpiX);
+			metrics.SetDpiY(g.DpiY);
+			metrics.SetHardMarginX(printerPageSettings.HardMarginX);
+			metrics.SetHardMarginY(printerPageSettings.HardMarginY);
+			metrics.SetPrintableHeight(printerPageSettings.PrintableArea.Height);
+			metrics.SetPrintableWidth(printerPageSettings.PrintableArea.Width);
 			PageRenderer.bbb(g, this.renderAsBitmap, this.GetCurrentDocument().Watermark, this.GetCurrentDocument().izv(), this.GetCurrentDocument().izy(), index, printerPageSettings.Scale, (float)printerPageSettings.CustomScale, this.GetCurrentDocument().IsContentCentered, metrics, printerPageSettings.Margins, printerPageSettings.Landscape, this.GetCurrentDocument().Rotation, printerPageSettings.Bounds);
 		}
 	}

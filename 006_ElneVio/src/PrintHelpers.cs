@@ -113,24 +113,24 @@ internal sealed class PageMetrics
 {
     private float dpiX, dpiY, hardMarginX, hardMarginY, printableWidth, printableHeight;
 
-    public float fti() { return dpiX; }
-    public void ftj(float value) { dpiX = value; }
-    public float ftk() { return dpiY; }
-    public void ftl(float value) { dpiY = value; }
-    public float ftm() { return hardMarginX; }
-    public void ftn(float value) { hardMarginX = value; }
-    public float fto() { return hardMarginY; }
-    public void ftp(float value) { hardMarginY = value; }
-    public float ftq() { return printableWidth; }
-    public void ftr(float value) { printableWidth = value; }
-    public float fts() { return printableHeight; }
-    public void ftt(float value) { printableHeight = value; }
+    public float GetDpiX() { return dpiX; }
+    public void SetDpiX(float value) { dpiX = value; }
+    public float GetDpiY() { return dpiY; }
+    public void SetDpiY(float value) { dpiY = value; }
+    public float GetHardMarginX() { return hardMarginX; }
+    public void SetHardMarginX(float value) { hardMarginX = value; }
+    public float GetHardMarginY() { return hardMarginY; }
+    public void SetHardMarginY(float value) { hardMarginY = value; }
+    public float GetPrintableWidth() { return printableWidth; }
+    public void SetPrintableWidth(float value) { printableWidth = value; }
+    public float GetPrintableHeight() { return printableHeight; }
+    public void SetPrintableHeight(float value) { printableHeight = value; }
 }
 
 internal static class ImageHelper
 {
     /// <summary>The image resized to width x height.</summary>
-    public static Image agt(Bitmap source, int width, int height)
+    public static Image Resize(Bitmap source, int width, int height)
     {
         Bitmap result = new Bitmap(Math.Max(1, width), Math.Max(1, height), PixelFormat.Format32bppArgb);
         using (Graphics g = Graphics.FromImage(result))
@@ -141,7 +141,7 @@ internal static class ImageHelper
     }
 
     /// <summary>A copy of the image with its alpha multiplied by opacityPercent / 100.</summary>
-    public static Image ags(Image source, float opacityPercent)
+    public static Image WithOpacity(Image source, float opacityPercent)
     {
         Bitmap result = new Bitmap(source.Width, source.Height, PixelFormat.Format32bppArgb);
         ColorMatrix matrix = new ColorMatrix { Matrix33 = opacityPercent / 100f };

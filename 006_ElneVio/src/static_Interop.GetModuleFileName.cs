@@ -35,8 +35,8 @@ internal sealed class PageRenderer
 
     public static void PrintPage(System.Drawing.Graphics graphics, bool drawOverlay, ElneVio.PdfWatermark watermark, ElneVio.PdfPrintDocument document, System.Collections.Generic.List<int> pages, int pageIndex, ElneVio.PdfPrint.ScaleTypes scaleType, float scale, bool center, PageMetrics metrics, System.Drawing.Printing.Margins margins, bool landscape, ElneVio.PdfRotation rotation, System.Drawing.Rectangle bounds)
     {
-        DrawPage(graphics, document, pages, pageIndex, scaleType, scale, center, metrics.fti(), metrics.ftk(), metrics.ftq(), metrics.fts(), landscape, rotation, metrics.ftm(), metrics.fto(), margins, bounds);
-        System.Drawing.RectangleF area = MakeRectangleF(metrics.ftm(), metrics.fto(), metrics.ftq(), metrics.fts(), landscape);
+        DrawPage(graphics, document, pages, pageIndex, scaleType, scale, center, metrics.GetDpiX(), metrics.GetDpiY(), metrics.GetPrintableWidth(), metrics.GetPrintableHeight(), landscape, rotation, metrics.GetHardMarginX(), metrics.GetHardMarginY(), margins, bounds);
+        System.Drawing.RectangleF area = MakeRectangleF(metrics.GetHardMarginX(), metrics.GetHardMarginY(), metrics.GetPrintableWidth(), metrics.GetPrintableHeight(), landscape);
 
         if (watermark != null && watermark.IsSet && watermark.PrintWatermark)
         {
@@ -204,11 +204,11 @@ internal sealed class PageRenderer
 
         if (watermark.Image != null)
         {
-            System.Drawing.Image scaled = ImageHelper.agt((System.Drawing.Bitmap)watermark.Image, (int)(watermark.Image.Width * zoom), (int)(watermark.Image.Height * zoom));
+            System.Drawing.Image scaled = ImageHelper.Resize((System.Drawing.Bitmap)watermark.Image, (int)(watermark.Image.Width * zoom), (int)(watermark.Image.Height * zoom));
 
             if (watermark.Opacity < 100)
             {
-                System.Drawing.Image transparent = ImageHelper.ags(scaled, watermark.Opacity);
+                System.Drawing.Image transparent = ImageHelper.WithOpacity(scaled, watermark.Opacity);
                 graphics.DrawImageUnscaled(transparent, origin);
                 transparent.Dispose();
             }
