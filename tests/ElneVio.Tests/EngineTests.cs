@@ -317,12 +317,12 @@ public class EngineTests
     {
         using (PdfPrintDocument withForm = Open(TestPdfs.Form()))
         {
-            Assert.NotEqual(IntPtr.Zero, withForm.GetNativeDocument());
+            Assert.NotEqual(IntPtr.Zero, withForm.GetFormHandle());
         }
         using (PdfPrintDocument flat = Open(TestPdfs.Form(), flatten: true))
         {
             Assert.Single(flat.Pages);
-            Assert.Equal(IntPtr.Zero, flat.GetNativeDocument());
+            Assert.Equal(IntPtr.Zero, flat.GetFormHandle());
             using (Bitmap page = (Bitmap)flat.RenderPageAsImage(1, 200, 200, 72, 72, RenderFlags.None))
             {
                 // the field's box 50,50-150,100 is now page content: y 100-150 from the top

@@ -204,8 +204,8 @@ namespace ElneVio
 
 			m_Matrix = getMatrix();
 			SetTextPageHandle(NativeMethods.LoadTextPage(GetPageHandle()));
-			NativeMethods.OnAfterLoadPage(GetPageHandle(), Document.GetNativeDocument());
-			NativeMethods.DoPageAction(GetPageHandle(), Document.GetNativeDocument(), NativeEnums.NativeFlag.PageOpen);
+			NativeMethods.OnAfterLoadPage(GetPageHandle(), Document.GetFormHandle());
+			NativeMethods.DoPageAction(GetPageHandle(), Document.GetFormHandle(), NativeEnums.NativeFlag.PageOpen);
 			Document.ReleasePagesExcept(m_Page);
 			}
 		}
@@ -523,8 +523,8 @@ namespace ElneVio
 			if (!m_PageLoaded & disposing)
 			{
 				releaseResources();
-				NativeMethods.DoPageAction(GetPageHandle(), Document.GetNativeDocument(), NativeEnums.NativeFlag.PageClose);
-				NativeMethods.OnBeforeClosePage(GetPageHandle(), Document.GetNativeDocument());
+				NativeMethods.DoPageAction(GetPageHandle(), Document.GetFormHandle(), NativeEnums.NativeFlag.PageClose);
+				NativeMethods.OnBeforeClosePage(GetPageHandle(), Document.GetFormHandle());
 				NativeMethods.CloseTextPage(GetTextPageHandle());
 				NativeMethods.ClosePage(GetPageHandle());
 				SetPageHandle(IntPtr.Zero);

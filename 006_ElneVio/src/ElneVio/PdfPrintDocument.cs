@@ -37,7 +37,7 @@ namespace ElneVio
 		private List<PdfPage> myPages = new List<PdfPage>();
 
 		private string myFileName = string.Empty;
-		private IntPtr xmlFormDataPtr = IntPtr.Zero;
+		private IntPtr formFillInfoPtr = IntPtr.Zero;
 		internal readonly object PageLoadLock = new object();
 
 		#endregion
@@ -94,12 +94,12 @@ namespace ElneVio
 			if (this.myFormType != FormType.None)
 			{
 				NativeMethods.NativeDocumentInfo formfillinfo = new NativeMethods.NativeDocumentInfo();
-				this.xmlFormDataPtr = Marshal.AllocHGlobal(Marshal.SizeOf(formfillinfo));
-				Marshal.StructureToPtr(formfillinfo, this.xmlFormDataPtr, false);
+				this.formFillInfoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(formfillinfo));
+				Marshal.StructureToPtr(formfillinfo, this.formFillInfoPtr, false);
 
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023445), LogLevel.MEDIUM);
 				// set the form fill form information
-				this.myFormHandle	= NativeMethods.FPDF_LoadXFA(GetDocumentHandle(), this.xmlFormDataPtr);
+				this.myFormHandle	= NativeMethods.FPDF_LoadXFA(GetDocumentHandle(), this.formFillInfoPtr);
 
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023413), LogLevel.MEDIUM);
 				// initialize the form document
@@ -136,7 +136,7 @@ namespace ElneVio
 
 		#region ' Document Members '
 
-		internal IntPtr GetNativeDocument()
+		internal IntPtr GetFormHandle()
 		{
 			return myFormHandle;
 		}
@@ -252,7 +252,7 @@ namespace ElneVio
 
 			PdfPrintDocument result = new PdfPrintDocument(null, fileName, password, multiplyWeighted, lightweight, compactLoading);
 
-			if (flatten && result.GetNativeDocument() != IntPtr.Zero)
+			if (flatten && result.GetFormHandle() != IntPtr.Zero)
 			{
 				// reload the flattened document
 				byte[] stream = result.FlattenToBytes(string.Empty);
@@ -270,7 +270,7 @@ namespace ElneVio
 
 			PdfPrintDocument result = new PdfPrintDocument(content, string.Empty, password, multiplyWeighted, lightweight, compactLoading);
 
-			if (flatten && result.GetNativeDocument() != IntPtr.Zero)
+			if (flatten && result.GetFormHandle() != IntPtr.Zero)
 			{
 				// reload the flattened document
 				byte[] stream = result.FlattenToBytes(string.Empty);
@@ -633,10 +633,10 @@ namespace ElneVio
 			for (int i = 0; i < pageCount; i++)
 			{
 				IntPtr page = NativeMethods.FPDF_LoadPage(newDocument, i);
-				NativeMethods.FORM_OnAfterLoadPage(page, GetNativeDocument());
+				NativeMethods.FORM_OnAfterLoadPage(page, GetFormHandle());
 				NativeMethods.FPDFPage_SetOption(page, 1);
-				NativeMethods.FPDFPage_Flatten(page, GetNativeDocument(), NativeEnums.NativeFlag.Print);
-				NativeMethods.FORM_OnBeforeClosePage(page, GetNativeDocument());
+				NativeMethods.FPDFPage_Flatten(page, GetFormHandle(), NativeEnums.NativeFlag.Print);
+				NativeMethods.FORM_OnBeforeClosePage(page, GetFormHandle());
 				NativeMethods.FPDF_ClosePage(page);
 			}
 
@@ -1121,9 +1121,9 @@ namespace ElneVio
 						myFileContentPointer = IntPtr.Zero;
 					}
 					Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509024340), LogLevel.MEDIUM);
-					if (xmlFormDataPtr != IntPtr.Zero)
+					if (formFillInfoPtr != IntPtr.Zero)
 					{
-						Marshal.FreeHGlobal(xmlFormDataPtr);
+						Marshal.FreeHGlobal(formFillInfoPtr);
 					}
 
 					Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509024315), LogLevel.MEDIUM);
