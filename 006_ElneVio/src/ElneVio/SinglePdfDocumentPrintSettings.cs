@@ -25,7 +25,7 @@ namespace ElneVio
 		/// Receives the status that OpenDocument reports through its ref parameter when the
 		/// document is opened.
 		/// </summary>
-		private PdfPrint.Status iManageNewlyOpenedDocumentStatus;
+		private PdfPrint.Status mOpenStatus;
 		private PdfPrintDocument mPdfDocument;
 		private bool mIsDisposed;
 		/// <summary>
@@ -115,7 +115,7 @@ namespace ElneVio
 		{
 			// Only the path is stored; the bytes stay null and the document is not opened until
 			// GetPrintDocument is first called.
-			iManageFileSpecificSettings_1(fileName);
+			iSetPdfFilePath(fileName);
 			Password = password;
 			SetSelectedPages(new List<int>());
 		}
@@ -129,7 +129,7 @@ namespace ElneVio
 		{
 			// Only the bytes are stored; the path stays null, and both values are later handed to
 			// OpenDocument.
-			iManageFileSpecificSettings_2(fileContent);
+			iSetPdfFileBytes(fileContent);
 			Password = password;
 			SetSelectedPages(new List<int>());
 		}
@@ -141,8 +141,8 @@ namespace ElneVio
 			if (mPdfDocument == null)
 			{
 				// sets pdf document and returns it
-				mPdfDocument = GetPdfPrint().OpenDocument(iManagePdfFileBytes(), iManagePdfFilePath(), Password,
-				                                          mApplyPendingChanges, ref iManageNewlyOpenedDocumentStatus);
+				mPdfDocument = GetPdfPrint().OpenDocument(iGetPdfFileBytes(), iGetPdfFilePath(), Password,
+				                                          mApplyPendingChanges, ref mOpenStatus);
 			}
 
 			return mPdfDocument;
@@ -194,7 +194,7 @@ namespace ElneVio
 					mPageSettings.ReleaseNativeResources();
 				}
 
-				iManageFileSpecificSettings_2(new byte[0]);
+				iSetPdfFileBytes(new byte[0]);
 			}
 
 			mIsDisposed = true;
@@ -298,57 +298,57 @@ namespace ElneVio
 			// Records whether any option was copied, so RebuildPageSettings runs only when
 			// something changed. Example: with only IsLandscape set to true, only Landscape is
 			// written and a single rebuild follows.
-			bool flag = false;
+			bool changed = false;
 
 			if (mIsLandscapeAssigned)
 			{
 				pageSettings.GetPageSettings().Landscape = IsLandscape;
-				flag = true;
+				changed = true;
 			}
 
 			if (mPaperSize != null)
 			{
 				pageSettings.GetPageSettings().PaperSize = PaperSize;
-				flag = true;
+				changed = true;
 			}
 
 			if (mPaperSource != null)
 			{
 				pageSettings.GetPageSettings().PaperSource = PaperSource;
-				flag = true;
+				changed = true;
 			}
 
 			if (mPrintInColorAssigned)
 			{
 				pageSettings.GetPageSettings().Color = PrintInColor;
-				flag = true;
+				changed = true;
 			}
 
 			if (mPrinterResolution != null)
 			{
 				pageSettings.GetPageSettings().PrinterResolution = PrinterResolution;
-				flag = true;
+				changed = true;
 			}
 
 			if (iScaleAssigned())
 			{
 				pageSettings.GetPageSettings().Scale = Scale;
-				flag = true;
+				changed = true;
 			}
 
 			if (mCustomScaleAssigned)
 			{
 				pageSettings.GetPageSettings().CustomScale = CustomScale;
-				flag = true;
+				changed = true;
 			}
 
 			if (mMarginsAssigned)
 			{
 				pageSettings.GetPageSettings().Margins = Margins;
-				flag = true;
+				changed = true;
 			}
 
-			if (flag)
+			if (changed)
 			{
 				pageSettings.RebuildPageSettings();
 			}
@@ -439,22 +439,22 @@ namespace ElneVio
 			mParentMultiPrintSettings = value;
 		}
 
-		private string iManagePdfFilePath()
+		private string iGetPdfFilePath()
 		{
 			return mPdfFilePath;
 		}
 
-		private void iManageFileSpecificSettings_1(string value)
+		private void iSetPdfFilePath(string value)
 		{
 			mPdfFilePath = value;
 		}
 
-		private byte[] iManagePdfFileBytes()
+		private byte[] iGetPdfFileBytes()
 		{
 			return mPdfFileBytes;
 		}
 
-		private void iManageFileSpecificSettings_2(byte[] value)
+		private void iSetPdfFileBytes(byte[] value)
 		{
 			mPdfFileBytes = value;
 		}
