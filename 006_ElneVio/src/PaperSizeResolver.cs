@@ -149,14 +149,14 @@ internal sealed class PaperSizeResolver : PrintDocument
     /// </summary>
     public void AddBeginPrintHandler(EventHandler<PdfPrint.DocumentPrintBeginEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> @event = beginPrintHandler;
-        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> current = beginPrintHandler;
+        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Combine(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref beginPrintHandler, value, eventArgs2);
-        } while (@event != eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Combine(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref beginPrintHandler, value, comparand);
+        } while (current != comparand);
     }
 
     /// <summary>
@@ -165,117 +165,117 @@ internal sealed class PaperSizeResolver : PrintDocument
     /// </summary>
     public void RemoveBeginPrintHandler(EventHandler<PdfPrint.DocumentPrintBeginEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> @event = beginPrintHandler;
-        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> current = beginPrintHandler;
+        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Remove(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref beginPrintHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintBeginEventArgs> value = (EventHandler<PdfPrint.DocumentPrintBeginEventArgs>)Delegate.Remove(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref beginPrintHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void AddEndPrintHandler(EventHandler<PdfPrint.DocumentPrintEndEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintEndEventArgs> @event = endPrintHandler;
-        EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintEndEventArgs> current = endPrintHandler;
+        EventHandler<PdfPrint.DocumentPrintEndEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintEndEventArgs> value = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Combine(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref endPrintHandler, value, eventArgs2);
-        } while (@event != eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintEndEventArgs> value = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Combine(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref endPrintHandler, value, comparand);
+        } while (current != comparand);
     }
 
     public void RemoveEndPrintHandler(EventHandler<PdfPrint.DocumentPrintEndEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintEndEventArgs> @event = endPrintHandler;
-        EventHandler<PdfPrint.DocumentPrintEndEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintEndEventArgs> current = endPrintHandler;
+        EventHandler<PdfPrint.DocumentPrintEndEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintEndEventArgs> value = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Remove(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref endPrintHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintEndEventArgs> value = (EventHandler<PdfPrint.DocumentPrintEndEventArgs>)Delegate.Remove(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref endPrintHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void AddPrintPageHandler(EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> @event = printPageHandler;
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> current = printPageHandler;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref printPageHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref printPageHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void RemovePrintPageHandler(EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> @event = printPageHandler;
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> current = printPageHandler;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref printPageHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref printPageHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void AddPrintPageDoneHandler(EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> @event = printPageDoneHandler;
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> current = printPageDoneHandler;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref printPageDoneHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Combine(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref printPageDoneHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void RemovePrintPageDoneHandler(EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> @event = printPageDoneHandler;
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> current = printPageDoneHandler;
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref printPageDoneHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPrintPageEventArgs> value = (EventHandler<PdfPrint.DocumentPrintPageEventArgs>)Delegate.Remove(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref printPageDoneHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
 
     public void AddPageQuerySettingsHandler(EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> @event = pageQuerySettingsHandler;
-        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> current = pageQuerySettingsHandler;
+        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> value = (EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs>)Delegate.Combine(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref pageQuerySettingsHandler, value, eventArgs2);
-        } while (@event != eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> value = (EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs>)Delegate.Combine(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref pageQuerySettingsHandler, value, comparand);
+        } while (current != comparand);
     }
 
     public void RemovePageQuerySettingsHandler(EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> handler)
     {
-        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> @event = pageQuerySettingsHandler;
-        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> eventArgs2;
+        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> current = pageQuerySettingsHandler;
+        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> comparand;
         do
         {
-            eventArgs2 = @event;
-            EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> value = (EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs>)Delegate.Remove(eventArgs2, handler);
-            @event = System.Threading.Interlocked.CompareExchange(ref pageQuerySettingsHandler, value, eventArgs2);
+            comparand = current;
+            EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> value = (EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs>)Delegate.Remove(comparand, handler);
+            current = System.Threading.Interlocked.CompareExchange(ref pageQuerySettingsHandler, value, comparand);
         }
-        while (@event != eventArgs2);
+        while (current != comparand);
     }
     /// <summary>
     /// Returns the printer paper size matching a page size given in points, a new custom size, or
@@ -292,8 +292,8 @@ internal sealed class PaperSizeResolver : PrintDocument
         PaperSize paperSize = null;
         // Converts points (1/72 inch) to the hundredths of an inch that PaperSize uses: an A4 page
         // of 595 x 842 points becomes 826 x 1169.
-        int width = (int)Math.Round((double)(pageSize.Width / 72f * 100f), 0);
-        int height = (int)Math.Round((double)(pageSize.Height / 72f * 100f));
+        int width = (int)Math.Round(pageSize.Width / 72f * 100f, 0);
+        int height = (int)Math.Round(pageSize.Height / 72f * 100f);
         // Swaps to portrait so a wide page is matched against the same paper as its upright form;
         // orientation is set separately in OnQueryPageSettings.
         if (width > height)
@@ -303,18 +303,18 @@ internal sealed class PaperSizeResolver : PrintDocument
             height = swap;
         }
 
-        float value = float.MaxValue;
+        float smallestDifference = float.MaxValue;
         // Keeps the paper with the smallest sum of width and height differences and stops early on
         // an exact match. Against Letter at 850 x 1100, the A4 values above differ by 24 + 69 =
         // 93.
-        foreach (PaperSize paperSize2 in printerSettings.PaperSizes)
+        foreach (PaperSize candidate in printerSettings.PaperSizes)
         {
-            float difference = Math.Abs(paperSize2.Width - width) + Math.Abs(paperSize2.Height - height);
-            if (value > difference)
+            float difference = Math.Abs(candidate.Width - width) + Math.Abs(candidate.Height - height);
+            if (smallestDifference > difference)
             {
-                value = difference;
-                paperSize = paperSize2;
-                if (value == 0f)
+                smallestDifference = difference;
+                paperSize = candidate;
+                if (smallestDifference == 0f)
                 {
                     break;
                 }
@@ -323,13 +323,13 @@ internal sealed class PaperSizeResolver : PrintDocument
 
         // Only a total difference of at most 2 hundredths of an inch counts as a match, so the A4
         // page above would not take Letter.
-        if (value > 2f)
+        if (smallestDifference > 2f)
         {
             paperSize = null;
         }
 
         // The custom size keeps the portrait dimensions computed above.
-        if (createCustom && value > 2f)
+        if (createCustom && smallestDifference > 2f)
         {
             paperSize = new PaperSize(ResourceStrings.Lookup(-1508967074), width, height);
         }
@@ -348,46 +348,46 @@ internal sealed class PaperSizeResolver : PrintDocument
     /// </summary>
     protected void RaisePrintBegin(PdfPrint.DocumentPrintBeginEventArgs e)
     {
-        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> dLDocumentPrintBeginEventArgsEventHandler = beginPrintHandler;
-        if (dLDocumentPrintBeginEventArgsEventHandler != null)
+        EventHandler<PdfPrint.DocumentPrintBeginEventArgs> handler = beginPrintHandler;
+        if (handler != null)
         {
-            dLDocumentPrintBeginEventArgsEventHandler(this, e);
+            handler(this, e);
         }
     }
 
     protected void RaisePrintEnd(PdfPrint.DocumentPrintEndEventArgs e)
     {
-        EventHandler<PdfPrint.DocumentPrintEndEventArgs> dLDocumentPrintEndEventArgsEventHandler = endPrintHandler;
-        if (dLDocumentPrintEndEventArgsEventHandler != null)
+        EventHandler<PdfPrint.DocumentPrintEndEventArgs> handler = endPrintHandler;
+        if (handler != null)
         {
-            dLDocumentPrintEndEventArgsEventHandler(this, e);
+            handler(this, e);
         }
     }
 
     protected void RaisePrintPage(PdfPrint.DocumentPrintPageEventArgs e)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> dLDocumentPrintPageEventArgsEventHandler = printPageHandler;
-        if (dLDocumentPrintPageEventArgsEventHandler != null)
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler = printPageHandler;
+        if (handler != null)
         {
-            dLDocumentPrintPageEventArgsEventHandler(this, e);
+            handler(this, e);
         }
     }
 
     protected void RaisePrintPageDone(PdfPrint.DocumentPrintPageEventArgs e)
     {
-        EventHandler<PdfPrint.DocumentPrintPageEventArgs> dLDocumentPrintPageEventArgsEventHandler = printPageDoneHandler;
-        if (dLDocumentPrintPageEventArgsEventHandler != null)
+        EventHandler<PdfPrint.DocumentPrintPageEventArgs> handler = printPageDoneHandler;
+        if (handler != null)
         {
-            dLDocumentPrintPageEventArgsEventHandler(this, e);
+            handler(this, e);
         }
     }
 
     protected void RaisePageQuerySettings(PdfPrint.DocumentPageQuerySettingsEventArgs e)
     {
-        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> dLDocumentQuerySettingsEventArgsEventHandler = pageQuerySettingsHandler;
-        if (dLDocumentQuerySettingsEventArgsEventHandler != null)
+        EventHandler<PdfPrint.DocumentPageQuerySettingsEventArgs> handler = pageQuerySettingsHandler;
+        if (handler != null)
         {
-            dLDocumentQuerySettingsEventArgsEventHandler(this, e);
+            handler(this, e);
         }
     }
 
