@@ -446,9 +446,9 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		this.multiDocumentPageIndex = 0;
 		this.currentDocumentIndex = 0;
 
-		bool canBegingPrint = this.ValidatePrintIndex();   
-		e.Cancel = !canBegingPrint;
-		if (canBegingPrint)
+		bool canBeginPrint = this.ValidatePrintIndex();   
+		e.Cancel = !canBeginPrint;
+		if (canBeginPrint)
 		{
 			//update printer settings when begin printing
 			// Each document is already repeated once per copy in the list: the job itself prints one
@@ -462,7 +462,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 			this.RaiseMultiDocumentPrintBegin(new MultiDocumentPrintBeginEventArgs(multiDocumentPrintEventInfo));
 
 			//case NumberOfDocuments = 0 is already handled above in "CanPrint". If it's true, nothing has been printed.
-			if (!e.Cancel & canBegingPrint)
+			if (!e.Cancel & canBeginPrint)
 			{
 				//no need to check the arguments, since we checked documents > 0
 				PdfPrintDocument doc = this.documents[currentDocumentIndex].GetPrintDocument();
@@ -690,7 +690,7 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
         SinglePdfDocumentPrintSettings settings = this.documents[this.currentDocumentIndex];
 
         PageRenderer.PrintPage(e, this.UseWatermark, settings.Watermark, settings.GetPrintDocument(), settings.GetSelectedPages(), this.currentPageIndex, 
-                             this.currentPageSettings.Scale, (float)this.currentPageSettings.CustomScale, settings.IsContentCentered, 
+                             this.currentPageSettings.Scale, this.currentPageSettings.CustomScale, settings.IsContentCentered, 
                              this.currentPageSettings.Margins, settings.Rotation, e.PageSettings.Bounds);
 		this.currentDocumentPageCount++;
 
