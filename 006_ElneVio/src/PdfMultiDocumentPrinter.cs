@@ -731,11 +731,11 @@ internal sealed class ValueBinding
 
 	private string name;
 
-	public unsafe ValueBinding(string fontKey, Type fontType)
+	public unsafe ValueBinding(string name, Type delegateType)
 	{
-		this.SetName(fontKey);
+		this.SetName(name);
 		this.SetPointer(null);
-		this.SetBoundType(fontType);
+		this.SetBoundType(delegateType);
 	}
 
 	public string GetName()
