@@ -160,7 +160,7 @@ internal sealed class PageRenderer
     {
         ElneVio.PdfPage page = document.Pages[pages[pageIndex] - 1];
         System.Drawing.Rectangle rect = ComputeScaledRect(page.OriginalSizeFor72DPI, scaleType, scale, center, landscape, dpiX, dpiY, printableWidth, printableHeight, hardMarginX, hardMarginY, margins, bounds);
-        document.RenderPageToGraphics(pages[pageIndex], graphics, dpiX, dpiY, new System.Drawing.Rectangle(rect.X, rect.Y, rect.Width, rect.Height), RenderFlags.Annotations | RenderFlags.ForPrinting, rotation);
+        document.RenderPageToGraphics(pages[pageIndex], graphics, dpiX, dpiY, rect, RenderFlags.Annotations | RenderFlags.ForPrinting, rotation);
         page.Dispose();
         Logger.Instance().Log(ResourceStrings.Lookup(-1509010257), LogLevel.MEDIUM);
         return rect;
