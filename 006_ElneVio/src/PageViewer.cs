@@ -242,7 +242,7 @@ class PageViewer
     {
         if (Attachments == null)
         {
-            Attachments = Document.GetStringList();
+            Attachments = Document.GetAttachmentNames();
         }
 
         return Attachments;

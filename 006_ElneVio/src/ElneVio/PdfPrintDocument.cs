@@ -31,7 +31,7 @@ namespace ElneVio
 		private FormType myFormType;
 
 		private Dictionary<string, string> myDocumentProperties;
-		private List<string> myStringList;
+		private List<string> myAttachmentNames;
 		private IntPtr myFileContentPointer = IntPtr.Zero;
 		private uint myPermissions = uint.MaxValue;
 		private List<PdfPage> myPages = new List<PdfPage>();
@@ -122,7 +122,7 @@ namespace ElneVio
 			}
 
 			SetBookmarks(new PdfBookmarkCollection());
-			SetPdfBookmarksCollection(Bookmarks, NativeMethods.FPDFBookmark_GetFirstChild(GetDocumentHandle(), IntPtr.Zero));
+			AddBookmarks(Bookmarks, NativeMethods.FPDFBookmark_GetFirstChild(GetDocumentHandle(), IntPtr.Zero));
 			
 			Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023285), LogLevel.MEDIUM);
 			SetPermissions();
@@ -299,18 +299,18 @@ namespace ElneVio
 			myBookmarks = bookmarks;
 		}
 
-		private void SetPdfBookmarksCollection(PdfBookmarkCollection collection, IntPtr bookmark)
+		private void AddBookmarks(PdfBookmarkCollection collection, IntPtr bookmark)
 		{
 			if (bookmark == IntPtr.Zero)
 			{
 				return;
 			}
 
-			collection.Add(FindPdfBookmark(bookmark));
+			collection.Add(CreateBookmark(bookmark));
 			
 			while ((bookmark = NativeMethods.FPDFBookmark_GetNextSibling(GetDocumentHandle(), bookmark)) != IntPtr.Zero)
 			{
-				collection.Add(FindPdfBookmark(bookmark));
+				collection.Add(CreateBookmark(bookmark));
 			}
 		}
 
@@ -319,7 +319,7 @@ namespace ElneVio
 		/// </summary>
 		/// <param name="bookmark"></param>
 		/// <returns></returns>
-		private PdfBookmark FindPdfBookmark(IntPtr bookmark)
+		private PdfBookmark CreateBookmark(IntPtr bookmark)
 		{
 			IntPtr dest = NativeMethods.FPDFBookmark_GetDest(GetDocumentHandle(), bookmark);
 			PdfDestination destination = NativeMethods.FPDFDest_GetDestInfo(GetDocumentHandle(), dest);
@@ -333,7 +333,7 @@ namespace ElneVio
 			
 			if (firstChild != IntPtr.Zero)
 			{
-				SetPdfBookmarksCollection(newBookmark.Children, firstChild);
+				AddBookmarks(newBookmark.Children, firstChild);
 			}
 
 			return newBookmark;
@@ -374,7 +374,7 @@ namespace ElneVio
 		/// </summary>
 		/// <param name="bookmark"></param>
 		/// <returns></returns>
-		private uint GetPageIndexFromAction(IntPtr bookmark)
+		private uint GetPageIndexFromBookmark(IntPtr bookmark)
 		{
 			IntPtr dest = NativeMethods.FPDFBookmark_GetDest(GetDocumentHandle(), bookmark);
 			if (dest != IntPtr.Zero)
@@ -1040,14 +1040,14 @@ namespace ElneVio
 			}
 		}
 
-		internal List<string> GetStringList()
+		internal List<string> GetAttachmentNames()
 		{
-			if (myStringList == null)
+			if (myAttachmentNames == null)
 			{
-				myStringList = new List<string>();
+				myAttachmentNames = new List<string>();
 			}
 
-			return myStringList;
+			return myAttachmentNames;
 
 		}
 
