@@ -106,8 +106,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintBeginEventArgs> value2 = (EventHandler<MultiDocumentPrintBeginEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintBeginEventArgs>>(ref this.multiDocumentPrintBegin, value2, comparand);
+			EventHandler<MultiDocumentPrintBeginEventArgs> updated = (EventHandler<MultiDocumentPrintBeginEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintBeginEventArgs>>(ref this.multiDocumentPrintBegin, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -119,8 +119,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintBeginEventArgs> value2 = (EventHandler<MultiDocumentPrintBeginEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintBeginEventArgs>>(ref this.multiDocumentPrintBegin, value2, comparand);
+			EventHandler<MultiDocumentPrintBeginEventArgs> updated = (EventHandler<MultiDocumentPrintBeginEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintBeginEventArgs>>(ref this.multiDocumentPrintBegin, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -132,8 +132,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintEndEventArgs> value2 = (EventHandler<MultiDocumentPrintEndEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintEndEventArgs>>(ref this.multiDocumentPrintEnd, value2, comparand);
+			EventHandler<MultiDocumentPrintEndEventArgs> updated = (EventHandler<MultiDocumentPrintEndEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintEndEventArgs>>(ref this.multiDocumentPrintEnd, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -145,8 +145,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintEndEventArgs> value2 = (EventHandler<MultiDocumentPrintEndEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintEndEventArgs>>(ref this.multiDocumentPrintEnd, value2, comparand);
+			EventHandler<MultiDocumentPrintEndEventArgs> updated = (EventHandler<MultiDocumentPrintEndEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintEndEventArgs>>(ref this.multiDocumentPrintEnd, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -158,8 +158,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<SingleDocumentPrintBeginEventArgs> value2 = (EventHandler<SingleDocumentPrintBeginEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintBeginEventArgs>>(ref this.singleDocumentPrintBegin, value2, comparand);
+			EventHandler<SingleDocumentPrintBeginEventArgs> updated = (EventHandler<SingleDocumentPrintBeginEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintBeginEventArgs>>(ref this.singleDocumentPrintBegin, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -171,8 +171,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<SingleDocumentPrintBeginEventArgs> value2 = (EventHandler<SingleDocumentPrintBeginEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintBeginEventArgs>>(ref this.singleDocumentPrintBegin, value2, comparand);
+			EventHandler<SingleDocumentPrintBeginEventArgs> updated = (EventHandler<SingleDocumentPrintBeginEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintBeginEventArgs>>(ref this.singleDocumentPrintBegin, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -184,8 +184,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<SingleDocumentPrintEndEventArgs> value2 = (EventHandler<SingleDocumentPrintEndEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintEndEventArgs>>(ref this.singleDocumentPrintEnd, value2, comparand);
+			EventHandler<SingleDocumentPrintEndEventArgs> updated = (EventHandler<SingleDocumentPrintEndEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintEndEventArgs>>(ref this.singleDocumentPrintEnd, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -197,8 +197,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<SingleDocumentPrintEndEventArgs> value2 = (EventHandler<SingleDocumentPrintEndEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintEndEventArgs>>(ref this.singleDocumentPrintEnd, value2, comparand);
+			EventHandler<SingleDocumentPrintEndEventArgs> updated = (EventHandler<SingleDocumentPrintEndEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<SingleDocumentPrintEndEventArgs>>(ref this.singleDocumentPrintEnd, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -210,8 +210,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintPageEventArgs> value2 = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPrintPage, value2, comparand);
+			EventHandler<MultiDocumentPrintPageEventArgs> updated = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPrintPage, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -223,8 +223,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintPageEventArgs> value2 = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPrintPage, value2, comparand);
+			EventHandler<MultiDocumentPrintPageEventArgs> updated = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPrintPage, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -236,8 +236,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintPageEventArgs> value2 = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPostPrintPage, value2, comparand);
+			EventHandler<MultiDocumentPrintPageEventArgs> updated = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPostPrintPage, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -249,8 +249,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPrintPageEventArgs> value2 = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPostPrintPage, value2, comparand);
+			EventHandler<MultiDocumentPrintPageEventArgs> updated = (EventHandler<MultiDocumentPrintPageEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPrintPageEventArgs>>(ref this.multiDocumentPostPrintPage, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -262,8 +262,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPageQuerySettingsEventArgs> value2 = (EventHandler<MultiDocumentPageQuerySettingsEventArgs>)Delegate.Combine(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPageQuerySettingsEventArgs>>(ref this.multiDocumentQuerySettings, value2, comparand);
+			EventHandler<MultiDocumentPageQuerySettingsEventArgs> updated = (EventHandler<MultiDocumentPageQuerySettingsEventArgs>)Delegate.Combine(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPageQuerySettingsEventArgs>>(ref this.multiDocumentQuerySettings, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
@@ -275,8 +275,8 @@ internal sealed class PdfMultiDocumentPrinter: PrintDocument
 		do
 		{
 			comparand = current;
-			EventHandler<MultiDocumentPageQuerySettingsEventArgs> value2 = (EventHandler<MultiDocumentPageQuerySettingsEventArgs>)Delegate.Remove(comparand, value);
-			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPageQuerySettingsEventArgs>>(ref this.multiDocumentQuerySettings, value2, comparand);
+			EventHandler<MultiDocumentPageQuerySettingsEventArgs> updated = (EventHandler<MultiDocumentPageQuerySettingsEventArgs>)Delegate.Remove(comparand, value);
+			current = System.Threading.Interlocked.CompareExchange<EventHandler<MultiDocumentPageQuerySettingsEventArgs>>(ref this.multiDocumentQuerySettings, updated, comparand);
 		}
 		while ((object)current != (object)comparand);
 	}
