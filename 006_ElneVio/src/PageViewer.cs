@@ -1150,21 +1150,21 @@ class PageViewer
         {
             if (current == null)
             {
-                current = new TextRun(run.grk(), run.gri(), run.grm());
+                current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
             }
             else
             {
                 bool overlaps;
-                if (run.grk().PageNumber == current.grk().PageNumber)
+                if (run.GetPage().PageNumber == current.GetPage().PageNumber)
                 {
-                    bounds = run.gri();
+                    bounds = run.GetRectangle();
                     int runBottom = (int)bounds.Bottom;
-                    bounds = current.gri();
+                    bounds = current.GetRectangle();
                     if (runBottom > (int)bounds.Top)
                     {
-                        bounds = run.gri();
+                        bounds = run.GetRectangle();
                         int runTop = (int)bounds.Top;
-                        bounds = current.gri();
+                        bounds = current.GetRectangle();
                         overlaps = runTop < (int)bounds.Bottom;
                     }
                     else
@@ -1179,13 +1179,13 @@ class PageViewer
 
                 if (overlaps)
                 {
-                    current.grj(UnionRects(current.gri(), run.gri(), '\0'));
-                    current.grn(current.grm() + run.grm());
+                    current.SetRectangle(UnionRects(current.GetRectangle(), run.GetRectangle(), '\0'));
+                    current.SetText(current.GetText() + run.GetText());
                 }
                 else
                 {
                     merged.Add(current);
-                    current = new TextRun(run.grk(), run.gri(), run.grm());
+                    current = new TextRun(run.GetPage(), run.GetRectangle(), run.GetText());
                 }
             }
         }
@@ -1207,9 +1207,9 @@ class PageViewer
         List<TextRun> runs = BuildTextRuns();
         foreach (var run in MergeRuns(runs))
         {
-            run.grj(InflateRect(run.gri(), 1, 1));
-            RectangleF screenRect = ToScreenRect(run.gri(), run.grk(), GetZoom(), rotation);
-            if (!(this is ScrollableView) || GetCurrentPage() == run.grk().PageNumber)
+            run.SetRectangle(InflateRect(run.GetRectangle(), 1, 1));
+            RectangleF screenRect = ToScreenRect(run.GetRectangle(), run.GetPage(), GetZoom(), rotation);
+            if (!(this is ScrollableView) || GetCurrentPage() == run.GetPage().PageNumber)
             {
                 graphics.FillRectangle(highlightBrush, screenRect);
             }

@@ -18,9 +18,9 @@ internal sealed class TextRun
         this.text = text;
     }
 
-    public RectangleF gri() { return rectangle; }
-    public void grj(RectangleF value) { rectangle = value; }
-    public PdfPage grk() { return page; }
-    public string grm() { return text; }
-    public void grn(string value) { text = value; }
+    public RectangleF GetRectangle() { return rectangle; }
+    public void SetRectangle(RectangleF value) { rectangle = value; }
+    public PdfPage GetPage() { return page; }
+    public string GetText() { return text; }
+    public void SetText(string value) { text = value; }
 }
