@@ -100,7 +100,7 @@ internal sealed class FormField : Annotation
 
     public string Url { get; set; }
 
-    public List<RectangleF> eql() { return areas; }
+    public List<RectangleF> GetAreas() { return areas; }
 }
 
 /// <summary>
@@ -136,7 +136,7 @@ internal sealed class PageCharacter
 /// </summary>
 internal sealed class PageImage
 {
-    public int dtd;
-    public bool dte;
-    public Bitmap dtf;
+    public int PageNumber;
+    public bool RenderStarted;
+    public Bitmap Bitmap;
 }

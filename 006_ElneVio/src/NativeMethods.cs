@@ -643,7 +643,7 @@ internal static class NativeMethods
                         if (ImportLinkGetRect(links, i, r, out left, out top, out right, out bottom) != 0)
                         {
                             RectangleF area = ConvertToPageRect(page, left, top, right, bottom);
-                            field.eql().Add(area);
+                            field.GetAreas().Add(area);
                             bounds = bounds.IsEmpty ? area : RectangleF.Union(bounds, area);
                         }
                     }

@@ -478,9 +478,9 @@ class PageViewer
                         try
                         {
                             step = 6;
-                            if (renderedPages[0].dtf != null)
+                            if (renderedPages[0].Bitmap != null)
                             {
-                                renderedPages[0].dtf.Dispose();
+                                renderedPages[0].Bitmap.Dispose();
                             }
 
                             renderedPages.RemoveAt(0);
@@ -561,8 +561,8 @@ class PageViewer
 
                     step = 24;
                     PageImage pageImage = new PageImage();
-                    pageImage.dtd = pageNumber;
-                    pageImage.dtf = bitmap;
+                    pageImage.PageNumber = pageNumber;
+                    pageImage.Bitmap = bitmap;
                     step = 25;
                     if (isStopped)
                     {
@@ -585,7 +585,7 @@ class PageViewer
                         if (pendingIndex > -1)
                         {
                             step = 30;
-                            pendingPages[pendingIndex].dtf?.Dispose();
+                            pendingPages[pendingIndex].Bitmap?.Dispose();
                             pendingPages.RemoveAt(pendingIndex);
                             step = 31;
                         }
@@ -606,7 +606,7 @@ class PageViewer
     {
         for (int index = 0; index < renderedPages.Count; index++)
         {
-            if (renderedPages[index].dtd == pageNumber)
+            if (renderedPages[index].PageNumber == pageNumber)
             {
                 return index;
             }
@@ -618,7 +618,7 @@ class PageViewer
     {
         for (int index = pendingPages.Count - 1; index >= 0; index--)
         {
-            if (pendingPages[index].dtd == pageNumber)
+            if (pendingPages[index].PageNumber == pageNumber)
             {
                 return index;
             }
@@ -650,13 +650,13 @@ class PageViewer
                     if (FindPendingPageIndex(pageNumber) == -1)
                     {
                         PageImage pending = new PageImage();
-                        pending.dtd = pageNumber;
+                        pending.PageNumber = pageNumber;
                         pendingPages.Add(pending);
                         if (pendingPages.Count > maxCachedPages)
                         {
-                            if (pendingPages[0].dtf != null)
+                            if (pendingPages[0].Bitmap != null)
                             {
-                                pendingPages[0].dtf.Dispose();
+                                pendingPages[0].Bitmap.Dispose();
                             }
 
                             pendingPages.RemoveAt(0);
@@ -667,7 +667,7 @@ class PageViewer
                 }
                 else
                 {
-                    graphics.DrawImage(renderedPages[cachedIndex].dtf, (int)(page.Rectangle.X - GetViewportBounds().X), (int)(page.Rectangle.Y - GetViewportBounds().Y), page.Rectangle.Width * GetDpiScale(), page.Rectangle.Height * GetDpiScale());
+                    graphics.DrawImage(renderedPages[cachedIndex].Bitmap, (int)(page.Rectangle.X - GetViewportBounds().X), (int)(page.Rectangle.Y - GetViewportBounds().Y), page.Rectangle.Width * GetDpiScale(), page.Rectangle.Height * GetDpiScale());
                     drawn = true;
                 }
             }
@@ -693,7 +693,7 @@ class PageViewer
             {
                 for (int index = pendingPages.Count - 1; index >= pendingPages.Count - maxCachedPages - 1 && index >= 0; index--)
                 {
-                    if (!pendingPages[index].dte)
+                    if (!pendingPages[index].RenderStarted)
                     {
                         pendingIndex = index;
                         break;
@@ -703,7 +703,7 @@ class PageViewer
                 if (pendingIndex != -1)
                 {
                     job = pendingPages[pendingIndex];
-                    job.dte = true;
+                    job.RenderStarted = true;
                 }
             }
 
@@ -716,7 +716,7 @@ class PageViewer
                 }
                 else
                 {
-                    job.dte = false;
+                    job.RenderStarted = false;
                 }
             }
         }
@@ -729,7 +729,7 @@ class PageViewer
     {
         Thread thread = new Thread(delegate ()
         {
-            RenderPage(pageImage.dtd, pendingIndex);
+            RenderPage(pageImage.PageNumber, pendingIndex);
         });
         renderThreads.Add(thread);
         return thread;
@@ -752,7 +752,7 @@ class PageViewer
 
         for (int index = renderedPages.Count - 1; index >= 0; index--)
         {
-            renderedPages[index].dtf.Dispose();
+            renderedPages[index].Bitmap.Dispose();
             renderedPages.RemoveAt(index);
         }
 
@@ -1328,7 +1328,7 @@ class PageViewer
     {
         foreach (Annotation field in page.GetFormObjects())
         {
-            foreach (RectangleF area in ((FormField)field).eql())
+            foreach (RectangleF area in ((FormField)field).GetAreas())
             {
                 var screenRect = ToScreenRect(area, page, Zoom, rotation);
                 if (screenRect.Contains(point))

@@ -228,7 +228,7 @@ public class EngineTests
 
             FormField webLink = Assert.Single(doc.Pages[0].GetFormObjects());
             Assert.Contains("www.example.com", webLink.Url);
-            Assert.NotEmpty(webLink.eql());
+            Assert.NotEmpty(webLink.GetAreas());
             Assert.Empty(doc.Pages[1].GetLinkObjects());
         }
         // a go-to link whose named destination is missing: no destination, a current-document action
