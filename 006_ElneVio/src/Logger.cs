@@ -103,13 +103,13 @@ internal sealed class Logger {
         b = null;
         try {
             if (GetRegistryConfig() == null) { return c; }
-            RegistryHive d = GetRegistryConfig().clu();
-            if (d == RegistryHive.CurrentUser) { b = Registry.CurrentUser.OpenSubKey(GetRegistryConfig().clw(), false); }
-            else if (d == RegistryHive.LocalMachine) { b = Registry.LocalMachine.OpenSubKey(GetRegistryConfig().clw(), false); }
+            RegistryHive d = GetRegistryConfig().GetHive();
+            if (d == RegistryHive.CurrentUser) { b = Registry.CurrentUser.OpenSubKey(GetRegistryConfig().GetSubKey(), false); }
+            else if (d == RegistryHive.LocalMachine) { b = Registry.LocalMachine.OpenSubKey(GetRegistryConfig().GetSubKey(), false); }
             object e;
             // A value that is not a string becomes null through the as cast, and File.Exists then
             // rejects it.
-            if (b != null) { e = b.GetValue(GetRegistryConfig().cly()); if (e != null) { c = e as string; } b.Close(); }
+            if (b != null) { e = b.GetValue(GetRegistryConfig().GetValueName()); if (e != null) { c = e as string; } b.Close(); }
         } catch (Exception) { }
         return c;
     }
@@ -120,18 +120,18 @@ internal sealed class Logger {
             // keep their earlier values.
             if (File.Exists(b)) {
                 IniFile c = new IniFile(b);
-                settings.SetIncludeFilter(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908555), settings.GetIncludeFilter())); settings.SetExcludeFilter(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908573), settings.GetExcludeFilter()));
-                settings.SetLogFileName(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908519), settings.GetLogFileName())); settings.SetLogDirectory(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908536), settings.GetLogDirectory()));
+                settings.SetIncludeFilter(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908555), settings.GetIncludeFilter())); settings.SetExcludeFilter(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908573), settings.GetExcludeFilter()));
+                settings.SetLogFileName(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908519), settings.GetLogFileName())); settings.SetLogDirectory(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908536), settings.GetLogDirectory()));
                 // int.Parse and bool.Parse throw on malformed text. The catch then skips every
                 // later key, including the plain-text decision below.
-                settings.SetMaxFileCount(int.Parse(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908483), string.Concat(settings.GetMaxFileCount())))); settings.SetMaxFileSizeMb(int.Parse(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908503), string.Concat(settings.GetMaxFileSizeMb()))));
-                settings.SetIncludeThreadInfo(bool.Parse(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908453), settings.GetIncludeThreadInfo().ToString() ?? string.Empty)));
-                settings.SetConsoleOutput(bool.Parse(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908432), settings.GetConsoleOutput().ToString() ?? string.Empty)));
-                settings.SetMinimumLevel(ParseLevel(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908436), LevelToString(settings.GetMinimumLevel()))));
-                settings.SetKeyFilePath(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908400), settings.GetKeyFilePath()));
+                settings.SetMaxFileCount(int.Parse(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908483), string.Concat(settings.GetMaxFileCount())))); settings.SetMaxFileSizeMb(int.Parse(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908503), string.Concat(settings.GetMaxFileSizeMb()))));
+                settings.SetIncludeThreadInfo(bool.Parse(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908453), settings.GetIncludeThreadInfo().ToString() ?? string.Empty)));
+                settings.SetConsoleOutput(bool.Parse(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908432), settings.GetConsoleOutput().ToString() ?? string.Empty)));
+                settings.SetMinimumLevel(ParseLevel(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908436), LevelToString(settings.GetMinimumLevel()))));
+                settings.SetKeyFilePath(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908400), settings.GetKeyFilePath()));
                 // Unlike the other keys, this one defaults to a fixed looked-up string rather than
                 // the current value.
-                settings.SetIsEnabled(bool.Parse(c.cmo(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908407), ResourceStrings.Lookup(-1508908353))));
+                settings.SetIsEnabled(bool.Parse(c.ReadValue(ResourceStrings.Lookup(-1508908605), ResourceStrings.Lookup(-1508908407), ResourceStrings.Lookup(-1508908353))));
                 // Expansion runs after all values are read, so variables in both the directory and
                 // the file name are resolved.
                 settings.SetLogDirectory(ExpandEnvironmentVariables(settings.GetLogDirectory()));

@@ -19,9 +19,9 @@ internal sealed class RegistryLocation
         this.valueName = valueName;
     }
 
-    public RegistryHive clu() { return hive; }
-    public string clw() { return subKey; }
-    public string cly() { return valueName; }
+    public RegistryHive GetHive() { return hive; }
+    public string GetSubKey() { return subKey; }
+    public string GetValueName() { return valueName; }
 }
 
 internal sealed class IniFile
@@ -36,7 +36,7 @@ internal sealed class IniFile
     /// <summary>
     /// The value of key in section (names without regard to case), else defaultValue.
     /// </summary>
-    public string cmo(string section, string key, string defaultValue)
+    public string ReadValue(string section, string key, string defaultValue)
     {
         string current = null;
         foreach (string raw in File.ReadAllLines(path))
