@@ -57,7 +57,7 @@ internal sealed class BufferedStreamReader
         byte result;
         if (outOfRange)
         {
-            Assertions.czs(false);
+            Assertions.Assert(false);
             result = 0;
         }
         else

@@ -58,7 +58,7 @@ internal sealed class FontNameTable: OpenTypeTable
 				}
 			}
 
-			Assertions.CheckTrue(string.IsNullOrEmpty(this.FamilyName) == false);  //Full font name is optional.
+			Assertions.Assert(string.IsNullOrEmpty(this.FamilyName) == false);  //Full font name is optional.
 		}
 		catch (Exception e)
 		{

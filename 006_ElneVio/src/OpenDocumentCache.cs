@@ -34,7 +34,7 @@ internal sealed class OpenDocumentCache
     public PdfDocument OpenDocument(string path)
     {
         // Asserts that the path starts with a resource-string prefix or is rooted.
-        Assertions.czs(path.StartsWith(ResourceStrings.Lookup(-1508978727)) || Path.IsPathRooted(path), ResourceStrings.Lookup(-1509001195));
+        Assertions.Assert(path.StartsWith(ResourceStrings.Lookup(-1508978727)) || Path.IsPathRooted(path), ResourceStrings.Lookup(-1509001195));
         PdfDocument pdfDocument = null;
         PdfDocument.xg entry;
         if (this.documents.TryGetValue(path, out entry))

@@ -57,7 +57,7 @@ internal class OpenTypeTable : ICloneable
     /// </summary>
     public static uint ComputeChecksum(byte[] data)
     {
-        Assertions.Check((data.Length & 3) == 0);
+        Assertions.Assert((data.Length & 3) == 0);
         uint checksum = 0u;
         uint sum0, sum1, sum2, sum3;
         sum3 = (sum2 = (sum1 = (sum0 = checksum)));

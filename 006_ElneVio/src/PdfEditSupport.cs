@@ -19,7 +19,7 @@ internal static class EncodingProvider
 
 internal static class Assertions
 {
-    internal static void czs(bool condition)
+    internal static void Assert(bool condition)
     {
         Debug.Assert(condition);
     }

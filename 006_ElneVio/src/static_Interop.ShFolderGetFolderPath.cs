@@ -62,9 +62,9 @@ internal sealed class CompiledFont
             return font;
         }
 
-        Assertions.czs(fontSource.hby() != null);
+        Assertions.Assert(fontSource.hby() != null);
         font = HandleRegistry.Register(fontSource.hby());
-        Assertions.czs(object.ReferenceEquals(fontSource.hby(), font));
+        Assertions.Assert(object.ReferenceEquals(fontSource.hby(), font));
         return font;
     }
 
@@ -126,7 +126,7 @@ internal sealed class CompiledFont
         }
         else
         {
-            Assertions.czs(table.container.HasSource());
+            Assertions.Assert(table.container.HasSource());
             table = new TableProxy(this, table);
         }
 
@@ -207,7 +207,7 @@ internal sealed class CompiledFont
         this.Header.SearchRange = this.ReadUShort();
         this.Header.EntrySelector = this.ReadUShort();
         this.Header.RangeShift = this.ReadUShort();
-        Assertions.czs(this.position == 12);
+        Assertions.Assert(this.position == 12);
 
         // 'OTTO'
         if (this.Header.SfntVersion == 1330926671u)
