@@ -559,7 +559,7 @@ internal sealed class CipherUtil
         {
             int length = password.Length;
             //get the first 32 char of the password
-            Array.Copy(EncodingProvider.fhm().GetBytes(password), 0, result, 0, Math.Min(length, 32));
+            Array.Copy(EncodingProvider.GetLatin1().GetBytes(password), 0, result, 0, Math.Min(length, 32));
 
             if (length < 32)
             {

@@ -11,7 +11,7 @@ internal static class EncodingProvider
     /// <summary>
     /// Latin-1: one byte per character.
     /// </summary>
-    internal static Encoding fhm()
+    internal static Encoding GetLatin1()
     {
         return Encoding.GetEncoding(28591);
     }
