@@ -39,7 +39,7 @@ internal sealed class Logger {
     /// The instance is created on the first call, and its constructor loads settings at once.
     /// </summary>
     public static Logger Instance() { lock (syncRoot) { if (instance == null) { instance = new Logger(); } } return instance; }
-    public static Logger GetLogger() { return Instance(); } public static Logger gay() { return Instance(); }
+    public static Logger GetLogger() { return Instance(); }
     /// <summary>
     /// Gathers one formatted line per fact about the assembly, process, user and runtime. Any
     /// exception ends collection early, adds a line with its message and returns what was gathered
@@ -237,7 +237,7 @@ internal sealed class Logger {
     /// </summary>
     public void LogToAlternateFile(string b, LogLevel c, bool d) { Log(b, defaultCategory, c, d); }
     public void Log(string b, LogLevel c) { Log(b, defaultCategory, c, false); }
-    public void WriteDebugLog(string b, LogLevel c) { Log(b, c); } public void gbo(string b, LogLevel c) { Log(b, c); }
+    public void WriteDebugLog(string b, LogLevel c) { Log(b, c); }
     public void Log(string b, string c, LogLevel d, bool e) {
         StreamWriter f = null;
         string g, h;

@@ -491,7 +491,7 @@ internal sealed class MultiDocumentPrintJob
 	{
 		if (this.isEmpty)
 		{
-			Logger.gay().gbo(ResourceStrings.dqn(-1509024205), LogLevel.INFO);
+			Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509024205), LogLevel.INFO);
 			return;
 		}
 		try
@@ -511,7 +511,7 @@ internal sealed class MultiDocumentPrintJob
 		}
 		catch (Exception ex)
 		{
-			Logger.gay().gbo(ResourceStrings.dqn(-1509024150) + ex.Message, LogLevel.INFO);
+			Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509024150) + ex.Message, LogLevel.INFO);
 			if (this.GetJobId() > 0)
 			{
 				NativePrinter.chc(this.GetPageSettings().bsh());
@@ -635,7 +635,7 @@ internal sealed class MultiDocumentPrintJob
 				this.GetPageSettings().bsn().PaperSize = paperSize;
 				if (this.GetAvailablePaperSources() != null && this.GetAvailablePaperSources().Count > 0)
 				{
-					Logger.gay().gbo(ResourceStrings.dqn(-1509009383) + this.GetAvailablePaperSources().Count, LogLevel.INFO);
+					Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509009383) + this.GetAvailablePaperSources().Count, LogLevel.INFO);
 					PaperSource paperSource = null;
 					IEnumerator enumerator = this.GetAvailablePaperSources().Keys.GetEnumerator();
 					checked
@@ -661,12 +661,12 @@ internal sealed class MultiDocumentPrintJob
 						{
 							if (this.GetPageSettings().bsa(paperSource.SourceName) != null)
 							{
-								Logger.gay().gbo(string.Format(ResourceStrings.dqn(-1509009372), paperSource.SourceName, paperSize.PaperName), LogLevel.INFO);
+								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.dqn(-1509009372), paperSource.SourceName, paperSize.PaperName), LogLevel.INFO);
 								this.GetPageSettings().bsn().PaperSource = paperSource;
 							}
 							else
 							{
-								Logger.gay().gbo(string.Format(ResourceStrings.dqn(-1509009342), paperSource.SourceName), LogLevel.INFO);
+								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.dqn(-1509009342), paperSource.SourceName), LogLevel.INFO);
 							}
 						}
 					}

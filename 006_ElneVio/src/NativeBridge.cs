@@ -17,7 +17,7 @@ static class NativeBridge
     {
         if (module32 == null)
         {
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012463), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012463), LogLevel.INFO);
             if (ProductInfo.dpt())
             {
                 module32 = vs.gmo(System.IO.File.ReadAllBytes(ResourceStrings.dqn(-1509010590)));
@@ -26,7 +26,7 @@ static class NativeBridge
             {
                 module32 = vs.gmo(ButtonImages.emm());
             }
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012435) + (module32 == null).ToString(), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012435) + (module32 == null).ToString(), LogLevel.INFO);
         }
         return module32;
     }
@@ -34,7 +34,7 @@ static class NativeBridge
     {
         if (module64 == null)
         {
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012355), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012355), LogLevel.INFO);
             if (ProductInfo.dpt())
             {
                 module64 = rj.egm(System.IO.File.ReadAllBytes(ResourceStrings.dqn(-1509010590)));
@@ -43,7 +43,7 @@ static class NativeBridge
             {
                 module64 = rj.egm(ButtonImages.emn());
             }
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012343) + (module64 == null).ToString(), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012343) + (module64 == null).ToString(), LogLevel.INFO);
         }
         return module64;
     }
@@ -51,7 +51,7 @@ static class NativeBridge
     {
         if (library32 == null)
         {
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012263), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012263), LogLevel.INFO);
             if (ProductInfo.dpt())
             {
                 library32 = new ni(System.IO.File.ReadAllBytes(ResourceStrings.dqn(-1509010590)));
@@ -60,7 +60,7 @@ static class NativeBridge
             {
                 library32 = new ni(ButtonImages.emm());
             }
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012207) + (library32 == null).ToString(), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012207) + (library32 == null).ToString(), LogLevel.INFO);
             activeLibrary = library32;
         }
         return library32;
@@ -69,7 +69,7 @@ static class NativeBridge
     {
         if (library64 == null)
         {
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012179), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012179), LogLevel.INFO);
             if (ProductInfo.dpt())
             {
                 library64 = new ni(System.IO.File.ReadAllBytes(ResourceStrings.dqn(-1509010590)));
@@ -78,7 +78,7 @@ static class NativeBridge
             {
                 library64 = new ni(ButtonImages.emn());
             }
-            Logger.gay().gbo(ResourceStrings.dqn(-1509012123) + (library64 == null).ToString(), LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509012123) + (library64 == null).ToString(), LogLevel.INFO);
             activeLibrary = library64;
         }
         return library64;
@@ -210,7 +210,7 @@ static class NativeBridge
         }
         if (binding.GetPointer() == null)
         {
-            Logger.gay().gbo(ResourceStrings.dqn(-1509013700) + name, LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509013700) + name, LogLevel.INFO);
             if (!ProductInfo.dpp())
             {
                 if (ProductInfo.dpq())
@@ -245,7 +245,7 @@ static class NativeBridge
     {
         if (ProductInfo.dpr())
         {
-            Logger.gay().gbo(message, LogLevel.INFO);
+            Logger.GetLogger().WriteDebugLog(message, LogLevel.INFO);
         }
     }
     internal unsafe static void ReleaseLoaders()
@@ -273,7 +273,7 @@ static class NativeBridge
     }
     internal unsafe static Delegate GetFunctionDelegate(string name)
     {
-        Logger.gay().gbo(ResourceStrings.dqn(-1509013677) + name, LogLevel.INFO);
+        Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509013677) + name, LogLevel.INFO);
         ValueBinding binding = NativeBridge.BindAndFind(name);
         if (!ProductInfo.dpq())
         {
@@ -292,16 +292,16 @@ static class NativeBridge
     internal static void CallInitialize()
     {
         string name = ResourceStrings.dqn(-1509010457);
-        Logger.gay().gbo(name + ResourceStrings.dqn(-1509013645), LogLevel.INFO);
+        Logger.GetLogger().WriteDebugLog(name + ResourceStrings.dqn(-1509013645), LogLevel.INFO);
         ((NativeBridge.Initialize)NativeBridge.GetFunctionDelegate(name))();
-        Logger.gay().gbo(name + ResourceStrings.dqn(-1509013664), LogLevel.INFO);
+        Logger.GetLogger().WriteDebugLog(name + ResourceStrings.dqn(-1509013664), LogLevel.INFO);
     }
     internal static void CallStart()
     {
         string name = ResourceStrings.dqn(-1509012047);
-        Logger.gay().gbo(name + ResourceStrings.dqn(-1509013645), LogLevel.INFO);
+        Logger.GetLogger().WriteDebugLog(name + ResourceStrings.dqn(-1509013645), LogLevel.INFO);
         ((NativeBridge.Start)NativeBridge.GetFunctionDelegate(name))();
-        Logger.gay().gbo(name + ResourceStrings.dqn(-1509013664), LogLevel.INFO);
+        Logger.GetLogger().WriteDebugLog(name + ResourceStrings.dqn(-1509013664), LogLevel.INFO);
     }
     internal static void CallFreeResource(nint handle)
     {

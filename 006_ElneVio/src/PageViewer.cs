@@ -1621,7 +1621,7 @@ class PageViewer
             }
             catch (ExternalException ex)
             {
-                Logger.gay().gbo(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
+                Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
             }
         }
 
