@@ -223,7 +223,7 @@ internal static class NativeMethods
         lock (Sync) { ImportCloseDocument(document); }
     }
 
-    internal static int FPDF_HasXFAField(IntPtr document)
+    internal static int FPDF_GetFormType(IntPtr document)
     {
         lock (Sync) { return ImportGetFormType(document); }
     }
@@ -232,7 +232,7 @@ internal static class NativeMethods
     /// Starts the form fill environment and returns its handle, then loads XFA (false in a build
     /// without XFA).
     /// </summary>
-    internal static IntPtr FPDF_LoadXFA(IntPtr document, IntPtr formInfo)
+    internal static IntPtr FPDFDOC_InitFormFillEnvironment(IntPtr document, IntPtr formInfo)
     {
         lock (Sync)
         {
@@ -242,12 +242,12 @@ internal static class NativeMethods
         }
     }
 
-    internal static void FORM_OnDocOpen(IntPtr form)
+    internal static void FORM_DoDocumentOpenAction(IntPtr form)
     {
         lock (Sync) { if (form != IntPtr.Zero) ImportDoDocumentOpenAction(form); }
     }
 
-    internal static void XFA_SetActionHandler(IntPtr form)
+    internal static void FORM_DoDocumentJSAction(IntPtr form)
     {
         lock (Sync) { if (form != IntPtr.Zero) ImportDoDocumentJSAction(form); }
     }
@@ -612,7 +612,7 @@ internal static class NativeMethods
     /// <summary>
     /// The web links found in the page text, each with its URL and areas.
     /// </summary>
-    internal static List<FormField> GetFormFields(PdfPage page)
+    internal static List<FormField> GetWebLinks(PdfPage page)
     {
         List<FormField> result = new List<FormField>();
         IntPtr textPage = page.GetTextPageHandle();

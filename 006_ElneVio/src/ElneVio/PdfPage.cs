@@ -305,7 +305,7 @@ namespace ElneVio
 			EnsureLoaded();
 
 			if (m_Form == null)
-				m_Form = NativeMethods.GetFormFields(this);
+				m_Form = NativeMethods.GetWebLinks(this);
 			
 			return m_Form; 
 		}

@@ -86,7 +86,7 @@ namespace ElneVio
 			
 			Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023513), LogLevel.MEDIUM);
 			// Find out the form type of the document
-			this.myFormType = (FormType)NativeMethods.FPDF_HasXFAField(GetDocumentHandle());
+			this.myFormType = (FormType)NativeMethods.FPDF_GetFormType(GetDocumentHandle());
 			if(this.myFormType != FormType.None)
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023481) + this.myFormType, LogLevel.MEDIUM);
 
@@ -99,14 +99,14 @@ namespace ElneVio
 
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023445), LogLevel.MEDIUM);
 				// set the form fill form information
-				this.myFormHandle	= NativeMethods.FPDF_LoadXFA(GetDocumentHandle(), this.xmlFormDataPtr);
+				this.myFormHandle	= NativeMethods.FPDFDOC_InitFormFillEnvironment(GetDocumentHandle(), this.xmlFormDataPtr);
 
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023413), LogLevel.MEDIUM);
 				// initialize the form document
-				NativeMethods.FORM_OnDocOpen(this.myFormHandle);
+				NativeMethods.FORM_DoDocumentOpenAction(this.myFormHandle);
 
 				// set the action using JavaScript feature for the form document
-				NativeMethods.XFA_SetActionHandler(this.myFormHandle);
+				NativeMethods.FORM_DoDocumentJSAction(this.myFormHandle);
 
 				Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509023381), LogLevel.MEDIUM);
 			}
