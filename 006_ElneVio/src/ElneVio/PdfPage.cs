@@ -14,14 +14,14 @@ namespace ElneVio
 		private object locker = new Object();
 		private IntPtr m_pPage = IntPtr.Zero;
 		private IntPtr m_pTextPage = IntPtr.Zero;
-		private bool m_PageLoaded = false;
+		private bool m_PageClosed = false;
 		private bool m_ImageSelectionDisabled = false;
 		private bool m_TextSelectionDisabled = false;
 
 		private PdfPrintDocument m_Document= null;
 		private RectangleF m_Rectangle;
 		private int m_Page = -1;
-        private long m_PageSize = -1;
+        private long m_ImageMemorySize = -1;
 		private SizeF m_OriginalSizeFor72Dpi;
 		private SizeF m_SizeForCustomDpi;
 		private List<ImageAnnotation> m_Images;
@@ -146,7 +146,7 @@ namespace ElneVio
 		{
 			get 
 			{ 
-				size_init();
+				InitSize();
 				return m_OriginalSizeFor72Dpi; 
 			}
 		}
@@ -158,7 +158,7 @@ namespace ElneVio
 		{
 			get 
 			{
-				size_init();
+				InitSize();
 				return m_SizeForCustomDpi;
 			}
 		}
@@ -179,7 +179,7 @@ namespace ElneVio
             }
         }
 
-        private void size_init()
+        private void InitSize()
         { 
             if (m_OriginalSizeFor72Dpi.Width == 0 && m_OriginalSizeFor72Dpi.Height == 0)
             {
@@ -199,10 +199,10 @@ namespace ElneVio
 			if (GetPageHandle() != IntPtr.Zero)
 				return;
 			
-			m_PageLoaded = false;
+			m_PageClosed = false;
 			SetPageHandle(NativeMethods.LoadPage(Document.GetDocumentHandle(), m_Page - 1));
 
-			m_Matrix = getMatrix();
+			m_Matrix = LoadMatrix();
 			SetTextPageHandle(NativeMethods.LoadTextPage(GetPageHandle()));
 			NativeMethods.OnAfterLoadPage(GetPageHandle(), Document.GetNativeDocument());
 			NativeMethods.DoPageAction(GetPageHandle(), Document.GetNativeDocument(), NativeEnums.NativeFlag.PageOpen);
@@ -225,16 +225,16 @@ namespace ElneVio
 			}
 		}
 
-		internal long GetPixelCount() 
+		internal long GetImageMemorySize() 
 		{		
-			if (this.m_PageSize == -1) {
-				this.m_PageSize = pageSizeInternal();
+			if (this.m_ImageMemorySize == -1) {
+				this.m_ImageMemorySize = ComputeImageMemorySize();
 			}
 
-			return this.m_PageSize;
+			return this.m_ImageMemorySize;
 		}
 
-		private long pageSizeInternal() 
+		private long ComputeImageMemorySize() 
 		{	
 			long size = 0;
 
@@ -253,27 +253,27 @@ namespace ElneVio
 						format == PixelFormat.Format16bppRgb555 || format == PixelFormat.Format16bppRgb565);
 					bool is8bppIndexed = (format == PixelFormat.Format1bppIndexed || format == PixelFormat.Format4bppIndexed || 
 						format == PixelFormat.Format8bppIndexed);
-					int componentCount = is8bppIndexed ? 1 : 2;
+					int bytesPerPixel = is8bppIndexed ? 1 : 2;
 
 					if (is64bppArgb)
-						componentCount = 8;
+						bytesPerPixel = 8;
 					if (is48bppRgb)
-						componentCount = 6;
+						bytesPerPixel = 6;
 					if (is32bppArgb)
-						componentCount = 4;
+						bytesPerPixel = 4;
 					if (is24bppRgb)
-						componentCount = 3;
+						bytesPerPixel = 3;
 					if (is16bppRgb)
-						componentCount = 2;
+						bytesPerPixel = 2;
 
-					size += image.GetImage().Width * image.GetImage().Height * componentCount; 
+					size += image.GetImage().Width * image.GetImage().Height * bytesPerPixel; 
 				}
 				catch {}
 			}
 
             if (!IsInViewer() || IsImageSelectionDisabled())
             {
-                releaseResources();
+                ReleaseImages();
             }
 
 			return size;
@@ -284,7 +284,7 @@ namespace ElneVio
 			EnsureLoaded();
 
 			if (this.m_Images == null) {
-				this.m_Images = this.get_Images();
+				this.m_Images = this.LoadImages();
 			}
 		
 			return this.m_Images; 
@@ -295,7 +295,7 @@ namespace ElneVio
 			EnsureLoaded();
 
 			if (m_Links == null)
-				m_Links = this.get_Links();
+				m_Links = this.LoadLinks();
 
 			return m_Links; 
 		}
@@ -315,7 +315,7 @@ namespace ElneVio
 			EnsureLoaded();
 
 			if (m_Texts == null)
-				m_Texts = this.get_Texts(); 
+				m_Texts = this.LoadTexts(); 
 			
 			return m_Texts; 
 		}
@@ -325,12 +325,12 @@ namespace ElneVio
 			EnsureLoaded();
 
 			if (m_Chars == null)
-				m_Chars = this.get_TextChars(); 
+				m_Chars = this.LoadTextChars(); 
 			
 			return m_Chars; 
 		}
 		
-		private List<Markup> get_Links() 
+		private List<Markup> LoadLinks() 
 		{	
 			List<Markup> result = new List<Markup>();
 
@@ -364,7 +364,7 @@ namespace ElneVio
 			return result;
 		}
 		
-		private List<ImageAnnotation> get_Images() 
+		private List<ImageAnnotation> LoadImages() 
 		{	
 			ImageAnnotation pdfImage;
 			List<ImageAnnotation> imageList = new List<ImageAnnotation>();
@@ -430,7 +430,7 @@ namespace ElneVio
 			return result;
 		}
 		
-		private List<PageText> get_Texts() 
+		private List<PageText> LoadTexts() 
 		{
 			List<PageText> textList = new List<PageText>();
 			
@@ -449,9 +449,9 @@ namespace ElneVio
 			return textList;
 		}
 
-		private Matrix getMatrix() 
+		private Matrix LoadMatrix() 
 		{	
-			IntPtr m_fHandle = GetPageHandle();
+			IntPtr pageHandle = GetPageHandle();
 			int pageX = 0;
 			int pageY = 0;
 			SizeF currentSize = this.SizeForCustomDPI; 
@@ -465,11 +465,11 @@ namespace ElneVio
 			double e;
 			double f;
 			
-			NativeMethods.GetPageMatrix(m_fHandle, pageX, pageY, sizeX, sizeY, rotate, out a, out b, out c, out d, out e, out f);
+			NativeMethods.GetPageMatrix(pageHandle, pageX, pageY, sizeX, sizeY, rotate, out a, out b, out c, out d, out e, out f);
 			return new Matrix((float)a, (float)b, (float)c, (float)d, (float)e, (float)f);
 		}	
 		
-		private List<PageCharacter> get_TextChars() 
+		private List<PageCharacter> LoadTextChars() 
 		{
 			List<PageCharacter> result = new List<PageCharacter>();
 			int charsCount = NativeMethods.CountChars(GetTextPageHandle());
@@ -497,7 +497,7 @@ namespace ElneVio
 			return result;
 		}
 		
-		private void releaseResources()
+		private void ReleaseImages()
 		{
 			if (m_Images != null)
 			{
@@ -517,12 +517,12 @@ namespace ElneVio
 		protected virtual void Dispose(bool disposing)
 		{
 			if (GetPageHandle() == IntPtr.Zero) {
-				m_PageLoaded = true;
+				m_PageClosed = true;
 			}
 			
-			if (!m_PageLoaded & disposing)
+			if (!m_PageClosed & disposing)
 			{
-				releaseResources();
+				ReleaseImages();
 				NativeMethods.DoPageAction(GetPageHandle(), Document.GetNativeDocument(), NativeEnums.NativeFlag.PageClose);
 				NativeMethods.OnBeforeClosePage(GetPageHandle(), Document.GetNativeDocument());
 				NativeMethods.CloseTextPage(GetTextPageHandle());
@@ -547,7 +547,7 @@ namespace ElneVio
 					m_Form = null;
 				}
 
-				m_PageLoaded = true;
+				m_PageClosed = true;
 			}
 		}
 		

@@ -598,7 +598,7 @@ namespace ElneVio
 			{
 				if (page.GetPageHandle() != IntPtr.Zero)
 				{
-					long pixels = page.GetPixelCount();
+					long pixels = page.GetImageMemorySize();
 					if (ReadMultiplyWeighted() && !ReadLightweight())
 					{
 						total += pixels * 3;
@@ -684,7 +684,7 @@ namespace ElneVio
 			// Can I just close the last used page or do I need to close all pages cached?
 			if (NeedPagesClosed() == true)
 			{
-				Pages[pageNumber - 1].GetPixelCount();
+				Pages[pageNumber - 1].GetImageMemorySize();
 				foreach (PdfPage page in Pages)
 				{
 					// Has this page been opened and is it not the page we keep
