@@ -51,17 +51,17 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
 
         if (null != cmd.Axis)
         {
-            AxisTitle lg = cmd.Title;
-            XSize lch = new XSize(0d, 0d);
+            AxisTitle title = cmd.Title;
+            XSize titleSize = new XSize(0d, 0d);
 
             // A title without text keeps a zero size.
-            if (lg != null && lg.Caption != null && lg.Caption.Length > 0)
+            if (title != null && title.Caption != null && title.Caption.Length > 0)
             {
-                lch = host.GetGraphics().MeasureString(lg.Caption, lg.Font);
+                titleSize = host.GetGraphics().MeasureString(title.Caption, title.Font);
             }
 
             XSize tmpSize;
-            XSize vch = new XSize(0d, 0d);
+            XSize labelsSize = new XSize(0d, 0d);
             // Labels are stacked vertically, so their heights add up and the width is the widest:
             // three labels 10 high and 30, 45 and 20 wide give 30 by 45.
             foreach (XSeries series in cmd.XValues)
@@ -69,23 +69,23 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
                 foreach (XValue value in series)
                 {
                     tmpSize = host.GetGraphics().MeasureString(value.Value, cmd.TickLabelsFont);
-                    vch.Height += tmpSize.Height;
+                    labelsSize.Height += tmpSize.Height;
 
                     // Set the maximum width.
-                    vch.Width = Math.Max(tmpSize.Width, vch.Width);
+                    labelsSize.Width = Math.Max(tmpSize.Width, labelsSize.Width);
                 }
             }
 
-            if (lg != null)
+            if (title != null)
             {
-                lg.Size = lch;
+                title.Size = titleSize;
             }
 
-            cmd.TickLabelsHeight = vch.Height;
-            cmd.SetHeight(vch.Height);
+            cmd.TickLabelsHeight = labelsSize.Height;
+            cmd.SetHeight(labelsSize.Height);
             // Width is title width plus widest label plus the major tick length; a 50-wide title
             // with those labels gives 50 + 45 + 4.3 = 99.3.
-            cmd.SetWidth((lch.Width + vch.Width) + cmd.MajorTickMarkWidth);
+            cmd.SetWidth((titleSize.Width + labelsSize.Width) + cmd.MajorTickMarkWidth);
         }
     }
 
@@ -93,8 +93,6 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
     {
         XGraphics theG = host.GetGraphics();
 
-        cg_unused:
-        ;
         ChartLayout theCmd = ((ResourceSetBase)host.GetParent()).Layout;
 
         double maximumScale = theCmd.MaximumScale;
@@ -193,13 +191,13 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
         }
 
         // Draw the axis title.
-        var value1 = theCmd.Title;
-        if (value1 != null && value1.Caption != null && value1.Caption.Length > 0)
+        var title = theCmd.Title;
+        if (title != null && title.Caption != null && title.Caption.Length > 0)
         {
             // The title starts at the strip's left edge at mid-height, in a rectangle of its
             // measured width and zero height.
-            var legendRect = new XRect(theCmd.GetX(), theCmd.GetY() + theCmd.GetHeight() / 2d, value1.Size.Width, 0.0d);
-            theG.DrawString(value1.Caption, value1.Font, value1.Brush, legendRect);
+            var legendRect = new XRect(theCmd.GetX(), theCmd.GetY() + theCmd.GetHeight() / 2d, title.Size.Width, 0.0d);
+            theG.DrawString(title.Caption, title.Font, title.Brush, legendRect);
         }
     }
 
@@ -246,25 +244,25 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
         // plotRight is the right edge of the layout rectangle. Inside marks extend rightward from
         // it, Outside marks leftward and Cross marks both ways, while None gives zero bounds. With
         // the edge at 100, an Outside major mark spans 95.7 to 100.
-        double lineLength = y.MajorTickMarkWidth;
-        double TickMarkLen = y.MinorTickMarkWidth;
+        double majorLength = y.MajorTickMarkWidth;
+        double minorLength = y.MinorTickMarkWidth;
         double plotRight = y.GetRect().X + y.GetRect().Width;
 
         switch (y.MajorTickMarkType)
         {
             case TickMarkType.Inside:
                 x1min = plotRight;
-                x1max = plotRight + lineLength;
+                x1max = plotRight + majorLength;
                 break;
 
             case TickMarkType.Outside:
-                x1min = plotRight - lineLength;
+                x1min = plotRight - majorLength;
                 x1max = plotRight;
                 break;
 
             case TickMarkType.Cross:
-                x1min = plotRight - lineLength;
-                x1max = plotRight + lineLength;
+                x1min = plotRight - majorLength;
+                x1max = plotRight + majorLength;
                 break;
 
             case TickMarkType.None:
@@ -276,17 +274,17 @@ internal sealed class CategoryAxisRenderer : ChartRendererBase
         {
             case TickMarkType.Inside:
                 x2min = plotRight;
-                x2max = plotRight + TickMarkLen;
+                x2max = plotRight + minorLength;
                 break;
 
             case TickMarkType.Outside:
-                x2min = plotRight - TickMarkLen;
+                x2min = plotRight - minorLength;
                 x2max = plotRight;
                 break;
 
             case TickMarkType.Cross:
-                x2min = plotRight - TickMarkLen;
-                x2max = plotRight + TickMarkLen;
+                x2min = plotRight - minorLength;
+                x2max = plotRight + minorLength;
                 break;
 
             case TickMarkType.None:
