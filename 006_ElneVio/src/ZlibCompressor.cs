@@ -74,7 +74,7 @@ internal sealed class ZlibCompressor
         return this.engine.GetTotalIn();
     }
 
-    public void SyncFlush()
+    public void Flush()
     {
         this.state |= 4;
     }
@@ -83,7 +83,7 @@ internal sealed class ZlibCompressor
     /// Sets the flush bit and bit 8 together, so after this call SetInput throws and Deflate runs
     /// on to the trailer and state 30.
     /// </summary>
-    public void FullFlush()
+    public void Finish()
     {
         this.state |= 12;
     }
@@ -146,8 +146,8 @@ internal sealed class ZlibCompressor
 
     public int Deflate(byte[] output, int offset, int length)
     {
-        int fullDeflate;
-        int someBytes;
+        int header;
+        int bits;
         int adler;
         int levelFlags;
         int bytesFromPending;
@@ -162,19 +162,19 @@ internal sealed class ZlibCompressor
             // then raised to a multiple of 31. For level 6, (6-1)>>1 = 2 shifts to 0x80; 0x7880 %
             // 31 is 3, and adding 28 gives 0x789C. Level 0 computes -64 and level 9 computes 256,
             // and both are clamped to 192.
-            fullDeflate = 0x7800;
+            header = 0x7800;
             levelFlags = ((this.level - 1) >> 1) << 6;
             if (levelFlags < 0 || levelFlags > 192)
             {
                 levelFlags = 192;
             }
-            fullDeflate |= levelFlags;
+            header |= levelFlags;
             if ((this.state & 1) != 0)
             {
-                fullDeflate |= 0x20;
+                header |= 0x20;
             }
-            fullDeflate += 0x1f - (fullDeflate % 0x1f);
-            this.pending.WriteShortMSB(fullDeflate);
+            header += 0x1f - (header % 0x1f);
+            this.pending.WriteShortMSB(header);
             if ((this.state & 1) != 0)
             {
                 // The dictionary's Adler-32 follows the header, high half first, and is then reset
@@ -210,7 +210,7 @@ internal sealed class ZlibCompressor
                 {
                     if (this.level != 0)
                     {
-                        for (someBytes = 8 + (-this.pending.BitCount() & 7); someBytes > 0; someBytes -= 10)
+                        for (bits = 8 + (-this.pending.BitCount() & 7); bits > 0; bits -= 10)
                         {
                             this.pending.WriteBits(2, 10);
                         }
