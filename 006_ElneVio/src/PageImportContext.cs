@@ -7,13 +7,11 @@ using PdfEdit.Pdf.Advanced;
 
 internal sealed class PageImportContext
 {
-    // 内部私有变量
     private readonly PdfFormXObject[] formXObjects;
     private readonly PdfDocument targetDocument;
     private readonly PdfDocument.xg sourceDocumentHandle;
     private readonly Dictionary<string, PdfReference> references = new Dictionary<string, PdfReference>();
 
-    // 构造函数
     public PageImportContext(PdfDocument targetDocument, PdfDocument sourceDocument)
     {
         if (targetDocument == null)
@@ -31,7 +29,6 @@ internal sealed class PageImportContext
         this.formXObjects = new PdfFormXObject[sourceDocument.PageCount];
     }
 
-    // 方法
     public PdfDocument GetTargetDocument()
     {
         return this.targetDocument;
@@ -73,7 +70,6 @@ internal sealed class PageImportContext
         this.references[objectId.ToString()] = reference;
     }
 
-    // 索引器
     [IndexerName("Reference")]
     public PdfReference this[PdfObjectID objectId] => this.references[objectId.ToString()];
 }
