@@ -12,7 +12,7 @@ using PdfEdit.Pdf;
 internal sealed class PdfParser
 {
     byte[] pdf;
-    List<int> pdfLinefeedPositions;
+    List<int> endObjPositions;
     readonly PdfDocument document;
     readonly Lexer lexer;
     readonly ObjectStack stack;
@@ -126,14 +126,14 @@ internal sealed class PdfParser
             {
                 int pos2 = lexer.Position;
 
-                if (pdfLinefeedPositions == null)
-                    pdfLinefeedPositions = GetOccurenceIndices(pdf, 0);
+                if (endObjPositions == null)
+                    endObjPositions = GetOccurenceIndices(pdf, 0);
                 int val = -1;
-                for (int i = 0; i < pdfLinefeedPositions.Count; i++)
+                for (int i = 0; i < endObjPositions.Count; i++)
                 {
-                    if (pdfLinefeedPositions[i] > pos2)
+                    if (endObjPositions[i] > pos2)
                     {
-                        val = pdfLinefeedPositions[i];
+                        val = endObjPositions[i];
                         break;
                     }
                 }
@@ -318,14 +318,14 @@ internal sealed class PdfParser
 
     int CalcStreamOffset()
     {
-        if (pdfLinefeedPositions == null)
-            pdfLinefeedPositions = GetOccurenceIndices(pdf, 0);
+        if (endObjPositions == null)
+            endObjPositions = GetOccurenceIndices(pdf, 0);
         int val = -1;
-        for (int i = 0; i < pdfLinefeedPositions.Count; i++)
+        for (int i = 0; i < endObjPositions.Count; i++)
         {
-            if (pdfLinefeedPositions[i] > lexer.Position)
+            if (endObjPositions[i] > lexer.Position)
             {
-                val = pdfLinefeedPositions[i];
+                val = endObjPositions[i];
                 break;
             }
         }
