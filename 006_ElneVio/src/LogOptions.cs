@@ -15,18 +15,18 @@ internal sealed class LogOptions {
     private bool encrypted = true;
     private string logDirectory = string.Empty, logFileName = string.Empty;
     public LogOptions() { }
-    public bool GetIncludeThreadInfo() { return includeThreadInfo; } public void SetIncludeThreadInfo(bool b) { includeThreadInfo = b; } public string GetExcludeFilter() { return excludeFilter; } public void SetExcludeFilter(string b) { excludeFilter = b; }
-    public string GetIncludeFilter() { return includeFilter; } public void SetIncludeFilter(string b) { includeFilter = b; } public string GetLogFileName() { return logFileName; } public void SetLogFileName(string b) { logFileName = b; }
-    public string GetLogDirectory() { return logDirectory; } public void SetLogDirectory(string b) { logDirectory = b; } public bool GetConsoleOutput() { return consoleOutput; } public void SetConsoleOutput(bool b) { consoleOutput = b; }
+    public bool GetIncludeThreadInfo() { return includeThreadInfo; } public void SetIncludeThreadInfo(bool value) { includeThreadInfo = value; } public string GetExcludeFilter() { return excludeFilter; } public void SetExcludeFilter(string value) { excludeFilter = value; }
+    public string GetIncludeFilter() { return includeFilter; } public void SetIncludeFilter(string value) { includeFilter = value; } public string GetLogFileName() { return logFileName; } public void SetLogFileName(string value) { logFileName = value; }
+    public string GetLogDirectory() { return logDirectory; } public void SetLogDirectory(string value) { logDirectory = value; } public bool GetConsoleOutput() { return consoleOutput; } public void SetConsoleOutput(bool value) { consoleOutput = value; }
     /// <summary>
     /// IsPlainText and Unencrypted both skip encryption, but only Unencrypted also switches Log to
     /// the other file extension; Logger sets IsPlainText from its key check.
     /// </summary>
-    public bool GetIsPlainText() { return isPlainText; } public void SetIsPlainText(bool b) { isPlainText = b; } public bool GetUnencrypted() { return !encrypted; } public void SetUnencrypted(bool b) { encrypted = !b; }
-    public int GetMaxFileCount() { return maxFileCount; } public void SetMaxFileCount(int b) { maxFileCount = b; } public int GetMaxFileSizeMb() { return maxFileSizeMb; } public void SetMaxFileSizeMb(int b) { maxFileSizeMb = b; }
-    public LogLevel GetMinimumLevel() { return minimumLevel; } public void SetMinimumLevel(LogLevel b) { minimumLevel = b; } public string GetKeyFilePath() { return keyFilePath; } public void SetKeyFilePath(string b) { keyFilePath = b; }
+    public bool GetIsPlainText() { return isPlainText; } public void SetIsPlainText(bool value) { isPlainText = value; } public bool GetUnencrypted() { return !encrypted; } public void SetUnencrypted(bool value) { encrypted = !value; }
+    public int GetMaxFileCount() { return maxFileCount; } public void SetMaxFileCount(int value) { maxFileCount = value; } public int GetMaxFileSizeMb() { return maxFileSizeMb; } public void SetMaxFileSizeMb(int value) { maxFileSizeMb = value; }
+    public LogLevel GetMinimumLevel() { return minimumLevel; } public void SetMinimumLevel(LogLevel value) { minimumLevel = value; } public string GetKeyFilePath() { return keyFilePath; } public void SetKeyFilePath(string value) { keyFilePath = value; }
     /// <summary>
     /// Internal setter, called by LoadSettings with the value read from the INI file.
     /// </summary>
-    public bool GetIsEnabled() { return isEnabled; } public bool fzd() { return GetIsEnabled(); } internal void SetIsEnabled(bool b) { isEnabled = b; }
+    public bool GetIsEnabled() { return isEnabled; } public bool fzd() { return GetIsEnabled(); } internal void SetIsEnabled(bool value) { isEnabled = value; }
 }
