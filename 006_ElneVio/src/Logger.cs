@@ -188,8 +188,8 @@ internal sealed class Logger {
     /// <summary>
     /// Matches exact, case-sensitive text, and anything else becomes UNKNOWN.
     /// </summary>
-    private LogLevel ParseLevel(string b) { if (b == ResourceStrings.Lookup(-1508908345)) { return LogLevel.INFO; } if (b == ResourceStrings.Lookup(-1508908342)) { return LogLevel.MEDIUM; } if (b == ResourceStrings.Lookup(-1509031880)) { return LogLevel.ERROR; } return LogLevel.UNKNOWN; }
-    private string LevelToString(LogLevel b) { switch (b) { case LogLevel.INFO: return ResourceStrings.Lookup(-1508908345); case LogLevel.MEDIUM: return ResourceStrings.Lookup(-1508908342); case LogLevel.ERROR: return ResourceStrings.Lookup(-1509031880); default: return ResourceStrings.Lookup(-1508908289); } }
+    private LogLevel ParseLevel(string text) { if (text == ResourceStrings.Lookup(-1508908345)) { return LogLevel.INFO; } if (text == ResourceStrings.Lookup(-1508908342)) { return LogLevel.MEDIUM; } if (text == ResourceStrings.Lookup(-1509031880)) { return LogLevel.ERROR; } return LogLevel.UNKNOWN; }
+    private string LevelToString(LogLevel level) { switch (level) { case LogLevel.INFO: return ResourceStrings.Lookup(-1508908345); case LogLevel.MEDIUM: return ResourceStrings.Lookup(-1508908342); case LogLevel.ERROR: return ResourceStrings.Lookup(-1509031880); default: return ResourceStrings.Lookup(-1508908289); } }
     /// <summary>
     /// Encrypts with the RSA key loaded from a looked-up XML string, using OAEP padding, and
     /// returns Base64. With a 5120-bit key, OAEP accepts at most 640 - 42 = 598 bytes, so longer
@@ -232,37 +232,37 @@ internal sealed class Logger {
         return d;
     }
     /// <summary>
-    /// Behaves like Log with the default category, but d set to true picks the unencrypted file
+    /// Behaves like Log with the default category, but alternateFile set to true picks the unencrypted file
     /// name and skips encryption.
     /// </summary>
-    public void LogToAlternateFile(string b, LogLevel c, bool d) { Log(b, defaultCategory, c, d); }
-    public void Log(string b, LogLevel c) { Log(b, defaultCategory, c, false); }
-    public void WriteDebugLog(string b, LogLevel c) { Log(b, c); }
-    public void Log(string b, string c, LogLevel d, bool e) {
-        StreamWriter f = null;
-        string g, h;
+    public void LogToAlternateFile(string message, LogLevel level, bool alternateFile) { Log(message, defaultCategory, level, alternateFile); }
+    public void Log(string message, LogLevel level) { Log(message, defaultCategory, level, false); }
+    public void WriteDebugLog(string message, LogLevel level) { Log(message, level); }
+    public void Log(string message, string category, LogLevel level, bool alternateFile) {
+        StreamWriter writer = null;
+        string path, line;
         lock (syncRoot) {
             try {
                 // Checks run in order: enabled, then level, where values below the minimum by enum
                 // order are dropped, then the include filter and then the exclude filter.
-                if (!settings.GetIsEnabled()) { return; } if (d < settings.GetMinimumLevel()) { return; } if (!IsIncluded(c)) { return; } if (IsExcluded(c)) { return; }
-                DateTime n = DateTime.Now; g = string.Empty;
+                if (!settings.GetIsEnabled()) { return; } if (level < settings.GetMinimumLevel()) { return; } if (!IsIncluded(category)) { return; } if (IsExcluded(category)) { return; }
+                DateTime now = DateTime.Now; path = string.Empty;
                 // The non-short-circuit | evaluates both operands, and either flag selects the
                 // unencrypted extension.
-                if (settings.GetUnencrypted() | e) { g = GetLogFilePath(true); } else { g = GetLogFilePath(false); }
-                if (!File.Exists(g)) { File.Create(g).Close(); }
-                f = File.AppendText(g);
+                if (settings.GetUnencrypted() | alternateFile) { path = GetLogFilePath(true); } else { path = GetLogFilePath(false); }
+                if (!File.Exists(path)) { File.Create(path).Close(); }
+                writer = File.AppendText(path);
                 // The level and the process id are each wrapped by the same format and delimiter
                 // strings. The line then runs timestamp, process id, level, category, message and
                 // optional thread info.
-                string j = string.Format(ResourceStrings.Lookup(-1508909429), ResourceStrings.Lookup(-1508968523) + LevelToString(d) + ResourceStrings.Lookup(-1508991955)), k = string.Format(ResourceStrings.Lookup(-1508909429), ResourceStrings.Lookup(-1508968523) + Process.GetCurrentProcess().Id + ResourceStrings.Lookup(-1508991955));
-                h = n.ToString(ResourceStrings.Lookup(-1508909384)) + ResourceStrings.Lookup(-1508992001) + k + j + ResourceStrings.Lookup(-1508968523) + c + ResourceStrings.Lookup(-1508909345) + b + GetThreadInfo();
+                string levelText = string.Format(ResourceStrings.Lookup(-1508909429), ResourceStrings.Lookup(-1508968523) + LevelToString(level) + ResourceStrings.Lookup(-1508991955)), processText = string.Format(ResourceStrings.Lookup(-1508909429), ResourceStrings.Lookup(-1508968523) + Process.GetCurrentProcess().Id + ResourceStrings.Lookup(-1508991955));
+                line = now.ToString(ResourceStrings.Lookup(-1508909384)) + ResourceStrings.Lookup(-1508992001) + processText + levelText + ResourceStrings.Lookup(-1508968523) + category + ResourceStrings.Lookup(-1508909345) + message + GetThreadInfo();
                 // Encryption applies only when neither the Unencrypted setting nor the alternate
                 // flag is set and the key check left plain text off. The console gets the same
                 // text, encrypted or not.
-                if (!settings.GetUnencrypted() && !e && !settings.GetIsPlainText()) { h = Encrypt(h); }
-                if (settings.GetConsoleOutput()) { Console.WriteLine(h); } f.WriteLine(h); f.Flush();
-            } catch (Exception l) { Console.WriteLine(ResourceStrings.Lookup(-1508909373) + l.Message); } finally { try { if (f != null) { f.Close(); } } catch (Exception m) { Console.WriteLine(ResourceStrings.Lookup(-1508909373) + m.Message); } }
+                if (!settings.GetUnencrypted() && !alternateFile && !settings.GetIsPlainText()) { line = Encrypt(line); }
+                if (settings.GetConsoleOutput()) { Console.WriteLine(line); } writer.WriteLine(line); writer.Flush();
+            } catch (Exception ex) { Console.WriteLine(ResourceStrings.Lookup(-1508909373) + ex.Message); } finally { try { if (writer != null) { writer.Close(); } } catch (Exception closeEx) { Console.WriteLine(ResourceStrings.Lookup(-1508909373) + closeEx.Message); } }
         }
     }
     /// <summary>
@@ -310,61 +310,61 @@ internal sealed class Logger {
         return AppDomain.CurrentDomain.BaseDirectory;
     }
     /// <summary>
-    /// b picks one of two looked-up extensions, with true for the unencrypted log. The default base
+    /// unencrypted picks one of two looked-up extensions, with true for the unencrypted log. The default base
     /// name is the Windows account name with backslashes turned into dots, such as DOMAIN.user,
     /// plus index 0. A configured file name replaces the base used below.
     /// </summary>
-    private string GetLogFilePath(bool b) {
-        string c, d, e = ResourceStrings.Lookup(-1508909290); int f; string g = GetLogDirectoryPath(); using (WindowsIdentity l = WindowsIdentity.GetCurrent()) { d = l.Name; } d = d.Replace('\\', '.');
-        if (b) { e = ResourceStrings.Lookup(-1508909287); } c = g + ResourceStrings.Lookup(-1509009718) + d + ResourceStrings.Lookup(-1509015918) + 0 + e;
-        if (!string.IsNullOrEmpty(settings.GetLogFileName())) { d = settings.GetLogFileName(); }
+    private string GetLogFilePath(bool unencrypted) {
+        string path, baseName, extension = ResourceStrings.Lookup(-1508909290); int index; string directory = GetLogDirectoryPath(); using (WindowsIdentity identity = WindowsIdentity.GetCurrent()) { baseName = identity.Name; } baseName = baseName.Replace('\\', '.');
+        if (unencrypted) { extension = ResourceStrings.Lookup(-1508909287); } path = directory + ResourceStrings.Lookup(-1509009718) + baseName + ResourceStrings.Lookup(-1509015918) + 0 + extension;
+        if (!string.IsNullOrEmpty(settings.GetLogFileName())) { baseName = settings.GetLogFileName(); }
         // With at most one file and a configured name, rotation is skipped and the single file is
         // emptied once it reaches the limit; 5 MB means 5 * 1048576 = 5242880 bytes.
         // The product is taken in long, as a size of 2048 MB or more overflows an int when the
         // count is not positive and LimitTotalLogSize leaves the size uncapped.
         if (settings.GetMaxFileCount() <= 1 && !string.IsNullOrEmpty(settings.GetLogFileName())) {
-            c = g + ResourceStrings.Lookup(-1509009718) + settings.GetLogFileName() + e; FileInfo h = new FileInfo(c);
-            if (File.Exists(c) && (ulong)h.Length >= (ulong)((long)settings.GetMaxFileSizeMb() * 1048576)) {
-                try { File.WriteAllText(c, string.Empty); } catch (Exception) { }
-            } return c;
+            path = directory + ResourceStrings.Lookup(-1509009718) + settings.GetLogFileName() + extension; FileInfo file = new FileInfo(path);
+            if (File.Exists(path) && (ulong)file.Length >= (ulong)((long)settings.GetMaxFileSizeMb() * 1048576)) {
+                try { File.WriteAllText(path, string.Empty); } catch (Exception) { }
+            } return path;
         }
         // Uses the first index whose file is missing or below the size limit. Example with three 5
         // MB files: if .0 and .1 are full and .2 is missing, .2 is returned.
-        for (f = 0; f < settings.GetMaxFileCount(); f++) {
-            c = g + ResourceStrings.Lookup(-1509009718) + d + ResourceStrings.Lookup(-1509015918) + f + e; FileInfo i = new FileInfo(c);
-            if (File.Exists(c) && (ulong)i.Length < (ulong)((long)settings.GetMaxFileSizeMb() * 1048576) || !File.Exists(c)) { break; }
+        for (index = 0; index < settings.GetMaxFileCount(); index++) {
+            path = directory + ResourceStrings.Lookup(-1509009718) + baseName + ResourceStrings.Lookup(-1509015918) + index + extension; FileInfo file = new FileInfo(path);
+            if (File.Exists(path) && (ulong)file.Length < (ulong)((long)settings.GetMaxFileSizeMb() * 1048576) || !File.Exists(path)) { break; }
             // When every slot is full, the least recently written matching file is deleted and its
             // path reused, so the next append starts it fresh. With a count of zero or less the
             // loop never runs, and the index-0 default name is returned.
-            if (f + 1 == settings.GetMaxFileCount()) {
-                c = GetOldestFile(g, d + ResourceStrings.Lookup(-1508909304) + e);
-                try { File.Delete(c); } catch (Exception) { }
+            if (index + 1 == settings.GetMaxFileCount()) {
+                path = GetOldestFile(directory, baseName + ResourceStrings.Lookup(-1508909304) + extension);
+                try { File.Delete(path); } catch (Exception) { }
                 break;
             }
         }
-        return c;
+        return path;
     }
     /// <summary>
-    /// Returns the matching file in directory b with the earliest last-write time; Array.Sort
-    /// orders the times and moves the names along with them. When nothing matches, e[0] throws, and
+    /// Returns the matching file in directory with the earliest last-write time; Array.Sort
+    /// orders the times and moves the names along with them. When nothing matches, files[0] throws, and
     /// the catch returns a fallback index-0 path.
     /// </summary>
-    private string GetOldestFile(string b, string c) {
-        string d = b + ResourceStrings.Lookup(-1508909263) + 0 + ResourceStrings.Lookup(-1508909290);
+    private string GetOldestFile(string directory, string pattern) {
+        string fallback = directory + ResourceStrings.Lookup(-1508909263) + 0 + ResourceStrings.Lookup(-1508909290);
         try {
-            string[] e = Directory.GetFiles(b, c); DateTime[] f = new DateTime[e.Length];
-            for (int g = 0; g < e.Length; g++) { f[g] = new FileInfo(e[g]).LastWriteTime; }
-            Array.Sort(f, e); return e[0];
+            string[] files = Directory.GetFiles(directory, pattern); DateTime[] times = new DateTime[files.Length];
+            for (int index = 0; index < files.Length; index++) { times[index] = new FileInfo(files[index]).LastWriteTime; }
+            Array.Sort(times, files); return files[0];
         } catch (Exception) { }
-        return d;
+        return fallback;
     }
     /// <summary>
     /// Matches the category case-insensitively and exactly against comma-separated entries. Entries
     /// are not trimmed, so "a, b" holds " b". A null or empty filter excludes nothing.
     /// </summary>
-    private bool IsExcluded(string b) {
+    private bool IsExcluded(string category) {
         if (settings != null && !string.IsNullOrEmpty(settings.GetExcludeFilter())) {
-            foreach (string e in settings.GetExcludeFilter().ToLower().Split(new char[] { ',' })) { if (e.Equals(b.ToLower())) { return true; } }
+            foreach (string entry in settings.GetExcludeFilter().ToLower().Split(new char[] { ',' })) { if (entry.Equals(category.ToLower())) { return true; } }
         }
         return false;
     }
@@ -372,9 +372,9 @@ internal sealed class Logger {
     /// A null or empty include filter lets every category through, and any other filter must
     /// contain the category.
     /// </summary>
-    private bool IsIncluded(string b) {
+    private bool IsIncluded(string category) {
         if (settings != null && !string.IsNullOrEmpty(settings.GetIncludeFilter())) {
-            foreach (string e in settings.GetIncludeFilter().ToLower().Split(new char[] { ',' })) { if (e.Equals(b.ToLower())) { return true; } }
+            foreach (string entry in settings.GetIncludeFilter().ToLower().Split(new char[] { ',' })) { if (entry.Equals(category.ToLower())) { return true; } }
         } else if (settings != null) {
             if (settings.GetIncludeFilter() == null || settings.GetIncludeFilter().Equals(string.Empty)) { return true; }
         }
