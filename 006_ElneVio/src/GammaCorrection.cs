@@ -4,7 +4,7 @@ internal static class GammaCorrection
 {
     public static float ToLinear(byte value)
     {
-        float normalized = (float)value / 255f;
+        float normalized = value / 255f;
         if (normalized <= 0.0)
         {
             return 0f;
@@ -15,7 +15,7 @@ internal static class GammaCorrection
         }
         if (normalized < 1f)
         {
-            return (float)Math.Pow(((double)normalized + 0.055) / 1.055, 2.4);
+            return (float)Math.Pow((normalized + 0.055) / 1.055, 2.4);
         }
         return 1f;
     }
@@ -32,7 +32,7 @@ internal static class GammaCorrection
         }
         if (linear < 1.0)
         {
-            return (byte)(255f * (1.055f * (float)Math.Pow((double)linear, 0.4166666666666667) - 0.055f) + 0.5f);
+            return (byte)(255f * (1.055f * (float)Math.Pow(linear, 0.4166666666666667) - 0.055f) + 0.5f);
         }
         return 255;
     }
