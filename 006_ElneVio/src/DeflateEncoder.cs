@@ -147,8 +147,8 @@ internal sealed class DeflateEncoder
     {
         for (int i = 0; i < this.bufferIndex; i++)
         {
-            int literal = (int)this.literalBuffer[i] & 255;
-            int distance = (int)this.distanceBuffer[i];
+            int literal = this.literalBuffer[i] & 255;
+            int distance = this.distanceBuffer[i];
             if (distance-- != 0)
             {
                 int lengthCode = DeflateEncoder.GetLengthCode(literal);
@@ -268,7 +268,7 @@ internal sealed class DeflateEncoder
 
     public static short ReverseBits16(int value)
     {
-        return (short)((int)DeflateEncoder.BitReverseNibbles[value & 15] << 12 | (int)DeflateEncoder.BitReverseNibbles[value >> 4 & 15] << 8 | (int)DeflateEncoder.BitReverseNibbles[value >> 8 & 15] << 4 | (int)DeflateEncoder.BitReverseNibbles[value >> 12]);
+        return (short)(DeflateEncoder.BitReverseNibbles[value & 15] << 12 | DeflateEncoder.BitReverseNibbles[value >> 4 & 15] << 8 | DeflateEncoder.BitReverseNibbles[value >> 8 & 15] << 4 | DeflateEncoder.BitReverseNibbles[value >> 12]);
     }
 
     private static int GetLengthCode(int length)
@@ -373,7 +373,7 @@ internal sealed class DeflateEncoder
             }
             for (int i = 0; i < this.NumCodes; i++)
             {
-                int length = (int)this.CodeLengths[i];
+                int length = this.CodeLengths[i];
                 if (length > 0)
                 {
                     this.codes[i] = DeflateEncoder.ReverseBits16(nextCode[length - 1]);
@@ -390,12 +390,12 @@ internal sealed class DeflateEncoder
             int maxCode = 0;
             for (int i = 0; i < count; i++)
             {
-                int frequency = (int)this.Frequencies[i];
+                int frequency = this.Frequencies[i];
                 if (frequency != 0)
                 {
                     int position = heapLength++;
                     int parent;
-                    while (position > 0 && (int)this.Frequencies[heap[parent = (position - 1) / 2]] > frequency)
+                    while (position > 0 && this.Frequencies[heap[parent = (position - 1) / 2]] > frequency)
                     {
                         heap[position] = heap[parent];
                         position = parent;
@@ -428,7 +428,7 @@ internal sealed class DeflateEncoder
                 int leaf = heap[j];
                 children[2 * j] = leaf;
                 children[2 * j + 1] = -1;
-                values[j] = (int)this.Frequencies[leaf] << 8;
+                values[j] = this.Frequencies[leaf] << 8;
                 heap[j] = j;
             }
             do
@@ -456,7 +456,7 @@ internal sealed class DeflateEncoder
                 last = nodeCount++;
                 children[2 * last] = first;
                 children[2 * last + 1] = second;
-                int minDepth = Math.Min((int)(values[first] & 255), (int)(values[second] & 255));
+                int minDepth = Math.Min(values[first] & 255, values[second] & 255);
                 values[last] = (lastValue = values[first] + values[second] - minDepth + 1);
                 parentPosition = 0;
                 for (int l = 1; l < heapLength; l = parentPosition * 2 + 1)
@@ -487,7 +487,7 @@ internal sealed class DeflateEncoder
             int length = 0;
             for (int i = 0; i < this.Frequencies.Length; i++)
             {
-                length += (int)this.Frequencies[i] * (int)this.CodeLengths[i];
+                length += this.Frequencies[i] * this.CodeLengths[i];
             }
             return length;
         }
@@ -499,7 +499,7 @@ internal sealed class DeflateEncoder
             while (index < this.NumCodes)
             {
                 int repeatCount = 1;
-                int nextLength = (int)this.CodeLengths[index];
+                int nextLength = this.CodeLengths[index];
                 int maxRepeat;
                 int minRepeat;
                 if (nextLength == 0)
@@ -519,7 +519,7 @@ internal sealed class DeflateEncoder
                 }
                 currentLength = nextLength;
                 index++;
-                while (index < this.NumCodes && currentLength == (int)this.CodeLengths[index])
+                while (index < this.NumCodes && currentLength == this.CodeLengths[index])
                 {
                     index++;
                     if (++repeatCount >= maxRepeat)
@@ -553,7 +553,7 @@ internal sealed class DeflateEncoder
             while (index < this.NumCodes)
             {
                 int repeatCount = 1;
-                int nextLength = (int)this.CodeLengths[index];
+                int nextLength = this.CodeLengths[index];
                 int maxRepeat;
                 int minRepeat;
                 if (nextLength == 0)
@@ -573,7 +573,7 @@ internal sealed class DeflateEncoder
                 }
                 currentLength = nextLength;
                 index++;
-                while (index < this.NumCodes && currentLength == (int)this.CodeLengths[index])
+                while (index < this.NumCodes && currentLength == this.CodeLengths[index])
                 {
                     index++;
                     if (++repeatCount >= maxRepeat)
