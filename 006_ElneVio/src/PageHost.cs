@@ -8,11 +8,11 @@ using PdfEdit.Drawing;
 internal sealed class PageHost {
     private ComponentBase parent;
     public PageHost() { }
-    public PageHost(XGraphics b, double c, double d, double e, double f) { graphics = b; bounds = new XRect(c, d, e, f); }
-    public PageHost(XGraphics b, XRect c) { graphics = b; bounds = c; }
-    public XGraphics GetGraphics() { return graphics; } public void SetGraphics(XGraphics b) { graphics = b; }
-    public object GetTag() { return tag; } public void SetTag(object b) { tag = b; }
-    public XRect GetBounds() { return bounds; } public void SetBounds(XRect b) { bounds = b; }
-    public ComponentBase GetParent() { return parent; } public void SetParent(ComponentBase b) { parent = b; }
+    public PageHost(XGraphics graphics, double x, double y, double width, double height) { this.graphics = graphics; this.bounds = new XRect(x, y, width, height); }
+    public PageHost(XGraphics graphics, XRect bounds) { this.graphics = graphics; this.bounds = bounds; }
+    public XGraphics GetGraphics() { return graphics; } public void SetGraphics(XGraphics value) { graphics = value; }
+    public object GetTag() { return tag; } public void SetTag(object value) { tag = value; }
+    public XRect GetBounds() { return bounds; } public void SetBounds(XRect value) { bounds = value; }
+    public ComponentBase GetParent() { return parent; } public void SetParent(ComponentBase value) { parent = value; }
     private XGraphics graphics; private object tag; private XRect bounds;
 }
