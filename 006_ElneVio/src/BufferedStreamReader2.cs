@@ -7,14 +7,14 @@ using System;
 using System.IO;
 
 internal sealed class BufferedStreamReader2 {
-    public BufferedStreamReader2(Stream b) : this(b, 4096) { }
+    public BufferedStreamReader2(Stream stream) : this(stream, 4096) { }
     /// <summary>
     /// Sizes under 1024 are raised to 1024, and currentBuffer refers to the same array as buffer.
     /// </summary>
-    public BufferedStreamReader2(Stream b, int c) { stream = b; if (c < 1024) { c = 1024; } buffer = new byte[c]; currentBuffer = buffer; }
+    public BufferedStreamReader2(Stream baseStream, int bufferSize) { stream = baseStream; if (bufferSize < 1024) { bufferSize = 1024; } buffer = new byte[bufferSize]; currentBuffer = buffer; }
     public int GetFilledCount() { return filledCount; } public byte[] GetBuffer() { return buffer; } public int GetValidCount() { return validCount; }
     public byte[] GetCurrentBuffer() { return currentBuffer; } public int GetRemaining() { return remaining; }
-    public void SetRemaining(int b) { remaining = b; }
+    public void SetRemaining(int value) { remaining = value; }
     /// <summary>
     /// Hands the unread tail to the sink and then marks it consumed.
     /// </summary>
@@ -24,18 +24,18 @@ internal sealed class BufferedStreamReader2 {
     /// short final fill leaves filledCount below the buffer length.
     /// </summary>
     public void Fill() { filledCount = 0; int b = buffer.Length; while (b > 0) { int c = stream.Read(buffer, filledCount, b); if (c <= 0) { break; } filledCount += c; b -= c; } validCount = filledCount; remaining = validCount; }
-    public int Read(byte[] b) { return Read(b, 0, b.Length); }
-    public int Read(byte[] b, int c, int d) {
-        if (d < 0) { throw new ArgumentOutOfRangeException(ResourceStrings.Lookup(-1509006954)); } int e = c; int f = d;
+    public int Read(byte[] output) { return Read(output, 0, output.Length); }
+    public int Read(byte[] output, int offset, int count) {
+        if (count < 0) { throw new ArgumentOutOfRangeException(ResourceStrings.Lookup(-1509006954)); } int destination = offset; int left = count;
         // Example: with filledCount 4096 and remaining 100, the copy starts at index 3996. The
-        // method returns d once all bytes are copied, or 0 if the stream ends first.
-        while (f > 0) { if (remaining <= 0) { Fill(); if (remaining <= 0) { return 0; } } int g = Math.Min(f, remaining); Array.Copy(buffer, filledCount - remaining, b, e, g); e += g; f -= g; remaining -= g; }
-        return d;
+        // method returns count once all bytes are copied, or 0 if the stream ends first.
+        while (left > 0) { if (remaining <= 0) { Fill(); if (remaining <= 0) { return 0; } } int chunk = Math.Min(left, remaining); Array.Copy(buffer, filledCount - remaining, output, destination, chunk); destination += chunk; left -= chunk; remaining -= chunk; }
+        return count;
     }
-    public int ReadCurrent(byte[] b, int c, int d) {
-        if (d < 0) { throw new ArgumentOutOfRangeException(ResourceStrings.Lookup(-1509006951)); } int e = c; int f = d;
-        while (f > 0) { if (remaining <= 0) { Fill(); if (remaining <= 0) { return 0; } } int g = Math.Min(f, remaining); Array.Copy(currentBuffer, validCount - remaining, b, e, g); e += g; f -= g; remaining -= g; }
-        return d;
+    public int ReadCurrent(byte[] output, int offset, int count) {
+        if (count < 0) { throw new ArgumentOutOfRangeException(ResourceStrings.Lookup(-1509006951)); } int destination = offset; int left = count;
+        while (left > 0) { if (remaining <= 0) { Fill(); if (remaining <= 0) { return 0; } } int chunk = Math.Min(left, remaining); Array.Copy(currentBuffer, validCount - remaining, output, destination, chunk); destination += chunk; left -= chunk; remaining -= chunk; }
+        return count;
     }
     /// <summary>
     /// At end of stream this throws FaultException rather than returning -1.
