@@ -11,7 +11,7 @@ internal static class EncodingProvider
     /// <summary>
     /// Latin-1: one byte per character.
     /// </summary>
-    internal static Encoding fhm()
+    internal static Encoding GetLatin1()
     {
         return Encoding.GetEncoding(28591);
     }
@@ -19,7 +19,7 @@ internal static class EncodingProvider
 
 internal static class Assertions
 {
-    internal static void czs(bool condition)
+    internal static void Assert(bool condition)
     {
         Debug.Assert(condition);
     }
