@@ -11,7 +11,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using ns0;
 using PdfViewerControl;
 using PdfViewerNet;
 

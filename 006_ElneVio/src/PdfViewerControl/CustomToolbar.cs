@@ -8,7 +8,6 @@ using System.IO;
 using PdfViewerNet;
 using ElneVio;
 using System.Threading;
-using ns0;
 
 namespace PdfViewerControl
 {

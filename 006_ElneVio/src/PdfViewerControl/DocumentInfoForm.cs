@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using ns0;
 
 namespace PdfViewerControl
 {

@@ -8,7 +8,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ElneVio;
-using ns0;
 using PdfViewerControl;
 
 namespace PdfViewerNet

@@ -1,4 +1,4 @@
-namespace ns0
+namespace PdfViewerControl
 {
     using System;
     using System.Collections.Generic;
@@ -9,7 +9,6 @@ namespace ns0
     using System.Windows.Forms;
     using ElneVio;
     using PdfViewerNet;
-    using PdfViewerControl;
     using LinkClickedEventArgs = PdfViewerNet.LinkClickedEventArgs;
 
     internal class TWPDFViewer : UserControl
