@@ -875,7 +875,7 @@ namespace PdfViewerControl
                 this.View.Toolbar = this;
                 this.UpdateButtonStates();
 
-                this.View.Event_3 += View_CurrentPageChanged;
+                this.View.CurrentPageChanged += View_CurrentPageChanged;
 
                 cddZoom.SetZoomLevels(this.View.method_4());
 

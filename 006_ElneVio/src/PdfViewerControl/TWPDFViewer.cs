@@ -77,7 +77,7 @@ namespace PdfViewerControl
             this.SizeChanged += new EventHandler(this.TWPDFViewer_SizeChanged);
         }
 
-        public event EventHandler<LinkClickedEventArgs> Event_0
+        public event EventHandler<LinkClickedEventArgs> LinkClicked
         {
             add
             {
@@ -89,7 +89,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<SelectionEventArgs> Event_1
+        public event EventHandler<SelectionEventArgs> SelectionChanged
         {
             add
             {
@@ -101,7 +101,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<DocumentLoadedEventArgs> Event_2
+        public event EventHandler<DocumentLoadedEventArgs> DocumentLoaded
         {
             add
             {
@@ -113,7 +113,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<CurrentPageEventArgs> Event_3
+        public event EventHandler<CurrentPageEventArgs> CurrentPageChanged
         {
             add
             {
@@ -125,7 +125,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<EventArgs0> Event_4
+        public event EventHandler<EventArgs0> PageMouseMove
         {
             add
             {
@@ -137,7 +137,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<ZoomEventArgs> Event_5
+        public event EventHandler<ZoomEventArgs> ZoomChanged
         {
             add
             {
@@ -416,7 +416,7 @@ namespace PdfViewerControl
                 if (this.view.GetCurrentPage() != this.lastPage)
                 {
                     this.lastPage = this.view.GetCurrentPage();
-                    this.vmethod_4(new CurrentPageEventArgs(this.Int32_0));
+                    this.OnCurrentPageChanged(new CurrentPageEventArgs(this.Int32_0));
                 }
                 if (drawn)
                 {
@@ -653,7 +653,7 @@ namespace PdfViewerControl
             bool flag = this.view.ZoomToNextStep(this.method_4());
             if (flag)
             {
-                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
+                this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
             return flag;
@@ -668,7 +668,7 @@ namespace PdfViewerControl
             bool flag = this.view.ZoomToPreviousStep(this.method_4());
             if (flag)
             {
-                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
+                this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
             return flag;
@@ -679,7 +679,7 @@ namespace PdfViewerControl
             if (this.view != null)
             {
                 this.view.SetZoomAndRefresh(zoom);
-                this.vmethod_2(new ZoomEventArgs(this.view.GetZoom()));
+                this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
                 this.method_46();
             }
         }
@@ -727,7 +727,7 @@ namespace PdfViewerControl
             return this.view.GetZoomFactor();
         }
 
-        protected virtual void vmethod_2(ZoomEventArgs e)
+        protected virtual void OnZoomChanged(ZoomEventArgs e)
         {
             if (this.zoomHandler != null)
             {
@@ -891,7 +891,7 @@ namespace PdfViewerControl
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 5 ", LogLevel.INFO);
                 this.view.EnableThumbnailMode(this.customLayout);
                 this.view.SetWatermark(this.watermark);
-                this.vmethod_3(new DocumentLoadedEventArgs(fileName));
+                this.OnDocumentLoaded(new DocumentLoadedEventArgs(fileName));
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 6 ", LogLevel.INFO);
                 this.UpdateScrollBars();
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 7 ", LogLevel.INFO);
@@ -997,7 +997,7 @@ namespace PdfViewerControl
             }
         }
 
-        protected virtual void vmethod_3(DocumentLoadedEventArgs e)
+        protected virtual void OnDocumentLoaded(DocumentLoadedEventArgs e)
         {
             if (this.documentLoadedHandler != null)
             {
@@ -1377,7 +1377,7 @@ namespace PdfViewerControl
             }
         }
 
-        protected virtual void vmethod_0(SelectionEventArgs e)
+        protected virtual void OnSelectionChanged(SelectionEventArgs e)
         {
             if (this.selectionHandler != null)
             {
@@ -1397,12 +1397,12 @@ namespace PdfViewerControl
                     {
                         PageCharacter matchEnd = this.view.SelectWordsFrom(this.searchMatch, this.searchText.Length);
                         this.view.SelectTextRange(this.searchMatch, matchEnd, graphics);
-                        this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
+                        this.OnSelectionChanged(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
                     }
                     else if (this.imageSelected)
                     {
                         this.view.SelectAnnotation(this.selectedImage, graphics);
-                        this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Image));
+                        this.OnSelectionChanged(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Image));
                         this.imageSelected = false;
                     }
                     else
@@ -1423,7 +1423,7 @@ namespace PdfViewerControl
                     {
                         this.view.SelectTextRange(this.selectionStart, this.selectionEnd, graphics);
                     }
-                    this.vmethod_0(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
+                    this.OnSelectionChanged(new SelectionEventArgs(this.view.GetSelectionCount(), SelectionType.Text));
                 }
             }
         }
@@ -1650,7 +1650,7 @@ namespace PdfViewerControl
 
         private void pbDisplayArea_MouseMove(object sender, MouseEventArgs e)
         {
-            this.vmethod_5(new EventArgs0(e.Location));
+            this.OnPageMouseMove(new EventArgs0(e.Location));
             if (this.view != null)
             {
                 this.autoScrolling = false;
@@ -1701,7 +1701,7 @@ namespace PdfViewerControl
             }
         }
 
-        protected virtual void vmethod_4(CurrentPageEventArgs e)
+        protected virtual void OnCurrentPageChanged(CurrentPageEventArgs e)
         {
             if (this.currentPageHandler != null)
             {
@@ -1709,7 +1709,7 @@ namespace PdfViewerControl
             }
         }
 
-        protected virtual void vmethod_5(EventArgs0 e)
+        protected virtual void OnPageMouseMove(EventArgs0 e)
         {
             if (this.mouseMovedHandler != null)
             {
@@ -1825,7 +1825,7 @@ namespace PdfViewerControl
             this.StartProcess(fileName, "", "open", false);
         }
 
-        protected virtual void vmethod_1(LinkClickedEventArgs e)
+        protected virtual void OnLinkClicked(LinkClickedEventArgs e)
         {
             if (this.linkClickedHandler != null)
             {
@@ -1878,7 +1878,7 @@ namespace PdfViewerControl
                 if (link != null)
                 {
                     FormField urlLink = (FormField)link;
-                    this.vmethod_1(new LinkClickedEventArgs(DestinationType.ExecuteURL, urlLink.Url, false));
+                    this.OnLinkClicked(new LinkClickedEventArgs(DestinationType.ExecuteURL, urlLink.Url, false));
                 }
             }
         }
@@ -1896,7 +1896,7 @@ namespace PdfViewerControl
                     {
                         e.LinkValue = pageLink.GetDestination().PageNumber;
                     }
-                    this.vmethod_1(e);
+                    this.OnLinkClicked(e);
                 }
             }
         }

@@ -45,16 +45,16 @@ namespace PdfViewerNet
             IsPrintContentCentered = true;
             PrintScale = PdfPrint.ScaleTypes.Shrink;
 
-            viewer.Event_0 += (s, e) =>
+            viewer.LinkClicked += (s, e) =>
             {
                 LinkClicked?.Invoke(this, e);
                 if (!e.Cancel) viewer.method_17(e);
             };
-            viewer.Event_1 += (s, e) => SelectionChanged?.Invoke(this, e);
-            viewer.Event_2 += (s, e) => DocumentLoaded?.Invoke(this, e);
-            viewer.Event_3 += (s, e) => CurrentPageChanged?.Invoke(this, e);
-            viewer.Event_4 += (s, e) => PageMouseMove?.Invoke(this, e);
-            viewer.Event_5 += (s, e) => ZoomChanged?.Invoke(this, e);
+            viewer.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, e);
+            viewer.DocumentLoaded += (s, e) => DocumentLoaded?.Invoke(this, e);
+            viewer.CurrentPageChanged += (s, e) => CurrentPageChanged?.Invoke(this, e);
+            viewer.PageMouseMove += (s, e) => PageMouseMove?.Invoke(this, e);
+            viewer.ZoomChanged += (s, e) => ZoomChanged?.Invoke(this, e);
             toolbar.DocumentPrintBegin += (s, e) => DocumentPrintBegin?.Invoke(this, e);
             toolbar.DocumentPrintEnd += (s, e) => DocumentPrintEnd?.Invoke(this, e);
             toolbar.DocumentPrintPageBegin += (s, e) => DocumentPrintPageBegin?.Invoke(this, e);
