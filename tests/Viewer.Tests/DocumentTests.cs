@@ -26,8 +26,8 @@ public class BookmarkAndLinkTests
         PdfPage page = view.Document.Pages[link.GetPageNumber() - 1];
         RectangleF r = view.ToScreenRect(link.GetRectangle(), page, view.GetZoom(), view.GetRotation());
         int x = (int)(r.X + r.Width / 2), y = (int)(r.Y + r.Height / 2);
-        ViewerHost.Raise(host.View.PictureBox_0, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
-        ViewerHost.Raise(host.View.PictureBox_0, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        ViewerHost.Raise(host.View.DisplayArea, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+        ViewerHost.Raise(host.View.DisplayArea, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
     }
 
     [Fact]

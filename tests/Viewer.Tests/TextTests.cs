@@ -30,11 +30,11 @@ public class SearchTests
             host.Viewer.NotFoundText += (s, e) => { notFound = e; e.AvoidDisplayingDialog = true; };
 
             host.Type("tbSearch", "hello");                // match numbers on the page: "Hello", "hello"
-            Assert.Equal(0, host.View.Int32_2);
+            Assert.Equal(0, host.View.SearchMatchIndex);
             host.Click("btnNextFound");
-            Assert.Equal(1, host.View.Int32_2);
+            Assert.Equal(1, host.View.SearchMatchIndex);
             host.Click("btnPreviousFound");
-            Assert.Equal(0, host.View.Int32_2);
+            Assert.Equal(0, host.View.SearchMatchIndex);
             Assert.Null(notFound);
             host.Click("btnPreviousFound");                // nothing before the first match
             Assert.NotNull(notFound);
@@ -42,7 +42,7 @@ public class SearchTests
 
             Option(host, "cbIsCaseSensitive", true);       // case: only the last word
             host.Type("tbSearch", "hello");
-            Assert.Equal(0, host.View.Int32_2);
+            Assert.Equal(0, host.View.SearchMatchIndex);
             Assert.Null(notFound);
             host.Click("btnNextFound");
             Assert.NotNull(notFound);
@@ -78,17 +78,17 @@ public class SelectionTests
         using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            ContextMenuStrip menu = host.View.PictureBox_0.ContextMenuStrip;
+            ContextMenuStrip menu = host.View.DisplayArea.ContextMenuStrip;
             ToolStripItem copy = menu.Items["copySelectToolStripMenuItem"];
             Clipboard.SetText("before");
 
-            menu.Show(host.View.PictureBox_0, 50, 50);     // nothing selected: no copying
+            menu.Show(host.View.DisplayArea, 50, 50);     // nothing selected: no copying
             Assert.False(copy.Enabled);
             menu.Items["selectAllTextToolStripMenuItem"].PerformClick();
             menu.Close();
             ViewerHost.AfterProgress();
 
-            menu.Show(host.View.PictureBox_0, 50, 50);
+            menu.Show(host.View.DisplayArea, 50, 50);
             Assert.True(copy.Enabled);
             copy.PerformClick();
             menu.Close();

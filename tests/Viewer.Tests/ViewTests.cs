@@ -55,20 +55,20 @@ public class ZoomTests
             host.Click("btnZoomIn");
             float larger = host.Viewer.Zoom;
             Assert.True(larger > fit);
-            Assert.Equal(larger, (float)Math.Round(host.View.Single_0 * 100f, 2));
+            Assert.Equal(larger, (float)Math.Round(host.View.Zoom * 100f, 2));
             host.Click("btnZoomOut");
             Assert.True(host.Viewer.Zoom < larger);
             Assert.Equal(2, zooms.Count);
 
             host.Type("cddZoom", "150");
-            Assert.Equal(1.5f, host.View.Single_0, 3);
+            Assert.Equal(1.5f, host.View.Zoom, 3);
 
             // a preset level picked from the drop-down's list
             host.Click("btnDropDown");
             var popup = (CustomDropDownPopupForm)typeof(CustomDropDown).GetField("_popupForm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(host.Find<CustomDropDown>("cddZoom"));
             Assert.True(popup.Visible);
             ViewerHost.Raise(popup.ListBox.Controls.Cast<Control>().First(c => c.Text == "50%"), "OnClick", EventArgs.Empty);
-            Assert.Equal(0.5f, host.View.Single_0, 3);
+            Assert.Equal(0.5f, host.View.Zoom, 3);
         }
     }
 
@@ -85,7 +85,7 @@ public class ZoomTests
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 4000 4000] >>",
             }), "", false);
             host.Type("cddZoom", "90");
-            Assert.Equal(0.75f, host.View.Single_0, 3);
+            Assert.Equal(0.75f, host.View.Zoom, 3);
         }
     }
 
@@ -105,12 +105,12 @@ public class ZoomTests
             Assert.True(page.Rectangle.Width > page.Rectangle.Height);
 
             host.Click("btnSinglePage");
-            Assert.Equal(PageViewType.Single, host.View.PageViewType_0);
+            Assert.Equal(PageViewType.Single, host.View.PageViewType);
             host.Click("btnNextPage");
             Assert.Equal(2, host.Viewer.CurrentPage);
             host.Click("btnZoomIn");
             host.Click("btnMultiPage");
-            Assert.Equal(PageViewType.Continuous, host.View.PageViewType_0);
+            Assert.Equal(PageViewType.Continuous, host.View.PageViewType);
             Assert.Equal(2, host.Viewer.CurrentPage);
         }
     }
@@ -125,7 +125,7 @@ public class DisplayTests
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
             ViewerHost.Pump(1500);                                         // render thread, then paint
-            PictureBox display = host.View.PictureBox_0;
+            PictureBox display = host.View.DisplayArea;
             VScrollBar bar = host.View.Controls.OfType<VScrollBar>().Single();
             Assert.True(bar.Visible);
             Assert.Equal(display.Width - 1, bar.Right);                    // follows the resized control

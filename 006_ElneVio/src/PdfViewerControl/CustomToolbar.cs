@@ -582,14 +582,14 @@ namespace PdfViewerControl
                 {
                     return;
                 }
-                bool hasBookmarks = this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
+                bool hasBookmarks = this.View != null && this.View.Bookmarks != null && this.View.Bookmarks.Count > 0;
                 bool collapse = !(value && hasBookmarks);
                 bool collapseChanged = collapse != this.ContentContainer.Panel1Collapsed;
                 if (hasBookmarks)
                 {
                     if(value && this.BookmarkView.Nodes.Count == 0)
                     {
-                        foreach (PdfBookmark pdfBookmark in this.View.PdfBookmarkCollection_0)
+                        foreach (PdfBookmark pdfBookmark in this.View.Bookmarks)
                         {
                             this.AddBookmark(pdfBookmark);
                         }
@@ -654,7 +654,7 @@ namespace PdfViewerControl
             {
                 this.disablePrinting = value;
 
-                this.btnPrint.Enabled = !value && this.View != null && this.View.Boolean_6;
+                this.btnPrint.Enabled = !value && this.View != null && this.View.HasDocument;
             }
         }
 
@@ -681,12 +681,12 @@ namespace PdfViewerControl
 
         private void View_CurrentPageChanged(object sender, CurrentPageEventArgs e)
         {
-            if (e.CurrentPage > 0 && e.CurrentPage <= this.View.Int32_1)
+            if (e.CurrentPage > 0 && e.CurrentPage <= this.View.PageCount)
             {
                 this.ctbPageNumber.Value = e.CurrentPage.ToString();
 
                 btnPreviousPage.Enabled = e.CurrentPage > 1;
-                btnNextPage.Enabled = e.CurrentPage < this.View.Int32_1;
+                btnNextPage.Enabled = e.CurrentPage < this.View.PageCount;
 
                 btnPreviousView.Enabled = !View.method_50();
                 btnNextView.Enabled = !View.method_51();
@@ -943,7 +943,7 @@ namespace PdfViewerControl
             }
             if (this.View.method_32())
             {
-                this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
+                this.Zoom = (float)Math.Round(this.View.Zoom * 100f, 2);
             }
         }
 
@@ -985,13 +985,13 @@ namespace PdfViewerControl
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Filter = "PDF documents (*.pdf)|*.pdf";
-            if (!string.IsNullOrEmpty(this.View.String_0))
+            if (!string.IsNullOrEmpty(this.View.FilePath))
             {
-                saveFileDialog.FileName = Path.GetFileName(this.View.String_0);
+                saveFileDialog.FileName = Path.GetFileName(this.View.FilePath);
             }
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                return this.SaveDocument(this.View.String_0, this.View.Byte_0, saveFileDialog.FileName);
+                return this.SaveDocument(this.View.FilePath, this.View.DocumentData, saveFileDialog.FileName);
             }
             return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.Cancelled, LayoutHelper.UiTexts["SAVE_WAS_CANCELLED"]);
         }
@@ -1021,12 +1021,12 @@ namespace PdfViewerControl
                 return;
             }
             float zoom = this.Zoom / 100f;
-            if (this.View.Single_0 != zoom)
+            if (this.View.Zoom != zoom)
             {
                 this.View.method_34(zoom);
             }
-            btnZoomOut.Enabled = !this.View.Boolean_5;
-            btnZoomIn.Enabled = !this.View.Boolean_4;
+            btnZoomOut.Enabled = !this.View.IsMinZoom;
+            btnZoomIn.Enabled = !this.View.IsMaxZoom;
         }
 
         public void ZoomOut()
@@ -1037,7 +1037,7 @@ namespace PdfViewerControl
             }
             if (this.View.method_33())
             {
-                this.cddZoom.Value = (float)Math.Round(this.View.Single_0 * 100f, 2) + "%";
+                this.cddZoom.Value = (float)Math.Round(this.View.Zoom * 100f, 2) + "%";
             }
         }
 
@@ -1051,7 +1051,7 @@ namespace PdfViewerControl
             try
             {
                 int pageNumber = int.Parse(this.ctbPageNumber.Value);
-                if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
+                if (pageNumber >= 1 && pageNumber <= this.View.PageCount)
                 {
                     this.GoToPage(pageNumber);
                     Graphics graphics = this.CreateGraphics();
@@ -1072,7 +1072,7 @@ namespace PdfViewerControl
             catch (Exception)
             {
                 MessageBox.Show(LayoutHelper.UiTexts["INVALID_PAGE_NUMBER"], LayoutHelper.UiTexts["ERROR"], MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                this.ctbPageNumber.Value = this.View.Int32_0.ToString();
+                this.ctbPageNumber.Value = this.View.CurrentPage.ToString();
             }
         }
 
@@ -1080,12 +1080,12 @@ namespace PdfViewerControl
         {
             if (this.View != null)
             {
-                if (pageNumber >= 1 && pageNumber <= this.View.Int32_1)
+                if (pageNumber >= 1 && pageNumber <= this.View.PageCount)
                 {
                     this.View.method_52(pageNumber, true);
                     this.ctbPageNumber.Value = pageNumber.ToString();
                     btnPreviousPage.Enabled = pageNumber > 1;
-                    btnNextPage.Enabled = pageNumber < this.View.Int32_1;
+                    btnNextPage.Enabled = pageNumber < this.View.PageCount;
                     btnPreviousView.Enabled = !this.View.method_50();
                     btnNextView.Enabled = !this.View.method_51();
                 }
@@ -1094,32 +1094,32 @@ namespace PdfViewerControl
 
         private void btnPreviousPage_Click(object sender, EventArgs e)
         {
-            this.GoToPage(this.View.Int32_0 - 1);
+            this.GoToPage(this.View.CurrentPage - 1);
         }
 
         private void btnNextPage_Click(object sender, EventArgs e)
         {
-            this.GoToPage(this.View.Int32_0 + 1);
+            this.GoToPage(this.View.CurrentPage + 1);
         }
 
         public void SetDefaultZoomLevels()
         {
-            this.View.List_0.Clear();
-            this.View.List_0.Add(10f);
-            this.View.List_0.Add(25f);
-            this.View.List_0.Add(50f);
-            this.View.List_0.Add(75f);
-            this.View.List_0.Add(100f);
-            this.View.List_0.Add(125f);
-            this.View.List_0.Add(150f);
-            this.View.List_0.Add(175f);
-            this.View.List_0.Add(200f);
-            this.View.List_0.Add(400f);
-            this.View.List_0.Add(800f);
-            this.View.List_0.Add(1200f);
-            this.View.List_0.Add(2400f);
-            this.View.List_0.Add(3200f);
-            this.View.List_0.Add(6400f);
+            this.View.ZoomLevels.Clear();
+            this.View.ZoomLevels.Add(10f);
+            this.View.ZoomLevels.Add(25f);
+            this.View.ZoomLevels.Add(50f);
+            this.View.ZoomLevels.Add(75f);
+            this.View.ZoomLevels.Add(100f);
+            this.View.ZoomLevels.Add(125f);
+            this.View.ZoomLevels.Add(150f);
+            this.View.ZoomLevels.Add(175f);
+            this.View.ZoomLevels.Add(200f);
+            this.View.ZoomLevels.Add(400f);
+            this.View.ZoomLevels.Add(800f);
+            this.View.ZoomLevels.Add(1200f);
+            this.View.ZoomLevels.Add(2400f);
+            this.View.ZoomLevels.Add(3200f);
+            this.View.ZoomLevels.Add(6400f);
         }
 
         public void UpdateZoomLevels()
@@ -1279,16 +1279,16 @@ namespace PdfViewerControl
                 return status;
             }
             Logger.Instance().Log("CustomToolbar.OpenDocument 9 ", LogLevel.INFO);
-            this.Zoom = (float)Math.Round(this.View.Single_0 * 100f, 2);
+            this.Zoom = (float)Math.Round(this.View.Zoom * 100f, 2);
             this.cddZoom.FitToPage = this.Zoom + "%";
-            lPages.Text = "/" + this.View.Int32_1;
-            this.ctbPageNumber.Value = this.View.Int32_0.ToString();
+            lPages.Text = "/" + this.View.PageCount;
+            this.ctbPageNumber.Value = this.View.CurrentPage.ToString();
             Logger.Instance().Log("CustomToolbar.OpenDocument 10 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.OpenDocument 11 ", LogLevel.INFO);
             this.UpdateZoomLevels();
             Logger.Instance().Log("CustomToolbar.OpenDocument 12 ", LogLevel.INFO);
-            if (!(this.View != null && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0) && !this.ContentContainer.Panel1Collapsed)
+            if (!(this.View != null && this.View.Bookmarks != null && this.View.Bookmarks.Count > 0) && !this.ContentContainer.Panel1Collapsed)
             {
                 this.ShowBookmarks = false;
             }
@@ -1331,7 +1331,7 @@ namespace PdfViewerControl
                     File.WriteAllBytes(targetFileName, data);
                 }
                 this.OnDocumentSaved(new DocumentSavedEventArgs(sourceFileName, targetFileName));
-                this.View.String_0 = targetFileName;
+                this.View.FilePath = targetFileName;
                 return new PdfSaveFileStatus(PdfSaveFileStatus.PdfSaveFileResult.OK, LayoutHelper.UiTexts["FILE_IS_SAVED"]);
             }
             catch (Exception ex)
@@ -1377,25 +1377,25 @@ namespace PdfViewerControl
             {
                 return;
             }
-            btnPrint.Enabled = this.View.Boolean_6 && this.View.DocumentPermissions_0.Print && !this.DisableDocumentPrinting;
-            btnClockwise.Enabled = this.View.Boolean_6;
-            btnCounterClockwise.Enabled = this.View.Boolean_6;
-            btnBookmark.Enabled = this.View.Boolean_6 && this.View.PdfBookmarkCollection_0 != null && this.View.PdfBookmarkCollection_0.Count > 0;
-            btnDocumentInfo.Enabled = this.View.Boolean_6;
-            btnSinglePage.Enabled = this.View.Boolean_6;
-            btnMultiPage.Enabled = this.View.Boolean_6;
-            btnNextPage.Enabled = this.View.Boolean_6 && this.View.Int32_0 < this.View.Int32_1;
-            btnPreviousPage.Enabled = this.View.Boolean_6 && this.View.Int32_0 > 1;
-            btnNextView.Enabled = this.View.Boolean_6 && !this.View.method_51();
-            btnPreviousView.Enabled = this.View.Boolean_6 && !this.View.method_50();
-            btnZoomIn.Enabled = this.View.Boolean_6;
-            btnZoomOut.Enabled = this.View.Boolean_6;
-            cddZoom.Enabled = this.View.Boolean_6;
-            ctbPageNumber.Enabled = this.View.Boolean_6;
-            customSearchField1.Enabled = this.View.Boolean_6;
-            btnSave.Enabled = this.View.Boolean_6;
-            btnEmail.Enabled = this.View.Boolean_6;
-            if (this.View.Boolean_6)
+            btnPrint.Enabled = this.View.HasDocument && this.View.DocumentPermissions.Print && !this.DisableDocumentPrinting;
+            btnClockwise.Enabled = this.View.HasDocument;
+            btnCounterClockwise.Enabled = this.View.HasDocument;
+            btnBookmark.Enabled = this.View.HasDocument && this.View.Bookmarks != null && this.View.Bookmarks.Count > 0;
+            btnDocumentInfo.Enabled = this.View.HasDocument;
+            btnSinglePage.Enabled = this.View.HasDocument;
+            btnMultiPage.Enabled = this.View.HasDocument;
+            btnNextPage.Enabled = this.View.HasDocument && this.View.CurrentPage < this.View.PageCount;
+            btnPreviousPage.Enabled = this.View.HasDocument && this.View.CurrentPage > 1;
+            btnNextView.Enabled = this.View.HasDocument && !this.View.method_51();
+            btnPreviousView.Enabled = this.View.HasDocument && !this.View.method_50();
+            btnZoomIn.Enabled = this.View.HasDocument;
+            btnZoomOut.Enabled = this.View.HasDocument;
+            cddZoom.Enabled = this.View.HasDocument;
+            ctbPageNumber.Enabled = this.View.HasDocument;
+            customSearchField1.Enabled = this.View.HasDocument;
+            btnSave.Enabled = this.View.HasDocument;
+            btnEmail.Enabled = this.View.HasDocument;
+            if (this.View.HasDocument)
             {
                 lPages.ForeColor = Color.Black;
                 return;
@@ -1758,7 +1758,7 @@ namespace PdfViewerControl
                 }
             }
             this.ClearSelection();
-            for (int page = 1; page <= this.View.Int32_1; page++)
+            for (int page = 1; page <= this.View.PageCount; page++)
             {
                 if (this.ParentControl.Visible)
                 {
@@ -1842,8 +1842,8 @@ namespace PdfViewerControl
         {
             PrepareProgress();
             progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
-            progressDialog.Current = this.View.Int32_3;
-            progressDialog.Total = this.View.Int32_1;
+            progressDialog.Current = this.View.SearchPage;
+            progressDialog.Total = this.View.PageCount;
             progressDialog.ShowDialog();
         }
 
@@ -1852,7 +1852,7 @@ namespace PdfViewerControl
             PrepareProgress();
             progressDialog.Caption = LayoutHelper.UiTexts["SEARCH_PROGRESS"];
             progressDialog.Current = 1;
-            progressDialog.Total = this.View.Int32_3;
+            progressDialog.Total = this.View.SearchPage;
             progressDialog.ShowDialog();
         }
 
@@ -1861,7 +1861,7 @@ namespace PdfViewerControl
             PrepareProgress();
             progressDialog.Caption = LayoutHelper.UiTexts["SELECT_ALL_TEXT_PROGRESS"];
             progressDialog.Current = 1;
-            progressDialog.Total = this.View.Int32_1;
+            progressDialog.Total = this.View.PageCount;
             progressDialog.ShowDialog();
         }
 
@@ -1892,7 +1892,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.Int32_3 = currentPage;
+            this.View.SearchPage = currentPage;
             if (this.ParentControl.Visible)
             {
                 SetCursor(Cursors.WaitCursor);
@@ -1903,9 +1903,9 @@ namespace PdfViewerControl
                     Thread.Sleep(10);
                 }
             }
-            if (this.View.Int32_2 == int.MaxValue)
+            if (this.View.SearchMatchIndex == int.MaxValue)
             {
-                this.View.Int32_2 = -1;
+                this.View.SearchMatchIndex = -1;
             }
             do
             {
@@ -1914,10 +1914,10 @@ namespace PdfViewerControl
                     SetCursor(Cursors.Arrow);
                     return;
                 }
-                this.View.Int32_2 = this.View.method_27(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
-                if (this.View.Int32_2 == -1)
+                this.View.SearchMatchIndex = this.View.method_27(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                if (this.View.SearchMatchIndex == -1)
                 {
-                    this.View.Int32_3 += 1;
+                    this.View.SearchPage += 1;
                     if (this.ParentControl.Visible)
                     {
                         if (!progressDialog.Visible)
@@ -1925,25 +1925,25 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Current = this.View.Int32_3;
+                        progressDialog.Current = this.View.SearchPage;
                     }
                 }
                 else
                 {
-                    if (this.View.Int32_3 != currentPage)
+                    if (this.View.SearchPage != currentPage)
                     {
-                        int position = this.View.Int32_2;
-                        this.ctbPageNumber.Value = this.View.Int32_3.ToString();
-                        currentPage = this.View.Int32_3;
-                        this.GoToPage(this.View.Int32_3);
-                        this.View.Int32_3 = this.View.Int32_0;
-                        this.View.Int32_2 = position;
+                        int position = this.View.SearchMatchIndex;
+                        this.ctbPageNumber.Value = this.View.SearchPage.ToString();
+                        currentPage = this.View.SearchPage;
+                        this.GoToPage(this.View.SearchPage);
+                        this.View.SearchPage = this.View.CurrentPage;
+                        this.View.SearchMatchIndex = position;
                     }
-                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, true, this.View.Int32_3, false);
+                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, true, this.View.SearchPage, false);
                     OnFoundText(foundArgs);
                     if (!foundArgs.AvoidHighlight)
                     {
-                        this.View.method_29(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                        this.View.method_29(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                     }
                     else
                     {
@@ -1960,7 +1960,7 @@ namespace PdfViewerControl
                     }
                 }
             }
-            while (this.View.Int32_2 == -1 && this.View.Int32_3 <= this.View.Int32_1);
+            while (this.View.SearchMatchIndex == -1 && this.View.SearchPage <= this.View.PageCount);
 
             if (this.ParentControl.Visible)
             {
@@ -1970,7 +1970,7 @@ namespace PdfViewerControl
                     progressDialog.EndDialog();
                 }
             }
-            if (this.View.Int32_2 == -1)
+            if (this.View.SearchMatchIndex == -1)
             {
                 this.View.method_31();
                 this.View.method_46();
@@ -2011,7 +2011,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.Int32_3 = currentPage;
+            this.View.SearchPage = currentPage;
             if (this.ParentControl.Visible)
             {
                 SetCursor(Cursors.WaitCursor);
@@ -2029,11 +2029,11 @@ namespace PdfViewerControl
                     SetCursor(Cursors.Arrow);
                     return;
                 }
-                this.View.Int32_2 = this.View.method_28(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
-                if (this.View.Int32_2 == -1)
+                this.View.SearchMatchIndex = this.View.method_28(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                if (this.View.SearchMatchIndex == -1)
                 {
-                    this.View.Int32_3 -= 1;
-                    this.View.Int32_2 = int.MaxValue;
+                    this.View.SearchPage -= 1;
+                    this.View.SearchMatchIndex = int.MaxValue;
                     if (this.ParentControl.Visible)
                     {
                         if (!progressDialog.Visible)
@@ -2041,22 +2041,22 @@ namespace PdfViewerControl
                             SetCursor(Cursors.Arrow);
                             return;
                         }
-                        progressDialog.Current = progressDialog.Total - this.View.Int32_3;
+                        progressDialog.Current = progressDialog.Total - this.View.SearchPage;
                     }
                 }
                 else
                 {
-                    if (this.View.Int32_3 != currentPage)
+                    if (this.View.SearchPage != currentPage)
                     {
-                        this.ctbPageNumber.Value = this.View.Int32_3.ToString();
-                        currentPage = this.View.Int32_3;
-                        this.GoToPage(this.View.Int32_3);
+                        this.ctbPageNumber.Value = this.View.SearchPage.ToString();
+                        currentPage = this.View.SearchPage;
+                        this.GoToPage(this.View.SearchPage);
                     }
-                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, false, this.View.Int32_3, false);
+                    FoundTextEventArgs foundArgs = new FoundTextEventArgs(text, matchCase, wholeWord, false, this.View.SearchPage, false);
                     OnFoundText(foundArgs);
                     if (!foundArgs.AvoidHighlight)
                     {
-                        this.View.method_29(text, this.View.Int32_2, this.View.Int32_3, matchCase, wholeWord);
+                        this.View.method_29(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                     }
                     else
                     {
@@ -2073,7 +2073,7 @@ namespace PdfViewerControl
                     }
                 }
             }
-            while ((this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue) && this.View.Int32_3 > 0);
+            while ((this.View.SearchMatchIndex == -1 || this.View.SearchMatchIndex == int.MaxValue) && this.View.SearchPage > 0);
 
             if (this.ParentControl.Visible)
             {
@@ -2083,7 +2083,7 @@ namespace PdfViewerControl
                     progressDialog.EndDialog();
                 }
             }
-            if (this.View.Int32_2 == -1 || this.View.Int32_2 == int.MaxValue)
+            if (this.View.SearchMatchIndex == -1 || this.View.SearchMatchIndex == int.MaxValue)
             {
                 this.View.method_31();
                 this.View.method_46();
@@ -2145,11 +2145,11 @@ namespace PdfViewerControl
             }
             PrinterSettings settings = new PrinterSettings();
             printStatus = PdfPrint.Status.STARTED;
-            if (this.View != null && this.View.DocumentPermissions_0 != null && this.View.DocumentPermissions_0.Print)
+            if (this.View != null && this.View.DocumentPermissions != null && this.View.DocumentPermissions.Print)
             {
                 PrintDialog printDialog = new PrintDialog();
                 printDialog.PrinterSettings.FromPage = 1;
-                printDialog.PrinterSettings.ToPage = this.View.Int32_1;
+                printDialog.PrinterSettings.ToPage = this.View.PageCount;
                 printDialog.AllowSomePages = true;
                 printDialog.AllowPrintToFile = true;
                 printDialog.AllowCurrentPage = true;
@@ -2158,8 +2158,8 @@ namespace PdfViewerControl
                 {
                     if (printDialog.PrinterSettings.PrintRange == System.Drawing.Printing.PrintRange.CurrentPage)
                     {
-                        printDialog.PrinterSettings.FromPage = this.View.Int32_0;
-                        printDialog.PrinterSettings.ToPage = this.View.Int32_0;
+                        printDialog.PrinterSettings.FromPage = this.View.CurrentPage;
+                        printDialog.PrinterSettings.ToPage = this.View.CurrentPage;
                     }
                     settings = printDialog.PrinterSettings;
                 }
@@ -2189,13 +2189,13 @@ namespace PdfViewerControl
         {
             if (this.ParentControl.Visible == false) return;
             this.printTimer.Stop();
-            if (this.View.Byte_0 != null)
+            if (this.View.DocumentData != null)
             {
-                printStatus = PdfPrint_0.Print(this.View.Byte_0, printerSettings, View.String_1, this.ParentControl.Watermark);
+                printStatus = PdfPrint_0.Print(this.View.DocumentData, printerSettings, View.Password, this.ParentControl.Watermark);
             }
             else
             {
-                printStatus = PdfPrint_0.Print(this.View.String_0, printerSettings, View.String_1, this.ParentControl.Watermark);
+                printStatus = PdfPrint_0.Print(this.View.FilePath, printerSettings, View.Password, this.ParentControl.Watermark);
             }
         }
         #region PrintDocument
@@ -2486,14 +2486,14 @@ namespace PdfViewerControl
         {
             if (this.View == null)
                 return;
-            if (this.View.Byte_0 != null)
+            if (this.View.DocumentData != null)
             {
-                EmailDocument(this.View.Byte_0, this.View.String_0);
+                EmailDocument(this.View.DocumentData, this.View.FilePath);
                 return;
             }
             else 
             {
-                EmailFile(this.View.String_0);
+                EmailFile(this.View.FilePath);
             }            
         }
         #endregion
@@ -2518,7 +2518,7 @@ namespace PdfViewerControl
             if (string.IsNullOrEmpty(fileName))
             {
                 fileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pdf");
-                File.WriteAllBytes(fileName, this.View.Byte_0);
+                File.WriteAllBytes(fileName, this.View.DocumentData);
 
             }
             var topMost = false;

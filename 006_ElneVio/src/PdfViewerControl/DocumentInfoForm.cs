@@ -29,12 +29,12 @@ namespace PdfViewerControl
             close.SetBounds(375, 342, 75, 26);
             Controls.AddRange(new Control[] { lvInfo, close });
             CancelButton = close;
-            if (viewer != null && viewer.Boolean_6)
+            if (viewer != null && viewer.HasDocument)
             {
-                Add("File", viewer.String_0);
-                Add(viewer.Dictionary_0);
-                Add(viewer.Dictionary_1);
-                foreach (string attachment in viewer.List_1 ?? new List<string>())
+                Add("File", viewer.FilePath);
+                Add(viewer.DocumentProperties);
+                Add(viewer.PermissionProperties);
+                foreach (string attachment in viewer.Attachments ?? new List<string>())
                     Add("Attachment", attachment);
             }
         }

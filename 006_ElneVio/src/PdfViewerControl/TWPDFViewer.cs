@@ -341,7 +341,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public Color Color_0
+        public Color SelectionColor
         {
             get
             {
@@ -359,7 +359,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public List<float> List_0
+        public List<float> ZoomLevels
         {
             get
             {
@@ -368,7 +368,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public PictureBox PictureBox_0
+        public PictureBox DisplayArea
         {
             get
             {
@@ -393,7 +393,7 @@ namespace PdfViewerControl
             }
         }
 
-        public Color Color_1
+        public Color BorderColor
         {
             get
             {
@@ -416,7 +416,7 @@ namespace PdfViewerControl
                 if (this.view.GetCurrentPage() != this.lastPage)
                 {
                     this.lastPage = this.view.GetCurrentPage();
-                    this.OnCurrentPageChanged(new CurrentPageEventArgs(this.Int32_0));
+                    this.OnCurrentPageChanged(new CurrentPageEventArgs(this.CurrentPage));
                 }
                 if (drawn)
                 {
@@ -519,7 +519,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public int Int32_0
+        public int CurrentPage
         {
             get
             {
@@ -532,7 +532,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public int Int32_1
+        public int PageCount
         {
             get
             {
@@ -545,7 +545,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public int Int32_2
+        public int SearchMatchIndex
         {
             get
             {
@@ -565,7 +565,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public int Int32_3
+        public int SearchPage
         {
             get
             {
@@ -884,8 +884,8 @@ namespace PdfViewerControl
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 4 ", LogLevel.INFO);
                 if (this.view != null)
                 {
-                    this.view.SetRestricted(this.Boolean_1);
-                    this.view.SetHighlightColor(this.Color_0);
+                    this.view.SetRestricted(this.ContentProtected);
+                    this.view.SetHighlightColor(this.SelectionColor);
                     this.view.SetDisplayMode(this.licenseState);
                 }
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 5 ", LogLevel.INFO);
@@ -923,7 +923,7 @@ namespace PdfViewerControl
             return this.view.Document.Pages[page - 1];
         }
 
-        public PdfWatermark PdfWatermark_0
+        public PdfWatermark Watermark
         {
             get
             {
@@ -941,7 +941,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public PdfBookmarkCollection PdfBookmarkCollection_0
+        public PdfBookmarkCollection Bookmarks
         {
             get
             {
@@ -954,7 +954,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public DocumentPermissions DocumentPermissions_0
+        public DocumentPermissions DocumentPermissions
         {
             get
             {
@@ -967,7 +967,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public Dictionary<string, string> Dictionary_0
+        public Dictionary<string, string> DocumentProperties
         {
             get
             {
@@ -980,7 +980,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public Dictionary<string, string> Dictionary_1
+        public Dictionary<string, string> PermissionProperties
         {
             get
             {
@@ -989,7 +989,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public List<string> List_1
+        public List<string> Attachments
         {
             get
             {
@@ -1046,7 +1046,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public bool Boolean_0
+        public bool WheelZoom
         {
             get
             {
@@ -1059,7 +1059,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public bool Boolean_1
+        public bool ContentProtected
         {
             get
             {
@@ -1081,7 +1081,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public bool Boolean_2
+        public bool TextExtractionBlocked
         {
             get
             {
@@ -1109,7 +1109,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool Boolean_3
+        public bool CustomLayout
         {
             get
             {
@@ -1125,7 +1125,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public bool Boolean_4
+        public bool IsMaxZoom
         {
             get
             {
@@ -1134,13 +1134,13 @@ namespace PdfViewerControl
                 {
                     return true;
                 }
-                float num = (float)Math.Round((double)(this.Single_0 * 100f), 2);
+                float num = (float)Math.Round((double)(this.Zoom * 100f), 2);
                 return (list[list.Count - 1] == num);
             }
         }
 
         [Browsable(false)]
-        public bool Boolean_5
+        public bool IsMinZoom
         {
             get
             {
@@ -1149,13 +1149,13 @@ namespace PdfViewerControl
                 {
                     return true;
                 }
-                float num = (float)Math.Round((double)(this.Single_0 * 100f), 2);
+                float num = (float)Math.Round((double)(this.Zoom * 100f), 2);
                 return (list[0] == num);
             }
         }
 
         [Browsable(false)]
-        public bool Boolean_6
+        public bool HasDocument
         {
             get
             {
@@ -1170,7 +1170,7 @@ namespace PdfViewerControl
 
         public void method_47(int delta)
         {
-            this.view.SetScrollY(this.view.GetScrollY() + (int)(delta * this.Single_0));
+            this.view.SetScrollY(this.view.GetScrollY() + (int)(delta * this.Zoom));
             this.method_46();
         }
 
@@ -1211,7 +1211,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public int Int32_4
+        public int HistoryIndex
         {
             get
             {
@@ -1224,7 +1224,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public List<int> List_2
+        public List<int> PageHistory
         {
             get
             {
@@ -1246,7 +1246,7 @@ namespace PdfViewerControl
                 }
                 this.view.SetCurrentPage(page);
                 PdfPage pageInfo = this.view.Document.Pages[page - 1];
-                if (this.PageViewType_0 == PageViewType.Single)
+                if (this.PageViewType == PageViewType.Single)
                 {
                     this.view.OnPageDisplayed(pageInfo);
                     this.hScrollBar.Visible = this.view.IsSelecting();
@@ -1258,7 +1258,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public PageViewType PageViewType_0
+        public PageViewType PageViewType
         {
             get
             {
@@ -1283,7 +1283,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public string String_0
+        public string FilePath
         {
             get
             {
@@ -1303,7 +1303,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public byte[] Byte_0
+        public byte[] DocumentData
         {
             get
             {
@@ -1316,7 +1316,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public string String_1
+        public string Password
         {
             get
             {
@@ -1329,7 +1329,7 @@ namespace PdfViewerControl
         }
 
         [Browsable(false)]
-        public float Single_0
+        public float Zoom
         {
             get
             {
@@ -1371,7 +1371,7 @@ namespace PdfViewerControl
 
         public void method_11()
         {
-            if ((this.view != null) && !this.Boolean_2)
+            if ((this.view != null) && !this.TextExtractionBlocked)
             {
                 this.view.CopySelectionToClipboard();
             }
@@ -1387,7 +1387,7 @@ namespace PdfViewerControl
 
         private void DrawSelection(System.Drawing.Graphics graphics)
         {
-            if (!this.Boolean_2)
+            if (!this.TextExtractionBlocked)
             {
                 bool hasDoubleClick;
                 bool isSelecting = ((hasDoubleClick = !this.doubleClickPoint.IsEmpty)) ? false : (!this.selectionStart.IsEmpty() && !this.selectionFinished);
@@ -1439,7 +1439,7 @@ namespace PdfViewerControl
 
         public void method_7()
         {
-            if ((this.view != null) && !this.Boolean_2)
+            if ((this.view != null) && !this.TextExtractionBlocked)
             {
                 this.view.SelectAllText();
                 this.method_46();
@@ -1509,7 +1509,7 @@ namespace PdfViewerControl
 
         private void pbDisplayArea_MouseDown(object sender, MouseEventArgs e)
         {
-            if (((this.view != null) && (e.Button == MouseButtons.Left)) && !this.Boolean_2)
+            if (((this.view != null) && (e.Button == MouseButtons.Left)) && !this.TextExtractionBlocked)
             {
                 this.mouseIsDown = true;
                 if (!this.overText && !this.overImage)
@@ -1656,7 +1656,7 @@ namespace PdfViewerControl
                 this.autoScrolling = false;
                 if (this.mouseIsDown)
                 {
-                    if (this.overText && !this.Boolean_2)
+                    if (this.overText && !this.TextExtractionBlocked)
                     {
                         this.ExtendSelection(sender, e);
                     }
@@ -1669,8 +1669,8 @@ namespace PdfViewerControl
                 {
                     this.overUrlLink = this.view.IsOverFormFieldAt(e.Location);
                     this.overPageLink = this.view.IsOverMarkupAt(e.Location);
-                    this.overText = ((!this.overUrlLink && !this.overPageLink) && this.view.IsOverLinkAt(e.Location)) && !this.Boolean_2;
-                    this.overImage = ((!this.overText && !this.overPageLink) && (!this.overUrlLink && this.view.IsOverImageAt(e.Location))) && !this.Boolean_2;
+                    this.overText = ((!this.overUrlLink && !this.overPageLink) && this.view.IsOverLinkAt(e.Location)) && !this.TextExtractionBlocked;
+                    this.overImage = ((!this.overText && !this.overPageLink) && (!this.overUrlLink && this.view.IsOverImageAt(e.Location))) && !this.TextExtractionBlocked;
                     System.Windows.Forms.Cursor cursor = System.Windows.Forms.Cursors.Arrow;
                     if (!this.overPageLink && !this.overUrlLink)
                     {
@@ -1759,13 +1759,13 @@ namespace PdfViewerControl
             base.Parent.Focus();
             if (this.view != null)
             {
-                if (!this.overText || this.Boolean_2)
+                if (!this.overText || this.TextExtractionBlocked)
                 {
                     this.selectionStart = PageCharacter.Empty;
                     this.selectionEnd = PageCharacter.Empty;
                     this.view.GetSelectedChars().Clear();
                 }
-                if (!this.overImage || this.Boolean_2)
+                if (!this.overImage || this.TextExtractionBlocked)
                 {
                     this.view.SetActiveAnnotation(null);
                 }
@@ -1773,11 +1773,11 @@ namespace PdfViewerControl
                 {
                     if (this.overPageLink)
                     {
-                        this.HandleLinkClick(e.Location, this.Int32_0);
+                        this.HandleLinkClick(e.Location, this.CurrentPage);
                     }
                     if (this.overUrlLink)
                     {
-                        this.HandleUrlClick(e.Location, this.Int32_0);
+                        this.HandleUrlClick(e.Location, this.CurrentPage);
                     }
                     this.method_46();
                 }

@@ -63,7 +63,7 @@ namespace PdfViewerNet
             toolbar.FoundText += (s, e) => FoundText?.Invoke(this, e);
             toolbar.NotFoundText += (s, e) => NotFoundText?.Invoke(this, e);
 
-            viewer.PictureBox_0.MouseWheel += OnWheel;
+            viewer.DisplayArea.MouseWheel += OnWheel;
             viewer.MouseWheel += OnWheel;
             MouseWheel += OnWheel;
             Resize += (s, e) => method_18();
@@ -101,7 +101,7 @@ namespace PdfViewerNet
         public PdfWatermark Watermark
         {
             get { return watermark; }
-            set { watermark = value; viewer.PdfWatermark_0 = value; }
+            set { watermark = value; viewer.Watermark = value; }
         }
 
         public bool ShowToolTips
@@ -125,13 +125,13 @@ namespace PdfViewerNet
         [Browsable(false)]
         public int PageCount
         {
-            get { return viewer.Int32_1; }
+            get { return viewer.PageCount; }
         }
 
         [Browsable(false)]
         public int CurrentPage
         {
-            get { return viewer.Int32_0; }
+            get { return viewer.CurrentPage; }
             set { EnsureToolbar(); toolbar.GoToPage(value); }
         }
 
@@ -146,7 +146,7 @@ namespace PdfViewerNet
         [Browsable(false)]
         public string FileName
         {
-            get { return viewer.String_0; }
+            get { return viewer.FilePath; }
         }
 
         public PdfOpenFileStatus OpenDocument(string fileName, string password = "", bool showErrors = true)
@@ -163,15 +163,15 @@ namespace PdfViewerNet
 
         public void CloseDocument()
         {
-            bool open = viewer.Boolean_6;
-            string fileName = viewer.String_0;
+            bool open = viewer.HasDocument;
+            string fileName = viewer.FilePath;
             toolbar.CloseDocument();
             if (open) DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(fileName));
         }
 
         public PdfSaveFileStatus SaveDocument(string targetFileName)
         {
-            return toolbar.SaveDocument(viewer.String_0, viewer.Byte_0, targetFileName);
+            return toolbar.SaveDocument(viewer.FilePath, viewer.DocumentData, targetFileName);
         }
 
         public PdfPrint.Status PrintDocument()
@@ -192,7 +192,7 @@ namespace PdfViewerNet
         internal void method_18()
         {
             toolbar.LayoutControls();
-            if (viewer.Boolean_6)
+            if (viewer.HasDocument)
             {
                 viewer.method_40(false);
             }
