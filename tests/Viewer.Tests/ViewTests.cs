@@ -95,7 +95,7 @@ public class ZoomTests
         using (var host = new ViewerHost(shown: true))
         {
             host.Viewer.OpenDocument(TestPdfs.Sample(), "", false);
-            var page = host.View.method_44(1);
+            var page = host.View.GetPage(1);
             Assert.True(page.Rectangle.Height > page.Rectangle.Width);   // 200 x 300 pt
             host.Click("btnClockwise");
             Assert.True(page.Rectangle.Width > page.Rectangle.Height);
@@ -134,7 +134,7 @@ public class DisplayTests
             ViewerHost.Until(() => !renderTimer.Enabled, 10000);
             Assert.False(renderTimer.Enabled);                             // all pages rendered: nothing pending
 
-            RectangleF page = host.View.method_44(1).Rectangle;            // 200 x 300 pt, scrolled to the top
+            RectangleF page = host.View.GetPage(1).Rectangle;            // 200 x 300 pt, scrolled to the top
             Point origin = display.PointToScreen(Point.Empty);
             int y = origin.Y + (int)(page.Y + page.Height * 0.75f);        // a blank row of the page
             using (var screen = new Bitmap(1, 1))

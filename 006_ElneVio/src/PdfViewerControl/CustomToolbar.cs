@@ -688,8 +688,8 @@ namespace PdfViewerControl
                 btnPreviousPage.Enabled = e.CurrentPage > 1;
                 btnNextPage.Enabled = e.CurrentPage < this.View.PageCount;
 
-                btnPreviousView.Enabled = !View.method_50();
-                btnNextView.Enabled = !View.method_51();
+                btnPreviousView.Enabled = !View.IsFirstInHistory();
+                btnNextView.Enabled = !View.IsLastInHistory();
             }
         }
 
@@ -704,7 +704,7 @@ namespace PdfViewerControl
             this.UpdateToolTips();
             if (this.View != null)
             {
-                this.View.method_1();
+                this.View.ApplyUiTexts();
             }
         }
 
@@ -877,7 +877,7 @@ namespace PdfViewerControl
 
                 this.View.CurrentPageChanged += View_CurrentPageChanged;
 
-                cddZoom.SetZoomLevels(this.View.method_4());
+                cddZoom.SetZoomLevels(this.View.GetAvailableZoomLevels());
 
                 this.BookmarkView.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(BookmarkView_NodeMouseDoubleClick);
 
@@ -941,7 +941,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            if (this.View.method_32())
+            if (this.View.ZoomIn())
             {
                 this.Zoom = (float)Math.Round(this.View.Zoom * 100f, 2);
             }
@@ -967,7 +967,7 @@ namespace PdfViewerControl
                 {
                     return;
                 }
-                this.View.method_42(value);
+                this.View.SetPageViewType(value);
             }
         }
 
@@ -1023,7 +1023,7 @@ namespace PdfViewerControl
             float zoom = this.Zoom / 100f;
             if (this.View.Zoom != zoom)
             {
-                this.View.method_34(zoom);
+                this.View.SetZoom(zoom);
             }
             btnZoomOut.Enabled = !this.View.IsMinZoom;
             btnZoomIn.Enabled = !this.View.IsMaxZoom;
@@ -1035,7 +1035,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            if (this.View.method_33())
+            if (this.View.ZoomOut())
             {
                 this.cddZoom.Value = (float)Math.Round(this.View.Zoom * 100f, 2) + "%";
             }
@@ -1082,12 +1082,12 @@ namespace PdfViewerControl
             {
                 if (pageNumber >= 1 && pageNumber <= this.View.PageCount)
                 {
-                    this.View.method_52(pageNumber, true);
+                    this.View.GoToPage(pageNumber, true);
                     this.ctbPageNumber.Value = pageNumber.ToString();
                     btnPreviousPage.Enabled = pageNumber > 1;
                     btnNextPage.Enabled = pageNumber < this.View.PageCount;
-                    btnPreviousView.Enabled = !this.View.method_50();
-                    btnNextView.Enabled = !this.View.method_51();
+                    btnPreviousView.Enabled = !this.View.IsFirstInHistory();
+                    btnNextView.Enabled = !this.View.IsLastInHistory();
                 }
             }
         }
@@ -1125,22 +1125,22 @@ namespace PdfViewerControl
         public void UpdateZoomLevels()
         {
             this.SetDefaultZoomLevels();
-            cddZoom.SetZoomLevels(this.View.method_4());
+            cddZoom.SetZoomLevels(this.View.GetAvailableZoomLevels());
         }
 
         public float GetMinZoom()
         {
-            return this.View.method_3();
+            return this.View.GetMinZoomLevel();
         }
 
         public float GetMaxZoom()
         {
-            return this.View.method_2();
+            return this.View.GetMaxZoomLevel();
         }
 
         public List<float> GetZoomLevels()
         {
-            return this.View.method_4();
+            return this.View.GetAvailableZoomLevels();
         }
 
         public PdfOpenFileStatus PromptOpenDocument()
@@ -1255,7 +1255,7 @@ namespace PdfViewerControl
             this.Cursor = Cursors.WaitCursor;
             this.View.Cursor = Cursors.WaitCursor;
             Logger.Instance().Log("CustomToolbar.OpenDocument 5 ", LogLevel.INFO);
-            bool opened = this.View.method_43(fileName, data, password, this.PageViewType, ref errorMessage, -1f);
+            bool opened = this.View.LoadDocument(fileName, data, password, this.PageViewType, ref errorMessage, -1f);
             Logger.Instance().Log("CustomToolbar.OpenDocument 6 ", LogLevel.INFO);
             this.Cursor = previousCursor;
             this.View.Cursor = previousCursor;
@@ -1353,7 +1353,7 @@ namespace PdfViewerControl
                 return;
             }
             Logger.Instance().Log("CustomToolbar.CloseDocument 1 ", LogLevel.INFO);
-            this.View.method_41();
+            this.View.CloseDocument();
             Logger.Instance().Log("CustomToolbar.CloseDocument 2 ", LogLevel.INFO);
             this.BookmarkView.Nodes.Clear();
             lPages.Text = "/0";
@@ -1386,8 +1386,8 @@ namespace PdfViewerControl
             btnMultiPage.Enabled = this.View.HasDocument;
             btnNextPage.Enabled = this.View.HasDocument && this.View.CurrentPage < this.View.PageCount;
             btnPreviousPage.Enabled = this.View.HasDocument && this.View.CurrentPage > 1;
-            btnNextView.Enabled = this.View.HasDocument && !this.View.method_51();
-            btnPreviousView.Enabled = this.View.HasDocument && !this.View.method_50();
+            btnNextView.Enabled = this.View.HasDocument && !this.View.IsLastInHistory();
+            btnPreviousView.Enabled = this.View.HasDocument && !this.View.IsFirstInHistory();
             btnZoomIn.Enabled = this.View.HasDocument;
             btnZoomOut.Enabled = this.View.HasDocument;
             cddZoom.Enabled = this.View.HasDocument;
@@ -1405,12 +1405,12 @@ namespace PdfViewerControl
 
         private void btnClockwise_Click(object sender, EventArgs e)
         {
-            this.View.method_35(true);
+            this.View.Rotate(true);
         }
 
         private void btnCounterClockwise_Click(object sender, EventArgs e)
         {
-            this.View.method_35(false);
+            this.View.Rotate(false);
         }
 
         private void btnPreviousView_Click(object sender, EventArgs e)
@@ -1429,9 +1429,9 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.method_49();
-            btnPreviousView.Enabled = !this.View.method_50();
-            btnNextView.Enabled = !this.View.method_51();
+            this.View.GoForward();
+            btnPreviousView.Enabled = !this.View.IsFirstInHistory();
+            btnNextView.Enabled = !this.View.IsLastInHistory();
             this.Refresh();
         }
 
@@ -1441,9 +1441,9 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.method_48();
-            btnPreviousView.Enabled = !this.View.method_50();
-            btnNextView.Enabled = !this.View.method_51();
+            this.View.GoBack();
+            btnPreviousView.Enabled = !this.View.IsFirstInHistory();
+            btnNextView.Enabled = !this.View.IsLastInHistory();
             this.Refresh();
         }
 
@@ -1770,7 +1770,7 @@ namespace PdfViewerControl
                     }
                     progressDialog.Current = page;
                 }
-                this.View.method_6(page);
+                this.View.SelectPageText(page);
             }
             if (this.ParentControl.Visible)
             {
@@ -1788,7 +1788,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.method_8();
+            this.View.ClearTextSelection();
         }
 
         public void CopySelection()
@@ -1797,7 +1797,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.method_11();
+            this.View.CopySelection();
         }
 
         public void Rotate(bool clockwise)
@@ -1806,7 +1806,7 @@ namespace PdfViewerControl
             {
                 return;
             }
-            this.View.method_35(clockwise);
+            this.View.Rotate(clockwise);
         }
 
         public void SetHostLocation(int left, int top)
@@ -1914,7 +1914,7 @@ namespace PdfViewerControl
                     SetCursor(Cursors.Arrow);
                     return;
                 }
-                this.View.SearchMatchIndex = this.View.method_27(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                this.View.SearchMatchIndex = this.View.FindNextMatchIndex(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                 if (this.View.SearchMatchIndex == -1)
                 {
                     this.View.SearchPage += 1;
@@ -1943,11 +1943,11 @@ namespace PdfViewerControl
                     OnFoundText(foundArgs);
                     if (!foundArgs.AvoidHighlight)
                     {
-                        this.View.method_29(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                        this.View.ShowSearchMatch(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                     }
                     else
                     {
-                        this.View.method_30();
+                        this.View.ClearSearchMatch();
                     }
                     if (this.ParentControl.Visible)
                     {
@@ -1972,13 +1972,13 @@ namespace PdfViewerControl
             }
             if (this.View.SearchMatchIndex == -1)
             {
-                this.View.method_31();
-                this.View.method_46();
+                this.View.ResetSearch();
+                this.View.Redraw();
                 NotFoundTextEventArgs notFoundArgs = new NotFoundTextEventArgs(text, matchCase, wholeWord, true, false);
                 OnNotFoundText(notFoundArgs);
                 if (notFoundArgs.AvoidDisplayingDialog)
                 {
-                    this.View.method_30();
+                    this.View.ClearSearchMatch();
                     return;
                 }
                 if (this.ParentForm != null)
@@ -2029,7 +2029,7 @@ namespace PdfViewerControl
                     SetCursor(Cursors.Arrow);
                     return;
                 }
-                this.View.SearchMatchIndex = this.View.method_28(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                this.View.SearchMatchIndex = this.View.FindPreviousMatchIndex(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                 if (this.View.SearchMatchIndex == -1)
                 {
                     this.View.SearchPage -= 1;
@@ -2056,11 +2056,11 @@ namespace PdfViewerControl
                     OnFoundText(foundArgs);
                     if (!foundArgs.AvoidHighlight)
                     {
-                        this.View.method_29(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
+                        this.View.ShowSearchMatch(text, this.View.SearchMatchIndex, this.View.SearchPage, matchCase, wholeWord);
                     }
                     else
                     {
-                        this.View.method_30();
+                        this.View.ClearSearchMatch();
                     }
                     if (this.ParentControl.Visible)
                     {
@@ -2085,13 +2085,13 @@ namespace PdfViewerControl
             }
             if (this.View.SearchMatchIndex == -1 || this.View.SearchMatchIndex == int.MaxValue)
             {
-                this.View.method_31();
-                this.View.method_46();
+                this.View.ResetSearch();
+                this.View.Redraw();
                 NotFoundTextEventArgs notFoundArgs = new NotFoundTextEventArgs(text, matchCase, wholeWord, false, false);
                 OnNotFoundText(notFoundArgs);
                 if (notFoundArgs.AvoidDisplayingDialog)
                 {
-                    this.View.method_30();
+                    this.View.ClearSearchMatch();
                     return;
                 }
                 if (this.ParentForm != null)

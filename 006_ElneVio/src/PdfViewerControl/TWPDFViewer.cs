@@ -179,7 +179,7 @@ namespace PdfViewerControl
             }
             else
             {
-                this.method_7();
+                this.SelectAllText();
             }
         }
 
@@ -196,7 +196,7 @@ namespace PdfViewerControl
             if ((this.view != null) && (e.NewValue != e.OldValue))
             {
                 this.view.SetScrollX(e.NewValue);
-                this.method_46();
+                this.Redraw();
             }
         }
 
@@ -205,7 +205,7 @@ namespace PdfViewerControl
             if ((this.view != null) && (e.NewValue != e.OldValue))
             {
                 this.view.SetScrollY(e.NewValue);
-                this.method_46();
+                this.Redraw();
                 this.view.ResetView();
             }
         }
@@ -426,17 +426,17 @@ namespace PdfViewerControl
             }
         }
 
-        public int method_21()
+        public int GetScrollY()
         {
             return this.view.GetScrollY();
         }
 
-        public int method_22()
+        public int GetScrollX()
         {
             return this.view.GetScrollX();
         }
 
-        public void method_23(int value)
+        public void SetScrollY(int value)
         {
             if (value > (this.view.GetSelectionStart() - this.vScrollBar.LargeChange))
             {
@@ -449,10 +449,10 @@ namespace PdfViewerControl
             this.view.SetScrollY(value);
             this.vScrollBar.Value = this.view.GetScrollY();
             this.view.ResetView();
-            this.method_46();
+            this.Redraw();
         }
 
-        public void method_24(int value)
+        public void SetScrollX(int value)
         {
             if (value > (this.view.GetSelectionEnd() - this.hScrollBar.LargeChange))
             {
@@ -464,7 +464,7 @@ namespace PdfViewerControl
             }
             this.view.SetScrollX(value);
             this.hScrollBar.Value = this.view.GetScrollX();
-            this.method_46();
+            this.Redraw();
         }
 
         private void UpdateScrollBars()
@@ -512,9 +512,9 @@ namespace PdfViewerControl
             this.vScrollBar.Update();
         }
 
-        public void method_26(int delta)
+        public void ScrollVertically(int delta)
         {
-            this.method_23(this.vScrollBar.Value + delta);
+            this.SetScrollY(this.vScrollBar.Value + delta);
             this.vScrollBar.Refresh();
         }
 
@@ -584,7 +584,7 @@ namespace PdfViewerControl
             }
         }
 
-        public int method_27(string text, int index, int page, bool matchCase, bool wholeWord)
+        public int FindNextMatchIndex(string text, int index, int page, bool matchCase, bool wholeWord)
         {
             List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
             index++;
@@ -599,7 +599,7 @@ namespace PdfViewerControl
             return index;
         }
 
-        public int method_28(string text, int index, int page, bool matchCase, bool wholeWord)
+        public int FindPreviousMatchIndex(string text, int index, int page, bool matchCase, bool wholeWord)
         {
             List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
             index--;
@@ -614,7 +614,7 @@ namespace PdfViewerControl
             return index;
         }
 
-        public void method_29(string text, int index, int page, bool matchCase, bool wholeWord)
+        public void ShowSearchMatch(string text, int index, int page, bool matchCase, bool wholeWord)
         {
             this.view.ClearSelection();
             List<PageCharacter> list = this.view.FindText(page, text, matchCase, wholeWord);
@@ -622,18 +622,18 @@ namespace PdfViewerControl
             {
                 this.searchMatch = list[index];
                 this.searchText = text;
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public void method_30()
+        public void ClearSearchMatch()
         {
             this.view.ClearSelection();
             this.searchMatch = PageCharacter.Empty;
-            this.method_46();
+            this.Redraw();
         }
 
-        public void method_31()
+        public void ResetSearch()
         {
             this.searchMatch = PageCharacter.Empty;
             this.searchText = "";
@@ -644,47 +644,47 @@ namespace PdfViewerControl
             }
         }
 
-        public bool method_32()
+        public bool ZoomIn()
         {
             if (this.view == null)
             {
                 return false;
             }
-            bool flag = this.view.ZoomToNextStep(this.method_4());
+            bool flag = this.view.ZoomToNextStep(this.GetAvailableZoomLevels());
             if (flag)
             {
                 this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
-                this.method_46();
+                this.Redraw();
             }
             return flag;
         }
 
-        public bool method_33()
+        public bool ZoomOut()
         {
             if (this.view == null)
             {
                 return false;
             }
-            bool flag = this.view.ZoomToPreviousStep(this.method_4());
+            bool flag = this.view.ZoomToPreviousStep(this.GetAvailableZoomLevels());
             if (flag)
             {
                 this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
-                this.method_46();
+                this.Redraw();
             }
             return flag;
         }
 
-        public void method_34(float zoom)
+        public void SetZoom(float zoom)
         {
             if (this.view != null)
             {
                 this.view.SetZoomAndRefresh(zoom);
                 this.OnZoomChanged(new ZoomEventArgs(this.view.GetZoom()));
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public void method_35(bool clockwise)
+        public void Rotate(bool clockwise)
         {
             if (this.view != null)
             {
@@ -705,20 +705,20 @@ namespace PdfViewerControl
                 {
                     num = 0;
                 }
-                this.method_36(num);
+                this.SetRotation(num);
             }
         }
 
-        public void method_36(int rotation)
+        public void SetRotation(int rotation)
         {
             if (this.view != null)
             {
                 this.view.SetRotationAndRefresh(rotation);
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public float method_37()
+        public float GetZoomToFit()
         {
             if (this.view == null)
             {
@@ -735,7 +735,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_38(bool disable)
+        public void SetContextMenuDisabled(bool disable)
         {
             if (disable)
             {
@@ -748,7 +748,7 @@ namespace PdfViewerControl
             this.ContextMenuDisable = disable;
         }
 
-        public void method_39()
+        public void ClearDocument()
         {
             Logger.Instance().Log("TWPDFViewer.ClearDocument start ", LogLevel.INFO);
             if (this.view != null)
@@ -768,11 +768,11 @@ namespace PdfViewerControl
             Logger.Instance().Log("TWPDFViewer.ClearDocument end ", LogLevel.INFO);
         }
 
-        public void method_40(bool reload)
+        public void RefreshLayout(bool reload)
         {
             if (this.view != null)
             {
-                this.method_39();
+                this.ClearDocument();
                 if (this.pbDisplayArea.Image != null)
                 {
                     this.pbDisplayArea.Image.Dispose();
@@ -801,12 +801,12 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_41()
+        public void CloseDocument()
         {
             if (this.view != null)
             {
-                this.method_39();
-                this.method_31();
+                this.ClearDocument();
+                this.ResetSearch();
                 this.UpdateScrollBars();
                 if ((this.pbDisplayArea != null) && !this.pbDisplayArea.IsDisposed)
                 {
@@ -830,11 +830,11 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_42(PageViewType viewType)
+        public void SetPageViewType(PageViewType viewType)
         {
             if (this.view != null)
             {
-                this.method_39();
+                this.ClearDocument();
                 if (viewType == PageViewType.Continuous)
                 {
                     this.view = new PdfContinuousView(this.view);
@@ -859,7 +859,7 @@ namespace PdfViewerControl
             }
         }
 
-        public bool method_43(string fileName, byte[] data, string password, PageViewType viewType, ref string errorMessage, float zoom = -1f)
+        public bool LoadDocument(string fileName, byte[] data, string password, PageViewType viewType, ref string errorMessage, float zoom = -1f)
         {
             try
             {
@@ -867,7 +867,7 @@ namespace PdfViewerControl
                 this.documentPath = fileName;
                 this.documentBytes = data;
                 errorMessage = "";
-                this.method_39();
+                this.ClearDocument();
                 Logger.Instance().Log("TWPDFViewer.LoadDocument 1 ", LogLevel.INFO);
                 if (viewType == PageViewType.Continuous)
                 {
@@ -918,7 +918,7 @@ namespace PdfViewerControl
             }
         }
 
-        public PdfPage method_44(int page)
+        public PdfPage GetPage(int page)
         {
             return this.view.Document.Pages[page - 1];
         }
@@ -1005,7 +1005,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_45(MouseEventArgs e, bool zoom)
+        public void HandleMouseWheel(MouseEventArgs e, bool zoom)
         {
             if (this.view != null)
             {
@@ -1016,11 +1016,11 @@ namespace PdfViewerControl
                     {
                         if (e.Delta > 0)
                         {
-                            this.method_32();
+                            this.ZoomIn();
                         }
                         else
                         {
-                            this.method_33();
+                            this.ZoomOut();
                         }
                     }
                 }
@@ -1040,7 +1040,7 @@ namespace PdfViewerControl
                         this.view.SetScrollY(scroll);
                     }
                     this.view.ResetView();
-                    this.method_46();
+                    this.Redraw();
                 }
             }
         }
@@ -1129,7 +1129,7 @@ namespace PdfViewerControl
         {
             get
             {
-                List<float> list = this.method_4();
+                List<float> list = this.GetAvailableZoomLevels();
                 if (list.Count == 0)
                 {
                     return true;
@@ -1144,7 +1144,7 @@ namespace PdfViewerControl
         {
             get
             {
-                List<float> list = this.method_4();
+                List<float> list = this.GetAvailableZoomLevels();
                 if (list.Count == 0)
                 {
                     return true;
@@ -1163,36 +1163,36 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_46()
+        public void Redraw()
         {
             this.pbDisplayArea.Invalidate();
         }
 
-        public void method_47(int delta)
+        public void ScrollByZoomed(int delta)
         {
             this.view.SetScrollY(this.view.GetScrollY() + (int)(delta * this.Zoom));
-            this.method_46();
+            this.Redraw();
         }
 
-        public void method_48()
+        public void GoBack()
         {
             int num = this.view.MoveBackInHistory();
             if (num != -1)
             {
-                this.method_52(num, false);
+                this.GoToPage(num, false);
             }
         }
 
-        public void method_49()
+        public void GoForward()
         {
             int num = this.view.MoveForwardInHistory();
             if (num != -1)
             {
-                this.method_52(num, false);
+                this.GoToPage(num, false);
             }
         }
 
-        public bool method_50()
+        public bool IsFirstInHistory()
         {
             if (this.view == null)
             {
@@ -1201,7 +1201,7 @@ namespace PdfViewerControl
             return (this.view.GetHistoryIndex() < 1);
         }
 
-        public bool method_51()
+        public bool IsLastInHistory()
         {
             if (this.view == null)
             {
@@ -1236,7 +1236,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_52(int page, bool addToHistory = true)
+        public void GoToPage(int page, bool addToHistory = true)
         {
             if (((this.view != null) && (this.view.Document != null)) && ((page >= 1) && (this.view.Document.Pages.Count >= page)))
             {
@@ -1253,7 +1253,7 @@ namespace PdfViewerControl
                     this.vScrollBar.Visible = this.view.IsDragging();
                 }
                 this.view.SetScrollY(((int)pageInfo.Rectangle.Y) - 5);
-                this.method_46();
+                this.Redraw();
             }
         }
 
@@ -1351,7 +1351,7 @@ namespace PdfViewerControl
             return this.licenseState;
         }
 
-        public System.Drawing.Image method_9()
+        public System.Drawing.Image GetSelectedImage()
         {
             if (this.view != null)
             {
@@ -1360,7 +1360,7 @@ namespace PdfViewerControl
             return null;
         }
 
-        public string method_10()
+        public string GetSelectedText()
         {
             if (this.view != null)
             {
@@ -1369,7 +1369,7 @@ namespace PdfViewerControl
             return null;
         }
 
-        public void method_11()
+        public void CopySelection()
         {
             if ((this.view != null) && !this.TextExtractionBlocked)
             {
@@ -1413,7 +1413,7 @@ namespace PdfViewerControl
                 }
                 else
                 {
-                    this.method_31();
+                    this.ResetSearch();
                     if (hasDoubleClick)
                     {
                         this.view.PaintCursorOverlay(graphics, this.doubleClickPoint);
@@ -1428,34 +1428,34 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_6(int value)
+        public void SelectPageText(int value)
         {
             if (this.view != null)
             {
                 this.view.SelectPageText(value);
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public void method_7()
+        public void SelectAllText()
         {
             if ((this.view != null) && !this.TextExtractionBlocked)
             {
                 this.view.SelectAllText();
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public void method_8()
+        public void ClearTextSelection()
         {
             if (this.view != null)
             {
                 this.view.ClearSelectionList();
-                this.method_46();
+                this.Redraw();
             }
         }
 
-        public void method_1()
+        public void ApplyUiTexts()
         {
             this.copySelectToolStripMenuItem.Text = LayoutHelper.UiTexts["COPY_CONTEXT_MENU"];
             this.selectAllTextToolStripMenuItem.Text = LayoutHelper.UiTexts["SELECT_ALL_TEXT"];
@@ -1466,9 +1466,9 @@ namespace PdfViewerControl
             }
         }
 
-        public float method_2()
+        public float GetMaxZoomLevel()
         {
-            List<float> list = this.method_4();
+            List<float> list = this.GetAvailableZoomLevels();
             if (list.Count > 0)
             {
                 return list[list.Count - 1];
@@ -1476,9 +1476,9 @@ namespace PdfViewerControl
             return 0f;
         }
 
-        public float method_3()
+        public float GetMinZoomLevel()
         {
-            List<float> list = this.method_4();
+            List<float> list = this.GetAvailableZoomLevels();
             if (list.Count > 0)
             {
                 return list[0];
@@ -1486,12 +1486,12 @@ namespace PdfViewerControl
             return 0f;
         }
 
-        public List<float> method_4()
+        public List<float> GetAvailableZoomLevels()
         {
             List<float> list = new List<float>();
             if (this.view != null)
             {
-                float fitZoom = (float)Math.Round((double)(this.method_37() * 100f), 2);
+                float fitZoom = (float)Math.Round((double)(this.GetZoomToFit() * 100f), 2);
                 float maxZoom = (float)Math.Round((double)(this.view.GetFitZoom() * 100f), 2);
                 foreach (float level in this.zoomLevels)
                 {
@@ -1555,7 +1555,7 @@ namespace PdfViewerControl
             }
             this.view.SetScrollY(vertical);
             this.view.SetScrollX(horizontal);
-            this.method_46();
+            this.Redraw();
         }
 
         private void ExtendSelection(object sender, MouseEventArgs e)
@@ -1640,7 +1640,7 @@ namespace PdfViewerControl
                 this.view.SetScrollX(horizontalScroll);
             }
             this.selectionEnd = this.view.GetCharAtPoint(new System.Drawing.Point(e.Location.X - dx, e.Location.Y - dy));
-            this.method_46();
+            this.Redraw();
             if (this.autoScrolling)
             {
                 this.autoScrollArgs = new MouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
@@ -1726,7 +1726,7 @@ namespace PdfViewerControl
                     this.selectionFinished = true;
                 }
                 this.mouseIsDown = false;
-                this.method_46();
+                this.Redraw();
             }
         }
 
@@ -1750,7 +1750,7 @@ namespace PdfViewerControl
                 this.selectionStart = PageCharacter.Empty;
                 this.selectionEnd = PageCharacter.Empty;
                 this.view.ClearSelection();
-                this.method_46();
+                this.Redraw();
             }
         }
 
@@ -1779,7 +1779,7 @@ namespace PdfViewerControl
                     {
                         this.HandleUrlClick(e.Location, this.CurrentPage);
                     }
-                    this.method_46();
+                    this.Redraw();
                 }
             }
         }
@@ -1833,7 +1833,7 @@ namespace PdfViewerControl
             }
         }
 
-        public void method_17(LinkClickedEventArgs linkArgs)
+        public void FollowLink(LinkClickedEventArgs linkArgs)
         {
             if (linkArgs.LinkValue != null)
             {
@@ -1845,7 +1845,7 @@ namespace PdfViewerControl
                     {
                         return;
                     }
-                    this.method_52(page, true);
+                    this.GoToPage(page, true);
                 }
                 else if (linkArgs.LinkType == DestinationType.ExecuteURL)
                 {

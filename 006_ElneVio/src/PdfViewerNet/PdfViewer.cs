@@ -48,7 +48,7 @@ namespace PdfViewerNet
             viewer.LinkClicked += (s, e) =>
             {
                 LinkClicked?.Invoke(this, e);
-                if (!e.Cancel) viewer.method_17(e);
+                if (!e.Cancel) viewer.FollowLink(e);
             };
             viewer.SelectionChanged += (s, e) => SelectionChanged?.Invoke(this, e);
             viewer.DocumentLoaded += (s, e) => DocumentLoaded?.Invoke(this, e);
@@ -194,7 +194,7 @@ namespace PdfViewerNet
             toolbar.LayoutControls();
             if (viewer.HasDocument)
             {
-                viewer.method_40(false);
+                viewer.RefreshLayout(false);
             }
         }
 
@@ -211,7 +211,7 @@ namespace PdfViewerNet
 
         private void OnWheel(object sender, MouseEventArgs e)
         {
-            viewer.method_45(e, Control.ModifierKeys == Keys.Control);
+            viewer.HandleMouseWheel(e, Control.ModifierKeys == Keys.Control);
             HandledMouseEventArgs handled = e as HandledMouseEventArgs;
             if (handled != null) handled.Handled = true;
         }
