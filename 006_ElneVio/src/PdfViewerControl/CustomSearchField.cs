@@ -45,7 +45,7 @@ namespace PdfViewerControl
 			tbSearch.Location = new Point(tbSearch.Location.X, LayoutHelper.GetTopOffset(tbSearch, base.Height));
 		}
 
-		public void method_0()
+		public void FocusSearchBox()
 		{
 			tbSearch.Focus();
 		}
@@ -284,7 +284,7 @@ namespace PdfViewerControl
 			tbSearch.Focus();
 		}
 
-		public void method_1()
+		public void ClearSearch()
 		{
 			btnResetSearch.PerformClick();
 		}
@@ -295,7 +295,7 @@ namespace PdfViewerControl
 			{
 				return;
 			}
-			toolbar.FindPrevious(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
+			toolbar.FindPrevious(tbSearch.Text, optionsPopup.IsCaseSensitive, optionsPopup.WholeWordsOnly);
 		}
 
 		private void btnNextFound_Click(object sender, EventArgs e)
@@ -304,7 +304,7 @@ namespace PdfViewerControl
 			{
 				return;
 			}
-			toolbar.FindNext(tbSearch.Text, optionsPopup.Boolean_0, optionsPopup.Boolean_1);
+			toolbar.FindNext(tbSearch.Text, optionsPopup.IsCaseSensitive, optionsPopup.WholeWordsOnly);
 		}
 
 		private void tbSearch_KeyPress(object sender, KeyPressEventArgs e)
@@ -328,7 +328,7 @@ namespace PdfViewerControl
 			optionsPopup.Show();
 		}
 
-		public int Int32_0
+		public int OriginalHeight
 		{
 			get
 			{

@@ -44,7 +44,7 @@ namespace PdfViewerControl
 			cbWholeWordOnly.Text = LayoutHelper.UiTexts["WHOLE_WORDS_ONLY"];
 		}
 
-		public bool Boolean_0
+		public bool IsCaseSensitive
 		{
 			get
 			{
@@ -56,7 +56,7 @@ namespace PdfViewerControl
 			}
 		}
 
-		public bool Boolean_1
+		public bool WholeWordsOnly
 		{
 			get
 			{

@@ -120,7 +120,7 @@ namespace PdfViewerControl
             this.customSearchField1.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.customSearchField1.Location = new System.Drawing.Point(965, 10);
             this.customSearchField1.Name = "customSearchField1";
-            this.customSearchField1.Int32_0 = 29;
+            this.customSearchField1.OriginalHeight = 29;
             this.customSearchField1.Size = new System.Drawing.Size(280, 30);
             this.customSearchField1.TabIndex = 17;
             this.customSearchField1.Tag = "G2|8";

@@ -446,7 +446,7 @@ namespace PdfViewerControl
 
         public void ResetSearch()
         {
-            this.customSearchField1.method_1();
+            this.customSearchField1.ClearSearch();
         }
 
         public void FocusZoom()
@@ -461,7 +461,7 @@ namespace PdfViewerControl
 
         public void FocusSearch()
         {
-            this.customSearchField1.method_0();
+            this.customSearchField1.FocusSearchBox();
         }
 
         #region PdfPrint_0
@@ -892,7 +892,7 @@ namespace PdfViewerControl
             cddZoom.OriginalHeight = cddZoom.Height;
             ctbPageNumber.OriginalHeight = ctbPageNumber.Height;
 
-            customSearchField1.Int32_0 = customSearchField1.Height;
+            customSearchField1.OriginalHeight = customSearchField1.Height;
 
             if (LayoutHelper.GetDpi(this) != 96) //if DPI is not 96, adjust pages label
             {
@@ -1360,7 +1360,7 @@ namespace PdfViewerControl
             Logger.Instance().Log("CustomToolbar.CloseDocument 3 ", LogLevel.INFO);
             this.cddZoom.ClearValue();
             this.ctbPageNumber.Value = "";
-            this.customSearchField1.method_1();
+            this.customSearchField1.ClearSearch();
             Logger.Instance().Log("CustomToolbar.CloseDocument 4 ", LogLevel.INFO);
             this.UpdateButtonStates();
             Logger.Instance().Log("CustomToolbar.CloseDocument 5 ", LogLevel.INFO);
