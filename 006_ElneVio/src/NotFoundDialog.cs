@@ -29,7 +29,7 @@ internal sealed class NotFoundDialog : Form
         this.lblPageLabel.Text = text;
     }
 
-    public string String_0
+    public string Message
     {
         get { return GetMessage(); }
         set { SetMessage(value); }

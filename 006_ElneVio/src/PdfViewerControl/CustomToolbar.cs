@@ -1994,7 +1994,7 @@ namespace PdfViewerControl
                 {
                     notFoundDialog.Location = new Point((this.hostWidth - notFoundDialog.Width) / 2 + this.hostLeft, (this.hostHeight - notFoundDialog.Height) / 2 + this.hostTop);
                 }
-                notFoundDialog.String_0 = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
+                notFoundDialog.Message = LayoutHelper.UiTexts["TEXT_NOT_FOUND"];
                 notFoundDialog.BringToFront();
                 notFoundDialog.ShowDialog();
             }
