@@ -44,7 +44,7 @@ namespace PdfViewerControl
         private EventHandler<SelectionEventArgs> selectionHandler;
         private EventHandler<DocumentLoadedEventArgs> documentLoadedHandler;
         private EventHandler<CurrentPageEventArgs> currentPageHandler;
-        private EventHandler<EventArgs0> mouseMovedHandler;
+        private EventHandler<PageMouseMoveEventArgs> mouseMovedHandler;
         private EventHandler<ZoomEventArgs> zoomHandler;
         private PictureBox pbDisplayArea;
         private VScrollBar vScrollBar;
@@ -125,7 +125,7 @@ namespace PdfViewerControl
             }
         }
 
-        public event EventHandler<EventArgs0> PageMouseMove
+        public event EventHandler<PageMouseMoveEventArgs> PageMouseMove
         {
             add
             {
@@ -1650,7 +1650,7 @@ namespace PdfViewerControl
 
         private void pbDisplayArea_MouseMove(object sender, MouseEventArgs e)
         {
-            this.OnPageMouseMove(new EventArgs0(e.Location));
+            this.OnPageMouseMove(new PageMouseMoveEventArgs(e.Location));
             if (this.view != null)
             {
                 this.autoScrolling = false;
@@ -1709,7 +1709,7 @@ namespace PdfViewerControl
             }
         }
 
-        protected virtual void OnPageMouseMove(EventArgs0 e)
+        protected virtual void OnPageMouseMove(PageMouseMoveEventArgs e)
         {
             if (this.mouseMovedHandler != null)
             {

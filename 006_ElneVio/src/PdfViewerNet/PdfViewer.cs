@@ -73,7 +73,7 @@ namespace PdfViewerNet
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
         public event EventHandler<SelectionEventArgs> SelectionChanged;
         public event EventHandler<CurrentPageEventArgs> CurrentPageChanged;
-        public event EventHandler<EventArgs0> PageMouseMove;
+        public event EventHandler<PageMouseMoveEventArgs> PageMouseMove;
         public event EventHandler<ZoomEventArgs> ZoomChanged;
         public event EventHandler<LinkClickedEventArgs> LinkClicked;
         public event EventHandler<PdfPrint.DocumentPrintBeginEventArgs> DocumentPrintBegin;

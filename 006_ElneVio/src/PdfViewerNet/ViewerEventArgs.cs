@@ -57,9 +57,9 @@ namespace PdfViewerNet
     /// <summary>
     /// Sets the event data of the page mouse move event: the mouse position on the display area.
     /// </summary>
-    public class EventArgs0 : EventArgs
+    public class PageMouseMoveEventArgs : EventArgs
     {
-        public EventArgs0(Point location)
+        public PageMouseMoveEventArgs(Point location)
         {
             Location = location;
         }
