@@ -598,7 +598,7 @@ namespace PdfViewerControl
                 if (collapseChanged)
                 {
                     this.ContentContainer.Panel1Collapsed = collapse;
-                    this.ParentControl.method_18();
+                    this.ParentControl.Relayout();
                 }
                 this.showBookmarks = (value && hasBookmarks && btnBookmark.Enabled);
                 if (this.showBookmarks)

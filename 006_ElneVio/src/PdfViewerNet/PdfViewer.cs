@@ -66,7 +66,7 @@ namespace PdfViewerNet
             viewer.DisplayArea.MouseWheel += OnWheel;
             viewer.MouseWheel += OnWheel;
             MouseWheel += OnWheel;
-            Resize += (s, e) => method_18();
+            Resize += (s, e) => Relayout();
         }
 
         public event EventHandler<DocumentLoadedEventArgs> DocumentLoaded;
@@ -189,7 +189,7 @@ namespace PdfViewerNet
         /// Lays the toolbar out again and, with a document open, the pages (the page display does
         /// not relayout itself).
         /// </summary>
-        internal void method_18()
+        internal void Relayout()
         {
             toolbar.LayoutControls();
             if (viewer.HasDocument)
