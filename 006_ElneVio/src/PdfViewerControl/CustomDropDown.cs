@@ -34,7 +34,7 @@ namespace PdfViewerControl {
 			InitializeComponent();
 
 			// Captured before any resize, so CustomDropDown_SizeChanged passes the designer height
-			// to DocumentStrings.ChangeSize unless OriginalHeight replaces it.
+			// to LayoutHelper.SyncHeight unless OriginalHeight replaces it.
 			_unscaledHeight = Height;
 
 			FitToPage = "";
@@ -253,8 +253,7 @@ namespace PdfViewerControl {
 			_popupForm.ListBox.Clear();
 			foreach (float zoomValue in zoom)
 			{
-				float num = (float)zoomValue;
-				_popupForm.ListBox.Add(num.ToString() + "%");
+				_popupForm.ListBox.Add(zoomValue.ToString() + "%");
 			}
 
 			_popupForm.ListBox.UpdateControl();
