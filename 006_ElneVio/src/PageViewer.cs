@@ -29,19 +29,19 @@ class PageViewer
     protected string FilePath;
     protected byte[] DocumentData;
     protected string DocumentTitle;
-    private float marginLeft;
+    private float layoutHeight;
     private float marginTop;
-    private float marginRight;
+    private float layoutWidth;
     protected float ZoomFactor;
     private int rotation;
     protected bool isStopped;
     private Annotation activeAnnotation;
     protected int ScrollY;
     protected int ScrollX;
-    private bool selecting;
-    private bool dragging;
-    private int selectionStart;
-    private int selectionEnd;
+    private bool hasHorizontalScroll;
+    private bool hasVerticalScroll;
+    private int maxScrollY;
+    private int maxScrollX;
     protected int CurrentPage = 1;
     private Brush noticeBrush = new SolidBrush(Color.FromArgb(100, Color.Black));
     private Font noticeFont = new Font(ResourceStrings.dqn(-1509004574), 12.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(238)));
@@ -303,13 +303,13 @@ class PageViewer
     {
         Zoom = zoom;
     }
-    public float GetMarginLeft()
+    public float GetLayoutHeight()
     {
-        return marginLeft;
+        return layoutHeight;
     }
-    public void SetMarginLeft(float value)
+    public void SetLayoutHeight(float value)
     {
-        marginLeft = value;
+        layoutHeight = value;
     }
     public float GetMarginTop()
     {
@@ -319,13 +319,13 @@ class PageViewer
     {
         marginTop = value;
     }
-    public float GetMarginRight()
+    public float GetLayoutWidth()
     {
-        return marginRight;
+        return layoutWidth;
     }
-    public void SetMarginRight(float value)
+    public void SetLayoutWidth(float value)
     {
-        marginRight = value;
+        layoutWidth = value;
     }
     public virtual void ResetView()
     {
@@ -760,8 +760,8 @@ class PageViewer
         pendingPages.Clear();
         SetScrollY(0);
         SetScrollX(0);
-        SetSelecting(false);
-        SetDragging(false);
+        SetHorizontalScroll(false);
+        SetVerticalScroll(false);
     }
     public Color GetHighlightColor()
     {
@@ -1662,37 +1662,37 @@ class PageViewer
     {
         ScrollX = value;
     }
-    public bool IsSelecting()
+    public bool HasHorizontalScroll()
     {
-        return selecting;
+        return hasHorizontalScroll;
     }
-    public void SetSelecting(bool value)
+    public void SetHorizontalScroll(bool value)
     {
-        selecting = value;
+        hasHorizontalScroll = value;
     }
-    public bool IsDragging()
+    public bool HasVerticalScroll()
     {
-        return dragging;
+        return hasVerticalScroll;
     }
-    public void SetDragging(bool value)
+    public void SetVerticalScroll(bool value)
     {
-        dragging = value;
+        hasVerticalScroll = value;
     }
-    public int GetSelectionStart()
+    public int GetMaxScrollY()
     {
-        return selectionStart;
+        return maxScrollY;
     }
-    public void SetSelectionStart(int value)
+    public void SetMaxScrollY(int value)
     {
-        selectionStart = value;
+        maxScrollY = value;
     }
-    public int GetSelectionEnd()
+    public int GetMaxScrollX()
     {
-        return selectionEnd;
+        return maxScrollX;
     }
-    public void SetSelectionEnd(int value)
+    public void SetMaxScrollX(int value)
     {
-        selectionEnd = value;
+        maxScrollX = value;
     }
     public float GetCurrentZoom()
     {

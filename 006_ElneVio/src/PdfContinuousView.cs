@@ -107,10 +107,10 @@ internal sealed class PdfContinuousView : PageViewer
 		float layoutWidth = 0f;
 		float layoutHeight = 0f;
 		MeasureLayoutSize(ref layoutWidth, ref layoutHeight);
-		SetMarginLeft(layoutHeight);
-		SetMarginRight(layoutWidth);
-		SetSelecting(NeedsHorizontalScroll(layoutWidth, layoutHeight));
-		SetDragging(IsBeyondViewport(layoutHeight, IsSelecting()));
+		SetLayoutHeight(layoutHeight);
+		SetLayoutWidth(layoutWidth);
+		SetHorizontalScroll(NeedsHorizontalScroll(layoutWidth, layoutHeight));
+		SetVerticalScroll(IsBeyondViewport(layoutHeight, HasHorizontalScroll()));
 
 		top = 0f;
 		for (int index = 0; index < count; index++)
@@ -126,7 +126,7 @@ internal sealed class PdfContinuousView : PageViewer
 			else
 				top += 5f;
 
-			int scrollBarWidth = IsDragging() ? 17 : 0;
+			int scrollBarWidth = HasVerticalScroll() ? 17 : 0;
 			float availableWidth = (HostControl.Width > layoutWidth ? HostControl.Width : layoutWidth + 10f) - scrollBarWidth;
 			float left = (availableWidth - page.Rectangle.Width * GetDpiScale()) / 2f;
 			if (left < 5f)
@@ -135,12 +135,12 @@ internal sealed class PdfContinuousView : PageViewer
 			top += page.Rectangle.Height * GetDpiScale();
 		}
 
-		SetSelectionEnd(GetHorizontalScrollRange(GetMarginRight(), IsDragging(), IsSelecting()));
-		SetSelectionStart(GetVerticalScrollRange(GetMarginLeft(), IsDragging(), IsSelecting()));
-		if (GetScrollY() > GetSelectionStart())
-			SetScrollY(GetSelectionStart());
-		if (GetScrollX() > GetSelectionEnd())
-			SetScrollX(GetSelectionEnd());
+		SetMaxScrollX(GetHorizontalScrollRange(GetLayoutWidth(), HasVerticalScroll(), HasHorizontalScroll()));
+		SetMaxScrollY(GetVerticalScrollRange(GetLayoutHeight(), HasVerticalScroll(), HasHorizontalScroll()));
+		if (GetScrollY() > GetMaxScrollY())
+			SetScrollY(GetMaxScrollY());
+		if (GetScrollX() > GetMaxScrollX())
+			SetScrollX(GetMaxScrollX());
 	}
 
 	private int GetMostVisiblePage()

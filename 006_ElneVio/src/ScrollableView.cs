@@ -45,9 +45,8 @@ internal sealed class ScrollableView : PageViewer
 	}
 
 	/// <summary>
-	/// Places the current page and fills the scroll ranges and bar flags as the continuous view
-	/// does: layout height/width in the margins, bars in Selecting/Dragging, ranges in
-	/// SelectionStart/End.
+	/// Places the current page and fills the layout size, scroll bar flags and scroll ranges as the
+	/// continuous view does.
 	/// </summary>
 	private void ArrangePage()
 	{
@@ -65,10 +64,10 @@ internal sealed class ScrollableView : PageViewer
 		float layoutHeight = height * GetDpiScale() + 10f;
 		bool horizontal = layoutWidth + (layoutHeight > HostControl.Height ? 17 : 0) > HostControl.Width;
 		bool vertical = IsBeyondViewport(layoutHeight, horizontal);
-		SetMarginLeft(layoutHeight);
-		SetMarginRight(layoutWidth);
-		SetSelecting(horizontal);
-		SetDragging(vertical);
+		SetLayoutHeight(layoutHeight);
+		SetLayoutWidth(layoutWidth);
+		SetHorizontalScroll(horizontal);
+		SetVerticalScroll(vertical);
 
 		float top = layoutHeight < HostControl.Height ? (HostControl.Height - layoutHeight) / 2f : 5f;
 		if (top < 5f)
@@ -79,12 +78,12 @@ internal sealed class ScrollableView : PageViewer
 			left = 5f;
 		page.Rectangle = new RectangleF(left, top, width, height);
 
-		SetSelectionEnd(horizontal ? (int)layoutWidth - HostControl.Width + (vertical ? 17 : 0) + 10 : 0);
-		SetSelectionStart(vertical ? (int)layoutHeight - HostControl.Height + (horizontal ? 20 : 0) : 0);
-		if (GetScrollY() > GetSelectionStart())
-			SetScrollY(GetSelectionStart());
-		if (GetScrollX() > GetSelectionEnd())
-			SetScrollX(GetSelectionEnd());
+		SetMaxScrollX(horizontal ? (int)layoutWidth - HostControl.Width + (vertical ? 17 : 0) + 10 : 0);
+		SetMaxScrollY(vertical ? (int)layoutHeight - HostControl.Height + (horizontal ? 20 : 0) : 0);
+		if (GetScrollY() > GetMaxScrollY())
+			SetScrollY(GetMaxScrollY());
+		if (GetScrollX() > GetMaxScrollX())
+			SetScrollX(GetMaxScrollX());
 	}
 
 	public override void RefreshLayout(bool fitZoom)

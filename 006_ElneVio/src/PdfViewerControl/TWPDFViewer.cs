@@ -438,9 +438,9 @@ namespace PdfViewerControl
 
         public void SetScrollY(int value)
         {
-            if (value > (this.view.GetSelectionStart() - this.vScrollBar.LargeChange))
+            if (value > (this.view.GetMaxScrollY() - this.vScrollBar.LargeChange))
             {
-                value = this.view.GetSelectionStart() - this.vScrollBar.LargeChange;
+                value = this.view.GetMaxScrollY() - this.vScrollBar.LargeChange;
             }
             if (value < 0)
             {
@@ -454,9 +454,9 @@ namespace PdfViewerControl
 
         public void SetScrollX(int value)
         {
-            if (value > (this.view.GetSelectionEnd() - this.hScrollBar.LargeChange))
+            if (value > (this.view.GetMaxScrollX() - this.hScrollBar.LargeChange))
             {
-                value = this.view.GetSelectionEnd() - this.hScrollBar.LargeChange;
+                value = this.view.GetMaxScrollX() - this.hScrollBar.LargeChange;
             }
             if (value < 0)
             {
@@ -469,13 +469,13 @@ namespace PdfViewerControl
 
         private void UpdateScrollBars()
         {
-            this.vScrollBar.Visible = this.view.IsDragging();
-            this.hScrollBar.Visible = this.view.IsSelecting();
-            if (this.view.GetSelectionStart() < this.view.GetScrollY())
+            this.vScrollBar.Visible = this.view.HasVerticalScroll();
+            this.hScrollBar.Visible = this.view.HasHorizontalScroll();
+            if (this.view.GetMaxScrollY() < this.view.GetScrollY())
             {
-                this.view.SetScrollY(this.view.GetSelectionStart());
+                this.view.SetScrollY(this.view.GetMaxScrollY());
             }
-            this.vScrollBar.Maximum = this.view.GetSelectionStart();
+            this.vScrollBar.Maximum = this.view.GetMaxScrollY();
             this.vScrollBar.SmallChange = (int)((this.vScrollBar.Maximum / 1.1f) * 0.01f);
             if (this.vScrollBar.SmallChange < 1)
             {
@@ -486,11 +486,11 @@ namespace PdfViewerControl
             {
                 this.vScrollBar.LargeChange = 1;
             }
-            if (this.view.GetSelectionEnd() < this.view.GetScrollX())
+            if (this.view.GetMaxScrollX() < this.view.GetScrollX())
             {
-                this.view.SetScrollX(this.view.GetSelectionEnd());
+                this.view.SetScrollX(this.view.GetMaxScrollX());
             }
-            this.hScrollBar.Maximum = this.view.GetSelectionEnd();
+            this.hScrollBar.Maximum = this.view.GetMaxScrollX();
             this.hScrollBar.SmallChange = (int)((this.hScrollBar.Maximum / 1.1f) * 0.01f);
             if (this.hScrollBar.SmallChange < 1)
             {
@@ -1027,15 +1027,15 @@ namespace PdfViewerControl
                 else
                 {
                     int scroll = this.view.GetScrollY() + (-(e.Delta / 2));
-                    if (scroll > ((this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1))
+                    if (scroll > ((this.view.GetMaxScrollY() - this.vScrollBar.LargeChange) + 1))
                     {
-                        scroll = (this.view.GetSelectionStart() - this.vScrollBar.LargeChange) + 1;
+                        scroll = (this.view.GetMaxScrollY() - this.vScrollBar.LargeChange) + 1;
                     }
                     if (scroll < 0)
                     {
                         scroll = 0;
                     }
-                    if ((scroll > -5) && (scroll <= this.view.GetSelectionStart()))
+                    if ((scroll > -5) && (scroll <= this.view.GetMaxScrollY()))
                     {
                         this.view.SetScrollY(scroll);
                     }
@@ -1249,8 +1249,8 @@ namespace PdfViewerControl
                 if (this.PageViewType == PageViewType.Single)
                 {
                     this.view.OnPageDisplayed(pageInfo);
-                    this.hScrollBar.Visible = this.view.IsSelecting();
-                    this.vScrollBar.Visible = this.view.IsDragging();
+                    this.hScrollBar.Visible = this.view.HasHorizontalScroll();
+                    this.vScrollBar.Visible = this.view.HasVerticalScroll();
                 }
                 this.view.SetScrollY(((int)pageInfo.Rectangle.Y) - 5);
                 this.Redraw();
@@ -1621,9 +1621,9 @@ namespace PdfViewerControl
             {
                 this.autoScrolling = true;
                 verticalScroll += dy;
-                if (verticalScroll > this.view.GetSelectionStart())
+                if (verticalScroll > this.view.GetMaxScrollY())
                 {
-                    verticalScroll = this.view.GetSelectionStart();
+                    verticalScroll = this.view.GetMaxScrollY();
                     this.autoScrolling = false;
                 }
                 this.view.SetScrollY(verticalScroll);
@@ -1632,9 +1632,9 @@ namespace PdfViewerControl
             {
                 this.autoScrolling = true;
                 horizontalScroll += dx;
-                if (horizontalScroll > this.view.GetSelectionEnd())
+                if (horizontalScroll > this.view.GetMaxScrollX())
                 {
-                    horizontalScroll = this.view.GetSelectionEnd();
+                    horizontalScroll = this.view.GetMaxScrollX();
                     this.autoScrolling = false;
                 }
                 this.view.SetScrollX(horizontalScroll);
