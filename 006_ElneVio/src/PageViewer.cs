@@ -47,8 +47,8 @@ class PageViewer
     private Font noticeFont = new Font(ResourceStrings.dqn(-1509004574), 12.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(238)));
     private RectangleF viewportBounds = RectangleF.Empty;
     private int bestFitPage = -1;
-    private int anchorWordIndex = -1;
-    private int focusWordIndex = -1;
+    private int searchMatchIndex = -1;
+    private int searchPage = -1;
     public int PreviousPage = 1;
     protected List<PageImage> renderedPages = new List<PageImage>();
     protected System.Windows.Forms.Timer renderTimer = new System.Windows.Forms.Timer();
@@ -260,8 +260,8 @@ class PageViewer
         target.selectedChars = selectedChars;
         target.highlightBrush = highlightBrush;
         target.highlightColor = highlightColor;
-        target.focusWordIndex = focusWordIndex;
-        target.anchorWordIndex = anchorWordIndex;
+        target.searchPage = searchPage;
+        target.searchMatchIndex = searchMatchIndex;
         target.PreviousPage = CurrentPage;
         target.DocumentProperties = DocumentProperties;
         target.historyIndex = historyIndex;
@@ -423,21 +423,21 @@ class PageViewer
     {
         rotation = value;
     }
-    public int GetAnchorWordIndex()
+    public int GetSearchMatchIndex()
     {
-        return anchorWordIndex;
+        return searchMatchIndex;
     }
-    public void SetAnchorWordIndex(int value)
+    public void SetSearchMatchIndex(int value)
     {
-        anchorWordIndex = value;
+        searchMatchIndex = value;
     }
-    public int GetFocusWordIndex()
+    public int GetSearchPage()
     {
-        return focusWordIndex;
+        return searchPage;
     }
-    public void SetFocusWordIndex(int value)
+    public void SetSearchPage(int value)
     {
-        focusWordIndex = value;
+        searchPage = value;
     }
     public virtual bool PaintOverlay(Graphics graphics)
     {

@@ -551,7 +551,7 @@ namespace PdfViewerControl
             {
                 if (this.view != null)
                 {
-                    return this.view.GetAnchorWordIndex();
+                    return this.view.GetSearchMatchIndex();
                 }
                 return -1;
             }
@@ -559,7 +559,7 @@ namespace PdfViewerControl
             {
                 if (this.view != null)
                 {
-                    this.view.SetAnchorWordIndex(value);
+                    this.view.SetSearchMatchIndex(value);
                 }
             }
         }
@@ -571,7 +571,7 @@ namespace PdfViewerControl
             {
                 if (this.view != null)
                 {
-                    return this.view.GetFocusWordIndex();
+                    return this.view.GetSearchPage();
                 }
                 return -1;
             }
@@ -579,7 +579,7 @@ namespace PdfViewerControl
             {
                 if (this.view != null)
                 {
-                    this.view.SetFocusWordIndex(value);
+                    this.view.SetSearchPage(value);
                 }
             }
         }
@@ -639,8 +639,8 @@ namespace PdfViewerControl
             this.searchText = "";
             if (this.view != null)
             {
-                this.view.SetAnchorWordIndex(-1);
-                this.view.SetFocusWordIndex(this.lastPage);
+                this.view.SetSearchMatchIndex(-1);
+                this.view.SetSearchPage(this.lastPage);
             }
         }
 
