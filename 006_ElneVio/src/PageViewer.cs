@@ -28,7 +28,7 @@ class PageViewer
     protected Control HostControl;
     protected string FilePath;
     protected byte[] DocumentData;
-    protected string DocumentTitle;
+    protected string DocumentPassword;
     private float layoutHeight;
     private float marginTop;
     private float layoutWidth;
@@ -256,7 +256,7 @@ class PageViewer
         target.Zoom = Zoom;
         target.FilePath = FilePath;
         target.DocumentData = DocumentData;
-        target.DocumentTitle = DocumentTitle;
+        target.DocumentPassword = DocumentPassword;
         target.selectedChars = selectedChars;
         target.highlightBrush = highlightBrush;
         target.highlightColor = highlightColor;
@@ -291,9 +291,9 @@ class PageViewer
     {
         return DocumentData;
     }
-    public string GetDocumentTitle()
+    public string GetDocumentPassword()
     {
-        return DocumentTitle;
+        return DocumentPassword;
     }
     public float GetZoom()
     {

@@ -39,7 +39,7 @@ internal sealed class PdfContinuousView : PageViewer
 	{
 		HostControl = host;
 		FilePath = filePath;
-		DocumentTitle = password;
+		DocumentPassword = password;
 		DocumentData = data;
 		EnableThumbnailMode(thumbnailMode);
 		bool existsAdobe = !ProductInfo.IsRestricted();

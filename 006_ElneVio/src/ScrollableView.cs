@@ -21,7 +21,7 @@ internal sealed class ScrollableView : PageViewer
 		SetPageViewType(PageViewType.Single);
 		HostControl = host;
 		FilePath = filePath;
-		DocumentTitle = password;
+		DocumentPassword = password;
 		DocumentData = data;
 		EnableThumbnailMode(thumbnailMode);
 		bool flatten = !ProductInfo.IsRestricted();

@@ -1324,7 +1324,7 @@ namespace PdfViewerControl
                 {
                     return "";
                 }
-                return this.view.GetDocumentTitle();
+                return this.view.GetDocumentPassword();
             }
         }
 
