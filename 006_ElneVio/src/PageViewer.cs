@@ -32,7 +32,7 @@ class PageViewer
     private float layoutHeight;
     private float marginTop;
     private float layoutWidth;
-    protected float ZoomFactor;
+    protected float ZoomToFit;
     private int rotation;
     protected bool isStopped;
     private Annotation activeAnnotation;
@@ -61,7 +61,7 @@ class PageViewer
     public List<int> pageHistory = new List<int>();
     private int historyIndex = -1;
     protected float Zoom = -1F;
-    protected float FitZoom = -1F;
+    protected float MaxZoom = -1F;
     public PageViewer()
     {
     }
@@ -343,7 +343,7 @@ class PageViewer
 
         return viewportBounds;
     }
-    protected void UpdateFitZoom()
+    protected void UpdateMaxZoom()
     {
         int pageNumber = GetBestFitPage();
         SizeF size = Document.Pages[pageNumber - 1].SizeForCustomDPI;
@@ -353,7 +353,7 @@ class PageViewer
             pixelBudget /= 4;
         }
 
-        FitZoom = (float)Math.Sqrt((double)(pixelBudget / 4 / (size.Width * GetDpiScale() * size.Height * GetDpiScale())));
+        MaxZoom = (float)Math.Sqrt((double)(pixelBudget / 4 / (size.Width * GetDpiScale() * size.Height * GetDpiScale())));
     }
     protected int GetBestFitPage()
     {
@@ -411,9 +411,9 @@ class PageViewer
         scaleY = availableHeight / size.Height;
         return scaleX < scaleY ? scaleX / GetDpiScale() : scaleY / GetDpiScale();
     }
-    public float GetZoomFactor()
+    public float GetZoomToFit()
     {
-        return ZoomFactor;
+        return ZoomToFit;
     }
     public int GetRotation()
     {
@@ -1698,9 +1698,9 @@ class PageViewer
     {
         return Zoom;
     }
-    public float GetFitZoom()
+    public float GetMaxZoom()
     {
-        return FitZoom;
+        return MaxZoom;
     }
     public bool ZoomToNextStep(List<float> steps)
     {

@@ -59,10 +59,10 @@ internal sealed class PdfContinuousView : PageViewer
 		float width = 0f;
 		float height = 0f;
 		MeasureNaturalSize(ref width, ref height);
-		ZoomFactor = CalculateZoomToFit(height);
+		ZoomToFit = CalculateZoomToFit(height);
 		if (fitZoom)
-			Zoom = ZoomFactor;
-		UpdateFitZoom();
+			Zoom = ZoomToFit;
+		UpdateMaxZoom();
 	}
 
 	public override void RefreshLayout(bool fitZoom)

@@ -38,10 +38,10 @@ internal sealed class ScrollableView : PageViewer
 
 	private void ComputeLayout(bool fitZoom)
 	{
-		ZoomFactor = CalculateZoomToFit(-1);
+		ZoomToFit = CalculateZoomToFit(-1);
 		if (fitZoom)
-			Zoom = ZoomFactor;
-		UpdateFitZoom();
+			Zoom = ZoomToFit;
+		UpdateMaxZoom();
 	}
 
 	/// <summary>

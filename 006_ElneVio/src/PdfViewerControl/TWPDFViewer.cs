@@ -724,7 +724,7 @@ namespace PdfViewerControl
             {
                 return float.MinValue;
             }
-            return this.view.GetZoomFactor();
+            return this.view.GetZoomToFit();
         }
 
         protected virtual void OnZoomChanged(ZoomEventArgs e)
@@ -1492,7 +1492,7 @@ namespace PdfViewerControl
             if (this.view != null)
             {
                 float fitZoom = (float)Math.Round((double)(this.GetZoomToFit() * 100f), 2);
-                float maxZoom = (float)Math.Round((double)(this.view.GetFitZoom() * 100f), 2);
+                float maxZoom = (float)Math.Round((double)(this.view.GetMaxZoom() * 100f), 2);
                 foreach (float level in this.zoomLevels)
                 {
                     float current = level;
