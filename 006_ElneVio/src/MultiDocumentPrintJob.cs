@@ -62,7 +62,7 @@ internal sealed class MultiDocumentPrintJob
 		this.jobName = string.Empty;
 		if (multiPdfDocumentPrintSettings == null)
 		{
-			throw new ArgumentNullException(ResourceStrings.dqn(-1509024248));
+			throw new ArgumentNullException(ResourceStrings.GetString(-1509024248));
 		}
 		this.SetPrinterName(printerName);
 		this.jobName = multiPdfDocumentPrintSettings.JobName;
@@ -491,7 +491,7 @@ internal sealed class MultiDocumentPrintJob
 	{
 		if (this.isEmpty)
 		{
-			Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509024205), LogLevel.INFO);
+			Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509024205), LogLevel.INFO);
 			return;
 		}
 		try
@@ -511,7 +511,7 @@ internal sealed class MultiDocumentPrintJob
 		}
 		catch (Exception ex)
 		{
-			Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509024150) + ex.Message, LogLevel.INFO);
+			Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509024150) + ex.Message, LogLevel.INFO);
 			if (this.GetJobId() > 0)
 			{
 				NativePrinter.chc(this.GetPageSettings().bsh());
@@ -532,9 +532,9 @@ internal sealed class MultiDocumentPrintJob
 				{
 					throw new Exception(string.Concat(new object[]
 					{
-						ResourceStrings.dqn(-1509009035),
+						ResourceStrings.GetString(-1509009035),
 						num2,
-						ResourceStrings.dqn(-1509009118),
+						ResourceStrings.GetString(-1509009118),
 						NativePrinter.che(num2)
 					}));
 				}
@@ -582,9 +582,9 @@ internal sealed class MultiDocumentPrintJob
 				{
 					throw new Exception(string.Concat(new object[]
 					{
-						ResourceStrings.dqn(-1509008846),
+						ResourceStrings.GetString(-1509008846),
 						num2,
-						ResourceStrings.dqn(-1509009118),
+						ResourceStrings.GetString(-1509009118),
 						NativePrinter.che(num2)
 					}));
 				}
@@ -635,7 +635,7 @@ internal sealed class MultiDocumentPrintJob
 				this.GetPageSettings().bsn().PaperSize = paperSize;
 				if (this.GetAvailablePaperSources() != null && this.GetAvailablePaperSources().Count > 0)
 				{
-					Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1509009383) + this.GetAvailablePaperSources().Count, LogLevel.INFO);
+					Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1509009383) + this.GetAvailablePaperSources().Count, LogLevel.INFO);
 					PaperSource paperSource = null;
 					IEnumerator enumerator = this.GetAvailablePaperSources().Keys.GetEnumerator();
 					checked
@@ -661,12 +661,12 @@ internal sealed class MultiDocumentPrintJob
 						{
 							if (this.GetPageSettings().bsa(paperSource.SourceName) != null)
 							{
-								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.dqn(-1509009372), paperSource.SourceName, paperSize.PaperName), LogLevel.INFO);
+								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.GetString(-1509009372), paperSource.SourceName, paperSize.PaperName), LogLevel.INFO);
 								this.GetPageSettings().bsn().PaperSource = paperSource;
 							}
 							else
 							{
-								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.dqn(-1509009342), paperSource.SourceName), LogLevel.INFO);
+								Logger.GetLogger().WriteDebugLog(string.Format(ResourceStrings.GetString(-1509009342), paperSource.SourceName), LogLevel.INFO);
 							}
 						}
 					}
@@ -739,9 +739,9 @@ internal sealed class MultiDocumentPrintJob
 				}
 				throw new Exception(string.Concat(new object[]
 				{
-					ResourceStrings.dqn(-1509009146),
+					ResourceStrings.GetString(-1509009146),
 					num,
-					ResourceStrings.dqn(-1509009118),
+					ResourceStrings.GetString(-1509009118),
 					NativePrinter.che(num)
 				}));
 			}
@@ -852,9 +852,9 @@ internal sealed class MultiDocumentPrintJob
 				}
 				throw new Exception(string.Concat(new object[]
 				{
-					ResourceStrings.dqn(-1509009109),
+					ResourceStrings.GetString(-1509009109),
 					num,
-					ResourceStrings.dqn(-1509009118),
+					ResourceStrings.GetString(-1509009118),
 					NativePrinter.che(num)
 				}));
 			}

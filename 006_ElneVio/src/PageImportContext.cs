@@ -16,12 +16,12 @@ internal sealed class PageImportContext
     {
         if (targetDocument == null)
         {
-            throw new ArgumentNullException(ResourceStrings.dqn(-1508990780));
+            throw new ArgumentNullException(ResourceStrings.GetString(-1508990780));
         }
 
         if (sourceDocument == null)
         {
-            throw new ArgumentNullException(ResourceStrings.dqn(-1508990769));
+            throw new ArgumentNullException(ResourceStrings.GetString(-1508990769));
         }
 
         this.targetDocument = targetDocument;

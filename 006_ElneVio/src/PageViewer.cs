@@ -44,7 +44,7 @@ class PageViewer
     private int maxScrollX;
     protected int CurrentPage = 1;
     private Brush noticeBrush = new SolidBrush(Color.FromArgb(100, Color.Black));
-    private Font noticeFont = new Font(ResourceStrings.dqn(-1509004574), 12.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(238)));
+    private Font noticeFont = new Font(ResourceStrings.GetString(-1509004574), 12.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(238)));
     private RectangleF viewportBounds = RectangleF.Empty;
     private int bestFitPage = -1;
     private int searchMatchIndex = -1;
@@ -519,7 +519,7 @@ class PageViewer
                         Graphics graphics = Graphics.FromImage(bitmap);
                         if (drawNotice)
                         {
-                            graphics.DrawString(ResourceStrings.dqn(-1508903806), noticeFont, noticeBrush, new Point(bitmap.Width / 2 - 220, bitmap.Height - 80));
+                            graphics.DrawString(ResourceStrings.GetString(-1508903806), noticeFont, noticeBrush, new Point(bitmap.Width / 2 - 220, bitmap.Height - 80));
                         }
 
                         step = 18;
@@ -598,7 +598,7 @@ class PageViewer
             }
             catch (Exception exception)
             {
-                Logger.Instance().Log(ResourceStrings.dqn(-1508903764) + step + ResourceStrings.dqn(-1508903728) + cachedIndex + ResourceStrings.dqn(-1508903738) + pageRect + " " + exception, LogLevel.ERROR);
+                Logger.Instance().Log(ResourceStrings.GetString(-1508903764) + step + ResourceStrings.GetString(-1508903728) + cachedIndex + ResourceStrings.GetString(-1508903738) + pageRect + " " + exception, LogLevel.ERROR);
             }
         }
     }
@@ -1621,7 +1621,7 @@ class PageViewer
             }
             catch (ExternalException ex)
             {
-                Logger.GetLogger().WriteDebugLog(ResourceStrings.dqn(-1508903733) + ex.Message, LogLevel.INFO);
+                Logger.GetLogger().WriteDebugLog(ResourceStrings.GetString(-1508903733) + ex.Message, LogLevel.INFO);
             }
         }
 

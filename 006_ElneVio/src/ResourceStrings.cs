@@ -15,11 +15,6 @@ internal static class ResourceStrings
     {
         return Lookup(id);
     }
-
-    internal static string dqn(int id)
-    {
-        return Lookup(id);
-    }
 }
 
 internal static class StringTable

@@ -315,9 +315,9 @@ internal sealed class SearchBox : UserControl
         this.SuspendLayout();
         this.searchTextBox.BackColor = SystemColors.Window;
         this.searchTextBox.BorderStyle = BorderStyle.None;
-        this.searchTextBox.Font = new Font(ResourceStrings.dqn(-1509004574), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 238);
+        this.searchTextBox.Font = new Font(ResourceStrings.GetString(-1509004574), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 238);
         this.searchTextBox.Location = new Point(25, 6);
-        this.searchTextBox.Name = ResourceStrings.dqn(-1509030750);
+        this.searchTextBox.Name = ResourceStrings.GetString(-1509030750);
         this.searchTextBox.Size = new Size(172, 20);
         this.searchTextBox.TabIndex = 1;
         this.searchTextBox.TextChanged += delegate(object sender, EventArgs e)
@@ -331,7 +331,7 @@ internal sealed class SearchBox : UserControl
         this.searchTextBox.KeyPress += this.SearchTextBox_KeyPress;
         this.separator.BackColor = Color.FromArgb(203, 203, 203);
         this.separator.Location = new Point(205, 2);
-        this.separator.Name = ResourceStrings.dqn(-1509030703);
+        this.separator.Name = ResourceStrings.GetString(-1509030703);
         this.separator.Size = new Size(1, 24);
         this.separator.TabIndex = 5;
         this.optionsButton.BackgroundImage = ButtonImages.eni() as Image;
@@ -342,7 +342,7 @@ internal sealed class SearchBox : UserControl
         this.optionsButton.FlatStyle = FlatStyle.Flat;
         this.optionsButton.ImageAlign = ContentAlignment.TopLeft;
         this.optionsButton.Location = new Point(258, 6);
-        this.optionsButton.Name = ResourceStrings.dqn(-1509030712);
+        this.optionsButton.Name = ResourceStrings.GetString(-1509030712);
         this.optionsButton.Size = new Size(16, 16);
         this.optionsButton.TabIndex = 4;
         this.optionsButton.UseVisualStyleBackColor = true;
@@ -361,7 +361,7 @@ internal sealed class SearchBox : UserControl
         this.nextButton.FlatStyle = FlatStyle.Flat;
         this.nextButton.ImageAlign = ContentAlignment.TopLeft;
         this.nextButton.Location = new Point(235, 6);
-        this.nextButton.Name = ResourceStrings.dqn(-1509030681);
+        this.nextButton.Name = ResourceStrings.GetString(-1509030681);
         this.nextButton.Size = new Size(16, 16);
         this.nextButton.TabIndex = 3;
         this.nextButton.TextAlign = ContentAlignment.TopLeft;
@@ -396,7 +396,7 @@ internal sealed class SearchBox : UserControl
         this.previousButton.FlatAppearance.MouseOverBackColor = Color.Transparent;
         this.previousButton.FlatStyle = FlatStyle.Flat;
         this.previousButton.Location = new Point(212, 6);
-        this.previousButton.Name = ResourceStrings.dqn(-1509030638);
+        this.previousButton.Name = ResourceStrings.GetString(-1509030638);
         this.previousButton.Size = new Size(16, 16);
         this.previousButton.TabIndex = 2;
         this.previousButton.UseVisualStyleBackColor = true;
@@ -423,7 +423,7 @@ internal sealed class SearchBox : UserControl
         this.searchButton.FlatStyle = FlatStyle.Flat;
         this.searchButton.ImageAlign = ContentAlignment.TopLeft;
         this.searchButton.Location = new Point(4, 6);
-        this.searchButton.Name = ResourceStrings.dqn(-1509030647);
+        this.searchButton.Name = ResourceStrings.GetString(-1509030647);
         this.searchButton.Size = new Size(16, 16);
         this.searchButton.TabIndex = 0;
         this.searchButton.UseVisualStyleBackColor = true;
@@ -450,7 +450,7 @@ internal sealed class SearchBox : UserControl
         this.clearButton.FlatAppearance.MouseOverBackColor = Color.Transparent;
         this.clearButton.FlatStyle = FlatStyle.Flat;
         this.clearButton.Location = new Point(4, 6);
-        this.clearButton.Name = ResourceStrings.dqn(-1509030599);
+        this.clearButton.Name = ResourceStrings.GetString(-1509030599);
         this.clearButton.Size = new Size(16, 16);
         this.clearButton.TabIndex = 0;
         this.clearButton.UseVisualStyleBackColor = true;
@@ -471,7 +471,7 @@ internal sealed class SearchBox : UserControl
         this.Controls.Add(this.searchTextBox);
         this.Controls.Add(this.searchButton);
         this.Controls.Add(this.clearButton);
-        this.Name = ResourceStrings.dqn(-1509030570);
+        this.Name = ResourceStrings.GetString(-1509030570);
         this.Size = new Size(280, 29);
         this.Load += delegate(object sender, EventArgs e)
         {

@@ -68,16 +68,16 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 
 	private string NormalizePercent(string text)
 	{
-		if (text.EndsWith(ResourceStrings.dqn(-1508966700)))
+		if (text.EndsWith(ResourceStrings.GetString(-1508966700)))
 		{
 			text = text.Substring(0, text.Length - 1);
 		}
 		float num = 0f;
 		if (!float.TryParse(text, out num))
 		{
-			text = ResourceStrings.dqn(-1509029346);
+			text = ResourceStrings.GetString(-1509029346);
 		}
-		text += ResourceStrings.dqn(-1508966700);
+		text += ResourceStrings.GetString(-1508966700);
 		return text;
 	}
 
@@ -86,7 +86,7 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		if (!this.valueTextBox.Text.Equals(this.lastValue))
 		{
 			this.lastValue = this.valueTextBox.Text;
-			this.OnPropertyChanged(ResourceStrings.dqn(-1509029376));
+			this.OnPropertyChanged(ResourceStrings.GetString(-1509029376));
 			this.OnValueChanged(EventArgs.Empty);
 		}
 	}
@@ -104,17 +104,17 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 	private void SetValue(string value)
 	{
 		string text = value;
-		if (value.Equals(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029324)]))
+		if (value.Equals(LayoutHelper.bvp()[ResourceStrings.GetString(-1509029324)]))
 		{
 			text = this.FitToPage;
 		}
-		if (value.Equals(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029331)]))
+		if (value.Equals(LayoutHelper.bvp()[ResourceStrings.GetString(-1509029331)]))
 		{
-			text = ResourceStrings.dqn(-1509029281);
+			text = ResourceStrings.GetString(-1509029281);
 		}
-		if (!text.EndsWith(ResourceStrings.dqn(-1508966700)))
+		if (!text.EndsWith(ResourceStrings.GetString(-1508966700)))
 		{
-			text += ResourceStrings.dqn(-1508966700);
+			text += ResourceStrings.GetString(-1508966700);
 		}
 		string text2 = this.NormalizePercent(text);
 		if (!text.Equals(text2))
@@ -189,7 +189,7 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		int presetIndex = -1;
 		if (this.valueTextBox.Text.Equals(this.FitToPage))
 		{
-			presetIndex = this.FindPresetIndex(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029324)]);
+			presetIndex = this.FindPresetIndex(LayoutHelper.bvp()[ResourceStrings.GetString(-1509029324)]);
 		}
 		else
 		{
@@ -221,14 +221,14 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		this.dropDown.eam().drt();
 		foreach (float num in presets)
 		{
-			this.dropDown.eam().drw(num.ToString() + ResourceStrings.dqn(-1508966700));
+			this.dropDown.eam().drw(num.ToString() + ResourceStrings.GetString(-1508966700));
 		}
 		this.dropDown.eam().drv();
 		if (presets.Contains(100f))
 		{
-			this.dropDown.eam().drw(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029331)]);
+			this.dropDown.eam().drw(LayoutHelper.bvp()[ResourceStrings.GetString(-1509029331)]);
 		}
-		this.dropDown.eam().drw(LayoutHelper.bvp()[ResourceStrings.dqn(-1509029324)]);
+		this.dropDown.eam().drw(LayoutHelper.bvp()[ResourceStrings.GetString(-1509029324)]);
 	}
 
 	private void DropButton_MouseEnter(object sender, EventArgs e)
@@ -274,8 +274,8 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 			if (this.FindPresetIndex(text) == -1)
 			{
 				string text2 = this.dropDown.eam().Controls[0].Text;
-				float lowest = float.Parse(text2.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
-				float zoom = float.Parse(text.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
+				float lowest = float.Parse(text2.Replace(ResourceStrings.GetString(-1508966700), string.Empty));
+				float zoom = float.Parse(text.Replace(ResourceStrings.GetString(-1508966700), string.Empty));
 				if (zoom < lowest)
 				{
 					text = text2;
@@ -283,7 +283,7 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 				else
 				{
 					string text3 = this.dropDown.eam().Controls[this.dropDown.eam().Controls.Count - 3].Text;
-					float highest = float.Parse(text3.Replace(ResourceStrings.dqn(-1508966700), string.Empty));
+					float highest = float.Parse(text3.Replace(ResourceStrings.GetString(-1508966700), string.Empty));
 					if (zoom > highest)
 					{
 						text = text3;
@@ -329,10 +329,10 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		this.valueTextBox.Anchor = (AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right);
 		this.valueTextBox.BackColor = SystemColors.Window;
 		this.valueTextBox.BorderStyle = BorderStyle.None;
-		this.valueTextBox.Font = new Font(ResourceStrings.dqn(-1509004574), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 238);
+		this.valueTextBox.Font = new Font(ResourceStrings.GetString(-1509004574), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 238);
 		this.valueTextBox.Location = new Point(2, 7);
 		this.valueTextBox.Margin = new Padding(0);
-		this.valueTextBox.Name = ResourceStrings.dqn(-1509029310);
+		this.valueTextBox.Name = ResourceStrings.GetString(-1509029310);
 		this.valueTextBox.Size = new Size(47, 20);
 		this.valueTextBox.TabIndex = 0;
 		this.valueTextBox.TextAlign = HorizontalAlignment.Center;
@@ -349,7 +349,7 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		this.dropButton.ImageAlign = ContentAlignment.TopLeft;
 		this.dropButton.Location = new Point(48, 5);
 		this.dropButton.Margin = new Padding(0);
-		this.dropButton.Name = ResourceStrings.dqn(-1509029264);
+		this.dropButton.Name = ResourceStrings.GetString(-1509029264);
 		this.dropButton.Size = new Size(16, 16);
 		this.dropButton.TabIndex = 1;
 		this.dropButton.UseVisualStyleBackColor = false;
@@ -363,7 +363,7 @@ internal sealed class ZoomBox : UserControl, INotifyPropertyChanged
 		base.BackColor = Color.White;
 		base.Controls.Add(this.dropButton);
 		base.Controls.Add(this.valueTextBox);
-		base.Name = ResourceStrings.dqn(-1509029278);
+		base.Name = ResourceStrings.GetString(-1509029278);
 		base.Size = new Size(66, 28);
 		base.SizeChanged += delegate(object sender, EventArgs e)
 		{
