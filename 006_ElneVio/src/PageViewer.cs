@@ -443,7 +443,7 @@ class PageViewer
     {
         return false;
     }
-    protected void RenderPage(int pageNumber, int pendingIndex)
+    protected void RenderPage(int pageNumber)
     {
         int step = 0;
         int cachedIndex = -1;
@@ -581,7 +581,7 @@ class PageViewer
                     lock (pendingPages)
                     {
                         step = 29;
-                        pendingIndex = FindPendingPageIndex(pageNumber);
+                        int pendingIndex = FindPendingPageIndex(pageNumber);
                         if (pendingIndex > -1)
                         {
                             step = 30;
@@ -709,7 +709,7 @@ class PageViewer
 
             if (job != null)
             {
-                Thread thread = CreateRenderThread(job, pendingIndex);
+                Thread thread = CreateRenderThread(job);
                 if (thread != null)
                 {
                     thread.Start();
@@ -725,11 +725,11 @@ class PageViewer
             renderTimer.Enabled = false;
         }
     }
-    protected Thread CreateRenderThread(PageImage pageImage, int pendingIndex)
+    protected Thread CreateRenderThread(PageImage pageImage)
     {
         Thread thread = new Thread(delegate ()
         {
-            RenderPage(pageImage.PageNumber, pendingIndex);
+            RenderPage(pageImage.PageNumber);
         });
         renderThreads.Add(thread);
         return thread;

@@ -312,7 +312,7 @@ namespace ElneVio
         /// <summary>
         /// The Win32 job settings of a printer from PrinterSettings.
         /// </summary>
-        internal static PageSettingsUtil BuildJobSettings(string printerName, PrinterSettings ps, string pages, int pageCount)
+        internal static PageSettingsUtil BuildJobSettings(string printerName, PrinterSettings ps)
         {
             PageSettingsUtil job = new PageSettingsUtil(printerName);
             PdfPrintPageSettings page = job.GetPageSettings();

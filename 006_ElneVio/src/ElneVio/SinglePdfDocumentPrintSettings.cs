@@ -268,7 +268,7 @@ namespace ElneVio
 			// page count, and it opens the document if it is not yet open.
 			if (mPrinterSettings == null && GetMultiSettings().PrinterSettings != null)
 			{
-				pws = PdfPrint.BuildJobSettings(fileName, GetMultiSettings().PrinterSettings, Pages, GetPrintDocument().Pages.Count);
+				pws = PdfPrint.BuildJobSettings(fileName, GetMultiSettings().PrinterSettings);
 				iSetPendingChangesToPageSettings(pws);
 			}
 
@@ -276,7 +276,7 @@ namespace ElneVio
 			// changes are not applied in this branch.
 			if (mPrinterSettings != null)
 			{
-				pws = PdfPrint.BuildJobSettings(fileName, mPrinterSettings, Pages, GetPrintDocument().Pages.Count);
+				pws = PdfPrint.BuildJobSettings(fileName, mPrinterSettings);
 			}
 
 			// Case 3: there are no printer settings anywhere, so a job is created from the file
