@@ -190,6 +190,12 @@ namespace LansaBex
             }
         }
 
+        // A yes-flag argument is one of the whole words TRUE, YES or ON, in any case.
+        private static bool IsYes(string flag)
+        {
+            return !IsNullOrEmpty(flag) && new[] { "TRUE", "YES", "ON" }.Contains(flag.ToUpper());
+        }
+
         private static string getLogLevel()
         {
             if (File.Exists("settings.txt"))
@@ -217,8 +223,7 @@ namespace LansaBex
     
             FileInfo file = new FileInfo(filename);
             file.Directory.Create(); // If the directory already exists, this method does nothing.
-            if(File.Exists(filename) && !IsNullOrEmpty(overwritereadonly)
-                    && new[] { "TRUE", "YES", "ON" }.Contains(overwritereadonly.ToUpper()))
+            if(File.Exists(filename) && IsYes(overwritereadonly))
             {
                 file.IsReadOnly = false;
             }
@@ -233,7 +238,7 @@ namespace LansaBex
                         fs.SetLength(0); // the old content goes only once the server has answered
                         stream.CopyTo(fs);
                     }
-                    if (!IsNullOrEmpty(setreadonly) && new[] { "TRUE", "YES", "ON" }.Contains(setreadonly.ToUpper()))
+                    if (IsYes(setreadonly))
                     {
                         file.IsReadOnly = true;
                     }
@@ -286,7 +291,7 @@ namespace LansaBex
             {
                 throw new Exception("File empty!");
             }
-            if (!IsNullOrEmpty(removefile) && new[] { "TRUE", "YES", "ON" }.Contains(removefile.ToUpper()))
+            if (IsYes(removefile))
             {
                 FileInfo file2 = new FileInfo(filename);
                 file2.IsReadOnly = false;
