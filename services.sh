@@ -3,10 +3,11 @@
 # in $W/pdf), the OData stand-in over HTTPS with a self-signed localhost certificate trusted for
 # Mono (ODATA_URL, ODATA_THUMBPRINT, ODATA_ROOT), and the xdg-open and xdg-email stand-ins first on
 # PATH (XDG_OPEN_LOG, XDG_EMAIL_LOG, XDG_EMAIL_OUTBOX). Every background PID goes into PIDS; the caller kills them on exit.
+# Xvfb runs with -noreset: otherwise it resets when its last client quits and refuses the next agent for a moment.
 HERE=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 PIDS=()
 
-Xvfb -displayfd 3 -screen 0 1280x1024x24 -nolisten tcp 3>"$W/display" 2>/dev/null & PIDS+=($!)
+Xvfb -displayfd 3 -screen 0 1280x1024x24 -nolisten tcp -noreset 3>"$W/display" 2>/dev/null & PIDS+=($!)
 for i in $(seq 100); do [ -s "$W/display" ] && break; sleep 0.1; done
 export DISPLAY=":$(head -1 "$W/display")"
 
