@@ -190,10 +190,10 @@ namespace LansaBex
             }
         }
 
-        // A yes-flag argument is one of the whole words TRUE, YES or ON, in any case.
+        // A yes-flag argument is set when, in upper case, it stands in "TRUE|YES|ON".
         private static bool IsYes(string flag)
         {
-            return !IsNullOrEmpty(flag) && new[] { "TRUE", "YES", "ON" }.Contains(flag.ToUpper());
+            return !IsNullOrEmpty(flag) && "TRUE|YES|ON".Contains(flag.ToUpper());
         }
 
         private static string getLogLevel()
